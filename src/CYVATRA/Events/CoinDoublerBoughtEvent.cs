@@ -1,0 +1,12 @@
+namespace CYVATRA.Events
+{
+    /// <summary>
+    /// Marker event with no payload, so there is nothing to reset in the pool.
+    /// </summary>
+    public sealed class CoinDoublerBoughtEvent : GameEvent
+    {
+        public CoinDoublerBoughtEvent()
+        {
+        }
+    }
+}

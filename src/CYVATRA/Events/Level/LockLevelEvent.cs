@@ -1,0 +1,14 @@
+namespace CYVATRA.Events.Level
+{
+    using CYVATRA.Level;
+
+    /// <summary>
+    /// Carries only Level and UpdateGrid from AbstractLevelEvent.
+    /// </summary>
+    public sealed class LockLevelEvent<T> : AbstractLevelEvent<T> where T : ILevel
+    {
+        public LockLevelEvent()
+        {
+        }
+    }
+}

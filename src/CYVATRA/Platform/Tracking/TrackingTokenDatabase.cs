@@ -1,0 +1,25 @@
+using elbeRo.Database;
+using elbeRo.Encryption;
+using UnityEngine;
+
+namespace CYVATRA.Platform.Tracking
+{
+	public sealed class TrackingTokenDatabase : AbstractGenericObjectDatabase<TrackingTokenData>
+	{
+        /// <summary>
+        /// Expects a tier string such as "tier5", as returned by GetTierBySku. Returns an empty
+        /// string when the database is unavailable.
+        /// </summary>
+        public static string GetTokenByTier(string tier)
+        {
+            AbstractGenericObjectDatabase<TrackingTokenData> db;
+
+            if(RuntimeDatabaseManager.TryGetDatabase(out db))
+            {
+                return(db.FindFirst(item => (item as TrackingTokenData).Tier == tier) as TrackingTokenData).Token;
+            }
+
+            return string.Empty;
+        }
+	}
+}

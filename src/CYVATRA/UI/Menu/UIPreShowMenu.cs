@@ -1,0 +1,18 @@
+using CYVATRA.Level;
+using CYVATRA.Settings.Difficulties;
+using UnityEngine;
+using elbeRo.UI.Window;
+
+namespace CYVATRA.UI.Menu
+{
+    public sealed class UIPreShowMenu : UIMDSMenu
+    {
+        /// <summary>
+        /// Back navigation is ignored while this menu is shown.
+        /// </summary>
+        protected override void HandleNavigateBack(Menu previousMenu)
+        {
+            //nothing
+        }
+    }
+}

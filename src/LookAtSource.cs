@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Identify a source for the LookAtObject component
+/// </summary>
+[AddComponentMenu("EvdaTia/General/LookAtSource")]
+public sealed class LookAtSource : MonoBehaviour
+{
+
+}

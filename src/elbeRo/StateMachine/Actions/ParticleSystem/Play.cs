@@ -1,0 +1,24 @@
+using elbeRo.StateMachine.Parameters;
+
+using UnityEngine;
+
+namespace elbeRo.StateMachine.Actions.ParticleSystem
+{
+    [AddComponentMenu("ParticleSystem/ParticleSystem: Play")]
+    public class Play : AbstractParticleSystemAction
+    {
+        [SerializeField]
+        private BoolParameter includeChildren;
+
+        public override void OnStateEnter()
+        {
+            base.OnStateEnter();
+
+            if (particleSystem)
+            {
+                // Base resolves particleSystem first; no system found means nothing plays.
+                particleSystem.Play(includeChildren);
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using elbeRo.StateMachine.Parameters;
+
+using UnityEngine;
+
+namespace elbeRo.StateMachine.Actions.Physics
+{
+    [AddComponentMenu("Physics/Physics: OverlapBox")]
+    [HelpURL("https://docs.unity3d.com/ScriptReference/Physics.OverlapBox.html")]
+    public sealed class OverlapBox : SerializedAction, IStateMachineAction
+    {
+        [SerializeField]
+        private Vector3Parameter center;
+
+        /// <summary>
+        /// Half size per axis: (1, 1, 1) tests a 2 by 2 by 2 box.
+        /// </summary>
+        [SerializeField]
+        private Vector3Parameter halfExtend;
+
+        [SerializeField]
+        private QuaternionParameter orientation;
+
+        /// <summary>
+        /// -1 sets every bit, so all layers are tested by default.
+        /// </summary>
+        [SerializeField]
+        private LayerMask layerMask = -1;
+
+        [SerializeField]
+        private QueryTriggerInteraction queryTrigger;
+
+        [SerializeField]
+        private bool everyFrame;
+
+        [SerializeField, Parameter(AllowedType = ParameterAttribute.Type.ParameterReference), Tooltip("The result is an array of collider.")]
+        private InstanceParameter colliders;
+
+        public override void OnStateEnter()
+        {
+            base.OnStateEnter();
+
+            PerformCheckBox();
+        }
+
+        public override void OnStateUpdated()
+        {
+            base.OnStateUpdated();
+
+            if (everyFrame)
+            {
+                PerformCheckBox();
+            }
+        }
+
+        private void PerformCheckBox()
+        {
+            // A new Collider array each call, empty when nothing overlaps; with everyFrame this
+            // allocates every update.
+            colliders.Value = UnityEngine.Physics.OverlapBox(center, halfExtend, orientation, layerMask.value, queryTrigger);
+        }
+    }
+}
