@@ -1,0 +1,81 @@
+// Stand-in for Unity's Resources and ScriptableObject: the start program registers the assets
+// that Resources.Load answers with; ScriptableObjects get Awake and OnEnable when created.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Hosting;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
+
+        internal static void Register(string path, Object asset) { s_Assets[path] = asset; }
+        internal static void Clear() { s_Assets.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Object asset;
+            if (!s_Assets.TryGetValue(path, out asset) || Object.IsNull(asset)) return null;
+            if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
+            var go = asset as GameObject;
+            if (go != null && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
+            return null;
+        }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var list = new List<T>();
+            string prefix = string.IsNullOrEmpty(path) ? string.Empty : path.TrimEnd('/') + "/";
+            foreach (var pair in s_Assets)
+                if ((prefix.Length == 0 || pair.Key.StartsWith(prefix, StringComparison.Ordinal)) && pair.Value is T) list.Add((T)pair.Value);
+            return list.ToArray();
+        }
+
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var pair in s_Assets) if (pair.Value is T && !list.Contains((T)pair.Value)) list.Add((T)pair.Value);
+            foreach (var o in Engine.FindObjects(typeof(T), true)) if (!list.Contains((T)o)) list.Add((T)o);
+            return list.ToArray();
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+        public static void UnloadAsset(Object assetToUnload) { }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public ScriptableObject() { }
+
+        public static ScriptableObject CreateInstance(string className)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (var type in assembly.GetTypes())
+                    if ((type.Name == className || type.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(type))
+                        return CreateInstance(type);
+            }
+            return null;
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = string.Empty;
+            Engine.RegisterScriptableObject(so);
+            return so;
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public void SetDirty() { }
+    }
+}
