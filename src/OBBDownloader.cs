@@ -1,13 +1,5 @@
-using elbeRo.Audio;
-using elbeRo.Database;
-using elbeRo.GameMode;
-using elbeRo.GeneralAssets;
 using elbeRo.Singleton;
-using elbeRo.UI.Localization;
-using elbeRo.UI.Popup;
 using elbeRo.Utilities;
-using CYVATRA.Game.UI;
-using CYVATRA.UI.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -29,12 +29,12 @@ public sealed class UpDownMover : CachedMonoBehaviour
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		AbstractSingleton<EventSystem>.Instance.AddListener<Events.GamePauseEvent>(HandleGamePauseEvent);
+		AbstractSingleton<EventSystem>.Instance.AddListener<elbeRo.EventSystems.Events.GamePauseEvent>(HandleGamePauseEvent);
 	}
 
 	private void OnDisable()
 	{
-		AbstractSingleton<EventSystem>.Instance.RemoveListener<Events.GamePauseEvent>(HandleGamePauseEvent);
+		AbstractSingleton<EventSystem>.Instance.RemoveListener<elbeRo.EventSystems.Events.GamePauseEvent>(HandleGamePauseEvent);
 	}
 
 	private void Update()
@@ -62,7 +62,7 @@ public sealed class UpDownMover : CachedMonoBehaviour
 		}
 	}
 
-	private void HandleGamePauseEvent(Events.GamePauseEvent e)
+	private void HandleGamePauseEvent(elbeRo.EventSystems.Events.GamePauseEvent e)
 	{
 		// Pausing only stops Update. The flag changes only through the event.
 		paused = e.Paused;
