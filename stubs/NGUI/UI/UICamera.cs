@@ -1,0 +1,166 @@
+// Stand-in for NGUI's UICamera: the camera that sends touches to UI objects as messages. There is
+// no screen to touch here: the start program calls Tap (or Drag) with the touched object, and it
+// gets the messages a finger's touch would send it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    public enum ControlScheme
+    {
+        Mouse,
+        Touch,
+        Controller
+    }
+
+    /// <summary>The touch being handled.</summary>
+    public class MouseOrTouch
+    {
+        /// <summary>The object under the touch.</summary>
+        public GameObject current;
+        /// <summary>The object the touch went down on.</summary>
+        public GameObject pressed;
+        /// <summary>The object being dragged (a drag-drop item may hand it to a copy of itself).</summary>
+        public GameObject dragged;
+        public Vector2 delta;
+    }
+
+    private static readonly List<UICamera> s_Cameras = new List<UICamera>();
+    private static Camera s_LastCamera;
+
+    /// <summary>The object under the touch during a touch's messages; none otherwise.</summary>
+    public static GameObject hoveredObject;
+
+    /// <summary>The touch whose messages are being sent; null between touches.</summary>
+    public static MouseOrTouch currentTouch;
+
+    /// <summary>The UI camera handling the current touch.</summary>
+    public static UICamera current;
+
+    public static ControlScheme currentScheme = ControlScheme.Touch;
+
+    private Camera mCam;
+
+    public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
+
+    /// <summary>The camera of the last touch, else the first UI camera.</summary>
+    public static Camera currentCamera { get { return s_LastCamera != null ? s_LastCamera : mainCamera; } }
+
+    public static Camera mainCamera
+    {
+        get
+        {
+            UICamera cam = s_Cameras.Count > 0 ? s_Cameras[0] : FindObjectOfType<UICamera>();
+            return cam != null ? cam.cachedCamera : null;
+        }
+    }
+
+    public static bool IsHighlighted(GameObject go) { return go != null && hoveredObject == go; }
+
+    /// <summary>The enabled UI camera whose camera sees the layer.</summary>
+    public static UICamera FindCameraForLayer(int layer)
+    {
+        int mask = 1 << layer;
+        foreach (var cam in s_Cameras)
+        {
+            Camera c = cam.cachedCamera;
+            if (c != null && (c.cullingMask & mask) != 0) return cam;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Taps the object as a finger would: it gets OnPress(true), OnPress(false), then OnClick
+    /// (SendMessage to all its scripts, no receiver needed), with hoveredObject and currentTouch
+    /// pointing at it meanwhile. An inactive object, or one whose collider is off, cannot be
+    /// touched: false, and nothing is sent.
+    /// </summary>
+    public static bool Tap(GameObject go)
+    {
+        if (!CanTouch(go)) return false;
+        BeginTouch(go);
+        try
+        {
+            Notify(go, "OnPress", true);
+            Notify(go, "OnPress", false);
+            Notify(go, "OnClick", null);
+        }
+        finally
+        {
+            EndTouch();
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Drags the object by delta (UI units) as a finger would: OnPress(true), OnDragStart, OnDrag(delta);
+    /// when released over a surface, the surface gets OnDragOver and OnDrop(dragged object); then
+    /// OnDragEnd and OnPress(false). False when the object cannot be touched.
+    /// </summary>
+    public static bool Drag(GameObject go, Vector2 delta, GameObject surface = null)
+    {
+        if (!CanTouch(go)) return false;
+        BeginTouch(go);
+        try
+        {
+            Notify(go, "OnPress", true);
+            currentTouch.dragged = go;
+            Notify(go, "OnDragStart", null);
+            GameObject dragged = currentTouch.dragged;
+            currentTouch.delta = delta;
+            Notify(dragged, "OnDrag", delta);
+            if (surface != null)
+            {
+                hoveredObject = surface;
+                currentTouch.current = surface;
+                Notify(surface, "OnDragOver", dragged);
+                Notify(surface, "OnDrop", dragged);
+            }
+            Notify(dragged, "OnDragEnd", null);
+            Notify(go, "OnPress", false);
+        }
+        finally
+        {
+            EndTouch();
+        }
+        return true;
+    }
+
+    private static bool CanTouch(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return false;
+        Collider c = go.GetComponent<Collider>();
+        return c == null || c.enabled;
+    }
+
+    private static void BeginTouch(GameObject go)
+    {
+        current = FindCameraForLayer(go.layer);
+        if (current == null && s_Cameras.Count > 0) current = s_Cameras[0];
+        if (current != null) s_LastCamera = current.cachedCamera;
+        currentTouch = new MouseOrTouch { current = go, pressed = go };
+        hoveredObject = go;
+    }
+
+    private static void EndTouch()
+    {
+        currentTouch = null;
+        hoveredObject = null;
+        current = null;
+    }
+
+    private static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+    }
+
+    private void OnEnable()
+    {
+        s_Cameras.Add(this);
+    }
+
+    private void OnDisable()
+    {
+        s_Cameras.Remove(this);
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for Unity's screen, cameras, textures, sprites, shaders and materials: plain state, nothing is drawn.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        private static int s_Width = 1280;
+        private static int s_Height = 720;
+
+        public static int width { get { return s_Width; } }
+        public static int height { get { return s_Height; } }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            s_Width = width;
+            s_Height = height;
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>The layers the camera sees, one bit per layer (all by default).</summary>
+        public int cullingMask { get; set; } = -1;
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Rect rect { get; private set; }
+        public Texture2D texture { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect };
+        }
+    }
+
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; name = source.name; }
+
+        public Shader shader { get; set; }
+    }
+}
