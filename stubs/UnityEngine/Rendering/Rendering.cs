@@ -1,21 +1,6 @@
-// Stand-in for Unity's screen, cameras, textures, sprites, shaders and materials: plain state, nothing is drawn.
+// Stand-in for Unity's cameras, textures, sprites, shaders and materials: plain state, nothing is drawn.
 namespace UnityEngine
 {
-    public static class Screen
-    {
-        private static int s_Width = 1280;
-        private static int s_Height = 720;
-
-        public static int width { get { return s_Width; } }
-        public static int height { get { return s_Height; } }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-        }
-    }
-
     public class Camera : Behaviour
     {
         /// <summary>The layers the camera sees, one bit per layer (all by default).</summary>
