@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host
+{
+    /// <summary>
+    /// The start program: boots the game's first scene, then reads one typed line at a time
+    /// from standard input (see README) and runs frames, printing the log and the screen.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Debug.Output = Console.Out;
+            SceneSetup.RegisterAll();
+            Engine.Boot(SceneSetup.FirstScene);
+            Engine.Run(Commands.FramesPerAction);
+            string screen = Screens.Print(Console.Out, null);
+
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal)) continue;
+                Console.WriteLine("> " + line);
+                if (!Commands.Run(line)) continue;
+                screen = Screens.Print(Console.Out, screen);
+            }
+            if (!Engine.QuitRequested) Engine.Quit();
+            return 0;
+        }
+    }
+
+    /// <summary>
+    /// The typed lines: each stands for what the player does.
+    /// </summary>
+    public static class Commands
+    {
+        /// <summary>Frames run after each typed action, so that its effects play out.</summary>
+        public const int FramesPerAction = 10;
+
+        /// <summary>Runs one typed line; false when it printed something instead of acting.</summary>
+        public static bool Run(string line)
+        {
+            string[] parts = line.Split(new[] { ' ' }, 2);
+            string verb = parts[0].ToLowerInvariant();
+            string rest = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            switch (verb)
+            {
+                case "tap":
+                    GameObject target = Find(rest);
+                    if (target == null || !UICamera.Tap(target))
+                    {
+                        Console.WriteLine("nothing to tap named '" + rest + "'");
+                        return false;
+                    }
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(rest, true, out key))
+                    {
+                        Console.WriteLine("no key named '" + rest + "'");
+                        return false;
+                    }
+                    HostInput.PressKey(key);
+                    break;
+                case "type":
+                    HostInput.TypeText(rest);
+                    break;
+                case "frames":
+                    Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
+                    return true;
+                case "wait":
+                    Engine.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture));
+                    return true;
+                case "screen":
+                    Screens.Print(Console.Out, null);
+                    return false;
+                case "quit":
+                    Engine.Quit();
+                    return false;
+                default:
+                    Console.WriteLine("unknown line: " + line);
+                    return false;
+            }
+            Engine.Run(FramesPerAction);
+            return true;
+        }
+
+        /// <summary>
+        /// Finds an active object by name, or by a path ending in its name ("Shop/Buy"), the
+        /// most recently created first.
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            GameObject found = null;
+            foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if (go.name == name || (name.Contains("/") && PathOf(go).EndsWith(name, StringComparison.Ordinal))) found = go;
+            }
+            return found;
+        }
+
+        private static string PathOf(GameObject go)
+        {
+            var sb = new StringBuilder(go.name);
+            for (Transform t = go.transform.parent; t != null; t = t.parent) sb.Insert(0, t.name + "/");
+            return sb.ToString();
+        }
+    }
+
+    /// <summary>
+    /// What the screen shows: the text of the visible labels.
+    /// </summary>
+    public static class Screens
+    {
+        public static string Describe()
+        {
+            var sb = new StringBuilder();
+            var texts = new List<string>();
+            foreach (UILabel label in UILabel.GetVisibleLabels())
+                if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text.Replace("\n", " "));
+            sb.Append("[screen] ").Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            return sb.ToString();
+        }
+
+        /// <summary>Prints the screen when it differs from the last print; returns it.</summary>
+        public static string Print(System.IO.TextWriter output, string last)
+        {
+            string now = Describe();
+            if (now != last) output.WriteLine(now);
+            return now;
+        }
+    }
+}
