@@ -7,6 +7,14 @@ using CYVATRA.Game.Costumes;
 namespace CYVATRA.Show
 {
 	/// <summary>
+	/// Something in the show that plays the trainer animations.
+	/// </summary>
+	public interface ITrainer
+	{
+		void PlayAnimation(TrainerAnimation animation);
+	}
+
+	/// <summary>
 	/// Members take the values 0 to 28 in declaration order. Inserting a member renumbers every
 	/// later animation.
 	/// </summary>
