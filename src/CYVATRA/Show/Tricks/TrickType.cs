@@ -1,5 +1,4 @@
 using UnityEngine;
-using output = CYVATRA.Show.Tricks.TrickOutput;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Score;
 
