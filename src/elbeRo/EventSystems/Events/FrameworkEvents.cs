@@ -54,4 +54,14 @@ namespace elbeRo.EventSystems.Events
         {
         }
     }
+
+    /// <summary>
+    /// Sent when the store's item data (prices, owned products) has been read.
+    /// </summary>
+    public class UpdateIAPItemsEvent : IEvent, IPoolObject
+    {
+        public void OnReturnedToPool()
+        {
+        }
+    }
 }

@@ -61,7 +61,7 @@ namespace elbeRo.Platform.Social {
         /// Gets the achievements.
         /// </summary>
         /// <value>The achievements.</value>
-        public IAchievement[] Achievements { get; private set; }
+        public UnityEngine.SocialPlatforms.IAchievement[] Achievements { get; private set; }
         /// <summary>
         /// Gets a value indicating whether this instance show default achievement popup.
         /// </summary>
@@ -147,7 +147,7 @@ namespace elbeRo.Platform.Social {
         /// Processes the loaded achievements.
         /// </summary>
         /// <param name="achievements">Achievements.</param>
-        protected virtual void ProcessLoadedAchievements (IAchievement[] achievements) {
+        protected virtual void ProcessLoadedAchievements (UnityEngine.SocialPlatforms.IAchievement[] achievements) {
             if (achievements.Length == 0) {
                 Debug.Log("Social: no achievements found");
             } else {
@@ -316,7 +316,7 @@ namespace elbeRo.Platform.Social {
         /// </summary>
         /// <returns>The achievement.</returns>
         /// <param name="achievementId">Achievement identifier.</param>
-        public IAchievement GetAchievement (string achievementId) {
+        public UnityEngine.SocialPlatforms.IAchievement GetAchievement (string achievementId) {
             if (Achievements != null) {
                 var count = Achievements.Length;
                 for (var i = 0; i < count; i++) {

@@ -53,8 +53,8 @@ namespace elbeRo.Platform.Social
         }
 
         /// <summary>
-        /// Progress comes from the "Achievement" plus id key, and each entry is stored under its
-        /// report id.
+        /// Progress comes from the "AchievementProgress" plus id key, where SerializedAchievement
+        /// keeps it, and each entry is stored under its report id.
         /// </summary>
         protected override void LoadAchievements()
         {
@@ -64,7 +64,7 @@ namespace elbeRo.Platform.Social
             for (int i = 0; i < achievementsLength; i++)
             {
                 var achievement = Manager.Achievements[i];
-                var progress = PlayerPrefs.GetFloat("Achievement" + achievement.AchievementsId);
+                var progress = PlayerPrefs.GetFloat("AchievementProgress" + achievement.AchievementsId);
                 achievements.Add(new EditorAchievement(achievement.AchievementsReportId, progress));
             }
 
