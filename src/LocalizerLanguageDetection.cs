@@ -1,5 +1,4 @@
 using elbeRo.Localization;
-using CYVATRA.Storage;
 using UnityEngine;
 
 using elbeRo.Singleton;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using elbeRo.Platform;
 using elbeRo.Singleton;
-using SpilGames.Unity.Core;
 
 namespace CYVATRA
 {
@@ -54,7 +53,7 @@ namespace CYVATRA
 
         public static string GetString(string key, string defaultValue = default(string))
         {
-            return PlayerPrefsManager.GetString(key, defaultValue);
+            return PlayerPrefsManager.GetString(key, defaultValue: defaultValue);
         }
 
         public static bool GetBool(string key, System.Func<bool, bool, bool> compareFunc, bool defaultValue = false)

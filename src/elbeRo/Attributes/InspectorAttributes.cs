@@ -88,6 +88,7 @@ namespace elbeRo.Attributes
         }
     }
 
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Field, AllowMultiple = true)]
     public sealed class QualitySettingAttribute : PropertyAttribute
     {
         public object DefaultValue { get; set; }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using elbeRo.General;
 using elbeRo.EffectSystem;
-using C = elbeRo.General.Constants;
 using elbeRo.Database;
 using elbeRo.Serialization;
 using elbeRo.Localization;

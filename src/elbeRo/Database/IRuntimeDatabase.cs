@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using C = elbeRo.Database.Constants;
 using Random = UnityEngine.Random;
 using UnityEngine;
 using elbeRo.Serialization;

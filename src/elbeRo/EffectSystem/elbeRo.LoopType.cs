@@ -3,9 +3,6 @@ using UnityEngine;
 using elbeRo.General;
 using TypeReferences;
 using Random = UnityEngine.Random;
-using AC = elbeRo.Audio.Constants;
-using C = elbeRo.General.Constants;
-using elbeRo.Utils.Unsafe;
 
 namespace elbeRo.EffectSystem
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Security.Cryptography;
-using C = elbeRo.Security.Constants;
 using elbeRo.Serialization;
 
 namespace elbeRo.Security

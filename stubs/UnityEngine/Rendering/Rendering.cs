@@ -36,6 +36,9 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
+
+        /// <summary>The highest shader level of detail any shader may use.</summary>
+        public static int globalMaximumLOD { get; set; } = int.MaxValue;
     }
 
     public class Material : Object
