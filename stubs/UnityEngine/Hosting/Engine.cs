@@ -118,6 +118,8 @@ namespace UnityEngine.Hosting
                 if (!go.m_Destroyed && go.transform != null && go.transform.parent == null) DestroyNow(go);
             s_GameObjects.Clear();
             s_Behaviours.Clear();
+            // Assets are gone too, so that singletons caching one (loaded from Resources) load again.
+            foreach (var so in s_ScriptableObjects) so.m_Destroyed = true;
             s_ScriptableObjects.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
