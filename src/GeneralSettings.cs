@@ -1,21 +1,17 @@
 using UnityEngine;
-using elbeRo.Potions;
 using elbeRo.Singleton;
 using elbeRo.Audio;
 using elbeRo.Platform;
 using CYVATRA.World;
 using CYVATRA.Show.Tricks;
 using SpilGames.Unity;
-using elbeRo.SceneManagement;
 using CYVATRA.Platform.IAP;
 using CYVATRA.UI.Dialogues;
-using CYVATRA.Panic;
 using elbeRo.General;
 using CYVATRA.LevelEditor;
 using CYVATRA.Shop;
 using CYVATRA.Platform;
 using CYVATRA.Level;
-using CYVATRA.Tutorial.Dialog;
 using CYVATRA.Platform.SeasonEvents;
 
 public sealed class GeneralSettings : elbeRo.General.CachedMonoBehaviour

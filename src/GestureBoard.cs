@@ -11,7 +11,6 @@ using CYVATRA.UI;
 
 using elbeRo.General;
 using elbeRo.Audio;
-using elbeRo.Anim;
 using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Legacy.NGUIExtensions.UI;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using elbeRo.Audio;
-using elbeRo.Device;
 using elbeRo.Rendering;
 using elbeRo.Extensions;
 

@@ -3,10 +3,7 @@ using elbeRo.Database;
 using elbeRo.Extensions;
 using elbeRo.Localization;
 using elbeRo.Singleton;
-using CYVATRA.DailyOffer;
 using CYVATRA.GameLogic;
-using CYVATRA.UI.Gameplay;
-using Spil.elbeRoLibrary.DailyBonus.UI;
 using elbeRo.UI.Window;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using elbeRo.Platform;
 using elbeRo.Rendering;
 using elbeRo.Singleton;
-using elbeRo.Time;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,7 @@
-using elbeRo.FX;
 using elbeRo.Singleton;
 using elbeRo.UI.Window;
-using CYVATRA.DailyOffer;
 using CYVATRA.GameLogic;
 using CYVATRA.UI;
-using CYVATRA.UI.Gameplay;
 using UnityEngine;
 
 public sealed class OfferShopLimitedItem : UILimitedItem

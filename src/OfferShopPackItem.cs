@@ -1,6 +1,5 @@
 using elbeRo.Localization;
 using elbeRo.Platform;
-using CYVATRA.Localization;
 using CYVATRA.Shop.Packages;
 using CYVATRA.UI.Shop;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using elbeRo.General;
-using elbeRo.Game;
 using elbeRo.Input;
 using elbeRo.Platform;
 using elbeRo.Singleton;

@@ -1,5 +1,4 @@
 using elbeRo;
-using elbeRo.Animation.Behaviour;
 using elbeRo.Extensions;
 using elbeRo.General;
 using elbeRo.Input;

@@ -4,7 +4,6 @@ using elbeRo;
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
-using elbeRo.Legacy.SpriteAnimations;
 using elbeRo.Localization;
 using elbeRo.Platform;
 using elbeRo.Singleton;

@@ -9,18 +9,7 @@ using CYVATRA.LevelEditor;
 using CYVATRA.World;
 using System.Collections.Generic;
 using UnityEngine;
-using elbeRo.Audio.Database;
-using SpilGames.Unity.Assets.Base;
-using elbeRo.Localization.Database;
-using elbeRo.Database.Components;
-using CYVATRA.Localization;
-using CYVATRA.Localization.Database;
-using CYVATRA.World.Database;
-using CYVATRA.LevelEditor.Core;
-using CYVATRA.Level.Objective.UI;
-using CYVATRA.Level.Step.UI;
 using SpilGames.Unity.Helpers;
-using CYVATRA.Question.Database;
 
 namespace CYVATRA.CoinMode
 {

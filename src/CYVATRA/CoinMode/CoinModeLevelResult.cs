@@ -1,5 +1,3 @@
-using CYVATRA.Level.Database;
-using CYVATRA.Passport.Database;
 using CYVATRA.Score;
 using SpilGames.Unity.Helpers.PlayerData;
 

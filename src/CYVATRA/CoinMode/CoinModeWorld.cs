@@ -1,15 +1,10 @@
-using SpilGames.Unity.Assets.Database;
 using CYVATRA.World;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using elbeRo.Localization;
 using elbeRo.Attributes;
-using elbeRo.Localization.Database;
-using CYVATRA.World.Database;
 using CYVATRA.Level;
-using CYVATRA.Localization;
-using SpilGames.Unity.Metrics;
 
 namespace CYVATRA.CoinMode
 {

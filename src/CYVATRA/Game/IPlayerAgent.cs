@@ -9,7 +9,6 @@ using CYVATRA.Physics;
 using elbeRo.Localization;
 using mp = CYVATRA.Multiplayer;
 using elbeRo.Legacy.NGUIExtensions.Base;
-using elbeRo.Utils.Unsafe;
 using Prime31.ZestKit;
 using elbeRo.Database;
 using elbeRo.Audio;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using elbeRo.Potions;
 using elbeRo.AssetVerifier.Attributes;
 
 using CYVATRA.Show.Tricks;

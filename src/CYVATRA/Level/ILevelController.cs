@@ -1,4 +1,3 @@
-using elbeRo.Utils;
 using UnityEngine;
 using CYVATRA.Show;
 using elbeRo.Localization;

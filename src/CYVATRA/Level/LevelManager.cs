@@ -10,7 +10,6 @@ using Singleton = elbeRo.Singleton;
 using CYVATRA.Events.Level;
 using CYVATRA.GameLogic;
 using CYVATRA.Platform.IAP;
-using CYVATRA.Planning.Quests;
 using CYVATRA.Score;
 using CYVATRA.UI;
 using CYVATRA.UI.Dialogues;

@@ -1,7 +1,6 @@
 using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Base;
 using elbeRo.Localization;
-using elbeRo.Localization.Conditions;
 using CYVATRA.GameLogic;
 using CYVATRA.Shop.Packages.Unlockables;
 using CYVATRA.Show;

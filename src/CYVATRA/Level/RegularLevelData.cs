@@ -8,12 +8,10 @@ namespace CYVATRA.Level
 	using elbeRo.Attributes;
 	using elbeRo.Legacy.NGUIExtensions.Base;
 	using elbeRo.Localization;
-	using elbeRo.Localization.Conditions;
 	using elbeRo.Platform;
 	using Singleton = elbeRo.Singleton;
 	using CYVATRA.Game.Dolphin;
 	using CYVATRA.GameLogic;
-	using CYVATRA.Planning.Quests;
 	using CYVATRA.Shop.Packages.Unlockables;
 	using CYVATRA.Show;
 	using CYVATRA.ThirdParty;

@@ -3,7 +3,6 @@ using elbeRo.AssetVerifier.Attributes;
 using elbeRo.General;
 using elbeRo.Legacy.NGUIExtensions.Base;
 using CYVATRA.Platform.IAP;
-using CYVATRA.Singleton;
 using UnityEngine;
 
 namespace CYVATRA.PowerUp

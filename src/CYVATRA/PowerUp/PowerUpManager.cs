@@ -5,7 +5,6 @@ using elbeRo.Singleton;
 using elbeRo.Platform;
 using CYVATRA.Events;
 using elbeRo.EventSystems;
-using elbeRo.UGUIExtensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.UI.Window;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using elbeRo.Game;
 using elbeRo.Singleton;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Physics;

@@ -4,8 +4,6 @@ using elbeRo.Pooling;
 using elbeRo.Extensions;
 
 using Object = UnityEngine.Object;
-using elbeRo.UI.FX;
-using CYVATRA.Audio;
 
 namespace CYVATRA.Show
 {

@@ -1,4 +1,3 @@
-using elbeRo.Utils;
 using UnityEngine;
 
 namespace CYVATRA.World

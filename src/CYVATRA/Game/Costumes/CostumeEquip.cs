@@ -5,7 +5,6 @@ namespace CYVATRA.Game.Costumes
     using elbeRo.Pooling;
     using CYVATRA.Events.Costumes;
     using CYVATRA.Game.Dolphin;
-    using CYVATRA.Server;
     using CYVATRA.Shop;
     using System;
     using System.Collections.Generic;

@@ -6,7 +6,6 @@ using CYVATRA.Show;
 using CYVATRA.Show.Tricks;
 using CYVATRA.Score;
 using CYVATRA.Multiplayer;
-using CYVATRA.Multiplayer.Network;
 using elbeRo.StateMachine.Conditions;
 namespace CYVATRA.Game.Dolphin
 {

@@ -2,12 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using elbeRo.Database;
-using Base.Data;
 using elbeRo.Attributes;
 using elbeRo.AssetVerifier.Attributes;
 using CYVATRA.Shop.Packages.Unlockables;
 using elbeRo.StateMachine;
-using Base.Gameplay.CharacterController;
 using CYVATRA.Game.Missions.Tokens;
 
 namespace CYVATRA.Game.Missions

@@ -6,7 +6,6 @@ using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Pooling;
 using CYVATRA.Events.Level;
-using CYVATRA.Game.LevelProgression;
 using CYVATRA.UI;
 using CYVATRA.World;
 using UnityEngine;

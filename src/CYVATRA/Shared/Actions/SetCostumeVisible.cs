@@ -1,4 +1,3 @@
-using CYVATRA.Game.Character;
 using CYVATRA.Game.Costumes;
 using UnityEngine;
 

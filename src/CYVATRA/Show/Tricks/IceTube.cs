@@ -1,4 +1,3 @@
-using iGUI;
 using elbeRo;
 using elbeRo.General;
 using CYVATRA.Game.Dolphin;

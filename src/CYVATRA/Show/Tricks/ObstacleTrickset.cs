@@ -9,7 +9,6 @@ using CYVATRA.Show.Tricks;
 using CYVATRA.Physics;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Level;
-using CYVATRA.Sound;
 using CYVATRA.UI;
 using System.IO;
 

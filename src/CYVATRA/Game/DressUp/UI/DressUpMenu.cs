@@ -18,13 +18,10 @@ using System.Linq;
 
 using UnityEngine;
 using CYVATRA.Game.Dolphin;
-using Utils;
 using elbeRo.EventSystems;
 using elbeRo.EventSystems.Events;
-using elbeRo.Ads;
 using elbeRo.Pooling;
 using CYVATRA.UI.Dialogues;
-using elbeRo.Extensions.DateTimeExtension;
 using CYVATRA.UI;
 using CYVATRA.Ads;
 using elbeRo.UI.Window;

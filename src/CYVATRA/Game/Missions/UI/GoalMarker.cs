@@ -2,12 +2,10 @@ using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Audio;
 using elbeRo.General;
 using elbeRo.Legacy.NGUIExtensions.Extension;
-using elbeRo.Optimization;
 using elbeRo.Pooling;
 using CYVATRA.Game.Missions.Records;
 using CYVATRA.Shop.Packages.Unlockables;
 using CYVATRA.UI.Effects;
-using CYVATRA.VFX.Particles;
 using UnityEngine;
 
 namespace CYVATRA.Game.Missions.UI

@@ -4,7 +4,6 @@ using elbeRo.Audio;
 using elbeRo.AssetVerifier;
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.EventSystems;
-using elbeRo.Extensions.TypeSpecific;
 using elbeRo.Pooling;
 using elbeRo.Singleton;
 using elbeRo.Utilities;
