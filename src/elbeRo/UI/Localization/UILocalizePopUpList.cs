@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using elbeRo.Localization;
 using elbeRo.General;
 using UnityEngine;
 
