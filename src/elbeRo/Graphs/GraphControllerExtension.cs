@@ -51,11 +51,9 @@ namespace elbeRo.Graphs
             Path<AstarNode> path = elbeRo.Graphs.Astar.Astar.FindPath(start, end, Distance, Estimate);
             if (path != null)
             {
-                foreach (AstarNode node in path)
+                foreach (AstarNode node in path.Reverse())
                     list.Add(node.Node);
             }
-
-            list.Reverse();
         }
 
         //----------------------------------------------------------------------

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using C = elbeRo.Graphs.Constants;
 using Debug = elbeRo.Debugging.AltaroLog;
 using elbeRo.Database;
 using elbeRo.Serialization;

@@ -1,6 +1,5 @@
 using System;
 using elbeRo.Serialization;
-using C = elbeRo.Graphs.Constants;
 
 namespace elbeRo.Graphs
 {

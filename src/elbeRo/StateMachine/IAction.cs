@@ -1,6 +1,5 @@
 using elbeRo.Graphs;
 using Debug = elbeRo.Debugging.AltaroLog;
-using C = elbeRo.StateMachine.Constants;
 
 namespace elbeRo.StateMachine
 {

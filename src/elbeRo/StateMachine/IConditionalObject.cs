@@ -1,8 +1,6 @@
 using System;
 using elbeRo.Graphs;
-using CYVATRA.Mathematics;
 using Debug = elbeRo.Debugging.AltaroLog;
-using C = elbeRo.StateMachine.Constants;
 
 namespace elbeRo.StateMachine
 {

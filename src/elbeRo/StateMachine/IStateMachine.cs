@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using elbeRo.Localization;
-using elbeRo.Utils;
 using UnityObject = UnityEngine.Object;
 using elbeRo.Graphs;
 using Object = UnityEngine.Object;
 using Debug = elbeRo.Debugging.AltaroLog;
-using C = elbeRo.StateMachine.Constants;
 using elbeRo.Database;
 
 namespace elbeRo.StateMachine

@@ -3,7 +3,6 @@ using UnityEngine;
 using elbeRo.Graphs;
 using elbeRo.StateMachine.Parameters;
 using Debug = elbeRo.Debugging.AltaroLog;
-using NC = elbeRo.StateMachine.Constants;
 using elbeRo.Database;
 using TypeReferences;
 using elbeRo.Serialization;

@@ -1,14 +1,10 @@
 using System;
 using elbeRo.Localization;
-using elbeRo.Utils;
 using UnityEngine;
 using UnityObject = UnityEngine.Object;
 using elbeRo.Graphs;
-using CYVATRA.Mathematics;
 using Debug = elbeRo.Debugging.AltaroLog;
-using C = elbeRo.StateMachine.Constants;
 using elbeRo.StateMachine.Conditions;
-using NC = elbeRo.StateMachine.Constants;
 
 namespace elbeRo.StateMachine
 {

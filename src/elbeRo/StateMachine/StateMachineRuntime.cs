@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using elbeRo.Graphs;
 using Debug = elbeRo.Debugging.AltaroLog;
-using C = elbeRo.StateMachine.Constants;
-using GC = elbeRo.General.Constants;
 using elbeRo.StateMachine.Conditions;
 using elbeRo.StateMachine.Parameters;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using elbeRo.StateMachine.Events;
 using elbeRo.StateMachine.Parameters;
 
 namespace elbeRo.StateMachine.Actions.Debugging

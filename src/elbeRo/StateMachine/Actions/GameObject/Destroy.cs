@@ -1,6 +1,5 @@
 using UnityEngine;
 using elbeRo.Pooling;
-using elbeRo.StateMachine.Events;
 using elbeRo.StateMachine.Parameters;
 
 namespace elbeRo.StateMachine.Actions.GameObject

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using elbeRo.Attributes;
-using elbeRo.StateMachine.Events;
 using elbeRo.StateMachine.Parameters;
 
 namespace elbeRo.StateMachine.Actions.GameObject

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using elbeRo.StateMachine.Events;
 using elbeRo.StateMachine.Parameters;
 
 namespace elbeRo.StateMachine.Actions.Rigidbody

@@ -1,5 +1,4 @@
 using UnityEngine;
-using elbeRo.StateMachine.Events;
 
 namespace elbeRo.StateMachine.Actions.Rigidbody
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using elbeRo.StateMachine.Events;
 
 namespace elbeRo.StateMachine.Actions.Rigidbody
 {

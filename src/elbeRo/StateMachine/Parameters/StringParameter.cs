@@ -1,0 +1,24 @@
+using System;
+
+namespace elbeRo.StateMachine.Parameters
+{
+    /// <summary>
+    /// A parameter field holding a string.
+    /// </summary>
+    [Serializable]
+    public class StringParameter : AbstractParameter<string>
+    {
+        public StringParameter()
+        {
+        }
+
+        public StringParameter(string value) : base(value)
+        {
+        }
+
+        public static implicit operator StringParameter(string value)
+        {
+            return new StringParameter(value);
+        }
+    }
+}
