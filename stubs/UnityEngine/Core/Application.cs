@@ -89,6 +89,7 @@ namespace UnityEngine
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
             File.WriteAllBytes(path, new byte[0]);
         }
+        public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {

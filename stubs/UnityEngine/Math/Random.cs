@@ -26,6 +26,10 @@ namespace UnityEngine
         }
         public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
         public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
+        public static Quaternion rotationUniform
+        {
+            get { float u = value, a = Range(0f, Mathf.PI * 2f), b = Range(0f, Mathf.PI * 2f), p = Mathf.Sqrt(1f - u), q = Mathf.Sqrt(u); return new Quaternion(p * Mathf.Sin(a), p * Mathf.Cos(a), q * Mathf.Sin(b), q * Mathf.Cos(b)); }
+        }
         public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
     }
 }

@@ -16,7 +16,7 @@ namespace elbeRo.StateMachine.Actions.GameObject
         [SerializeField] private GameObjectParameter parentObject;
 		[SerializeField, Parameter(AllowedType = ParameterAttribute.Type.ParameterReference)] private GameObjectParameter result;
 		[SerializeField] private Vector3Parameter position = Vector3.zero;
-        [SerializeField] private QuaternionParameter rotation = Quaternion.identity;
+        [SerializeField] private QuaternionParameter rotation = UnityEngine.Quaternion.identity;
 		[SerializeField] private Vector3Parameter localScale = Vector3.one;
 
 		[SerializeField] private BoolParameter usePool = false;
@@ -32,7 +32,7 @@ namespace elbeRo.StateMachine.Actions.GameObject
                 // A position set as a constant or bound to a parameter wins. Otherwise the
                 // parent's world position is used, or the origin when there is no parent.
                 Vector3 pos = position.IsConstant || position.Parameter ? position.Value : (parentObject.Value ? parentObject.Value.transform.position : Vector3.zero);
-                Quaternion rot = rotation.IsConstant || rotation.Parameter ? rotation.Value : (parentObject.Value ? parentObject.Value.transform.rotation : Quaternion.identity);
+                UnityEngine.Quaternion rot = rotation.IsConstant || rotation.Parameter ? rotation.Value : (parentObject.Value ? parentObject.Value.transform.rotation : UnityEngine.Quaternion.identity);
 				// Scale never comes from the parent; when unset it is (1,1,1).
 				Vector3 localSc = localScale.IsConstant || localScale.Parameter ? localScale.Value : Vector3.one;
 				if(usePool) {

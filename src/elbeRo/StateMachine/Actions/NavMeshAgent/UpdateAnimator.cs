@@ -19,7 +19,7 @@ namespace elbeRo.StateMachine.Actions.NavMeshAgent
 		/// <summary>
 		/// The animator.
 		/// </summary>
-		private Animator cachedAnimator;
+		private UnityEngine.Animator cachedAnimator;
 		
 		/// <summary>
 		/// The hash.
@@ -69,10 +69,10 @@ namespace elbeRo.StateMachine.Actions.NavMeshAgent
 		public override void OnStateEnter()
 		{
 			base.OnStateEnter();
-			forwardHash = Animator.StringToHash(forwardParameterName);
-			angleHash = Animator.StringToHash(angleParameterName);
+			forwardHash = UnityEngine.Animator.StringToHash(forwardParameterName);
+			angleHash = UnityEngine.Animator.StringToHash(angleParameterName);
 
-			cachedAnimator = Agent.GetComponent<Animator>();
+			cachedAnimator = Agent.GetComponent<UnityEngine.Animator>();
 			UpdateAnimatorParameter();
 		}
 

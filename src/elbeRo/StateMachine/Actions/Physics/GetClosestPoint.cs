@@ -53,7 +53,7 @@ namespace elbeRo.StateMachine.Actions.Physics
         {
             // The value is cast with as, so a non-Collider object becomes null; a point inside the
             // collider comes back unchanged.
-            return UnityEngine.Physics.ClosestPoint(point, collider.Value as Collider, colliderPosition, colliderRotation);
+            return UnityEngine.Physics.ClosestPoint(point, collider.Value as UnityEngine.Collider, colliderPosition, colliderRotation);
         }
     }
 }

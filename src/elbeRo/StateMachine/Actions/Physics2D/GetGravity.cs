@@ -27,7 +27,7 @@ namespace elbeRo.StateMachine.Actions.Physics2D
 		public override void OnStateEnter()
 		{
 			base.OnStateEnter();
-			gravity = (Vector2)UnityEngine.Physics2D.gravity;
+			gravity.Value = UnityEngine.Physics2D.gravity;
 		}
 
 		#endregion

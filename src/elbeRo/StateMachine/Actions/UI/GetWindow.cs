@@ -27,7 +27,7 @@ namespace elbeRo.StateMachine.Actions.UI
                 if (_window[i].Object.name == windowName)
                 {
                     // The first name match wins. With no match, result keeps its previous value.
-                    result.Value = _window[i].Object as GameObject;
+                    result.Value = _window[i].Object as UnityEngine.GameObject;
                     break;
                 }
             }

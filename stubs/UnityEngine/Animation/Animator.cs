@@ -1,0 +1,140 @@
+// Stand-in for UnityEngine.Animator: plain state (current state per layer, float parameters, IK goals, root and body pose) that callers set and read; nothing animates.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
+        private readonly Vector3[] m_IKPositions = new Vector3[4];
+        private readonly float[] m_IKWeights = new float[4];
+        private readonly Vector3[] m_IKHintPositions = new Vector3[4];
+        private readonly float[] m_IKHintWeights = new float[4];
+
+        /// <summary>The hash Unity gives names: CRC-32 of the UTF-8 bytes.</summary>
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? string.Empty))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        public Avatar avatar { get; set; }
+        public float speed { get; set; } = 1f;
+        public float humanScale { get; set; } = 1f;
+        public float playbackTime { get; set; }
+        public int layerCount { get; set; } = 1;
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public Vector3 deltaPosition { get; set; }
+        public Quaternion deltaRotation { get; set; } = Quaternion.identity;
+        public Vector3 targetPosition { get; set; }
+        public Quaternion targetRotation { get; set; } = Quaternion.identity;
+        public Vector3 pivotPosition { get; set; }
+        public float pivotWeight { get; set; }
+        public float feetPivotActive { get; set; }
+        public float gravityWeight { get; set; }
+        public bool stabilizeFeet { get; set; }
+        public float leftFeetBottomHeight { get; set; }
+        public float rightFeetBottomHeight { get; set; }
+        public bool linearVelocityBlending { get; set; }
+        public bool isMatchingTarget { get; private set; }
+
+        public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Vector3 bodyPosition { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion bodyRotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { m_Floats[id] = value; }
+        /// <summary>Moves the parameter towards value, reaching it over dampTime.</summary>
+        public void SetFloat(int id, float value, float dampTime, float deltaTime)
+        {
+            float current = GetFloat(id);
+            m_Floats[id] = dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / dampTime);
+        }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
+
+        public void CrossFade(int stateHashName, float transitionDuration, int layer, float normalizedTime)
+        {
+            if (layer < 0) layer = 0;
+            m_States[layer] = new AnimatorStateInfo(stateHashName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+        }
+        public void CrossFadeInFixedTime(int stateHashName, float transitionDuration, int layer, float fixedTime)
+        {
+            CrossFade(stateHashName, transitionDuration, layer, 0f);
+        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            AnimatorStateInfo info;
+            return m_States.TryGetValue(layerIndex, out info) ? info : default(AnimatorStateInfo);
+        }
+        /// <summary>No clips are known to the stand-in, so every layer plays none.</summary>
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
+
+        /// <summary>The stand-in has no humanoid rig: no bone has a transform.</summary>
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return null; }
+
+        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation) { isMatchingTarget = true; targetPosition = matchPosition; targetRotation = matchRotation; }
+        public void InterruptMatchTarget(bool completeMatch)
+        {
+            if (isMatchingTarget && completeMatch) { transform.position = targetPosition; transform.rotation = targetRotation; }
+            isMatchingTarget = false;
+        }
+
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[(int)goal] = goalPosition; }
+        public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions[(int)goal]; }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKWeights[(int)goal] = value; }
+        public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKWeights[(int)goal]; }
+        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { m_IKHintPositions[(int)hint] = hintPosition; }
+        public Vector3 GetIKHintPosition(AvatarIKHint hint) { return m_IKHintPositions[(int)hint]; }
+        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { m_IKHintWeights[(int)hint] = value; }
+        public float GetIKHintPositionWeight(AvatarIKHint hint) { return m_IKHintWeights[(int)hint]; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly int m_Hash;
+        private readonly float m_NormalizedTime;
+
+        public AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
+
+        public int fullPathHash { get { return m_Hash; } }
+        public int shortNameHash { get { return m_Hash; } }
+        public float normalizedTime { get { return m_NormalizedTime; } }
+        public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; set; }
+        public float weight { get; set; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+
+    public class Avatar : Object
+    {
+        public bool isHuman { get; set; }
+    }
+
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+
+    public enum AvatarIKHint { LeftKnee, RightKnee, LeftElbow, RightElbow }
+
+    public enum HumanBodyBones
+    {
+        Hips, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest,
+        Neck, Head, LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm,
+        LeftHand, RightHand, LeftToes, RightToes, LeftEye, RightEye, Jaw, LastBone = 54
+    }
+}
