@@ -23,7 +23,7 @@ namespace elbeRo.StateMachine.Actions.GoKit
             // first use do not reach the tween.
             var tween = new GoTween(this.Transform, this.Duration, this.CreateTweenConfig());
 
-            tween.addTweenProperty(new AnchorMinTweenProperty(this.endValue, this.isRelativ));
+            tween.addTweenProperty(new AnchorMaxTweenProperty(this.endValue, this.isRelativ));
 
             return tween;
         }
