@@ -79,14 +79,21 @@ namespace elbeRo.StateMachine.Parameters
 
         //----------------------------------------------------------------------
         /// <summary>
-        /// Gives every serialized parameter field of a graph object a value (as Unity's serializer
-        /// never leaves them null) and makes the object their owner.
+        /// Gives every serialized parameter (and string) field of a graph object a value, as
+        /// Unity's serializer never leaves them null, and makes the object the parameters' owner.
         /// </summary>
         public static void Bind(IGraphObject graphObject)
         {
             foreach (FieldInfo field in GetParameterFields(graphObject.GetType()))
             {
                 object value = field.GetValue(graphObject);
+                if (field.FieldType == typeof(string))
+                {
+                    if (value == null)
+                        field.SetValue(graphObject, string.Empty);
+                    continue;
+                }
+
                 if (field.FieldType.IsArray)
                 {
                     if (value == null)
@@ -139,10 +146,8 @@ namespace elbeRo.StateMachine.Parameters
                         continue;
 
                     Type fieldType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-                    if (!typeof(AbstractParameter).IsAssignableFrom(fieldType))
-                        continue;
-
-                    if (field.FieldType.IsArray || !fieldType.IsAbstract)
+                    if (field.FieldType == typeof(string) ||
+                        (typeof(AbstractParameter).IsAssignableFrom(fieldType) && (field.FieldType.IsArray || !fieldType.IsAbstract)))
                         list.Add(field);
                 }
             }

@@ -3,12 +3,12 @@ using System;
 namespace elbeRo.StateMachine.Parameters
 {
     /// <summary>
-    /// A parameter field holding a string.
+    /// A parameter field holding a string; a new one holds the empty string.
     /// </summary>
     [Serializable]
     public class StringParameter : AbstractParameter<string>
     {
-        public StringParameter()
+        public StringParameter() : base(string.Empty)
         {
         }
 
