@@ -116,8 +116,8 @@ namespace elbeRo.StateMachine
         //======================================================================
         public void OnEnter()
         {
-            for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnStateEnter();
+            foreach (SerializedAction action in Actions())
+                action.OnStateEnter();
 
             foreach (ITransition transition in StateTransitions())
                 transition.OnStateEntered();
@@ -125,8 +125,8 @@ namespace elbeRo.StateMachine
 
         public void OnExit()
         {
-            for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnStateExit();
+            foreach (SerializedAction action in Actions())
+                action.OnStateExit();
 
             foreach (ITransition transition in StateTransitions())
                 transition.OnStateExit();
@@ -134,8 +134,8 @@ namespace elbeRo.StateMachine
 
         public void OnUpdate()
         {
-            for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnStateUpdated();
+            foreach (SerializedAction action in Actions())
+                action.OnStateUpdated();
 
             foreach (ITransition transition in StateTransitions())
                 transition.OnStateUpdated();
@@ -143,20 +143,29 @@ namespace elbeRo.StateMachine
 
         public void OnFixedUpdate()
         {
-            for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnStateFixedUpdated();
+            foreach (SerializedAction action in Actions())
+                action.OnStateFixedUpdated();
         }
 
         public void OnLateUpdate()
         {
-            for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnStateLateUpdated();
+            foreach (SerializedAction action in Actions())
+                action.OnStateLateUpdated();
         }
 
         public void OnAnimatorIK(int layer)
         {
+            foreach (SerializedAction action in Actions())
+                action.OnAnimatorIK(layer);
+        }
+
+        private IEnumerable<SerializedAction> Actions()
+        {
             for (int i = 0; i < actions.Count; ++i)
-                actions[i].OnAnimatorIK(layer);
+            {
+                if (actions[i] != null)
+                    yield return actions[i];
+            }
         }
 
         private IEnumerable<ITransition> StateTransitions()

@@ -177,19 +177,28 @@ namespace elbeRo.StateMachine
         public void OnStateEntered()
         {
             for (int i = 0; i < conditions.Count; ++i)
-                conditions[i].OnStateEntered();
+            {
+                if (conditions[i] != null)
+                    conditions[i].OnStateEntered();
+            }
         }
 
         public void OnStateExit()
         {
             for (int i = 0; i < conditions.Count; ++i)
-                conditions[i].OnStateExit();
+            {
+                if (conditions[i] != null)
+                    conditions[i].OnStateExit();
+            }
         }
 
         public void OnStateUpdated()
         {
             for (int i = 0; i < conditions.Count; ++i)
-                conditions[i].OnStateUpdated();
+            {
+                if (conditions[i] != null)
+                    conditions[i].OnStateUpdated();
+            }
         }
     }
 }
