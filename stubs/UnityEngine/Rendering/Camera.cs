@@ -20,9 +20,9 @@ namespace UnityEngine
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
-        /// <summary>The size of the target in pixels (the screen the host pretends to have).</summary>
-        public int pixelWidth { get; set; } = 1280;
-        public int pixelHeight { get; set; } = 720;
+        /// <summary>The size of the target in pixels: the screen's.</summary>
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
         public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
         /// <summary>Half the height of the view at distance z in front of the camera.</summary>
