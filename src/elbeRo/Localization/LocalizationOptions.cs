@@ -1,12 +1,9 @@
-using System;
-
 namespace elbeRo.Localization
 {
     /// <summary>
-    /// The settings of a localization database (ILocalizationDatabase.Options). Nothing in the
-    /// game reads any of them.
+    /// The options of a localization database (ILocalizationDatabase.Options). Nothing reads any
+    /// option yet.
     /// </summary>
-    [Serializable]
     public class LocalizationOptions
     {
     }

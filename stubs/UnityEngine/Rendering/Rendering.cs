@@ -1,12 +1,6 @@
-// Stand-in for Unity's cameras, textures, sprites, shaders and materials: plain state, nothing is drawn.
+// Stand-in for Unity's textures, sprites, shaders and materials: plain state, nothing is drawn.
 namespace UnityEngine
 {
-    public class Camera : Behaviour
-    {
-        /// <summary>The layers the camera sees, one bit per layer (all by default).</summary>
-        public int cullingMask { get; set; } = -1;
-    }
-
     public class Texture : Object
     {
         public virtual int width { get; set; }
