@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Rigidbody: plain body state (velocities, mass, flags); forces change the velocities at once, nothing integrates them yet.
+// Stand-in for UnityEngine.Rigidbody: body state, and the forces added since the last fixed step, which Physics.Simulate integrates
+// with gravity, drag and the velocities (no collision response).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,14 +28,19 @@ namespace UnityEngine
         [SerializeField] private RigidbodyInterpolation m_Interpolation;
         [SerializeField] private CollisionDetectionMode m_CollisionDetectionMode;
         private bool m_Sleeping;
+        private Vector3 m_Velocity, m_AngularVelocity;
+        // Velocity changes from forces added since the last step; applied by the next one, as in Unity.
+        private Vector3 m_PendingVelocity, m_PendingAngular;
 
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
+        public Rigidbody() { Physics.Register(); }
+
+        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_Sleeping = false; } }
+        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; m_Sleeping = false; } }
         public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(value, 1e-7f); } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; if (!value) m_Sleeping = false; } }
         public RigidbodyConstraints constraints { get { return m_Constraints; } set { m_Constraints = value; } }
         public bool freezeRotation
         {
@@ -61,6 +67,31 @@ namespace UnityEngine
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
+        /// <summary>
+        /// One fixed step: the added forces and gravity change the velocities, drag slows them
+        /// (v / (1 + drag dt)), frozen axes are zeroed, then the body moves and turns by them.
+        /// Kinematic and sleeping bodies stay where they are put.
+        /// </summary>
+        internal void Integrate(float dt)
+        {
+            Vector3 dv = m_PendingVelocity, dw = m_PendingAngular;
+            m_PendingVelocity = m_PendingAngular = Vector3.zero;
+            if (m_IsKinematic || m_Sleeping) return;
+            Vector3 v = (m_Velocity + dv + (m_UseGravity ? Physics.gravity * dt : Vector3.zero)) / (1f + m_Drag * dt);
+            Vector3 w = Vector3.ClampMagnitude((m_AngularVelocity + dw) / (1f + m_AngularDrag * dt), maxAngularVelocity);
+            m_Velocity = Freeze(v, (int)m_Constraints >> 1);
+            m_AngularVelocity = Freeze(w, (int)m_Constraints >> 4);
+            transform.position += m_Velocity * dt;
+            float angle = m_AngularVelocity.magnitude * dt * Mathf.Rad2Deg;
+            if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, m_AngularVelocity.normalized) * transform.rotation;
+        }
+
+        /// <summary>Zeroes the world axes whose bit (x = 1, y = 2, z = 4) is set.</summary>
+        private static Vector3 Freeze(Vector3 v, int axes)
+        {
+            return new Vector3((axes & 1) != 0 ? 0f : v.x, (axes & 2) != 0 ? 0f : v.y, (axes & 4) != 0 ? 0f : v.z);
+        }
+
         /// <summary>The velocity change a force gives in one fixed step, by mode.</summary>
         private Vector3 Change(Vector3 force, ForceMode mode, float massOrInertia)
         {
@@ -76,7 +107,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (m_IsKinematic) return;
-            velocity += Change(force, mode, m_Mass);
+            m_PendingVelocity += Change(force, mode, m_Mass);
             m_Sleeping = false;
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
@@ -84,7 +115,7 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (m_IsKinematic) return;
-            angularVelocity = Vector3.ClampMagnitude(angularVelocity + Change(torque, mode, m_Mass), maxAngularVelocity);
+            m_PendingAngular += Change(torque, mode, m_Mass);
             m_Sleeping = false;
         }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }

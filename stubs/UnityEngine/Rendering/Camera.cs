@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Camera: projection settings and the conversions between world, viewport and screen points (perspective or orthographic, looking along its forward axis).
 namespace UnityEngine
 {
+    public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+
     public class Camera : Behaviour
     {
         [SerializeField] private float m_FieldOfView = 60f;
@@ -11,6 +13,18 @@ namespace UnityEngine
         [SerializeField] private float m_Depth;
         [SerializeField] private int m_CullingMask = -1;
         [SerializeField] private int m_EventMask = -1;
+        [SerializeField] private TransparencySortMode m_TransparencySortMode;
+
+        /// <summary>The first enabled camera of an active object tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera camera in FindObjectsOfType<Camera>())
+                    if (camera.enabled && camera.CompareTag("MainCamera")) return camera;
+                return null;
+            }
+        }
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
@@ -20,9 +34,11 @@ namespace UnityEngine
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
+        public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
         /// <summary>The size of the target in pixels: the screen's.</summary>
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
+        public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
         public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
         /// <summary>Half the height of the view at distance z in front of the camera.</summary>
