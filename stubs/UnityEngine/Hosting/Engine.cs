@@ -143,6 +143,7 @@ namespace UnityEngine.Hosting
             PlayerPrefs.Reload();
             Time.Reset();
             Input.Reset();
+            HostGUI.Reset();
             Application.ResetState();
             SceneManager.ResetEvents();
         }
@@ -187,6 +188,9 @@ namespace UnityEngine.Hosting
             RunInvokes();
             RunCoroutines(null);
             ForEachRunning("LateUpdate");
+            HostGUI.BeginPass();
+            ForEachRunning("OnGUI");
+            HostGUI.EndPass();
             if (GUIPhase != null) GUIPhase();
             s_InEndOfFrame = true;
             RunCoroutines(typeof(WaitForEndOfFrame));

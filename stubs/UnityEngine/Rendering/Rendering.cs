@@ -9,11 +9,22 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        private Color[] m_Pixels;
+
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
         }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (m_Pixels == null) m_Pixels = new Color[width * height];
+            if (x >= 0 && x < width && y >= 0 && y < height) m_Pixels[y * width + x] = color;
+        }
+
+        /// <summary>Uploads set pixels to the graphics card; there is none here.</summary>
+        public void Apply() { }
     }
 
     public sealed class Sprite : Object
