@@ -1,10 +1,101 @@
-// Stand-in for Unity's cameras, textures, sprites, shaders and materials: plain state, nothing is drawn.
+// Stand-in for Unity's cameras, renderers, textures, sprites, shaders and materials: plain state, nothing is drawn.
 namespace UnityEngine
 {
+    /// <summary>
+    /// Projection settings and the conversions between world, viewport and screen points
+    /// (perspective or orthographic, looking along its forward axis).
+    /// </summary>
     public class Camera : Behaviour
     {
+        [SerializeField] private float m_FieldOfView = 60f;
+        [SerializeField] private float m_NearClipPlane = 0.3f;
+        [SerializeField] private float m_FarClipPlane = 1000f;
+        [SerializeField] private bool m_Orthographic;
+        [SerializeField] private float m_OrthographicSize = 5f;
+        [SerializeField] private float m_Depth;
+        [SerializeField] private int m_CullingMask = -1;
+        [SerializeField] private int m_EventMask = -1;
+        [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+
+        /// <summary>The first enabled camera tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (Camera cam in FindObjectsOfType<Camera>())
+                    if (cam.enabled && cam.CompareTag("MainCamera")) return cam;
+                return null;
+            }
+        }
+
+        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
+        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+        public float depth { get { return m_Depth; } set { m_Depth = value; } }
         /// <summary>The layers the camera sees, one bit per layer (all by default).</summary>
-        public int cullingMask { get; set; } = -1;
+        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
+        public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
+        /// <summary>The size of the target in pixels (the screen the host pretends to have).</summary>
+        public int pixelWidth { get; set; } = 1280;
+        public int pixelHeight { get; set; } = 720;
+        public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
+
+        /// <summary>The part of the screen drawn to, in viewport units.</summary>
+        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+
+        /// <summary>The part of the screen drawn to, in pixels.</summary>
+        public Rect pixelRect
+        {
+            get { return new Rect(m_Rect.x * pixelWidth, m_Rect.y * pixelHeight, m_Rect.width * pixelWidth, m_Rect.height * pixelHeight); }
+        }
+
+        /// <summary>Half the height of the view at distance z in front of the camera.</summary>
+        private float HalfHeight(float z)
+        {
+            return m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = transform.InverseTransformPoint(position);
+            float h = HalfHeight(local.z);
+            if (h == 0f) return new Vector3(0.5f, 0.5f, local.z);
+            return new Vector3(0.5f + local.x / (2f * h * aspect), 0.5f + local.y / (2f * h), local.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float h = HalfHeight(position.z);
+            return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z));
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+
+        /// <summary>The ray from the near plane through the viewport point.</summary>
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
+            return new Ray(near, m_Orthographic ? transform.forward : near - transform.position);
+        }
+        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+    }
+
+    /// <summary>A mesh: here only its vertex count and second uv set.</summary>
+    public sealed class Mesh : Object
+    {
+        public int vertexCount { get; set; }
+        public Vector2[] uv2 { get; set; }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class Texture : Object
@@ -44,5 +135,19 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; name = source.name; }
 
         public Shader shader { get; set; }
+    }
+
+    /// <summary>What draws an object: here its world bounds (set by whoever knows them) and its sorting.</summary>
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private string m_SortingLayerName = "Default";
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private Bounds m_Bounds;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
+        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
     }
 }

@@ -1,4 +1,3 @@
-using elbeRo.DataStructures.GameGeometry;
 using UnityEngine;
 
 namespace elbeRo.Legacy.NGUIExtensions.UI.Stretching
