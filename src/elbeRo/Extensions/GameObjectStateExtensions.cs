@@ -11,17 +11,5 @@ namespace elbeRo.Extensions
         {
             return gameObject && gameObject.activeInHierarchy;
         }
-
-        /// <summary>
-        /// Sets the saturation of every UISaturation on the object and below it, inactive ones
-        /// included: 1 full colour, 0 grey.
-        /// </summary>
-        public static void SetSaturation(this GameObject gameObject, float saturation)
-        {
-            foreach (var item in gameObject.GetComponentsInChildren<UISaturation>(true))
-            {
-                item.Saturation = saturation;
-            }
-        }
     }
 }
