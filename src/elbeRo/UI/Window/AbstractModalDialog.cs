@@ -167,7 +167,8 @@ namespace elbeRo.UI.Window
             IsPending = true;
             MenuManager.DialogHiding(this);
 
-            if (hiddenMenu)
+            // Unless it was deactivated meanwhile.
+            if (hiddenMenu && hiddenMenu.IsHidden)
             {
                 hiddenMenu.Show();
             }
