@@ -157,7 +157,7 @@ namespace CYVATRA.UI.Menu
 				NGUITools.SetActive(buttonWide, !isNormalResolution);
 		}
 		
-		protected override void HandleNavigateBack(Menu previousMenu)
+		protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
 		{
 			backButton.SendMessage("OnClick");
 		}

@@ -91,7 +91,7 @@ namespace CYVATRA.UI.Menu
 			AudioManager.SetVolume( AudioManager.sfxCategoryId, soundVolumeSlider.value );
 		}
 		
-		protected override void HandleNavigateBack(Menu previousMenu)
+		protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
 		{
 			backButton.SendMessage("OnClick");
 		}

@@ -10,7 +10,7 @@ namespace CYVATRA.UI.Menu
         /// <summary>
         /// Back navigation is ignored while this menu is shown.
         /// </summary>
-        protected override void HandleNavigateBack(Menu previousMenu)
+        protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
         {
             //nothing
         }

@@ -73,7 +73,7 @@ namespace CYVATRA.UI.Menu
 
         #endregion
 
-        protected override void HandleNavigateBack(Menu previousMenu)
+        protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
         {
             // Back navigation behaves exactly like the on-screen back button.
             backButton.SendMessage("OnClick");
