@@ -63,6 +63,9 @@ namespace Tests
                 var cam = SceneSetup.Create<Camera>("UICamera", root.transform);
                 cam.gameObject.AddComponent<UICamera>();
                 manager = SceneSetup.Create<MenuManager>("MenuManager", root.transform);
+                var atlas = SceneSetup.Create<UIAtlas>("Atlas", root.transform);
+                atlas.texture = new Texture2D(256, 128);
+                atlas.spriteList.Add(new UISpriteData { name = "sparkle", width = 256, height = 128 });
                 foreach (string name in names)
                 {
                     var menu = SceneSetup.Create<UIMDSMenu>(name, manager.transform);
@@ -71,7 +74,11 @@ namespace Tests
                     SceneSetup.Create<UILabel>(name + "Title", menu.transform).text = name + " title";
                     var button = SceneSetup.Create<BoxCollider>(name + "Button", menu.transform);
                     button.gameObject.AddComponent<UIButtonPressTweenScale>();
-                    SceneSetup.Create<UIAnimatedSprite>(name + "Sparkle", menu.transform);
+                    var sparkle = SceneSetup.Create<UIAnimatedSprite>(name + "Sparkle", menu.transform);
+                    sparkle.atlas = atlas;
+                    sparkle.spriteName = "sparkle";
+                    sparkle.width = 4;
+                    sparkle.height = 2;
                     menu.gameObject.SetActive(false);
                 }
             }
@@ -160,7 +167,7 @@ namespace Tests
 
             Assert.Equal(new[] { "->MainMenu", "MainMenu>Options", "Options>MainMenu", "MainMenu>Shop", "Shop>MainMenu", "MainMenu>Options", "Options>MainMenu" }, switches);
             Assert.True(shop.IsDeactivated);
-            Assert.Empty(Errors);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         [Fact]
@@ -225,7 +232,7 @@ namespace Tests
             PressBack();
             Settle();
             Assert.Equal("MainMenu", manager.CurrentMenu.name);
-            Assert.Empty(Errors);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         [Fact]
@@ -253,7 +260,7 @@ namespace Tests
                 Localizer.CurrentLanguage = "English";
             }
             Assert.Equal("Day 3", label.text);
-            Assert.Empty(Errors);
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         [Fact]
