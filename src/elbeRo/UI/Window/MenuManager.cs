@@ -10,25 +10,19 @@ namespace elbeRo.UI.Window
 {
     /// <summary>
     /// Switches the menus: one is the current menu, the ones it was opened over are kept in a
-    /// history in order (with what happened to each: still active, hidden or deactivated), so
-    /// NavigateBack can bring the previous one back. Menus are found by their object's name, below
+    /// history in order (each still active, hidden or deactivated), so NavigateBack can bring the
+    /// previous one back. Menus are found by their object's name, below
     /// the manager or in any loaded scene, active or not. Every change of the current menu sends
     /// a MenuSwitchEvent. Dialogs register themselves so the back key can leave the menus alone
     /// while one is open.
     /// </summary>
     public class MenuManager : MonoBehaviourSingleton<MenuManager>
     {
-        private struct HistoryEntry
-        {
-            public Menu Menu;
-            public MenuDeactivationType Type;
-        }
-
         private static readonly List<IModalDialog> s_dialogs = new List<IModalDialog>();
         private static int s_dialogHideFrame = -1;
 
         private readonly List<Menu> menus = new List<Menu>();
-        private readonly List<HistoryEntry> history = new List<HistoryEntry>();
+        private readonly List<Menu> history = new List<Menu>();
         private Menu currentMenu;
 
         public Menu CurrentMenu
@@ -94,6 +88,7 @@ namespace elbeRo.UI.Window
         protected override void OnAwake()
         {
             base.OnAwake();
+            s_dialogHideFrame = -1;
             FindMenus();
         }
 
@@ -116,12 +111,12 @@ namespace elbeRo.UI.Window
         /// </summary>
         public Menu GetPreviousMenu(Menu menu)
         {
-            int index = menu == currentMenu ? history.Count : history.FindIndex(e => e.Menu == menu);
+            int index = menu == currentMenu ? history.Count : history.IndexOf(menu);
             for (int i = index - 1; i >= 0; i--)
             {
-                if (history[i].Menu)
+                if (history[i])
                 {
-                    return history[i].Menu;
+                    return history[i];
                 }
             }
             return null;
@@ -213,7 +208,7 @@ namespace elbeRo.UI.Window
                 return;
             }
 
-            TruncateHistory(history.FindLastIndex(e => e.Menu == previous));
+            TruncateHistory(history.LastIndexOf(previous));
             SetCurrent(previous);
 
             Action done = Join(2, onComplete);
@@ -242,7 +237,7 @@ namespace elbeRo.UI.Window
             Menu previous = currentMenu;
             if (menu != previous)
             {
-                int index = history.FindIndex(e => e.Menu == menu);
+                int index = history.IndexOf(menu);
                 if (index >= 0)
                 {
                     // Going back to a menu of the history: whatever was opened after it goes.
@@ -251,7 +246,7 @@ namespace elbeRo.UI.Window
                 }
                 else if (previous)
                 {
-                    history.Add(new HistoryEntry { Menu = previous, Type = deactivationType });
+                    history.Add(previous);
                 }
 
                 SetCurrent(menu);
@@ -323,7 +318,7 @@ namespace elbeRo.UI.Window
                 Menu previous = GetPreviousMenu(menu);
                 if (previous)
                 {
-                    TruncateHistory(history.FindLastIndex(e => e.Menu == previous));
+                    TruncateHistory(history.LastIndexOf(previous));
                 }
                 else
                 {
@@ -333,7 +328,7 @@ namespace elbeRo.UI.Window
             }
             else
             {
-                history.RemoveAll(e => e.Menu == menu);
+                history.RemoveAll(m => m == menu);
             }
         }
 
@@ -345,7 +340,7 @@ namespace elbeRo.UI.Window
         {
             for (int i = history.Count - 1; i > index; i--)
             {
-                Menu menu = history[i].Menu;
+                Menu menu = history[i];
                 if (menu && menu.IsActivatedOrActivating)
                 {
                     menu.Deactivate();
