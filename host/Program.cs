@@ -53,6 +53,11 @@ namespace Host
             switch (verb)
             {
                 case "tap":
+                    if (HostGUI.Shows(rest))
+                    {
+                        HostGUI.Tap(rest);
+                        break;
+                    }
                     GameObject target = Find(rest);
                     if (target == null || !UICamera.Tap(target))
                     {
@@ -70,6 +75,7 @@ namespace Host
                     HostInput.PressKey(key);
                     break;
                 case "type":
+                    HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
                 case "frames":
@@ -115,7 +121,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the text of the visible labels.
+    /// What the screen shows: the text of the visible labels, and the rows an OnGUI window drew.
     /// </summary>
     public static class Screens
     {
@@ -126,6 +132,7 @@ namespace Host
             foreach (UILabel label in UILabel.GetVisibleLabels())
                 if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text.Replace("\n", " "));
             sb.Append("[screen] ").Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             return sb.ToString();
         }
 
