@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Camera: projection settings and the conversions between world, viewport and screen points (perspective or orthographic, looking along its forward axis).
 namespace UnityEngine
 {
+    public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+
     public class Camera : Behaviour
     {
         [SerializeField] private float m_FieldOfView = 60f;
@@ -11,15 +13,16 @@ namespace UnityEngine
         [SerializeField] private float m_Depth;
         [SerializeField] private int m_CullingMask = -1;
         [SerializeField] private int m_EventMask = -1;
+        [SerializeField] private TransparencySortMode m_TransparencySortMode;
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
-        /// <summary>The first enabled camera tagged "MainCamera".</summary>
+        /// <summary>The first enabled camera of an active object tagged "MainCamera".</summary>
         public static Camera main
         {
             get
             {
-                foreach (Camera cam in FindObjectsOfType<Camera>())
-                    if (cam.enabled && cam.CompareTag("MainCamera")) return cam;
+                foreach (Camera camera in FindObjectsOfType<Camera>())
+                    if (camera.enabled && camera.CompareTag("MainCamera")) return camera;
                 return null;
             }
         }
@@ -32,19 +35,15 @@ namespace UnityEngine
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
+        public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
         /// <summary>The size of the target in pixels: the screen's.</summary>
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
+        public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
         public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
         /// <summary>The part of the screen drawn to, in viewport units.</summary>
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-
-        /// <summary>The part of the screen drawn to, in pixels.</summary>
-        public Rect pixelRect
-        {
-            get { return new Rect(m_Rect.x * pixelWidth, m_Rect.y * pixelHeight, m_Rect.width * pixelWidth, m_Rect.height * pixelHeight); }
-        }
 
         /// <summary>Half the height of the view at distance z in front of the camera.</summary>
         private float HalfHeight(float z)
