@@ -17,7 +17,7 @@ namespace elbeRo.UI.Transition
         /// Seconds the transition takes.
         /// </summary>
         [SerializeField]
-        protected float time = 0.3f;
+        protected float time = 0.15f;
 
         /// <summary>
         /// Seconds to wait before coming in. Going out starts at once.
