@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using elbeRo.UI.Window;
 using Host.Scenes;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -121,7 +122,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the text of the visible labels, and the rows an OnGUI window drew.
+    /// What the screen shows: the active menu, the text of the visible labels, and the rows an OnGUI window drew.
     /// </summary>
     public static class Screens
     {
@@ -131,7 +132,9 @@ namespace Host
             var texts = new List<string>();
             foreach (UILabel label in UILabel.GetVisibleLabels())
                 if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text.Replace("\n", " "));
-            sb.Append("[screen] ").Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            MenuManager menus = MenuManager.Instance;
+            sb.Append("[screen] ").Append(menus && menus.CurrentMenu ? menus.CurrentMenu.name : "(no menu)").Append(": ");
+            sb.Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             return sb.ToString();
         }

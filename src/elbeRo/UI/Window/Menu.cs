@@ -232,6 +232,22 @@ namespace elbeRo.UI.Window
         }
 
         /// <summary>
+        /// Runs the menu's transitions in without changing its state.
+        /// </summary>
+        public void TweenIn(Action onComplete = null)
+        {
+            TransitionContainerExtensions.TweenIn(this, onComplete);
+        }
+
+        /// <summary>
+        /// Runs the menu's transitions out without changing its state.
+        /// </summary>
+        public void TweenOut(Action onComplete = null)
+        {
+            TransitionContainerExtensions.TweenOut(this, onComplete);
+        }
+
+        /// <summary>
         /// Switches the colliders of the menu's buttons on or off.
         /// </summary>
         public virtual void SetInteractable(bool interactable)
