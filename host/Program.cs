@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using elbeRo.UI.Window;
 using Host.Scenes;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -53,6 +54,11 @@ namespace Host
             switch (verb)
             {
                 case "tap":
+                    if (HostGUI.Shows(rest))
+                    {
+                        HostGUI.Tap(rest);
+                        break;
+                    }
                     GameObject target = Find(rest);
                     if (target == null || !UICamera.Tap(target))
                     {
@@ -70,6 +76,7 @@ namespace Host
                     HostInput.PressKey(key);
                     break;
                 case "type":
+                    HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
                 case "frames":
@@ -115,7 +122,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the text of the visible labels.
+    /// What the screen shows: the active menu, the text of the visible labels, and the rows an OnGUI window drew.
     /// </summary>
     public static class Screens
     {
@@ -125,7 +132,10 @@ namespace Host
             var texts = new List<string>();
             foreach (UILabel label in UILabel.GetVisibleLabels())
                 if (!string.IsNullOrEmpty(label.text)) texts.Add(label.text.Replace("\n", " "));
-            sb.Append("[screen] ").Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            MenuManager menus = MenuManager.Instance;
+            sb.Append("[screen] ").Append(menus && menus.CurrentMenu ? menus.CurrentMenu.name : "(no menu)").Append(": ");
+            sb.Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             return sb.ToString();
         }
 

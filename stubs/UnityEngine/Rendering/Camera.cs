@@ -14,6 +14,7 @@ namespace UnityEngine
         [SerializeField] private int m_CullingMask = -1;
         [SerializeField] private int m_EventMask = -1;
         [SerializeField] private TransparencySortMode m_TransparencySortMode;
+        [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
 
         /// <summary>The first enabled camera of an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -40,6 +41,9 @@ namespace UnityEngine
         public int pixelHeight { get { return Screen.height; } }
         public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
         public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
+
+        /// <summary>The part of the screen drawn to, in viewport units.</summary>
+        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
         /// <summary>Half the height of the view at distance z in front of the camera.</summary>
         private float HalfHeight(float z)
