@@ -9,6 +9,9 @@ namespace UnityEngine
         [SerializeField] private bool m_PlayOnAwake = true;
         [SerializeField] private float m_Duration = 5f;
         [SerializeField] private float m_StartLifetime = 5f;
+        [SerializeField] private float m_RateOverDistanceMultiplier = 1f;
+        [SerializeField] private float m_StartSizeMultiplier = 1f;
+        [SerializeField] private ParticleSystemScalingMode m_ScalingMode = ParticleSystemScalingMode.Local;
         private bool m_Playing;
         private bool m_Paused;
         private float m_Time;
@@ -31,6 +34,10 @@ namespace UnityEngine
         public float duration { get { return m_Duration; } }
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
+        public MainModule main { get { return new MainModule(this); } }
+
+        /// <summary>The emission rate over time (the old single property).</summary>
+        public float emissionRate { get { return m_EmissionRate; } set { m_EmissionRate = value; } }
 
         public struct MinMaxCurve
         {
@@ -49,6 +56,17 @@ namespace UnityEngine
 
             public bool enabled { get { return m_System.m_EnableEmission; } set { m_System.m_EnableEmission = value; } }
             public MinMaxCurve rate { get { return new MinMaxCurve(m_System.m_EmissionRate); } set { m_System.m_EmissionRate = value.constant; } }
+            public float rateOverDistanceMultiplier { get { return m_System.m_RateOverDistanceMultiplier; } set { m_System.m_RateOverDistanceMultiplier = value; } }
+        }
+
+        public struct MainModule
+        {
+            private readonly ParticleSystem m_System;
+
+            internal MainModule(ParticleSystem system) { m_System = system; }
+
+            public ParticleSystemScalingMode scalingMode { get { return m_System.m_ScalingMode; } set { m_System.m_ScalingMode = value; } }
+            public float startSizeMultiplier { get { return m_System.m_StartSizeMultiplier; } set { m_System.m_StartSizeMultiplier = value; } }
         }
 
         private void Each(bool withChildren, System.Action<ParticleSystem> action)
@@ -87,6 +105,8 @@ namespace UnityEngine
                 ps.m_Paused = false;
             });
         }
+        /// <summary>Gives out count particles at once: the system has particles for startLifetime from now.</summary>
+        public void Emit(int count) { if (count > 0) m_EmittedUntil = Mathf.Max(EmittedUntil, Time.time); }
         /// <summary>Removes the particles that are out; an emitting system keeps giving out new ones.</summary>
         public void Clear(bool withChildren = true) { Each(withChildren, ps => ps.m_EmittedUntil = float.NegativeInfinity); }
         /// <summary>Moves time on (from zero with restart) and leaves the system paused there, as Unity does.</summary>
@@ -102,5 +122,12 @@ namespace UnityEngine
             Each(withChildren, ps => alive |= ps.isEmitting || ps.m_Paused || Time.time < ps.EmittedUntil + ps.m_StartLifetime);
             return alive;
         }
+    }
+
+    public enum ParticleSystemScalingMode
+    {
+        Hierarchy = 0,
+        Local = 1,
+        Shape = 2
     }
 }

@@ -81,4 +81,24 @@ namespace UnityEngine
         public Mesh sharedMesh { get; set; }
         public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    /// <summary>A line through points; it keeps them and grows when a later point is set.</summary>
+    public class LineRenderer : Renderer
+    {
+        [SerializeField] private System.Collections.Generic.List<Vector3> m_Positions = new System.Collections.Generic.List<Vector3> { Vector3.zero, Vector3.zero };
+
+        public int positionCount { get { return m_Positions.Count; } }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
+            m_Positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index) { return m_Positions[index]; }
+    }
 }

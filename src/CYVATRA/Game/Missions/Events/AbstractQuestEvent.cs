@@ -6,7 +6,7 @@ namespace CYVATRA.Game.Missions.Events
     /// <summary>
     /// Base class for a game event that is intendet to interact with the <see cref="CYVATRA.Info.MissionManager"/>.
     /// </summary>
-    public abstract class AbstractQuestEvent : GameEvent
+    public abstract class AbstractQuestEvent : CYVATRA.Events.GameEvent
     {
         /// <summary>
         /// Gets or sets the quest associated with this event.
