@@ -54,5 +54,21 @@ namespace elbeRo.Extensions
             }
             return text;
         }
+
+        /// <summary>
+        /// Ordinal comparison that ignores case; false when either string is null.
+        /// </summary>
+        public static bool EqualsIgnoreCase(this string text, string other)
+        {
+            return text != null && other != null && string.Equals(text, other, System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Whether the text holds the value, ignoring case; false when either is null.
+        /// </summary>
+        public static bool ContainsIgnoreCase(this string text, string value)
+        {
+            return text != null && value != null && text.IndexOf(value, System.StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }
