@@ -166,7 +166,7 @@ public sealed class GMGTrickset : Trickset
         // keeps returning false.
         if (++lastIndex < gestures.Length && board)
         {
-            board.SpawnGesture(gestures[lastIndex], HandleGestureSpawnComplete);
+            board.SpawnGesture(gestures[lastIndex], HandleGestureSpawnComplete,null);
 
             return true;
         }

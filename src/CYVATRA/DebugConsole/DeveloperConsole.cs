@@ -389,14 +389,14 @@ namespace CYVATRA.DebugConsole
           // Add 1'000'000 Credits.
           if(GUILayout.Button("Add 1000000 Credits", largeButton))
           {
-            LocalPlayer.AddCredits(1000000, MoneyType.Coin);
+            LocalPlayer.AddCredits(1000000, MoneyType.Coin,null,null);
           }
 
           // Reset Credits.
           if(GUILayout.Button("Reset Credits", largeButton))
           {
             // Removes the current coin count, leaving zero.
-            LocalPlayer.RemoveCredits(LocalPlayer.GetCredits(MoneyType.Coin), MoneyType.Coin);
+            LocalPlayer.RemoveCredits(LocalPlayer.GetCredits(MoneyType.Coin), MoneyType.Coin,null,null,null);
           }
 
           // Remove 1'000'000 Credits.
@@ -404,7 +404,7 @@ namespace CYVATRA.DebugConsole
           {
             // The clamp never removes more than is held. With 250000 coins, exactly 250000 are
             // removed.
-            LocalPlayer.RemoveCredits(Mathf.Clamp(1000000, 0, LocalPlayer.GetCredits(MoneyType.Coin)), MoneyType.Coin);
+            LocalPlayer.RemoveCredits(Mathf.Clamp(1000000, 0, LocalPlayer.GetCredits(MoneyType.Coin)), MoneyType.Coin,null,null,null);
           }
         }
 

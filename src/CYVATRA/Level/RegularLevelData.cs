@@ -175,11 +175,11 @@ namespace CYVATRA.Level
 				// Bonus worlds and regular worlds read different remote config keys.
 				if (World.IsBonusWorld)
 				{
-					audienceTimeBonusStr = Singleton.MonoBehaviourSingleton<DaltavikCYVATRA>.Instance.GetConfig("cooldown_bonus_" + (World.WorldId - 89));
+					audienceTimeBonusStr = Singleton.MonoBehaviourSingleton<SpilCYVATRA>.Instance.GetConfig("cooldown_bonus_" + (World.WorldId - 89));
 				}
 				else
 				{
-					audienceTimeBonusStr = Singleton.MonoBehaviourSingleton<DaltavikCYVATRA>.Instance.GetConfig("cooldown_world_" + World.WorldId);
+					audienceTimeBonusStr = Singleton.MonoBehaviourSingleton<SpilCYVATRA>.Instance.GetConfig("cooldown_world_" + World.WorldId);
 				}
 
 				// A missing or empty config value falls back to the serialized default, which is

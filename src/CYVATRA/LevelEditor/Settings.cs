@@ -621,7 +621,7 @@ namespace CYVATRA.LevelEditor
                 LevelWorld world = WorldDatabase.GetWorld(worldId) as LevelWorld;
                 if (world != null)
                 {
-                    var type = showTypeId == 1 ? ShowType.NormalShow : ShowType.EventShow;
+                    var type = showTypeId == 1 ? ShowType.RegularShow : ShowType.EventShow;
                     var arenaSettings = world.GetArenaByType(type);
                     customLevel.FillData(type, arenaSettings.arenaPrefab, simpleTricksetList, arenaSettings.music);
                     customLevel.IsOwnedByPlayer = level.Creator == SystemInfo.deviceUniqueIdentifier;

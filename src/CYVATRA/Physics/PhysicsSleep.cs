@@ -25,12 +25,12 @@ namespace CYVATRA.Physics
 		{
 			base.OnEnable();
 			cachedRigidbody = GetComponent<Rigidbody>();
-			AbstractSingleton<EventSystem>.Instance.AddListener<Events.GamePauseEvent>(HandleGamePauseEvent);
+			AbstractSingleton<EventSystem>.Instance.AddListener<elbeRo.EventSystems.Events.GamePauseEvent>(HandleGamePauseEvent);
 		}
 
 		protected void OnDisable()
 		{
-			AbstractSingleton<EventSystem>.Instance.RemoveListener<Events.GamePauseEvent>(HandleGamePauseEvent);
+			AbstractSingleton<EventSystem>.Instance.RemoveListener<elbeRo.EventSystems.Events.GamePauseEvent>(HandleGamePauseEvent);
 		}
 
 		protected void FixedUpdate()
@@ -43,7 +43,7 @@ namespace CYVATRA.Physics
 			}
 		}
 
-		private void HandleGamePauseEvent(Events.GamePauseEvent ev)
+		private void HandleGamePauseEvent(elbeRo.EventSystems.Events.GamePauseEvent ev)
 		{
 			PauseRigidbody(ev.Paused);
 		}

@@ -42,8 +42,8 @@ namespace CYVATRA.PowerUp
         /// Free-use keys exist only for DoubleJump and Parachute. For any other Id, the dictionary
         /// indexer in FreeUsesActivated throws KeyNotFoundException.
         /// </summary>
-        private Dictionary<PowerUpBase.PowerUpType, string> freeUseTimestampKeys = new Dictionary<PowerUpBase.PowerUpType, string>() { { PowerUpBase.PowerUpType.DoubleJump, "powerup.doublejump.freeuse.timestamp" }, { PowerUpBase.PowerUpType.Parachute, "powerup.parachute.freeuse.timestamp" } };
-        private Dictionary<PowerUpBase.PowerUpType, string> freeUsesActivatedKeys = new Dictionary<PowerUpBase.PowerUpType, string>() { { PowerUpBase.PowerUpType.DoubleJump, "powerup.doublejump.freeuse.activated" }, { PowerUpBase.PowerUpType.Parachute, "powerup.parachute.freeuse.activated" } };
+        private Dictionary<PowerUpType, string> freeUseTimestampKeys = new Dictionary<PowerUpType, string>() { { PowerUpType.DoubleJump, "powerup.doublejump.freeuse.timestamp" }, { PowerUpType.Parachute, "powerup.parachute.freeuse.timestamp" } };
+        private Dictionary<PowerUpType, string> freeUsesActivatedKeys = new Dictionary<PowerUpType, string>() { { PowerUpType.DoubleJump, "powerup.doublejump.freeuse.activated" }, { PowerUpType.Parachute, "powerup.parachute.freeuse.activated" } };
 
         #endregion
 

@@ -64,7 +64,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="powerUp"></param>
         /// <returns></returns>
-        public PowerUpBase GetPowerUp(PowerUpBase.PowerUpType powerUp)
+        public PowerUpBase GetPowerUp(PowerUpType powerUp)
         {
             for (int i = 0; i < powerUps.Count; i++)
             {
@@ -151,7 +151,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="id">ID of the PowerUp</param>
         /// <returns>true if enabled</returns>
-        public bool PowerUpEnabled(PowerUpBase.PowerUpType id)
+        public bool PowerUpEnabled(PowerUpType id)
         {
             // Keys are built from the enum name, so renaming a PowerUpType member loses its stored
             // enabled state. The same holds for the HasPowerUp keys.
@@ -163,7 +163,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="id">ID of the PowerUp</param>
         /// <param name="enabled"></param>
-        public void EnablePowerUp(PowerUpBase.PowerUpType id, bool enabled)
+        public void EnablePowerUp(PowerUpType id, bool enabled)
         {
             PowerUpBase powerUp = GetPowerUp(id);
             if (powerUp != null)
@@ -187,7 +187,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="id">ID of the PowerUp</param>
         /// <returns>true if bought</returns>
-        public bool OwnsPowerUp(PowerUpBase.PowerUpType id)
+        public bool OwnsPowerUp(PowerUpType id)
         {
             // Owned if either the local or the cloud copy says so; false when neither has the key.
             return CloudSave.GetBool("HasPowerUp" + id, (local, cloud) => local || cloud, false);
@@ -199,7 +199,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="id">ID of the PowerUp</param>
         /// <returns></returns>
-        public bool IsTemporarilyActive(PowerUpBase.PowerUpType id)
+        public bool IsTemporarilyActive(PowerUpType id)
         {
             PowerUpItem powerUp = GetPowerUp(id) as PowerUpItem;
             return (powerUp != null) && powerUp.TemporarilyActive;
@@ -210,7 +210,7 @@ namespace CYVATRA.PowerUp
         /// </summary>
         /// <param name="id">ID of PowerUp</param>
         /// <returns>true if bought AND enabled OR temporarily actiavted</returns>
-        public bool IsPowerUpActive(PowerUpBase.PowerUpType id)
+        public bool IsPowerUpActive(PowerUpType id)
         {
             // A free use counts as active even when the power-up is not owned.
             return (OwnsPowerUp(id) && PowerUpEnabled(id)) || IsTemporarilyActive(id);
@@ -220,7 +220,7 @@ namespace CYVATRA.PowerUp
         /// Buys a PowerUp. GetPowerUp() is called first, the according PowerUp's Buy  is called subsequently.
         /// </summary>
         /// <param name="id">ID of PowerUp</param>
-        public void BuyPowerUp(PowerUpBase.PowerUpType id)
+        public void BuyPowerUp(PowerUpType id)
         {
             PowerUpBase powerUp = GetPowerUp(id);
             // The id must be in powerUps. GetPowerUp returns null otherwise, and this call then
@@ -244,7 +244,7 @@ namespace CYVATRA.PowerUp
             }
         }
 
-        public void CheckAndUpdateAllDeals(PowerUpBase.PowerUpType powerUp)
+        public void CheckAndUpdateAllDeals(PowerUpType powerUp)
         {
             for (int i = 0; i < powerUps.Count; i++)
             {

@@ -103,7 +103,7 @@ namespace CYVATRA.Shop
 					prizeItems.Sort((AbstractPrizeItem a, AbstractPrizeItem b) => a.CoinPrice.CompareTo(b.CoinPrice));
 					// The prize type is drawn anew on every read, so two reads can disagree.
 					bool useDressItem = UnityEngine.Random.value >= GameSettings.SurpriseChestCostumePropability;
-					num = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeType.Dress : PrizeType.Item));
+					num = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeRewardType.DressUpItem : PrizeRewardType.Costume));
 				}
 				return num >= 2;
 			}

@@ -30,7 +30,7 @@ namespace CYVATRA.Social
 
         public override void FillGrid ()
 	    {
-            Grid.ClearItems(false);
+            Grid.ClearItems<UIGridItem>(false);
 
             if (!CYVATRAAchievementsManager.Instance)
             {

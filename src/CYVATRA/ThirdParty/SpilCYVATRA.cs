@@ -277,10 +277,10 @@ namespace CYVATRA.ThirdParty
         /// </summary>
         private void HandleParentalGateRequest()
         {
-            UI.Dialogues.UIParentalGate.Instance.ShowIOS(onForwardClick: () =>
+            UI.Dialogues.UIParentalGate.Instance.ShowIOS(onSuccess: () =>
             {
                 Spil.Instance.ClosedParentalGate(true);
-            }, onBackClick: () =>
+            }, onFailure: () =>
             {
                 Spil.Instance.ClosedParentalGate(false);
             });

@@ -115,7 +115,7 @@ namespace CYVATRA.UI
 						menu.UpdateMenu(success);
 						
 						MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(menu, null, MenuDeactivationType.Deactivate);
-					}, millibiteData: millibiteData, analytics: true);
+					}, eventParams: millibiteData);
 					
 					if (!string.IsNullOrEmpty(trackEvent))
 					{

@@ -450,11 +450,11 @@ namespace CYVATRA.Game.Costumes
 		{
 			// Refused only at or above the maximum, so the final upgrade may overshoot and be
 			// clamped.
-			return AirTime >= GameSettings.MaxUpgradeableAirTime ? UpgradeError.AtMaximum : UpgradeError.None;
+			return AirTime >= GameSettings.MaxUpgradeableAirTime ? UpgradeError.MaxLevelReached : UpgradeError.None;
 		}
 		public UpgradeError CanUpgradeSpeed()
 		{
-			return Speed >= GameSettings.MaxUpgradeableSpeed ? UpgradeError.AtMaximum : UpgradeError.None;
+			return Speed >= GameSettings.MaxUpgradeableSpeed ? UpgradeError.MaxLevelReached : UpgradeError.None;
 		}
 		private void SendCostumeUpgradeEvent(Skill skill)
 		{

@@ -83,7 +83,7 @@ namespace CYVATRA.Level.UI
 
 		public override void FillGrid()
 		{
-			Grid.ClearItems(false);
+			Grid.ClearItems<UIGridItem>(false);
 
 			if (WorldManager.CurrentWorld == null)
 			{
@@ -130,7 +130,7 @@ namespace CYVATRA.Level.UI
 			var prefab = GetLevelPrefab(level);
 			if (prefab)
 			{
-				var instantiated = GameObjectPool.Instantiate(prefab, cachedTransform, cachedTransform.position, scale: prefab.transform.localScale);
+				var instantiated = GameObjectPool.Instantiate(prefab, cachedTransform, cachedTransform.position, localScale: prefab.transform.localScale);
 				// Mapped prefabs are kept inactive since Awake, so each instance must be switched
 				// on here.
 				NGUITools.SetActive(instantiated, true);

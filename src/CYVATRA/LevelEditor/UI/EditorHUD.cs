@@ -916,7 +916,7 @@ namespace CYVATRA.LevelEditor.UI
             {
                 selectedWorld = Arena.Instance.SelectedWorld;
                 // Stored as 1 for a Regular level and 0 otherwise.
-                selectedRegular = Arena.Instance.SelectedLevelType == LevelType.Regular ? 1 : 0;
+                selectedRegular = Arena.Instance.SelectedLevelType == ShowType.RegularShow ? 1 : 0;
             }
 
             data.AddLevelData("World", selectedWorld);

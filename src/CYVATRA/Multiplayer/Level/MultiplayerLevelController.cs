@@ -116,8 +116,8 @@ namespace CYVATRA.Multiplayer.Level
             // scores give both sides Draw, so the two results always mirror each other.
             int scoreDiff = left.ScoreData.CurrentScore - right.ScoreData.CurrentScore;
 
-            Score.MatchResult resultLeft = scoreDiff > 0 ? Score.MatchResult.Win : scoreDiff < 0 ? Score.MatchResult.Lose : Score.MatchResult.Draw,
-                              resultRight = scoreDiff < 0 ? Score.MatchResult.Win : scoreDiff > 0 ? Score.MatchResult.Lose : Score.MatchResult.Draw;
+            Score.MatchResult resultLeft = scoreDiff > 0 ? Score.MatchResult.Win : scoreDiff < 0 ? Score.MatchResult.Fail : Score.MatchResult.Draw,
+                              resultRight = scoreDiff < 0 ? Score.MatchResult.Win : scoreDiff > 0 ? Score.MatchResult.Fail : Score.MatchResult.Draw;
 
             Score.PlayerResult leftResult = new Score.PlayerResult(left, Utilities.GetMatchCoinReward(resultLeft), resultLeft),
                                rightResult = new Score.PlayerResult(right, Utilities.GetMatchCoinReward(resultRight), resultRight);

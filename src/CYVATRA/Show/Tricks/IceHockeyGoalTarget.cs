@@ -28,7 +28,7 @@ namespace CYVATRA.Show.Tricks
 			{
 				this.objective.SetCompleted(Dolphin.Instance);
 				col.GetComponent<IceHockeyPuck>().SetObjectiveComplete();
-				this.transform.parent.GetComponent<Obstacle>().FadeAndDestroy();
+				this.transform.parent.GetComponent<Obstacle>().FadeAndDestroy(true);
 			}
 		}
 	}

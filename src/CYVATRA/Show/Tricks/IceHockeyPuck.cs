@@ -159,7 +159,7 @@ namespace CYVATRA.Show.Tricks
 		public void SetObjectiveComplete()
 		{
 			this.objectiveComplete = true;
-			GetComponent<Obstacle>().FadeAndDestroy();
+			GetComponent<Obstacle>().FadeAndDestroy(true);
 		}
 	}
 }

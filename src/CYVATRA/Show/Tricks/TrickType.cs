@@ -13,6 +13,7 @@ namespace CYVATRA.Show.Tricks
 	{
         SplashRight,
         Kiss,
-        SplashLeft
+        SplashLeft,
+        SplashMiddle
 	}
 }

@@ -154,7 +154,7 @@ namespace CYVATRA.UI.Dialogues
 					{
 						{ "location", "Try Outfit Level Intro" }
 					};
-					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, parameters: param);
+					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, eventParams: param);
 				});
 			}
 		}

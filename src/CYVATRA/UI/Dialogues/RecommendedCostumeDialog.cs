@@ -135,7 +135,7 @@ namespace CYVATRA.UI.Dialogues
 							{
 								{ "location", "Try Out Costume" }
 							};
-							AdsManager.ShowRewardedVideo(onComplete, AdLocation.General, parameters: param);
+							AdsManager.ShowRewardedVideo(onComplete, AdLocation.General, eventParams: param);
 						});
 				}
 			}

@@ -86,7 +86,7 @@ namespace CYVATRA.UI.Dialogues
 					{
 						{ "location", "Try Outfit Level Failed" }
 					};
-					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, parameters: param);
+					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, eventParams: param);
 				});
 			}
 		}

@@ -451,13 +451,9 @@ namespace CYVATRA.UI.Shop
                         LocalPlayer.CurrentFreeUpgrade = Skill.Speed;
                         CostumeManager.CurrentCostume.UpgradeAirTime();
                     }
-                    // The menu refreshes whether or not the video succeeded. onClosed refreshes
-                    // the skill bars once more after the ad closes.
+                    // The menu refreshes whether or not the video succeeded.
                     UpdateData();
-                }, location: CYVATRA.Ads.AdLocation.Outfits, skippable:true, parameters: new Dictionary<string, object>{{ "location", "Free Skill upgrade " + Skill.Airtime }}, incentivized: true, onClosed:() =>
-                {
-                    UpdateSkillsData();
-                });
+                }, CYVATRA.Ads.AdLocation.Outfits, eventParams: new Dictionary<string, object>{{ "location", "Free Skill upgrade " + Skill.Airtime }});
             });
         }
 
@@ -473,10 +469,7 @@ namespace CYVATRA.UI.Shop
                         CostumeManager.CurrentCostume.UpgradeSpeed();
                     }
                     UpdateData();
-                }, location: CYVATRA.Ads.AdLocation.Outfits, skippable:true, parameters:new Dictionary<string, object>{{ "location", "Free Skill upgrade " + Skill.Speed }}, incentivized: true, onClosed:() =>
-                {
-                    UpdateSkillsData();
-                });
+                }, CYVATRA.Ads.AdLocation.Outfits, eventParams:new Dictionary<string, object>{{ "location", "Free Skill upgrade " + Skill.Speed }});
             });
         }
 

@@ -330,7 +330,7 @@ namespace CYVATRA.Game.DressUp.UI
         {
             if (CurrentSelection)
             {
-                PreviewEquip.RemoveItem(CurrentSelection.ItemSlot);
+                PreviewEquip.RemoveItem(CurrentSelection.ItemSlot,true);
                 UpdateData();
             }
         }
@@ -707,7 +707,7 @@ namespace CYVATRA.Game.DressUp.UI
 
             for (int i = 0; i < categorySlots.Count; i++)
             {
-                PreviewEquip.RemoveItem(categorySlots[i]);
+                PreviewEquip.RemoveItem(categorySlots[i],true);
                 //カテゴリーのアイテムをはずす
             }
 

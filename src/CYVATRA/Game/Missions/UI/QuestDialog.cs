@@ -113,7 +113,7 @@ namespace CYVATRA.Game.Missions.UI
             }
             else
             {
-                if (QuestManager.CurrentQuestState == QuestState.None || QuestManager.CurrentQuestState == QuestState.Failed)
+                if (QuestManager.CurrentQuestState == QuestState.NoQuest || QuestManager.CurrentQuestState == QuestState.Failed)
                 {
                     QuestManager.StartNewQuest();
                     // A freshly started quest animates from an empty bar.

@@ -254,7 +254,7 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 			if (trickImage != null)
 			{
 				if (trick.Image != null)
-					trickImage.ApplySerializedSprite(trick.Image, createAtlasIfNotSet: true);
+					trickImage.ApplySerializedSprite(trick.Image);
 			}
 
 			InitializeCounter();
