@@ -282,7 +282,7 @@ namespace CYVATRA.DebugConsole
         {
           if(selectedLog.HasValue)
           {
-            Type guiUtilityType = typeof(GUIUtility);
+            Type guiUtilityType = typeof(UnityEngine.GUIUtility);
             PropertyInfo systemCopyBufferProperty = guiUtilityType.GetProperty("systemCopyBuffer", (BindingFlags.Static | BindingFlags.NonPublic));
             // This copies exactly the text shown in the details pane: message, a blank line, then
             // the stack trace.

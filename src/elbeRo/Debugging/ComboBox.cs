@@ -59,7 +59,7 @@ namespace elbeRo.Debugging
             }
 
 			bool done = false;
-            int controlID = GUIUtility.GetControlID(FocusType.Passive);
+            int controlID = UnityEngine.GUIUtility.GetControlID(FocusType.Passive);
 
             // A mouse-up while open is applied only after drawing, so a click on an item is
             // recorded as a selection and then the list closes.

@@ -102,23 +102,23 @@ namespace CYVATRA.LevelEditor.UI
                 var target = FindObjectOfType<Objective>();
 
                 var points = new Vector3[2];
-                points[0] = Utilities.TransformWorldObjectPosition(Singleton.MonoBehaviourSingleton<Dolphin>.Instance.transform, FollowPanCYVATRA.main.GetComponent<Camera>());
+                points[0] = Utilities.TransformWorldObjectPosition(Dolphin.Instance.transform, FollowPanCYVATRA.main.GetComponent<Camera>());
                 points[1] = Utilities.TransformWorldObjectPosition(target.transform, FollowPanCYVATRA.main.GetComponent<Camera>());
 
                 // The null check keeps a later enable from starting a second tween.
-                if (Singleton.MonoBehaviourSingleton<CYVATRA.UI.UIFingerOverlay>.Instance && tutorialTween == null)
+                if (CYVATRA.UI.UIFingerOverlay.Instance && tutorialTween == null)
                 {
-                    Singleton.MonoBehaviourSingleton<CYVATRA.UI.UIFingerOverlay>.Instance.cachedTransform.position = points[0];
+                    CYVATRA.UI.UIFingerOverlay.Instance.cachedTransform.position = points[0];
                     CYVATRA.UI.UIFingerOverlay.Show(CYVATRA.UI.UIFingerOverlay.Orientation.BottomRight);
 
                     var spline = new GoSpline(points);
                     // Each pass takes two seconds. An iteration count of -1 loops forever, and
                     // each pass restarts at the dolphin.
-                    tutorialTween = Go.to(Singleton.MonoBehaviourSingleton<CYVATRA.UI.UIFingerOverlay>.Instance.cachedTransform, 2.0f, new GoTweenConfig().positionPath(spline, false, GoLookAtType.None, null).setEaseType(GoEaseType.SineInOut).setIterations(-1, GoLoopType.RestartFromBeginning));
+                    tutorialTween = Go.to(CYVATRA.UI.UIFingerOverlay.Instance.cachedTransform, 2.0f, new GoTweenConfig().positionPath(spline, false, GoLookAtType.None, null).setEaseType(GoEaseType.SineInOut).setIterations(-1, GoLoopType.RestartFromBeginning));
                 }
 
                 // The first input hides the finger (see HandleTutorialInput).
-                var controls = Singleton.MonoBehaviourSingleton<Dolphin>.Instance.GetComponent<DolphinControls>();
+                var controls = Dolphin.Instance.GetComponent<DolphinControls>();
                 if (controls) { controls.OnInput += HandleTutorialInput; }
             }
             else
@@ -165,7 +165,7 @@ namespace CYVATRA.LevelEditor.UI
         void HandleTutorialInput()
         {
             CYVATRA.UI.UIFingerOverlay.Hide();
-            var controls = Singleton.MonoBehaviourSingleton<Dolphin>.Instance.GetComponent<DolphinControls>();
+            var controls = Dolphin.Instance.GetComponent<DolphinControls>();
             if (controls)
             {
                 controls.OnInput -= HandleTutorialInput;
@@ -175,7 +175,7 @@ namespace CYVATRA.LevelEditor.UI
         void HandleStopButtonClickEvent(GameObject go)
         {
             // Stopping is ignored while input is disabled or the movie bars are up.
-            if (Singleton.MonoBehaviourSingleton<Dolphin>.Instance.Controls.InputEnabled && !CYVATRA.UI.MovieBars.AreVisible)
+            if (Dolphin.Instance.Controls.InputEnabled && !CYVATRA.UI.MovieBars.AreVisible)
             {
                 // Cancel the recording.
                 ShowRuntimeManager.CurrentShowRuntime.CancelShow();
@@ -188,7 +188,7 @@ namespace CYVATRA.LevelEditor.UI
         /// </summary>
         void HandleTricksetButtonClickEvent(GameObject go)
         {
-            if (Singleton.MonoBehaviourSingleton<Dolphin>.Instance.Controls.InputEnabled)
+            if (Dolphin.Instance.Controls.InputEnabled)
             {
                 var trickset = 0;
 

@@ -98,7 +98,7 @@ namespace CYVATRA.LevelEditor.UI.Dialogues
             {
                 bottomTextLabel.text = bottomText.Substitute(new System.Collections.Generic.Dictionary<string, string>(){
                                                             { "{TRICKS}", Settings.Tricks.Count.ToString() },
-                                                            { "{BACKGROUNDS}", Singleton.MonoBehaviourSingleton<Arena>.Instance.ArenaCount.ToString()}
+                                                            { "{BACKGROUNDS}", Arena.Instance.ArenaCount.ToString()}
                                                         });
             }
 

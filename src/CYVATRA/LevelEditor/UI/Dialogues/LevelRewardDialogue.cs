@@ -211,7 +211,7 @@ namespace CYVATRA.LevelEditor.UI.Dialogues
                     // is shown once until the list is empty. false keeps the current menu visible.
                     Reward newReward = remainingRewards[0];
                     remainingRewards.RemoveAt(0);
-                    Singleton.MonoBehaviourSingleton<LevelRewardDialogue>.Instance.Show(newReward, remainingRewards, null, false);
+                    Instance.Show(newReward, remainingRewards, null, false);
                 }
             });
         }
