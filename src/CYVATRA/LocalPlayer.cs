@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Boomlagoon.JSON;
-using elbeRo.Core;
 using SpilGames.Unity.Helpers.PlayerData;
 
 using elbeRo.Localization;
@@ -12,11 +10,8 @@ using elbeRo.Legacy.NGUIExtensions.Base;
 using elbeRo.Platform;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using SpilGames.Unity.Helpers.GameData;
 using elbeRo.General;
 using elbeRo.Singleton;
-using Account.Token;
-using elbeRo.Potions;
 using CYVATRA.Show.Tricks;
 using CYVATRA.UI.Dialogues;
 using elbeRo.EventSystems;

@@ -2,9 +2,6 @@ namespace CYVATRA.Ads
 {
     using elbeRo.Extensions;
     using elbeRo.Platform;
-    using elbeRo.Platform.AdsSupport;
-    using elbeRo.Platform.AdsSupport.Conversions;
-    using elbeRo.Platform.Analytics;
     using elbeRo.UI.Window;
     using elbeRo.Singleton;
     using CYVATRA.GameLogic;

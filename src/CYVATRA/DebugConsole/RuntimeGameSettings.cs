@@ -2,7 +2,6 @@ namespace CYVATRA.DebugConsole
 {
     using elbeRo.Platform;
     using elbeRo.Singleton;
-    using CYVATRA.Server;
     using System;
 
     public static class RuntimeGameSettings

@@ -1,12 +1,10 @@
 namespace CYVATRA.Shop
 {
-	using elbeRo.Platform.Data;
 	using elbeRo.Singleton;
 	using elbeRo.UI.Window;
 	using CYVATRA.Game.Costumes;
 	using CYVATRA.GameLogic;
 	using CYVATRA.Platform.IAP.Components;
-	using CYVATRA.Shop.Logic;
 	using CYVATRA.Shop.Packages;
 	using CYVATRA.Shop.Packages.Unlockables;
 	using CYVATRA.UI;

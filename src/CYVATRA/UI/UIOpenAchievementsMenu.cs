@@ -1,5 +1,4 @@
 using UnityEngine;
-using elbeRo.Platform.UI;
 using elbeRo.Singleton;
 using elbeRo.Platform.Social.Achievements;
 using elbeRo.Legacy.NGUIExtensions.Extension;

@@ -5,7 +5,6 @@ using CYVATRA;
 namespace CYVATRA.UI
 {
     using elbeRo.Singleton;
-    using elbeRo.Platform.Analytics;
     using CYVATRA.Level;
 
     public sealed class UIRestoreTransactionsButton : UIBase

@@ -16,10 +16,8 @@ using elbeRo.Math;
 using elbeRo.Legacy.NGUIExtensions;
 using elbeRo.Legacy.NGUIExtensions.Base;
 using elbeRo.Legacy.NGUIExtensions.UI;
-using elbeRo.Legacy.NGUIExtensions.Animations;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 
-using elbeRo.Legacy.NGUIExtensions.Timing;
 
 using Coroutine = elbeRo.General.Coroutine;
 

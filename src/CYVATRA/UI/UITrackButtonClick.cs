@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using elbeRo.Parse;
-using elbeRo.Parse.Events;
 
 using elbeRo.EventSystems;
 using elbeRo.EventSystems.Events;

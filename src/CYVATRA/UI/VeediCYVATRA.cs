@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using elbeRo.Core.Extensions;
 using elbeRo.Input;
 using elbeRo.Legacy.NGUIExtensions.UI;
 

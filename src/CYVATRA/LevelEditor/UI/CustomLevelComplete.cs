@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using elbeRo.Library.Other;
 using elbeRo.Platform;
 using elbeRo.Audio;
-using elbeRo.LIB.Config;
 using CYVATRA.LevelEditor.CloudStorage;
 using CYVATRA.Level;
 using elbeRo.Singleton;

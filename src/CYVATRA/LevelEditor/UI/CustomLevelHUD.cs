@@ -1,14 +1,10 @@
-using GameScene;
 using elbeRo;
 using elbeRo.Extensions;
-using elbeRo.Game.Movie;
 using CYVATRA;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Show;
 using CYVATRA.Show.Tricks;
-using CYVATRA.Tutorials;
 using CYVATRA.UI.Menu;
-using Sequencing;
 using UnityEngine;
 
 namespace CYVATRA.LevelEditor.UI

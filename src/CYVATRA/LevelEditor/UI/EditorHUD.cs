@@ -16,7 +16,6 @@ using CYVATRA.LevelEditor.Tricks;
 using CYVATRA.UI;
 using CYVATRA.UI.Menu;
 using CYVATRA.Level;
-using CYVATRA.LevelEditor.Player;
 using CYVATRA.LevelEditor.UI.Listings;
 using CYVATRA.LevelEditor.UI.DragDrop;
 using CYVATRA.LevelEditor.UI.Dialogues;

@@ -6,14 +6,11 @@ using elbeRo.Singleton;
 using elbeRo.EventSystems;
 using CYVATRA.Events.Level;
 using CYVATRA.Game.Missions.Tokens;
-using CYVATRA.Events.Mission;
 using CYVATRA.Game.Missions.Records;
-using Base.Data;
 using elbeRo.UI.Window;
 using elbeRo.Localization;
 using CYVATRA.Level;
 using CYVATRA.Show;
-using CYVATRA.Info;
 using CYVATRA.LevelEditor.UI.Dialogues;
 
 namespace CYVATRA.LevelEditor.World

@@ -1,9 +1,6 @@
 using elbeRo;
-using elbeRo.Utility;
 using CYVATRA.Multiplayer.Level;
 using CYVATRA.Score;
-using CYVATRA.Store;
-using SpilGames.Unity.Helpers.Math;
 using SpilGames.Unity.Helpers.PlayerData;
 using UnityEngine;
 

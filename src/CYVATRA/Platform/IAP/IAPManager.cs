@@ -11,8 +11,6 @@ using UnityEngine;
 using System;
 using System.Xml;
 using SpilGames.Unity;
-using SpilGames.Unity.Constants;
-using SpilGames.Unity.DataObjects;
 using Prime31;
 
 namespace CYVATRA.Platform.IAP

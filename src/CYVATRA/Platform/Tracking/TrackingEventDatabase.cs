@@ -1,5 +1,4 @@
 using elbeRo.Database;
-using elbeRo.Encryption;
 using UnityEngine;
 
 namespace CYVATRA.Platform.Tracking

@@ -3,8 +3,6 @@ using elbeRo.Platform.IAP;
 using elbeRo.Singleton;
 using CYVATRA.Platform.IAP;
 using SpilGames.Unity;
-using SpilGames.Unity.Constants;
-using SpilGames.Unity.DataObjects;
 using UnityEngine;
 using Prime31;
 

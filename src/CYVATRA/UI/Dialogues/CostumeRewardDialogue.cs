@@ -1,5 +1,4 @@
 using elbeRo.AssetVerifier.Attributes;
-using elbeRo.Game.LevelEditor.Models.Data;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Localization;
 using elbeRo.Singleton;

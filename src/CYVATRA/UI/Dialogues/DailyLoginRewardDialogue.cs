@@ -5,7 +5,6 @@ using elbeRo.Extensions;
 using elbeRo.General;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Platform;
-using elbeRo.Web;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;
 using CYVATRA.Level;

@@ -1,7 +1,6 @@
 using System;
 using elbeRo.Extensions;
 using elbeRo.Localization;
-using elbeRo.UI.Extensions;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;
 using CYVATRA.Shop;

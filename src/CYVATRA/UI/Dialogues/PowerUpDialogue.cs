@@ -6,7 +6,6 @@ using elbeRo.Audio;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Localization;
 using elbeRo.UI;
-using elbeRo.UI.Extensions;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;

@@ -3,7 +3,6 @@ using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Singleton;
 using elbeRo.UI;
-using elbeRo.UI.Extensions;
 using elbeRo.UI.Window;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;

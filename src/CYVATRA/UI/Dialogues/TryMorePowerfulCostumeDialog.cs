@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Audio;
 using elbeRo.Legacy.NGUIExtensions.Extension;
-using elbeRo.UI.Extensions;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;

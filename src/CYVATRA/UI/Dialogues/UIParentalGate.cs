@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using elbeRo.Attributes;
-using elbeRo.General.Extensions;
 using elbeRo.Localization;
 using elbeRo.Platform;
 using elbeRo.UI;

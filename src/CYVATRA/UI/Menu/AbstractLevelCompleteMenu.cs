@@ -2,7 +2,6 @@ namespace CYVATRA.UI.Menu
 {
     using elbeRo.AssetVerifier.Attributes;
     using elbeRo.UI.Window;
-    using CYVATRA.Kismet;
     using CYVATRA.Level;
     using CYVATRA.Score;
     using CYVATRA.Shop;

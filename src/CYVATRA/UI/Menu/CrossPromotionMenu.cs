@@ -7,7 +7,6 @@ namespace CYVATRA.UI.Menu
     using elbeRo.Platform;
     using elbeRo.Singleton;
     using elbeRo.UI.Window;
-    using CYVATRA.Kismet;
     using UnityEngine;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace CYVATRA.UI.Menu
 {
-    using CYVATRA.Kismet;
     using CYVATRA.Level;
     using UnityEngine;
 

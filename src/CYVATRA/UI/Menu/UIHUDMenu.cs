@@ -5,11 +5,8 @@ using elbeRo.General;
 using elbeRo.Platform;
 using elbeRo.Singleton;
 using elbeRo.UI.Window;
-using elbeRo.VisualFeedback.Veedi;
 
-using CYVATRA.Abilities;
 using CYVATRA.Events;
-using CYVATRA.Events.Abilities;
 using CYVATRA.Game;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Level;

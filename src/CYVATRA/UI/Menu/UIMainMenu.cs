@@ -1,6 +1,5 @@
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Legacy.NGUIExtensions.Extension;
-using elbeRo.Legacy.NGUIExtensions.Types;
 using elbeRo.Platform;
 using elbeRo.Singleton;
 using CYVATRA.GameLogic;

@@ -4,10 +4,7 @@ using elbeRo.EventSystems;
 using elbeRo.EventSystems.Events;
 using elbeRo.Pooling;
 using CYVATRA.Ads;
-using CYVATRA.Localization;
-using CYVATRA.Platform.Ads;
 using CYVATRA.Platform.IAP;
-using elbeRo.UI.Audio;
 using elbeRo.AssetVerifier.Attributes;
 using CYVATRA.UI;
 using CYVATRA.UI.Score;
@@ -157,7 +154,7 @@ namespace CYVATRA.UI.Menu
 				NGUITools.SetActive(buttonWide, !isNormalResolution);
 		}
 		
-		protected override void HandleNavigateBack(Menu previousMenu)
+		protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
 		{
 			backButton.SendMessage("OnClick");
 		}

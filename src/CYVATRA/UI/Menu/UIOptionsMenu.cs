@@ -1,10 +1,8 @@
 using elbeRo.Audio;
 using elbeRo.UI;
 using UnityEngine;
-using elbeRo.UI.Audio;
 using elbeRo.UI.Window;
 using elbeRo.EventSystems;
-using CYVATRA.Events.Options;
 using SpilGames.Unity;
 using CYVATRA.Platform.IAP;
 
@@ -91,7 +89,7 @@ namespace CYVATRA.UI.Menu
 			AudioManager.SetVolume( AudioManager.sfxCategoryId, soundVolumeSlider.value );
 		}
 		
-		protected override void HandleNavigateBack(Menu previousMenu)
+		protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
 		{
 			backButton.SendMessage("OnClick");
 		}

@@ -55,7 +55,7 @@ namespace CYVATRA.UI.Menu
 		/// Only pausing depends on this menu being the one shown. The retry button's look is
 		/// updated for any menu.
 		/// </summary>
-		public void OnShowMenu(Menu m)
+		public void OnShowMenu(elbeRo.UI.Window.Menu m)
         {
             if (m == this)
                 CYVATRAGame.Paused = true;
@@ -120,7 +120,7 @@ namespace CYVATRA.UI.Menu
         }
         #endregion
 
-		protected override void HandleNavigateBack(Menu previousMenu)
+		protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
 		{
             // Back navigation behaves exactly like pressing continue.
             continueButton.SendMessage("OnClick");

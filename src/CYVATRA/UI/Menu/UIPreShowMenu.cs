@@ -1,5 +1,4 @@
 using CYVATRA.Level;
-using CYVATRA.Settings.Difficulties;
 using UnityEngine;
 using elbeRo.UI.Window;
 
@@ -10,7 +9,7 @@ namespace CYVATRA.UI.Menu
         /// <summary>
         /// Back navigation is ignored while this menu is shown.
         /// </summary>
-        protected override void HandleNavigateBack(Menu previousMenu)
+        protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
         {
             //nothing
         }

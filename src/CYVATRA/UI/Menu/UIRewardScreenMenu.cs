@@ -1,9 +1,7 @@
 using elbeRo.UI.Window;
 using UnityEngine;
-using elbeRo.UI.Audio;
 using elbeRo.Extensions;
 using elbeRo.Localization;
-using CYVATRA.GameLogic.Game;
 using CYVATRA.GameLogic;
 
 namespace CYVATRA.UI.Menu

@@ -2,8 +2,6 @@ using elbeRo.Audio;
 using elbeRo.UI;
 using CYVATRA.GameLogic;
 using UnityEngine;
-using CYVATRA.Settings.Difficulties;
-using elbeRo.UI.Audio;
 using elbeRo.UI.Window;
 
 namespace CYVATRA.UI.Menu
@@ -73,7 +71,7 @@ namespace CYVATRA.UI.Menu
 
         #endregion
 
-        protected override void HandleNavigateBack(Menu previousMenu)
+        protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
         {
             // Back navigation behaves exactly like the on-screen back button.
             backButton.SendMessage("OnClick");

@@ -8,26 +8,20 @@ namespace CYVATRA.UI.Shop
 	using elbeRo.UI.Window;
 
 	using CYVATRA.Game.Costumes;
-	using CYVATRA.Game.Cosumes.Outfits;
-	using CYVATRA.Section;
 	using CYVATRA.Shop.Packages;
 	using CYVATRA.UI.Dialogues;
 	using CYVATRA.UI.Menu;
 	using CYVATRA.Level;
-	using CYVATRA.Game.Abilities;
 	using CYVATRA.Game;
 	using CYVATRA.Platform.IAP;
 	using CYVATRA.Shop;
 	using CYVATRA.Shop.Packages.Unlockables;
 	using CYVATRA.Social;
-	using CYVATRA.Title;
 	using CYVATRA.World;
-	using CYVATRA.World.Bonus;
 	using elbeRo.Debugging;
 
 	using UnityEngine;
 
-	using AssetBundle = CYVATRA.Platform.AssetBundle;
 
 	/// <summary>
 	/// Grid item showing one BasicPackage with its image, prices and badges, and either a buy or a

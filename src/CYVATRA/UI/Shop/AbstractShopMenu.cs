@@ -7,25 +7,19 @@ namespace CYVATRA.UI.Shop
 	using elbeRo.Platform;
 	using elbeRo.Singleton;
 	using elbeRo.UI.Window;
-	using elbeRo.Platform.Kochava;
 	using elbeRo.EventSystems;
 
 	using CYVATRA.Game.Costumes;
-	using CYVATRA.Game.Cosumes.Outfits;
-	using CYVATRA.Section;
 	using CYVATRA.Shop.Packages;
 	using CYVATRA.UI.Dialogues;
 	using CYVATRA.UI.Menu;
 	using CYVATRA.Level;
-	using CYVATRA.Game.Abilities;
 	using CYVATRA.Game;
 	using CYVATRA.Platform.IAP;
 	using CYVATRA.Shop;
 	using CYVATRA.Shop.Packages.Unlockables;
 	using CYVATRA.Social;
-	using CYVATRA.Title;
 	using CYVATRA.World;
-	using CYVATRA.World.Bonus;
 	using elbeRo.Localization;
 	using elbeRo.UI;
 	using CYVATRA.Events.IAP;
@@ -33,8 +27,6 @@ namespace CYVATRA.UI.Shop
 	using System;
 	using UnityEngine;
 
-	using AssetBundle = CYVATRA.Platform.AssetBundle;
-	using CYVATRA.Save;
 
 	/// <summary>
 	/// Base shop screen with three category lists, back navigation through the menu history, and

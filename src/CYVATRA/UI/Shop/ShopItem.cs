@@ -9,7 +9,6 @@ namespace CYVATRA.UI.Shop
 	using elbeRo.Pooling;
 	using elbeRo.Singleton;
 	using elbeRo.UI.Window;
-	using elbeRo.Unity.Extensions;
 	using CYVATRA.Ads;
 	using CYVATRA.Events.Costumes;
 	using CYVATRA.Game.Costumes;

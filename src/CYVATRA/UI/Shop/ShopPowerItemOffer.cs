@@ -4,7 +4,6 @@ using UnityEngine;
 
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Extensions;
-using CYVATRA.Presentation.Menus;
 using elbeRo.Localization;
 
 namespace CYVATRA.UI.Shop

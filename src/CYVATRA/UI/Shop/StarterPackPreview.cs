@@ -1,6 +1,5 @@
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Localization;
-using elbeRo.Tweening;
 using elbeRo.UI.Transition;
 using elbeRo.UI.Window;
 using CYVATRA.Shop;

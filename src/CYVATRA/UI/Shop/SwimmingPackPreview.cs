@@ -6,7 +6,6 @@ using CYVATRA.Game.Dolphin;
 using CYVATRA.Game.Costumes;
 using elbeRo.General;
 using elbeRo.Pooling;
-using elbeRo.Tweening;
 using CYVATRA.Shop.Packages.Unlockables;
 using UnityEngine;
 

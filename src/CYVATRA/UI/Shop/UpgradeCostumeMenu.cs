@@ -12,12 +12,10 @@ using elbeRo.Pooling;
 using elbeRo.Singleton;
 using elbeRo.UI.Window;
 using CYVATRA.Ads;
-using CYVATRA.Enum;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.GameLogic;
 using CYVATRA.Level;
-using CYVATRA.PlayerData;
 using CYVATRA.Shop;
 using CYVATRA.UI.Dialogues;
 

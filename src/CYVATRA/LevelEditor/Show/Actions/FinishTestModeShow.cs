@@ -9,7 +9,6 @@ using CYVATRA.Show.Actions;
 using CYVATRA.LevelEditor.Level;
 using CYVATRA.LevelEditor.Show.Actions;
 using CYVATRA.ThirdParty;
-using elbeRo.UI.Buttons;
 using CYVATRA.LevelEditor.UI;
 
 namespace CYVATRA.LevelEditor.Show.Actions

@@ -2,7 +2,6 @@ using elbeRo.General;
 using CYVATRA.UI.Menu;
 using System.Collections.Generic;
 using elbeRo.Platform;
-using elbeRo.LIB.Config;
 using CYVATRA.Level;
 using elbeRo.Singleton;
 using elbeRo.UI.Window;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using elbeRo.Library.Other;
 using elbeRo.Platform;
-using elbeRo.LIB.Config;
 using CYVATRA.Level;
 using elbeRo.Legacy.NGUIExtensions.Base;
 using CYVATRA.LevelEditor.Tricks;

@@ -1,5 +1,3 @@
-using elbeRo.LIB.Config;
-using elbeRo.UI.DragNDrop;
 using CYVATRA.LevelEditor.Tricks;
 using CYVATRA.World;
 using UnityEngine;

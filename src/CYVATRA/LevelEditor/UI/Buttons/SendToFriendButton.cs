@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using elbeRo.General;
 using elbeRo.Extensions;
-using elbeRo.Library.Other;
 using elbeRo.Localization;
 using UnityEngine;
 using elbeRo.Singleton;

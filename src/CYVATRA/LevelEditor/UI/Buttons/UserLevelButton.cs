@@ -1,7 +1,4 @@
-using ds.LevelEditor.Save;
-using elbeRo.Library.Other;
 using elbeRo.Platform;
-using elbeRo.LIB.Config;
 using System;
 using System.Collections.Generic;
 using CYVATRA.Level;

@@ -1,14 +1,10 @@
 using System;
 using elbeRo.Localization;
 using elbeRo.Platform;
-using elbeRo.Services;
 using CYVATRA.Show;
 using CYVATRA.UI.Dialogues;
-using SpilGames.Unity.Server;
 using UnityEngine;
 using UI = UnityEngine.SocialPlatforms;
-using AppSource;
-using elbeRo.Cloud;
 
 namespace CYVATRA.LevelEditor.UI.Dialogues
 {

@@ -1,5 +1,4 @@
 using elbeRo;
-using elbeRo.UISystem;
 using elbeRo.Localization;
 
 namespace CYVATRA.LevelEditor.UI.Dialogues

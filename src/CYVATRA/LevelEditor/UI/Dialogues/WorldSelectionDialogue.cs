@@ -9,7 +9,6 @@ using elbeRo.Localization;
 using elbeRo.EventSystems;
 using CYVATRA.LevelEditor.Tricks;
 using System;
-using elbeRo.UISystem;
 
 namespace CYVATRA.LevelEditor.UI.Dialogues
 {

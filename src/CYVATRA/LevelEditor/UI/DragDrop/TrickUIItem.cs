@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using elbeRo.Audio;
-using elbeRo.IO;
-using elbeRo.Graphics;
 using elbeRo.Singleton;
 using elbeRo.Pooling;
 using elbeRo.Legacy.NGUIExtensions.Extension;

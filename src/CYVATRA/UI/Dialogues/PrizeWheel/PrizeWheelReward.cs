@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using elbeRo.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;
 using CYVATRA.Game.Costumes;
