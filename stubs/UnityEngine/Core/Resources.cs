@@ -78,4 +78,12 @@ namespace UnityEngine
 
         public void SetDirty() { }
     }
+
+    /// <summary>A text file asset; the start program makes one from its text.</summary>
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; private set; }
+    }
 }
