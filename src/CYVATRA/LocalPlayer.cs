@@ -52,7 +52,7 @@ namespace CYVATRA
         public static Game.Dolphin.Skill CurrentFreeUpgrade
         {
             // Until something is written, this defaults to AirTime.
-            get { return (Game.Dolphin.Skill) PlayerPrefsManager.GetInt("CurrentFreeUpgrade", (int) Game.Dolphin.Skill.AirTime, null); }
+            get { return (Game.Dolphin.Skill) PlayerPrefsManager.GetInt("CurrentFreeUpgrade", (int) Game.Dolphin.Skill.Airtime, null); }
             set { PlayerPrefsManager.SetInt("CurrentFreeUpgrade", (int) value); }
         }
 

@@ -46,7 +46,7 @@ namespace CYVATRA.Social
                 int counter = 0;
                 foreach (var achievement in CYVATRAAchievementsManager.Instance.Achievements)
                 {
-					var serializedAchievement = (SerializedAchievement)achievement;
+					var serializedAchievement = (elbeRo.Platform.Social.Achievements.SerializedAchievement)achievement;
 				    var grid = Instantiate(gridItemPrefab, transform.position, transform.rotation) as GameObject;
                     // Names are zero-padded to two digits, so Item00 to Item99 sort in creation
                     // order.

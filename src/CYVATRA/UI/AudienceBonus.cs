@@ -48,7 +48,7 @@ namespace CYVATRA.UI
             label = GetComponent<UILabel>();            
 
             UpdateLabel();
-            Coroutine.WaitForSeconds(WaitBeforeStart, OnUpdateCountDown);
+            elbeRo.General.Coroutine.WaitForSeconds(WaitBeforeStart, OnUpdateCountDown);
         }
 
         void UpdateLabel()
@@ -81,7 +81,7 @@ namespace CYVATRA.UI
                 return;
             }
 
-            Coroutine.WaitForSeconds(Interval, OnUpdateCountDown);                
+            elbeRo.General.Coroutine.WaitForSeconds(Interval, OnUpdateCountDown);                
             
         }
     }

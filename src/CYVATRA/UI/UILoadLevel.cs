@@ -34,7 +34,7 @@ namespace CYVATRA.UI
                 {
                     // The current menu is captured first, so it can be closed only after the
                     // loading menu is active. The scene load starts only at that point.
-                    Menu lastMenu = MenuManager.Instance.CurrentMenu;
+                    elbeRo.UI.Window.Menu lastMenu = MenuManager.Instance.CurrentMenu;
 
                     MenuManager.Instance.ActivateMenu(loadingMenu, () =>
                     {

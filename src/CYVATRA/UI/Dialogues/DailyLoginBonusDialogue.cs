@@ -241,8 +241,8 @@ namespace CYVATRA.UI.Dialogues
 
 				if (chestOpenParticles) chestOpenParticles.Play();
 
-				Coroutine.Create(WaitAndPlaySound(currPlaytime / 2f));
-				Coroutine.Create(WaitAndRewardPlayer(currPlaytime + stayOpenAfterAnimation));
+				elbeRo.General.Coroutine.Create(WaitAndPlaySound(currPlaytime / 2f));
+				elbeRo.General.Coroutine.Create(WaitAndRewardPlayer(currPlaytime + stayOpenAfterAnimation));
 			}
 			else
 			{

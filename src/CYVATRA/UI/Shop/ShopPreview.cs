@@ -62,7 +62,7 @@ namespace CYVATRA.UI.Shop
         public void OnSelectItem(ShopItem item, Action<object> onComplete = null, object param = null)
         {
             // The trail is parented under the item's Menu and starts at the item's world position.
-            GameObject trailInstance = GameObjectPool.Instantiate(Trail, item.gameObject.GetComponentInParent<Menu>().transform);
+            GameObject trailInstance = GameObjectPool.Instantiate(Trail, item.gameObject.GetComponentInParent<elbeRo.UI.Window.Menu>().transform);
             trailInstance.transform.position = item.cachedTransform.position;
             trailInstance.transform.localScale = Trail.transform.localScale;
 
@@ -99,7 +99,7 @@ namespace CYVATRA.UI.Shop
                     // layer.
                     viewport = UICamera.FindCameraForLayer(Effect.layer).cachedCamera.ViewportToWorldPoint(viewport);
 
-                    GameObject effectInstance = GameObjectPool.Instantiate(Effect, item.gameObject.GetComponentInParent<Menu>().transform);
+                    GameObject effectInstance = GameObjectPool.Instantiate(Effect, item.gameObject.GetComponentInParent<elbeRo.UI.Window.Menu>().transform);
                     effectInstance.transform.position = viewport;
                     effectInstance.transform.rotation = Effect.transform.rotation;
                     effectInstance.transform.localScale = Effect.transform.localScale;
