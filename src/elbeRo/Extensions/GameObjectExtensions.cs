@@ -96,5 +96,13 @@ namespace elbeRo.Extensions
 
             return bounds.center;
         }
+
+        /// <summary>
+        /// Destroys the object; as with Object.Destroy, it goes at the end of the frame.
+        /// </summary>
+        public static void Destroy(this GameObject gameObject)
+        {
+            UnityEngine.Object.Destroy(gameObject);
+        }
     }
 }

@@ -188,7 +188,7 @@ namespace CYVATRA.UI.Menu
 						MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu(nextMenu, null, MenuDeactivationType.Deactivate);
 					}
 
-				}, 1, false);
+				}, 1);
 
 			}, MenuDeactivationType.None);
 		}
