@@ -32,6 +32,14 @@ namespace elbeRo.General
 
         public bool IsPaused { get; private set; }
 
+        /// <summary>
+        /// "if (job)" checks that there is a job, as for engine objects.
+        /// </summary>
+        public static implicit operator bool(Coroutine job)
+        {
+            return !ReferenceEquals(job, null);
+        }
+
         private static CoroutineRunner Runner
         {
             get
