@@ -47,6 +47,17 @@ namespace UnityEngine
 
         public Keyframe this[int index] { get { return m_Keys[index]; } }
 
+        /// <summary>Inserts the key in time order and returns its index; -1 (and no change) when a
+        /// key at that time exists.</summary>
+        public int AddKey(Keyframe key)
+        {
+            int index = m_Keys.FindIndex(k => k.time >= key.time);
+            if (index >= 0 && m_Keys[index].time == key.time) return -1;
+            if (index < 0) index = m_Keys.Count;
+            m_Keys.Insert(index, key);
+            return index;
+        }
+
         public float Evaluate(float time)
         {
             if (m_Keys.Count == 0) return 0f;

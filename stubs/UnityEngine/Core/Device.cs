@@ -42,6 +42,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
         public static float dpi { get; set; } = 440f;
         public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; }
@@ -64,5 +65,11 @@ namespace UnityEngine
     {
         public const int NeverSleep = -1;
         public const int SystemSetting = -2;
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
     }
 }
