@@ -187,6 +187,8 @@ namespace UnityEngine.Hosting
             RunInvokes();
             RunCoroutines(null);
             ForEachRunning("LateUpdate");
+            GUI.BeginPass();
+            ForEachRunning("OnGUI");
             if (GUIPhase != null) GUIPhase();
             s_InEndOfFrame = true;
             RunCoroutines(typeof(WaitForEndOfFrame));

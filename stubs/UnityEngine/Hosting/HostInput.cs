@@ -25,6 +25,15 @@ namespace UnityEngine.Hosting
         /// <summary>Text typed in the next frame (Input.inputString).</summary>
         public static void TypeText(string text) { Input.Type(text); }
 
+        /// <summary>Clicks, in the next OnGUI pass, the immediate-mode control showing text.</summary>
+        public static void ClickGUI(string text) { GUI.QueueClick(text); }
+
+        /// <summary>Types text into the focused (or else the first) immediate-mode text field.</summary>
+        public static void TypeGUI(string text) { GUI.QueueText(text); }
+
+        /// <summary>The texts the last OnGUI pass showed.</summary>
+        public static IList<string> GUITexts { get { return GUI.Shown; } }
+
         /// <summary>True while queued input is still waiting for its frame.</summary>
         public static bool Pending { get { return Input.HasQueued; } }
     }
