@@ -6,6 +6,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+        private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         private readonly Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
         private readonly Vector3[] m_IKPositions = new Vector3[4];
         private readonly float[] m_IKWeights = new float[4];
@@ -59,6 +60,10 @@ namespace UnityEngine
             m_Floats[id] = dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / dampTime);
         }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { m_Bools[id] = value; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+        public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
 
         public void CrossFade(int stateHashName, float transitionDuration, int layer, float normalizedTime)
@@ -108,6 +113,8 @@ namespace UnityEngine
         public int fullPathHash { get { return m_Hash; } }
         public int shortNameHash { get { return m_Hash; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
+        /// <summary>The state's length in seconds: 0, as the stand-in knows no clips.</summary>
+        public float length { get { return 0f; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
     }
 
