@@ -23,6 +23,25 @@ namespace UnityEngine
 
         public void Use() { type = EventType.Used; }
 
+        /// <summary>A key press event for a key name such as "return" or "a".</summary>
+        public static Event KeyboardEvent(string key)
+        {
+            KeyCode code;
+            if (!Enum.TryParse(key, true, out code)) code = KeyCode.None;
+            return new Event { type = EventType.KeyDown, keyCode = code };
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as Event;
+            return !ReferenceEquals(other, null) && other.type == type && other.keyCode == keyCode;
+        }
+
+        public override int GetHashCode() { return ((int)type << 16) ^ (int)keyCode; }
+
+        public static bool operator ==(Event a, Event b) { return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b); }
+        public static bool operator !=(Event a, Event b) { return !(a == b); }
+
         public EventType GetTypeForControl(int controlID) { return type; }
     }
 
@@ -61,6 +80,18 @@ namespace UnityEngine
         public GUIStyleState onHover = new GUIStyleState();
 
         public GUIStyle() { }
+
+        /// <summary>A style named by a string is the skin's style of that name.</summary>
+        public static implicit operator GUIStyle(string name)
+        {
+            switch (name)
+            {
+                case "label": return GUI.skin.label;
+                case "box": return GUI.skin.box;
+                case "window": return GUI.skin.window;
+                default: return new GUIStyle();
+            }
+        }
 
         public GUIStyle(GUIStyle other)
         {
