@@ -99,28 +99,4 @@ namespace UnityEngine
             }
         }
     }
-
-    public class CapsuleCollider : Collider
-    {
-        [SerializeField] private Vector3 m_Center;
-        [SerializeField] private float m_Radius = 0.5f;
-        [SerializeField] private float m_Height = 2f;
-        [SerializeField] private int m_Direction = 1;
-
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        /// <summary>The axis the capsule lies along: 0 x, 1 y, 2 z.</summary>
-        public int direction { get { return m_Direction; } set { m_Direction = value; } }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(m_Radius * 2f, m_Radius * 2f, m_Radius * 2f);
-                size[m_Direction] = Mathf.Max(m_Height, m_Radius * 2f);
-                return new Bounds(transform.TransformPoint(m_Center), Vector3.Scale(size, BoxCollider.Abs(transform.lossyScale)));
-            }
-        }
-    }
 }
