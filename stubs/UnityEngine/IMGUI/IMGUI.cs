@@ -1,29 +1,42 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, styles, skin, Event). Nothing is
-// drawn and layout keeps no geometry. Each OnGUI pass records the texts its controls show
-// (HostInput.GUITexts), and a control answers the start program's input in the next pass: a
-// click queued for the text it shows (HostInput.ClickGUI), text typed into the focused field, or
-// else into the first field drawn (HostInput.TypeGUI). Disabled controls (GUI.enabled false)
-// answer nothing.
+// Stand-in for Unity's immediate-mode GUI: GUI, GUILayout (with its scopes), GUILayoutOption,
+// GUILayoutUtility, GUIUtility and Event. Nothing is drawn: each control is laid out and recorded
+// by the host (UnityEngine.Hosting.HostGUI), which prints what a frame drew and answers the
+// start program's taps, typing and keys. A button is pressed in the frame a tap names its text.
 using System;
-using System.Collections.Generic;
+using UnityEngine.Hosting;
 
 namespace UnityEngine
 {
-    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }
+    public enum EventType
+    {
+        MouseDown = 0,
+        MouseUp = 1,
+        KeyDown = 4,
+        KeyUp = 5,
+        Repaint = 7,
+        Ignore = 11,
+        Used = 12
+    }
 
-    public enum FocusType { Keyboard = 1, Passive = 2 }
+    public enum FocusType
+    {
+        Keyboard = 1,
+        Passive = 2
+    }
 
-    /// <summary>The pass's event: a key that went down this frame, else Repaint.</summary>
+    /// <summary>The event of the frame's OnGUI pass: a key down or up, a tap's mouse-up, or a repaint.</summary>
     public sealed class Event
     {
-        public static Event current { get; internal set; } = new Event();
+        public static Event current { get; set; } = new Event { type = EventType.Repaint };
 
-        public EventType type { get; set; } = EventType.Repaint;
+        public EventType type { get; set; }
         public KeyCode keyCode { get; set; }
 
         public void Use() { type = EventType.Used; }
 
-        /// <summary>A key press event for a key name such as "return" or "a".</summary>
+        public EventType GetTypeForControl(int controlID) { return type; }
+
+        /// <summary>A key-down event for a key named as KeyCode names it ("return", "a", "uparrow").</summary>
         public static Event KeyboardEvent(string key)
         {
             KeyCode code;
@@ -34,274 +47,198 @@ namespace UnityEngine
         public override bool Equals(object obj)
         {
             var other = obj as Event;
-            return !ReferenceEquals(other, null) && other.type == type && other.keyCode == keyCode;
+            return other != null && other.type == type && other.keyCode == keyCode;
         }
 
         public override int GetHashCode() { return ((int)type << 16) ^ (int)keyCode; }
-
-        public static bool operator ==(Event a, Event b) { return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b); }
-        public static bool operator !=(Event a, Event b) { return !(a == b); }
-
-        public EventType GetTypeForControl(int controlID) { return type; }
     }
 
-    public class GUIContent
+    public sealed class GUILayoutOption
     {
-        public string text;
+        internal enum Kind { Width, Height, MinWidth, ExpandWidth, ExpandHeight }
 
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
-    }
+        internal readonly Kind kind;
+        internal readonly float value;
 
-    public class RectOffset
-    {
-        public int left, right, top, bottom;
+        internal GUILayoutOption(Kind kind, float value) { this.kind = kind; this.value = value; }
 
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom)
+        /// <summary>The value of the last option of that kind, else the fallback.</summary>
+        internal static float Get(GUILayoutOption[] options, Kind kind, float fallback)
         {
-            this.left = left; this.right = right; this.top = top; this.bottom = bottom;
+            if (options != null)
+                foreach (GUILayoutOption o in options)
+                    if (o != null && o.kind == kind) fallback = o.value;
+            return fallback;
         }
-    }
-
-    public class GUIStyleState
-    {
-        public Color textColor = Color.white;
-        public Texture2D background;
-    }
-
-    public class GUIStyle
-    {
-        public int fontSize;
-        public bool wordWrap;
-        public RectOffset padding = new RectOffset();
-        public GUIStyleState normal = new GUIStyleState();
-        public GUIStyleState hover = new GUIStyleState();
-        public GUIStyleState onHover = new GUIStyleState();
-
-        public GUIStyle() { }
-
-        /// <summary>A style named by a string is the skin's style of that name.</summary>
-        public static implicit operator GUIStyle(string name)
-        {
-            switch (name)
-            {
-                case "label": return GUI.skin.label;
-                case "box": return GUI.skin.box;
-                case "window": return GUI.skin.window;
-                default: return new GUIStyle();
-            }
-        }
-
-        public GUIStyle(GUIStyle other)
-        {
-            fontSize = other.fontSize;
-            wordWrap = other.wordWrap;
-            padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-            hover = new GUIStyleState { textColor = other.hover.textColor, background = other.hover.background };
-            onHover = new GUIStyleState { textColor = other.onHover.textColor, background = other.onHover.background };
-        }
-    }
-
-    public sealed class GUISkin : ScriptableObject
-    {
-        public GUIStyle label = new GUIStyle();
-        public GUIStyle box = new GUIStyle();
-        public GUIStyle window = new GUIStyle();
-    }
-
-    public sealed class Font : Object { }
-
-    public sealed class GUILayoutOption { }
-
-    public static class GUIUtility
-    {
-        private static int s_NextControlID;
-
-        public static int GetControlID(FocusType focus) { return ++s_NextControlID; }
-
-        /// <summary>The clipboard; code reaches it by reflection, as it is not public.</summary>
-        internal static string systemCopyBuffer { get; set; }
     }
 
     public static class GUILayoutUtility
     {
-        public static Rect GetLastRect() { return new Rect(); }
+        /// <summary>Where the last control (or group) was laid out.</summary>
+        public static Rect GetLastRect() { return HostGUI.LastRect; }
+    }
+
+    public static class GUIUtility
+    {
+        /// <summary>Ids in call order, starting again each pass, so a control keeps its id from frame to frame.</summary>
+        public static int GetControlID(FocusType focus) { return HostGUI.NextControlID(); }
+
+        /// <summary>
+        /// The clipboard. Not public: the code reaches it by reflection as a non-public static
+        /// property (LogConsole.Copy); the start program reads it as HostGUI.Clipboard.
+        /// </summary>
+        internal static string systemCopyBuffer { get; set; }
     }
 
     public static class GUI
     {
-        private static readonly List<string> s_Shown = new List<string>();
-        private static string s_Click;
-        private static string s_Typed;
-        private static string s_NextControlName;
-        private static string s_Focused;
         private static GUISkin s_Skin;
+        private static GUISkin s_DefaultSkin;
 
-        public static Color color = Color.white;
-        public static Color backgroundColor = Color.white;
-        public static Color contentColor = Color.white;
-        public static bool enabled = true;
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
 
+        /// <summary>While false, controls are drawn but answer no tap or typing.</summary>
+        public static bool enabled { get; set; } = true;
+
+        /// <summary>The skin in use; setting null goes back to the built-in one.</summary>
         public static GUISkin skin
         {
-            get { return s_Skin ?? (s_Skin = ScriptableObject.CreateInstance<GUISkin>()); }
+            get
+            {
+                if (s_Skin != null) return s_Skin;
+                if ((object)s_DefaultSkin == null) s_DefaultSkin = new GUISkin { name = "DefaultSkin" };
+                return s_DefaultSkin;
+            }
             set { s_Skin = value; }
         }
 
-        internal static IList<string> Shown { get { return s_Shown; } }
-        internal static void QueueClick(string text) { s_Click = text; }
-        internal static void QueueText(string text) { s_Typed = text; }
-
-        /// <summary>Starts a pass: forgets the last pass's texts and reads this frame's key.</summary>
-        internal static void BeginPass()
+        internal static void ResetState()
         {
-            s_Shown.Clear();
+            color = backgroundColor = contentColor = Color.white;
             enabled = true;
-            var e = new Event();
-            foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
-            {
-                if (Input.GetKeyDown(key)) { e.type = EventType.KeyDown; e.keyCode = key; break; }
-            }
-            Event.current = e;
         }
 
-        internal static bool Clicked(string text)
-        {
-            s_Shown.Add(text);
-            if (!enabled || s_Click == null || s_Click != text) return false;
-            s_Click = null;
-            return true;
-        }
+        public static void Label(Rect position, string text) { Label(position, text, skin.label); }
+        public static void Label(Rect position, string text, GUIStyle style) { HostGUI.Show(text, style, null, false); }
 
-        internal static string Field(string text)
-        {
-            string name = s_NextControlName;
-            s_NextControlName = null;
-            if (enabled && s_Typed != null && (s_Focused == null || s_Focused == name))
-            {
-                text = s_Typed;
-                s_Typed = null;
-            }
-            s_Shown.Add(text);
-            return text;
-        }
+        public static void Box(Rect position, string text, GUIStyle style) { HostGUI.Show(text, style, null, false); }
 
-        public static void Label(Rect position, string text) { s_Shown.Add(text); }
-        public static void Label(Rect position, string text, GUIStyle style) { s_Shown.Add(text); }
-        public static void Box(Rect position, string text) { s_Shown.Add(text); }
-        public static void Box(Rect position, GUIContent content, GUIStyle style) { s_Shown.Add(content.text); }
         public static void DrawTexture(Rect position, Texture image) { }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
-        public static void EndScrollView() { }
-
-        public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
         {
-            for (int i = 0; i < contents.Length; i++)
-                if (Clicked(contents[i].text)) selected = i;
+            HostGUI.BeginFixedGroup(viewRect, null);
+            return scrollPosition;
+        }
+
+        public static void EndScrollView() { HostGUI.EndGroup(); }
+
+        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style)
+        {
+            return Choice(selected, texts, style, null, false);
+        }
+
+        /// <summary>Toolbars and grids: the tapped entry becomes the selection; the selected one shows as [*entry*].</summary>
+        internal static int Choice(int selected, string[] texts, GUIStyle style, GUILayoutOption[] options, bool layout)
+        {
+            var shown = new string[texts.Length];
+            for (int i = 0; i < texts.Length; i++)
+                if (HostGUI.Tapped(texts[i])) selected = i;
+            for (int i = 0; i < texts.Length; i++)
+                shown[i] = i == selected ? "[*" + texts[i] + "*]" : "[" + texts[i] + "]";
+            HostGUI.Show(string.Join(" ", shown), style ?? skin.button, options, layout);
             return selected;
         }
 
-        public static void SetNextControlName(string name) { s_NextControlName = name; }
-        public static string GetNameOfFocusedControl() { return s_Focused ?? string.Empty; }
-        public static void FocusControl(string name) { s_Focused = name; }
+        /// <summary>A button: shown as [text], pressed when tapped this frame.</summary>
+        internal static bool Pressed(string text, GUIStyle style, GUILayoutOption[] options)
+        {
+            bool pressed = HostGUI.Tapped(text);
+            HostGUI.Show("[" + text + "]" + (enabled ? string.Empty : " (disabled)"), style ?? skin.button, options);
+            return pressed;
+        }
+
+        public static void SetNextControlName(string name) { HostGUI.NameNextControl(name); }
+        public static string GetNameOfFocusedControl() { return HostGUI.Focused; }
+        public static void FocusControl(string name) { HostGUI.Focused = name; }
     }
 
     public static class GUILayout
     {
         public class HorizontalScope : IDisposable
         {
-            public HorizontalScope(params GUILayoutOption[] options) { }
-            public HorizontalScope(GUIStyle style, params GUILayoutOption[] options) { }
-            public void Dispose() { }
+            public HorizontalScope(params GUILayoutOption[] options) { BeginHorizontal(options); }
+            public HorizontalScope(GUIStyle style, params GUILayoutOption[] options) { BeginHorizontal(style, options); }
+            public void Dispose() { EndHorizontal(); }
         }
 
         public class VerticalScope : IDisposable
         {
-            public VerticalScope(params GUILayoutOption[] options) { }
-            public VerticalScope(GUIStyle style, params GUILayoutOption[] options) { }
-            public void Dispose() { }
+            public VerticalScope(params GUILayoutOption[] options) { BeginVertical(options); }
+            public VerticalScope(GUIStyle style, params GUILayoutOption[] options) { BeginVertical(style, options); }
+            public void Dispose() { EndVertical(); }
         }
 
         public class AreaScope : IDisposable
         {
-            public AreaScope(Rect screenRect) { }
-            public AreaScope(Rect screenRect, string text, GUIStyle style) { GUI.Shown.Add(text); }
-            public void Dispose() { }
+            public AreaScope(Rect screenRect) { BeginArea(screenRect); }
+            public AreaScope(Rect screenRect, string text, GUIStyle style) { BeginArea(screenRect, text, style); }
+            public void Dispose() { EndArea(); }
         }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Kind.Width, width); }
+        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(GUILayoutOption.Kind.MinWidth, minWidth); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Kind.Height, height); }
+        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandWidth, expand ? 1f : 0f); }
+        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandHeight, expand ? 1f : 0f); }
 
-        public static void Label(string text, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
+        public static void Label(string text, params GUILayoutOption[] options) { HostGUI.Label(text, GUI.skin.label, options); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { HostGUI.Label(text, style, options); }
 
-        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text); }
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(content.text); }
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { HostGUI.Show(text, style, options); }
 
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text, GUI.skin.button, options); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(text, style, options); }
+        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(content.text, style, options); }
 
-        public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Field(text); }
-
-        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return Toggle(value, text, GUI.skin.toggle, options); }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options)
         {
-            for (int i = 0; i < texts.Length; i++)
-                if (GUI.Clicked(texts[i])) selected = i;
-            return selected;
+            if (HostGUI.Tapped(text)) value = !value;
+            HostGUI.Show((value ? "[x] " : "[ ] ") + text, style, options);
+            return value;
         }
 
-        public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options)
-        {
-            return Toolbar(selected, texts, options);
-        }
+        /// <summary>Shown as {text}; returns the typed text in the frame it is typed into.</summary>
+        public static string TextField(string text, params GUILayoutOption[] options) { return HostGUI.Field(text, GUI.skin.textField, options); }
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return HostGUI.Field(text, style, options); }
 
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
-        {
-            return Toolbar(selected, texts, options);
-        }
+        public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) { return GUI.Choice(selected, texts, GUI.skin.button, options, true); }
+        public static int Toolbar(int selected, string[] texts, GUIStyle style, params GUILayoutOption[] options) { return GUI.Choice(selected, texts, style, options, true); }
 
-        public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options)
-        {
-            return Toolbar(selected, texts, options);
-        }
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Choice(selected, texts, GUI.skin.button, options, true); }
+        public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) { return GUI.Choice(selected, texts, style, options, true); }
 
-        public static void Space(float pixels) { }
+        public static void Space(float pixels) { HostGUI.Space(pixels); }
         public static void FlexibleSpace() { }
 
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { HostGUI.BeginGroup(true, options); }
+        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { HostGUI.BeginGroup(true, options); }
+        public static void EndHorizontal() { HostGUI.EndGroup(); }
 
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
-        public static void EndScrollView() { }
+        public static void BeginVertical(params GUILayoutOption[] options) { HostGUI.BeginGroup(false, options); }
+        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { HostGUI.BeginGroup(false, options); }
+        public static void EndVertical() { HostGUI.EndGroup(); }
 
-        public static void BeginArea(Rect screenRect) { }
-        public static void BeginArea(Rect screenRect, string text, GUIStyle style) { GUI.Shown.Add(text); }
-        public static void EndArea() { }
-    }
-}
+        /// <summary>Scroll views show all their content; the position passes through.</summary>
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { HostGUI.BeginGroup(false, options); return scrollPosition; }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { HostGUI.BeginGroup(false, options); return scrollPosition; }
+        public static void EndScrollView() { HostGUI.EndGroup(); }
 
-namespace UnityEngine.Profiling
-{
-    /// <summary>Memory figures of this process, from its garbage collector.</summary>
-    public static class Profiler
-    {
-        public static long GetTotalAllocatedMemory() { return GC.GetTotalMemory(false); }
-        public static long GetTotalReservedMemory() { return GC.GetGCMemoryInfo().TotalCommittedBytes; }
-        public static long GetTotalUnusedReservedMemory() { return Math.Max(0, GetTotalReservedMemory() - GetTotalAllocatedMemory()); }
-        public static long GetMonoHeapSize() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
+        public static void BeginArea(Rect screenRect) { HostGUI.BeginFixedGroup(screenRect, null); }
+        public static void BeginArea(Rect screenRect, string text, GUIStyle style) { HostGUI.BeginFixedGroup(screenRect, text); }
+        public static void EndArea() { HostGUI.EndGroup(); }
     }
 }
