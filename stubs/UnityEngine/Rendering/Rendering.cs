@@ -48,9 +48,20 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        private readonly System.Collections.Generic.Dictionary<string, Color> m_Colors = new System.Collections.Generic.Dictionary<string, Color>();
+
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            foreach (var pair in source.m_Colors) m_Colors[pair.Key] = pair.Value;
+        }
 
         public Shader shader { get; set; }
+
+        /// <summary>A colour property of the shader; clear (all 0) until set.</summary>
+        public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : default(Color); }
+        public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
     }
 }
