@@ -1,4 +1,5 @@
-// Stand-in for Unity's textures, sprites, shaders and materials: plain state, nothing is drawn.
+// Stand-in for Unity's renderers, meshes, textures, sprites, shaders and materials: plain state,
+// nothing is drawn.
 namespace UnityEngine
 {
     public class Texture : Object
@@ -63,5 +64,32 @@ namespace UnityEngine
         /// <summary>A colour property of the shader; clear (all 0) until set.</summary>
         public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : default(Color); }
         public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
+    }
+
+    /// <summary>What draws an object: here its world bounds (set by whoever knows them) and its sorting.</summary>
+    public class Renderer : Component
+    {
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private string m_SortingLayerName = "Default";
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private Bounds m_Bounds;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
+        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+    }
+
+    /// <summary>A mesh: here only its vertex count and second uv set.</summary>
+    public sealed class Mesh : Object
+    {
+        public int vertexCount { get; set; }
+        public Vector2[] uv2 { get; set; }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 }
