@@ -78,6 +78,31 @@ namespace UnityEngine
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+
+        [SerializeField] private Material[] m_Materials = new Material[0];
+        [System.NonSerialized] private System.Collections.Generic.HashSet<Material> m_OwnMaterials;
+
+        /// <summary>
+        /// Reading gives this renderer its own copy of each material it still shares and returns a
+        /// new array of them; assigning sets the array (shared materials stay shared until read).
+        /// </summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (m_OwnMaterials == null) m_OwnMaterials = new System.Collections.Generic.HashSet<Material>();
+                for (int i = 0; i < m_Materials.Length; i++)
+                {
+                    if (m_Materials[i] != null && !m_OwnMaterials.Contains(m_Materials[i]))
+                    {
+                        m_Materials[i] = new Material(m_Materials[i]);
+                        m_OwnMaterials.Add(m_Materials[i]);
+                    }
+                }
+                return (Material[])m_Materials.Clone();
+            }
+            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+        }
     }
 
     /// <summary>A mesh: here only its vertex count and second uv set.</summary>
