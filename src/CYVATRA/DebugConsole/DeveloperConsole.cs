@@ -15,12 +15,10 @@ using elbeRo.Platform.Social.Achievements;
 using elbeRo.Singleton;
 using elbeRo.Localization;
 using elbeRo.UI.Window;
-using elbeRo.UI.Map;
 using elbeRo.Pooling;
 using elbeRo.Serialization;
 using CYVATRA.World;
 using CYVATRA.Level;
-using CYVATRA.Static;
 using CYVATRA.GameLogic;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Platform.PushNotifications;
@@ -29,12 +27,7 @@ using CYVATRA.Ads;
 using CYVATRA.Show;
 using CYVATRA.Multiplayer;
 using CYVATRA.Multiplayer.Level;
-using CYVATRA.Multiplayer.UI;
 using CYVATRA.Game;
-using CYVATRA.Game.Skeleton;
-using CYVATRA.Game.Trickset;
-using CYVATRA.Game.Tricks;
-using CYVATRA.Game.Trickset.Trickfigures;
 using CYVATRA.Game.Missions;
 using CYVATRA.Game.Missions.Records;
 using CYVATRA.Game.DressUp;
@@ -282,7 +275,7 @@ namespace CYVATRA.DebugConsole
         {
           if(selectedLog.HasValue)
           {
-            Type guiUtilityType = typeof(GUIUtility);
+            Type guiUtilityType = typeof(UnityEngine.GUIUtility);
             PropertyInfo systemCopyBufferProperty = guiUtilityType.GetProperty("systemCopyBuffer", (BindingFlags.Static | BindingFlags.NonPublic));
             // This copies exactly the text shown in the details pane: message, a blank line, then
             // the stack trace.
@@ -389,14 +382,14 @@ namespace CYVATRA.DebugConsole
           // Add 1'000'000 Credits.
           if(GUILayout.Button("Add 1000000 Credits", largeButton))
           {
-            LocalPlayer.AddCredits(1000000, MoneyType.Coin);
+            LocalPlayer.AddCredits(1000000, MoneyType.Coin,null,null);
           }
 
           // Reset Credits.
           if(GUILayout.Button("Reset Credits", largeButton))
           {
             // Removes the current coin count, leaving zero.
-            LocalPlayer.RemoveCredits(LocalPlayer.GetCredits(MoneyType.Coin), MoneyType.Coin);
+            LocalPlayer.RemoveCredits(LocalPlayer.GetCredits(MoneyType.Coin), MoneyType.Coin,null,null,null);
           }
 
           // Remove 1'000'000 Credits.
@@ -404,7 +397,7 @@ namespace CYVATRA.DebugConsole
           {
             // The clamp never removes more than is held. With 250000 coins, exactly 250000 are
             // removed.
-            LocalPlayer.RemoveCredits(Mathf.Clamp(1000000, 0, LocalPlayer.GetCredits(MoneyType.Coin)), MoneyType.Coin);
+            LocalPlayer.RemoveCredits(Mathf.Clamp(1000000, 0, LocalPlayer.GetCredits(MoneyType.Coin)), MoneyType.Coin,null,null,null);
           }
         }
 

@@ -4,27 +4,16 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using elbeRo.Singleton;
-using elbeRo.Attributes.AssetSelection;
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.EventSystems;
 using elbeRo.Database;
 using elbeRo.Localization;
 using elbeRo.Legacy.NGUIExtensions.Base;
-using elbeRo.Database.AssetFilter;
-using elbeRo.Generation.CustomObjectGenerator;
 using CYVATRA.Attributes;
-using CYVATRA.Database;
 using CYVATRA.Level;
 using CYVATRA.World;
-using CYVATRA.Game.Obstacle;
-using CYVATRA.Game.Player;
-using CYVATRA.Game.Player.States;
 using CYVATRA.Show;
 using CYVATRA.Show.Tricks;
-using CYVATRA.Show.Tricks.Conditions;
-using CYVATRA.Show.Tricks.Objectives;
-using CYVATRA.Show.Tricks.Actions;
-using CYVATRA.Managers.Audio;
 using CYVATRA.LevelEditor.Tricks;
 using CYVATRA.LevelEditor.Level;
 using CYVATRA.LevelEditor.World;
@@ -621,7 +610,7 @@ namespace CYVATRA.LevelEditor
                 LevelWorld world = WorldDatabase.GetWorld(worldId) as LevelWorld;
                 if (world != null)
                 {
-                    var type = showTypeId == 1 ? ShowType.NormalShow : ShowType.EventShow;
+                    var type = showTypeId == 1 ? ShowType.RegularShow : ShowType.EventShow;
                     var arenaSettings = world.GetArenaByType(type);
                     customLevel.FillData(type, arenaSettings.arenaPrefab, simpleTricksetList, arenaSettings.music);
                     customLevel.IsOwnedByPlayer = level.Creator == SystemInfo.deviceUniqueIdentifier;

@@ -1,12 +1,10 @@
 namespace CYVATRA.Shop
 {
-	using elbeRo.Platform.Data;
 	using elbeRo.Singleton;
 	using elbeRo.UI.Window;
 	using CYVATRA.Game.Costumes;
 	using CYVATRA.GameLogic;
 	using CYVATRA.Platform.IAP.Components;
-	using CYVATRA.Shop.Logic;
 	using CYVATRA.Shop.Packages;
 	using CYVATRA.Shop.Packages.Unlockables;
 	using CYVATRA.UI;
@@ -103,7 +101,7 @@ namespace CYVATRA.Shop
 					prizeItems.Sort((AbstractPrizeItem a, AbstractPrizeItem b) => a.CoinPrice.CompareTo(b.CoinPrice));
 					// The prize type is drawn anew on every read, so two reads can disagree.
 					bool useDressItem = UnityEngine.Random.value >= GameSettings.SurpriseChestCostumePropability;
-					num = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeType.Dress : PrizeType.Item));
+					num = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeRewardType.DressUpItem : PrizeRewardType.Costume));
 				}
 				return num >= 2;
 			}

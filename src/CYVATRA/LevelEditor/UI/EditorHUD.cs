@@ -16,7 +16,6 @@ using CYVATRA.LevelEditor.Tricks;
 using CYVATRA.UI;
 using CYVATRA.UI.Menu;
 using CYVATRA.Level;
-using CYVATRA.LevelEditor.Player;
 using CYVATRA.LevelEditor.UI.Listings;
 using CYVATRA.LevelEditor.UI.DragDrop;
 using CYVATRA.LevelEditor.UI.Dialogues;
@@ -916,7 +915,7 @@ namespace CYVATRA.LevelEditor.UI
             {
                 selectedWorld = Arena.Instance.SelectedWorld;
                 // Stored as 1 for a Regular level and 0 otherwise.
-                selectedRegular = Arena.Instance.SelectedLevelType == LevelType.Regular ? 1 : 0;
+                selectedRegular = Arena.Instance.SelectedLevelType == ShowType.RegularShow ? 1 : 0;
             }
 
             data.AddLevelData("World", selectedWorld);

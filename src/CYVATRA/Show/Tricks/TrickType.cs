@@ -12,6 +12,7 @@ namespace CYVATRA.Show.Tricks
 	{
         SplashRight,
         Kiss,
-        SplashLeft
+        SplashLeft,
+        SplashMiddle
 	}
 }

@@ -6,7 +6,6 @@ using elbeRo.Audio;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Localization;
 using elbeRo.UI;
-using elbeRo.UI.Extensions;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;
@@ -154,7 +153,7 @@ namespace CYVATRA.UI.Dialogues
 					{
 						{ "location", "Try Outfit Level Intro" }
 					};
-					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, parameters: param);
+					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, eventParams: param);
 				});
 			}
 		}

@@ -3,7 +3,6 @@ using elbeRo.Extensions;
 using elbeRo.Legacy.NGUIExtensions.Extension;
 using elbeRo.Singleton;
 using elbeRo.UI;
-using elbeRo.UI.Extensions;
 using elbeRo.UI.Window;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
@@ -135,7 +134,7 @@ namespace CYVATRA.UI.Dialogues
 							{
 								{ "location", "Try Out Costume" }
 							};
-							AdsManager.ShowRewardedVideo(onComplete, AdLocation.General, parameters: param);
+							AdsManager.ShowRewardedVideo(onComplete, AdLocation.General, eventParams: param);
 						});
 				}
 			}

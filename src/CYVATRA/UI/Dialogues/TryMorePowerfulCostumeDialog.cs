@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using elbeRo.AssetVerifier.Attributes;
 using elbeRo.Audio;
 using elbeRo.Legacy.NGUIExtensions.Extension;
-using elbeRo.UI.Extensions;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
 using CYVATRA.GameLogic;
@@ -86,7 +85,7 @@ namespace CYVATRA.UI.Dialogues
 					{
 						{ "location", "Try Outfit Level Failed" }
 					};
-					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, parameters: param);
+					AdsManager.ShowRewardedVideo(onWatch, AdLocation.General, eventParams: param);
 				});
 			}
 		}

@@ -1,10 +1,8 @@
 using elbeRo.Audio;
 using elbeRo.UI;
 using UnityEngine;
-using elbeRo.UI.Audio;
 using elbeRo.UI.Window;
 using elbeRo.EventSystems;
-using CYVATRA.Events.Options;
 using SpilGames.Unity;
 using CYVATRA.Platform.IAP;
 

@@ -1,5 +1,4 @@
 using CYVATRA.Level;
-using CYVATRA.Settings.Difficulties;
 using UnityEngine;
 using elbeRo.UI.Window;
 

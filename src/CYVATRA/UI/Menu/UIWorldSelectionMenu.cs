@@ -2,8 +2,6 @@ using elbeRo.Audio;
 using elbeRo.UI;
 using CYVATRA.GameLogic;
 using UnityEngine;
-using CYVATRA.Settings.Difficulties;
-using elbeRo.UI.Audio;
 using elbeRo.UI.Window;
 
 namespace CYVATRA.UI.Menu

@@ -1,14 +1,10 @@
 using System;
 using elbeRo.Localization;
 using elbeRo.Platform;
-using elbeRo.Services;
 using CYVATRA.Show;
 using CYVATRA.UI.Dialogues;
-using SpilGames.Unity.Server;
 using UnityEngine;
 using UI = UnityEngine.SocialPlatforms;
-using AppSource;
-using elbeRo.Cloud;
 using CYVATRA.LevelEditor.Tricks;
 using System.Collections.Generic;
 using System.Linq;
@@ -211,7 +207,7 @@ namespace CYVATRA.LevelEditor.UI.Dialogues
                     // is shown once until the list is empty. false keeps the current menu visible.
                     Reward newReward = remainingRewards[0];
                     remainingRewards.RemoveAt(0);
-                    Singleton.MonoBehaviourSingleton<LevelRewardDialogue>.Instance.Show(newReward, remainingRewards, null, false);
+                    Instance.Show(newReward, remainingRewards, null, false);
                 }
             });
         }

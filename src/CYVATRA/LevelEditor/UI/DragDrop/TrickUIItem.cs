@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using elbeRo.Audio;
-using elbeRo.IO;
-using elbeRo.Graphics;
 using elbeRo.Singleton;
 using elbeRo.Pooling;
 using elbeRo.Legacy.NGUIExtensions.Extension;
@@ -254,7 +252,7 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 			if (trickImage != null)
 			{
 				if (trick.Image != null)
-					trickImage.ApplySerializedSprite(trick.Image, createAtlasIfNotSet: true);
+					trickImage.ApplySerializedSprite(trick.Image);
 			}
 
 			InitializeCounter();
