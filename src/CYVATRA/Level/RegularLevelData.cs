@@ -6,6 +6,7 @@ namespace CYVATRA.Level
 	
 	using elbeRo;
 	using elbeRo.Attributes;
+	using elbeRo.Extensions;
 	using elbeRo.Legacy.NGUIExtensions.Base;
 	using elbeRo.Localization;
 	using elbeRo.Platform;

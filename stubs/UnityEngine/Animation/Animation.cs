@@ -41,6 +41,9 @@ namespace UnityEngine
             weight = 1f;
         }
 
+        /// <summary>Tests true while it exists, like Unity's tracked references.</summary>
+        public static implicit operator bool(AnimationState state) { return state != null; }
+
         public string name { get; set; }
         public AnimationClip clip { get; private set; }
         public float length { get { return clip != null ? clip.length : 0f; } }

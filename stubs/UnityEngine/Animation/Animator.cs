@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
         private readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
+        private readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
         private readonly Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
         private readonly Vector3[] m_IKPositions = new Vector3[4];
         private readonly float[] m_IKWeights = new float[4];
@@ -65,6 +66,15 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public void SetInteger(int id, int value) { m_Ints[id] = value; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+        public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
+        /// <summary>A trigger is a bool parameter that stays set until reset, as no state machine consumes it here.</summary>
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { m_Bools[id] = true; }
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { m_Bools[id] = false; }
 
         public void CrossFade(int stateHashName, float transitionDuration, int layer, float normalizedTime)
         {

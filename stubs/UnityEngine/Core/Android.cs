@@ -26,6 +26,15 @@ namespace UnityEngine
             return default(T);
         }
 
+        public void Call(string methodName, params object[] args)
+        {
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return default(T);
+        }
+
         public void Dispose() { }
     }
 

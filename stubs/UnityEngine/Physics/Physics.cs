@@ -13,6 +13,12 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
+
+        private static readonly string[] s_BuiltinLayers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+
+        /// <summary>The built-in layers only; other names give -1.</summary>
+        public static int NameToLayer(string layerName) { return System.Array.IndexOf(s_BuiltinLayers, layerName); }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < s_BuiltinLayers.Length ? s_BuiltinLayers[layer] ?? string.Empty : string.Empty; }
     }
 
     public struct RaycastHit

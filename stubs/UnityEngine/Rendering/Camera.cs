@@ -28,6 +28,19 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+
+        [SerializeField] private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+
+        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
+
+        /// <summary>Where Render draws; null is the screen.</summary>
+        public RenderTexture targetTexture { get; set; }
+
+        /// <summary>Nothing is drawn here: the target texture is filled with the background colour.</summary>
+        public void Render()
+        {
+            if (targetTexture != null) targetTexture.Fill(m_BackgroundColor);
+        }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
         public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }

@@ -186,7 +186,7 @@ namespace CYVATRA.Level.UI
 					// The parental gate comes first, then the rewarded video. The level unlocks
 					// only when the video reports success. The click is tracked once the gate
 					// passes, whatever the video result.
-					UIParentalGate.Instance.ShowIOS("EarlyUnlockLevel", false, onUnlocked: () => {
+					UIParentalGate.Instance.ShowIOS("EarlyUnlockLevel", false, onSuccess: () => {
 						AdsManager.ShowRewardedVideo((bool success) => {
 							if (success) {
 								LevelManager.PendUnlockLevel(RegularLevel, true);
@@ -194,7 +194,7 @@ namespace CYVATRA.Level.UI
 								EnableSparkle(true);
 								PerformUnlock(true);
 							}
-						}, AdLocation.Level, trackReward: true, customTrackingParameters: new Dictionary<string, object>() {{"location", "Unlock Level " + RegularLevel.LevelId}});
+						}, AdLocation.Level, eventParams: new Dictionary<string, object>() {{"location", "Unlock Level " + RegularLevel.LevelId}});
 						SpilCYVATRA.Instance.TrackRewardButtonClick("L" + RegularLevel.LevelId);
 					});
 				}

@@ -296,7 +296,7 @@ namespace CYVATRA.Game.DressUp.UI
                     // Null entries and unavailable items get no cell.
                     if (currentItem && currentItem.IsAvailable)
                     {
-                        GameObject gridItemView = gridItemPrefab.Instantiate(grid.transform);
+                        GameObject gridItemView = (GameObject)Instantiate(gridItemPrefab, grid.transform);
 
                         gridItemView.SetActive(true);
                         gridItemView.transform.localScale = Vector3.one;
@@ -434,7 +434,7 @@ namespace CYVATRA.Game.DressUp.UI
         void ShowTrailEffect(Transform from, System.Action onCompleted)
         {
             Vector3 end = GetTrailEffectTargetScreenPosition();
-            GameObject trailInstance = changeItemTrailEffect.Instantiate(cachedTransform, from.position);
+            GameObject trailInstance = (GameObject)Instantiate(changeItemTrailEffect, from.position, changeItemTrailEffect.transform.rotation, cachedTransform);
 
             Go.to(trailInstance.transform, 0.5f, new GoTweenConfig().position(end)
             .onComplete(goTween =>
@@ -458,7 +458,7 @@ namespace CYVATRA.Game.DressUp.UI
 
             UIDressUpItem gridItem = items.FindFirstOrDefault(i => i.CurrentItem == CurrentSelection);
 
-            purchaseSuccessfulFX.Instantiate(gridItem.cachedTransform, gridItem.cachedTransform.position);
+            Instantiate(purchaseSuccessfulFX, gridItem.cachedTransform.position, purchaseSuccessfulFX.transform.rotation, gridItem.cachedTransform);
             elbeRo.Audio.AudioManager.Play(purchaseSuccessfulSFX, null);
         }
 

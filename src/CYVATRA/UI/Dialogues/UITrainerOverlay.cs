@@ -1,7 +1,7 @@
 using elbeRo.Singleton;
 using UnityEngine;
 
-namespace CYVATRA.UI
+namespace CYVATRA.UI.Dialogues
 {
 	/// <summary>
 	/// UI layer holding the trainer pop-ups shown over the show, one child each. Leaving or
