@@ -1,6 +1,7 @@
-// Stand-in for the pointer side of Unity's uGUI event system: the handler interfaces and the
-// event data they take. Nothing here sends pointer events on its own; the start program may call
-// a handler with a null event.
+// Stand-in for the pointer side of Unity's uGUI event system: the handler interfaces, the event
+// data they take, and the event system and input module components keeping their settings.
+// Nothing here sends pointer events on its own; the start program may call a handler with a null
+// event.
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
@@ -37,6 +38,47 @@ namespace UnityEngine.EventSystems
     }
 
     public class PointerEventData : BaseEventData
+    {
+    }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        public int pixelDragThreshold { get; set; } = 5;
+        public BaseInputModule currentInputModule { get { return GetComponent<BaseInputModule>(); } }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            current = this;
+        }
+
+        protected override void OnDisable()
+        {
+            if (current == this) current = null;
+            base.OnDisable();
+        }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+    }
+
+    public abstract class PointerInputModule : BaseInputModule
+    {
+        /// <summary>No pointer events are sent, so no pointer has data.</summary>
+        protected PointerEventData GetLastPointerEventData(int id) { return null; }
+    }
+
+    public class StandaloneInputModule : PointerInputModule
     {
     }
 }
