@@ -51,4 +51,26 @@ public sealed class LimitedItemManager : MonoBehaviourSingleton<LimitedItemManag
     }
     return null;
   }
+
+  /// <summary>
+  /// After a level: the first offer tied to its index in the world (in the first world only with
+  /// ShowInFirstWorldToo), not owned and never started, is shown on "ShopLimitedBuy", which starts
+  /// its countdown; from then on the sales grid lists it until it runs out.
+  /// </summary>
+  public bool TryShowOffer(CYVATRA.Level.RegularLevelData level, ref string nextMenu)
+  {
+    for (int i = 0; level && i < this.limitedOffers.Count; i++)
+    {
+      var offer = this.limitedOffers[i];
+      if (offer.ShowOnLevelFinished == level.IndexInWorld && (offer.ShowInFirstWorldToo || level.World.WorldId != 1) && !offer.OwnsCostumeAlready && !offer.IsDealStarted())
+      {
+        var card = MenuManager.Instance.GetMenu("ShopLimitedBuy").GetComponentInChildren<OfferShopLimitedItem>(true);
+        card.SetCostume(offer.Costume);
+        card.UpdateLabels(offer);
+        nextMenu = "ShopLimitedBuy";
+        return card.StartDeal();
+      }
+    }
+    return false;
+  }
 }

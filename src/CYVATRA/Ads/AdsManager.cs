@@ -7,6 +7,7 @@ namespace CYVATRA.Ads
     using CYVATRA.GameLogic;
     using CYVATRA.LevelEditor.UI.Dialogues;
     using CYVATRA.UI.Menu;
+    using CYVATRA.ThirdParty;
     using System;
     using System.Collections.Generic;
     using UnityEngine;
@@ -63,11 +64,14 @@ namespace CYVATRA.Ads
             Dictionary<string, object> eventParams = null,
             bool withDailyLimit = true, Action onShowMessage = null)
         {
+            // The location keys the daily count; PostVideoOperations counts the video there.
+            AdsManager.ActivateLocation(adLoc);
+            AdsManager.ShowSpilAds(onComplete, showMessage, eventParams, withDailyLimit, onShowMessage);
         }
 
         public static bool HasRewardedVideo()
         {
-            return false;
+            return MonoBehaviourSingleton<SpilCYVATRA>.Instance && MonoBehaviourSingleton<SpilCYVATRA>.Instance.IsRewardedVideoAvailable;
         }
 
         /// <summary>
@@ -101,6 +105,54 @@ namespace CYVATRA.Ads
             Dictionary<string, object> eventParams = null,
             bool withDailyLimit = true, Action onShowMessage = null)
         {
+            WrapperFunction fail = () =>
+            {
+                if (onComplete != null)
+                {
+                    onComplete(false);
+                }
+            };
+
+            // Without a video, or at the location's daily limit, nothing is played: the player is
+            // told so when showMessage is set (onComplete then runs on OK), and nothing is counted.
+            if (!AdsManager.HasRewardedVideo() || (withDailyLimit && RewardVideoData.IsDailyLimitReached()))
+            {
+                AdsManager.ActivateLocation(AdLocation.None);
+                if (showMessage)
+                {
+                    MonoBehaviourSingleton<ErrorMessageDialogue>.Instance.Show("Ads.NoVideo", "OK", WrapCallbackFunction(onShowMessage, fail), false);
+                }
+                else
+                {
+                    fail();
+                }
+                return;
+            }
+
+            if (eventParams != null)
+            {
+                MonoBehaviourSingleton<SpilCYVATRA>.Instance.TrackEvent("rewardedVideoStarted", eventParams);
+            }
+
+            AdsManager.IsShowingAd = true;
+            MonoBehaviourSingleton<SpilCYVATRA>.Instance.ShowRewardedVideo(success =>
+            {
+                AdsManager.IsShowingAd = false;
+                // Only a watched video counts toward the daily limit.
+                if (success)
+                {
+                    AdsManager.PostVideoOperations();
+                }
+                else
+                {
+                    AdsManager.ActivateLocation(AdLocation.None);
+                }
+
+                if (onComplete != null)
+                {
+                    onComplete(success);
+                }
+            });
         }
 
         private static void ShowSpilInterstitial(string location, Action<bool> onComplete)

@@ -138,9 +138,9 @@ namespace CYVATRA.GameLogic
         public static bool ActivateDeviceIdWorkaround => Instance.activateDeviceIdWorkaround;
         public static bool ActivateScreenRotation     => Instance.activateScreenRotation;
         /// <summary>
-        /// Always None, so GetActiveSeasonEventSettings always looks up None.
+        /// Christmas while the build shows its Christmas items, else None (no event).
         /// </summary>
-        public static SeasonEvent ActiveSeason => SeasonEvent.None;
+        public static SeasonEvent ActiveSeason => ShowChristmasItems ? SeasonEvent.Christmas2016 : SeasonEvent.None;
         
         //Prize wheel
         public static System.TimeSpan FreeSpinInitialDelay => System.TimeSpan.FromSeconds(Instance.freeSpinInitialDelay);

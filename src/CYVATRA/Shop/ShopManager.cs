@@ -4,6 +4,7 @@ namespace CYVATRA.Shop
 	using elbeRo.UI.Window;
 	using CYVATRA.Game.Costumes;
 	using CYVATRA.GameLogic;
+	using CYVATRA.Level;
 	using CYVATRA.Platform.IAP.Components;
 	using CYVATRA.Shop.Packages;
 	using CYVATRA.Shop.Packages.Unlockables;
@@ -141,9 +142,13 @@ namespace CYVATRA.Shop
 		{
 			bool shown = false;
 
-			// A pending try-out discount wins, then the scheduled pack or chest, and tempt-buy is
-			// the fallback.
+			// A pending try-out discount wins, then a limited deal tied to the level, then the
+			// scheduled pack or chest, and tempt-buy is the fallback.
 			if (ShopManager.CurrentTryOutCostume != null && ShopManager.TryShowTryOutDiscount(ref nextMenu))
+			{
+				shown = true;
+			}
+			else if (LimitedItemManager.Instance && LevelManager.CurrentLevelResult != null && LimitedItemManager.Instance.TryShowOffer(LevelManager.CurrentLevelResult.Level as RegularLevelData, ref nextMenu))
 			{
 				shown = true;
 			}

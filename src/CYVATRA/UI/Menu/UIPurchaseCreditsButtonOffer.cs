@@ -88,9 +88,7 @@ namespace CYVATRA.UI.Menu
             base.OnEnable();
 
             UpdateData();
-            // This reads the key without the version suffix, which is a separate key from the one
-            // OfferExpired uses.
-            var expired = PlayerPrefsManager.GetBool("Coins.Offer.Expired");
+            var expired = OfferExpired;
             if (expired && this.inSaleList)
             {
                 this.HandleOfferExpired();
@@ -120,8 +118,7 @@ namespace CYVATRA.UI.Menu
 
         protected override void OnClick()
         {
-            // Reads the same unversioned key as OnEnable, not OfferExpired.
-            var expired = PlayerPrefsManager.GetBool("Coins.Offer.Expired");
+            var expired = OfferExpired;
             if (!expired)
             {
                 base.OnClick();

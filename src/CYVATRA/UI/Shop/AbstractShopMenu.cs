@@ -280,7 +280,7 @@ namespace CYVATRA.UI.Shop
 		{
 			// "1.0.0" is the default when nothing is stored, so any other bundle version counts as
 			// updated.
-			return RuntimePlayerSettings.BundleVersion != PlayerPrefsManager.GetString("PrizeWheel.LastVersion", "1.0.0");
+			return RuntimePlayerSettings.BundleVersion != PlayerPrefsManager.GetString("PrizeWheel.LastVersion", defaultValue: "1.0.0");
 		}
 
 		protected virtual void HandlePurchaseSucceeded(PurchaseSucceededEvent @event)
