@@ -194,7 +194,7 @@ namespace CYVATRA
 
         public static int GetCredits(MoneyType moneyType = MoneyType.Coin)
         {
-            return 99999789;
+            return GetDeposit(moneyType) - GetWithdraw(moneyType);
         }
 
         /// <summary>
@@ -371,13 +371,12 @@ namespace CYVATRA
         }
 
         /// <summary>
-        /// Cost and upgrade use Shop.CostumeManager.CurrentCostume, while the tracking label uses
-        /// the costume passed in.
+        /// Cost, upgrade and tracking label use the costume passed in, as in TryUpgradeSpeed.
         /// </summary>
         public static Game.Dolphin.UpgradeError TryUpgradeAirTime(Game.Costumes.CostumeItem costume)
         {
             var result = Game.Dolphin.UpgradeError.None;
-            var costumeItem = Shop.CostumeManager.CurrentCostume;
+            var costumeItem = costume;
             var airTime = costumeItem.GetNextAirTimeUpgradeCosts();
             if (airTime != -1)
             {

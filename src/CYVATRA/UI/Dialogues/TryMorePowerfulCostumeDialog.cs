@@ -67,17 +67,17 @@ namespace CYVATRA.UI.Dialogues
 				UIParentalGate.Instance.ShowIOS("TryOutfit_LevelFailed", false, null, null,
 					onSuccess: () =>
 				{
-					// Runs only after a successful video. The costume is set, the dialog hidden
-					// and then the level restarted, in that order.
+					// Runs only after a successful video. The dialog is hidden, the level
+					// restarted (which ends any try-out) and then the try-out costume set.
 					System.Action<bool> onWatch = (bool success) =>
 					{
 						if (success)
 						{
-							// Set current try out costume
-							ShopManager.CurrentTryOutCostume = tryOutCostume;
 							// Close dialog
 							CYVATRA.UI.Dialogues.TryMorePowerfulCostumeDialog.Instance.Hide(null);
 							LevelManager.RestartLevel();
+							// Set current try out costume
+							ShopManager.CurrentTryOutCostume = tryOutCostume;
 						}
 					};
 

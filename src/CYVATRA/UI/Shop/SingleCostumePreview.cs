@@ -118,7 +118,7 @@ namespace CYVATRA.UI.Shop
 			if(costume)
 			{
 				airtimeLabel.text = costume.AirTime.ToString("P0");
-				airtimeLabel.color = costume.GetSpeedLabelColor;
+				airtimeLabel.color = costume.GetAirtimeLabelColor;
 
 				speedLabel.text = costume.Speed.ToString("P0");
 				speedLabel.color = costume.GetSpeedLabelColor;

@@ -335,11 +335,11 @@ namespace CYVATRA.Game.DressUp.UI
         void EquipCurrentItem()
         {
             //カレントカテゴリから、
-            PreviewEquip.RemoveItem(CurrentSelection.ItemSlot, false);
             //装備してるアイテムを取り除く。
 
             if (CurrentSelection)
             {
+                PreviewEquip.RemoveItem(CurrentSelection.ItemSlot, false);
                 // Locked items of the shown category can still be equipped as a preview. The
                 // second EquipItem argument passes whether the item is actually unlocked.
                 if (CurrentSelection.Category == currentCategory || CurrentSelection.IsUnlocked)
