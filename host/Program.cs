@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using elbeRo.UI.Window;
 using Host.Scenes;
+using SpilGames.Unity;
 using UnityEngine;
 using UnityEngine.Hosting;
 
@@ -79,6 +80,17 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "ad":
+                    // The ad network's side, never the store's: whether a rewarded video is ready,
+                    // and whether the videos played from now on are watched or dismissed.
+                    if (rest == "available" || rest == "unavailable") SpilAdsStandIn.Available = rest == "available";
+                    else if (rest == "watched" || rest == "dismissed") SpilAdsStandIn.NextAdResult = rest == "watched" ? SpilAdsStandIn.AdResult.Watched : SpilAdsStandIn.AdResult.Dismissed;
+                    else
+                    {
+                        Console.WriteLine("ad: available, unavailable, watched or dismissed");
+                        return false;
+                    }
+                    return true;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
