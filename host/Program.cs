@@ -66,6 +66,18 @@ namespace Host
                         return false;
                     }
                     break;
+                case "slide":
+                    int space = rest.LastIndexOf(' ');
+                    GameObject knob = space > 0 ? Find(rest.Substring(0, space)) : null;
+                    UISlider slider = knob != null ? knob.GetComponent<UISlider>() : null;
+                    float value;
+                    if (slider == null || !float.TryParse(rest.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                    {
+                        Console.WriteLine("no slider to set in '" + rest + "'");
+                        return false;
+                    }
+                    slider.value = value;
+                    break;
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(rest, true, out key))
@@ -122,7 +134,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, and the rows an OnGUI window drew.
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, and the rows an OnGUI window drew.
     /// </summary>
     public static class Screens
     {
@@ -135,6 +147,8 @@ namespace Host
             MenuManager menus = MenuManager.Instance;
             sb.Append("[screen] ").Append(menus && menus.CurrentMenu ? menus.CurrentMenu.name : "(no menu)").Append(": ");
             sb.Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
+            foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
+                sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             return sb.ToString();
         }

@@ -31,5 +31,13 @@ namespace Host.Assets
                 .Set("profanityFilterList", new List<string> { "fuck", "shit", "bitch", "asshole", "bastard" });
             Engine.RegisterResource("ProfanityFilter", ScriptableObject.CreateInstance<ProfanityFilter>().Set("profanityFilterAsset", words));
         }
+
+        /// <summary>Adds a database to the registered RuntimeDatabaseManager's list.</summary>
+        public static void AddDatabase(AbstractObjectDatabase database)
+        {
+            var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
+            var field = typeof(RuntimeDatabaseManager).GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            ((List<AbstractObjectDatabase>)field.GetValue(manager)).Add(database);
+        }
     }
 }

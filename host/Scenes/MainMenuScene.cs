@@ -1,15 +1,20 @@
+using Host.Scenes.MainMenu;
 using UnityEngine;
 
 namespace Host.Scenes
 {
     /// <summary>
-    /// What the "MainMenu" scene holds. The menus come in with the issues whose jobs use them.
+    /// What the "MainMenu" scene holds: the UI root with the menus and dialogs, one part each.
     /// </summary>
     public static class MainMenuScene
     {
         public static void Build()
         {
-            new GameObject("MainMenu");
+            Transform ui = UIRootPart.Build();
+            MainMenuPart.Build(ui);
+            WorldSelectionPart.Build(ui);
+            OptionsPart.Build(ui);
+            DialogsPart.Build(ui);
         }
     }
 }

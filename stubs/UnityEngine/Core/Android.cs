@@ -1,6 +1,6 @@
 // Stand-in for Unity's bridge to Java on Android (AndroidJavaObject, AndroidJavaClass). There is
 // no Java VM here: a static field of object type reads as an object standing for that field,
-// other fields read as their default, and calls reach no code and answer the default.
+// other fields read as their default, and calls reach no code (they are logged) and answer the default.
 using System;
 
 namespace UnityEngine
@@ -23,11 +23,13 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args)
         {
+            Call(methodName, args);
             return default(T);
         }
 
         public void Call(string methodName, params object[] args)
         {
+            Debug.Log("AndroidJavaObject.Call: " + m_ClassName + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
