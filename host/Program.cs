@@ -110,6 +110,13 @@ namespace Host
             {
                 if (go.name == name || (name.Contains("/") && PathOf(go).EndsWith(name, StringComparison.Ordinal))) found = go;
             }
+            // Else the tappable object (with a collider) showing a picture of that name, as a shop tile does.
+            if (found == null)
+                foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
+                {
+                    Collider tappable = sprite.spriteName == name && sprite.isVisible ? sprite.GetComponentInParent<Collider>() : null;
+                    if (tappable != null) found = tappable.gameObject;
+                }
             return found;
         }
 
