@@ -20,8 +20,15 @@ public sealed class CYVATRAAchievementsManager : AbstractAchievementsManager<CYV
 
     }
 
+    /// <summary>
+    /// Signs in at start, unless the last sign-in failed.
+    /// </summary>
     protected override void OnStart()
     {
+        if (!PlayerPrefsManager.GetBool("GooglePlay.DoNotLogInAutomatically"))
+        {
+            base.OnStart();
+        }
     }
 
     #endregion

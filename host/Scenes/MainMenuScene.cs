@@ -15,6 +15,13 @@ namespace Host.Scenes
             WorldSelectionPart.Build(ui);
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
+            ShopPart.Build(ui);
+            CoinStorePart.Build(ui);
+            RewardedVideoPart.Build(ui);
+            PrizeWheelPart.Build(ui);
+            OffersPart.Build(ui);
+            AchievementsPart.Build(ui);
+            SeasonPart.Build(ui);
         }
     }
 }

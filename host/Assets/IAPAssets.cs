@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using CYVATRA.Game.Costumes;
+using CYVATRA.GameLogic;
+using CYVATRA.Platform.IAP;
+using CYVATRA.Platform.IAP.Components;
+using CYVATRA.Shop.Packages;
+using CYVATRA.Shop.Packages.Unlockables;
+using CYVATRA.World;
+using elbeRo.Database;
+using Host.Scenes;
+using Prime31;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host.Assets
+{
+    /// <summary>
+    /// The store's products (IAPItemDatabase), each with the components it runs when bought: coin
+    /// packs, the coin doubler, remove-ads and the starter pack (PackageDatabase), the starter
+    /// pack's deal of the day, a costume, a world and a limited deal; the costumes they sell; and
+    /// the prices the store shows. Nothing here pays for anything.
+    /// </summary>
+    public static class IAPAssets
+    {
+        public const string CoinsSmall = "coins_small", CoinsLarge = "coins_large", CoinsOffer = "coins_offer", CoinDoubler = "coin_doubler",
+            RemoveAds = "remove_ads", StarterPack = "starter_pack", Deal = "deal_starter_pack", Albert = "costume_albert",
+            Harbour = "world_harbour", Viking = "limited_viking", VikingFull = "limited_viking_full";
+
+        public static void Register()
+        {
+            // Inside a build scope the assets wake once their fields are set (a package's key is
+            // made from its name in OnEnable).
+            using (Engine.Building())
+            using (Engine.Assets())
+            {
+                GameObject preview = Scenes.MainMenu.ShopBuyPart.CostumePreviewPrefab();
+                CostumeItem albert = ShopAssets.Costume(CostumeId.Albert_28, "Albert", UnlockType.IAP, 0, 1.1f, 1.1f, preview);
+                CostumeItem viking = ShopAssets.Costume(11, "Viking", UnlockType.IAP, 0, 0.9f, 0.9f, preview);
+                CostumeItem shark = ShopAssets.Costume(12, "Shark", UnlockType.Exclusive, 0, 0.9f, 1f, preview);
+                CostumeItem seal = ShopAssets.Costume(13, "Seal", UnlockType.Coins, 1500, 0.6f, 0.7f, preview).Set("canBePrize", true);
+                ShopAssets.AddAssets<CostumeDatabase, CostumeItem>(albert, viking, shark, seal);
+                GameSettings settings = Resources.Load<GameSettings>("GameSettings");
+                ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Find(m => m.name == "CostumeShop").list.Items.AddRange(new IdAsset[] { albert, viking, seal });
+
+                RemoveAdsPackage noAds = Package<RemoveAdsPackage>("NoAds", new List<AbstractUnlockable>());
+                MultiPack starter = Package<MultiPack>("StarterPack", new List<AbstractUnlockable> { shark })
+                    .Set("bonusCoins", 5000).Set("hideOnAmountOfCostumesUnlocked", 1).Set("exclusivePack", true)
+                    .Set("shopPreviewPrefab", Scenes.MainMenu.OffersPart.PackPreviewPrefab());
+                ShopAssets.AddAssets<PackageDatabase, BasicPackage>(noAds, starter);
+
+                AbstractWorld harbour;
+                RuntimeDatabaseManager.TryGetAsset("Harbour", out harbour);
+                IAPItemSettings starterItem = Item(StarterPack, false, "3,99 €", Component<PackageComponent>().Set("package", starter));
+                ShopAssets.AddAssets<IAPItemDatabase, IAPItemSettings>(
+                    Item(CoinsSmall, true, "0,99 €", Component<CoinPackComponent>().Set("coinValue", 5000)),
+                    Item(CoinsLarge, true, "2,99 €", Component<CoinPackComponent>().Set("coinValue", 25000)),
+                    Item(CoinsOffer, true, "1,99 €", Component<CoinPackComponent>().Set("coinValue", 25000).Set("isOffer", true)).Set("hasDiscount", true).Set("originalPriceSku", CoinsLarge),
+                    Item(CoinDoubler, false, "1,99 €", Component<CoinDoublerComponent>()),
+                    Item(RemoveAds, false, "1,99 €", Component<PackageComponent>().Set("package", noAds)),
+                    starterItem,
+                    Item(Deal, false, "1,99 €", Component<PromotionDealComponent>().Set("dealItem", starterItem).Set("duration", 86400f).Set("titleLoca", "Deal.StarterPack"))
+                        .Set("hasDiscount", true).Set("originalPriceSku", StarterPack),
+                    Item(Albert, false, "2,99 €", Component<CostumeComponent>().Set("costumeItem", albert)),
+                    Item(Harbour, false, "0,99 €", Component<WorldComponent>().Set("world", harbour).Set("coinGift", 1000)),
+                    Item(Viking, false, "0,99 €", Component<LimitedDealComponent>().Set("costumeItem", viking).Set("coinGift", 2000).Set("dealId", 1))
+                        .Set("hasDiscount", true).Set("originalPriceSku", VikingFull));
+                GoogleIABStandIn.SetPrice(VikingFull, "2,99 €");
+            }
+        }
+
+        /// <summary>A product of the store with its components (each knowing its item) and the price the store shows.</summary>
+        private static IAPItemSettings Item(string sku, bool consumable, string price, params AbstractIAPItemComponent[] components)
+        {
+            var item = ScriptableObject.CreateInstance<IAPItemSettings>().Set("id", sku).Set("sku", sku).Set("isConsumable", consumable)
+                .Set("components", new List<AbstractIAPItemComponent>(components));
+            item.name = sku;
+            foreach (AbstractIAPItemComponent component in components) component.Set("item", item);
+            GoogleIABStandIn.SetPrice(sku, price);
+            return item;
+        }
+
+        private static T Component<T>() where T : AbstractIAPItemComponent
+        {
+            return ScriptableObject.CreateInstance<T>();
+        }
+
+        private static T Package<T>(string name, List<AbstractUnlockable> contents) where T : BasicPackage
+        {
+            T package = ScriptableObject.CreateInstance<T>().Set("id", name).Set("packageName", name).Set("unlockables", contents)
+                .Set("unlockType", UnlockType.IAP).Set("isVisible", true);
+            package.name = name;
+            return package;
+        }
+    }
+}
