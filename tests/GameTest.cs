@@ -15,19 +15,37 @@ namespace Tests
     /// </summary>
     public abstract class GameTest : IDisposable
     {
-        protected readonly List<string> Errors = new List<string>();
+        /// <summary>Everything logged since the test began (it survives the engine's resets).</summary>
+        protected readonly StringWriter Log = new StringWriter();
+
+        /// <summary>The errors, exceptions and failed assertions logged.</summary>
+        protected List<string> Errors
+        {
+            get
+            {
+                return new List<string>(Log.ToString().Split('\n')).FindAll(line =>
+                    line.StartsWith("Error: ", StringComparison.Ordinal) || line.StartsWith("Exception: ", StringComparison.Ordinal) || line.StartsWith("Assert: ", StringComparison.Ordinal));
+            }
+        }
         private readonly string dataPath;
 
         protected GameTest()
         {
             dataPath = Path.Combine(Path.GetTempPath(), "cyvatra-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-            Debug.Output = TextWriter.Null;
+            Debug.Output = Log;
             Engine.Reset();
-            Application.logMessageReceived += (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(condition);
-            };
+        }
+
+        /// <summary>
+        /// Quits the game as the player does (PlayerPrefs are saved) and starts it again as a new
+        /// process would: with the game's quit flag down.
+        /// </summary>
+        protected static void Restart()
+        {
+            Engine.Quit();
+            typeof(elbeRo.General.CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
+            Host.Scenes.SceneSetup.Start();
         }
 
         public void Dispose()

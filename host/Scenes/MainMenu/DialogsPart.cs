@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using CYVATRA.LevelEditor.UI.Dialogues;
 using CYVATRA.UI.Dialogues;
-using CYVATRA.UI.Dialogues.PrizeWheel;
 using UnityEngine;
 
 namespace Host.Scenes.MainMenu
 {
     /// <summary>
     /// The dialogs the main menu's paths open: copyright, money warning, parental gate, error
-    /// message, rotate screen, the daily prize wheel and the costume reward it waits for.
+    /// message, rotate screen.
     /// </summary>
     public static class DialogsPart
     {
@@ -60,22 +59,6 @@ namespace Host.Scenes.MainMenu
 
             RotateScreenDialogue rotate = Widgets.Dialog<RotateScreenDialogue>("RotateScreenDialogue", ui);
             Widgets.Label("Text", rotate.transform, "RotateScreen.Text");
-
-            UIPrizeWheelDialog wheel = Widgets.Dialog<UIPrizeWheelDialog>("UIPrizeWheelDialog", ui);
-            Widgets.Label("Title", wheel.transform, "PrizeWheel.Title");
-            Transform disc = new GameObject("Wheel").transform;
-            disc.SetParent(wheel.transform, false);
-            wheel.Set("wheel", disc)
-                .Set("spinButton", Widgets.Button("Spin", wheel.transform, "PrizeWheel.Spin"))
-                .Set("slotIcons", new UISprite[0])
-                .Set("slotLabels", new UILabel[0])
-                .Set("resultLabel", Widgets.Text("Result", wheel.transform));
-            Widgets.CloseButton(wheel, "Close");
-
-            CostumeRewardDialogue reward = Widgets.Dialog<CostumeRewardDialogue>("CostumeRewardDialogue", ui);
-            reward.Set("titleLabel", Widgets.Text("Title", reward.transform))
-                .Set("costumeSprite", SceneSetup.Create<UISprite>("Costume", reward.transform));
-            Widgets.CloseButton(reward);
         }
     }
 }
