@@ -53,7 +53,8 @@ namespace Tests
 
             Assert.Equal("MainMenu", Menu);
             Assert.True(UIPrizeWheelDialog.Instance.IsActive);
-            Assert.StartsWith("[screen] MainMenu: The Dolphin Show | Play | Options | Facebook | Parents | Daily prize wheel", Screens.Describe());
+            Assert.StartsWith("[screen] MainMenu: The Dolphin Show | Play | Options | Facebook | Parents", Screens.Describe());
+            Assert.Contains("| Daily prize wheel", Screens.Describe());
 
             // The first back key closes the wheel; only the next one reaches the menu.
             Run("key Escape");

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Host.Scenes.MainMenu
 {
     /// <summary>
-    /// What the main menu's daily login check opens: the prize wheel (no slots yet), and the
+    /// What the main menu's daily login check opens: the prize wheel (its slots: PrizeWheelPart), and the
     /// costume reward dialog it waits for.
     /// </summary>
     public static class DailyRewardsPart
