@@ -37,7 +37,7 @@ namespace Host.Assets
                 CostumeItem albert = ShopAssets.Costume(CostumeId.Albert_28, "Albert", UnlockType.IAP, 0, 1.1f, 1.1f, preview);
                 CostumeItem viking = ShopAssets.Costume(11, "Viking", UnlockType.IAP, 0, 0.9f, 0.9f, preview);
                 CostumeItem shark = ShopAssets.Costume(12, "Shark", UnlockType.Exclusive, 0, 0.9f, 1f, preview);
-                CostumeItem seal = ShopAssets.Costume(13, "Seal", UnlockType.Coins, 1500, 0.6f, 0.7f, preview).Set("canBePrize", true);
+                CostumeItem seal = ShopAssets.Costume(13, "Seal", UnlockType.Coins, 1500, 0.6f, 0.7f, preview).Set("canBePrize", true).Set("canBeTemptOffer", true);
                 ShopAssets.AddAssets<CostumeDatabase, CostumeItem>(albert, viking, shark, seal);
                 GameSettings settings = Resources.Load<GameSettings>("GameSettings");
                 ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Find(m => m.name == "CostumeShop").list.Items.AddRange(new IdAsset[] { albert, viking, seal });
