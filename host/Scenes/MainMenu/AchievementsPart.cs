@@ -48,14 +48,16 @@ namespace Host.Scenes.MainMenu
             ShopPart.ScrolledGrid<UIAchievementsGrid>("AchievementsGrid", list.transform).gridItemPrefab = Row();
         }
 
-        /// <summary>An achievement's row: its title and text; dragging it moves the list.</summary>
+        /// <summary>An achievement's row: its title (greyed out while locked) and text; dragging it moves the list.</summary>
         private static GameObject Row()
         {
             using (Engine.Assets())
             {
                 UIAchievementsItem row = SceneSetup.Create<UIAchievementsItem>("Row");
                 row.gameObject.AddComponent<UIDragObject>();
-                return row.Set("title", Widgets.Text("Title", row.transform)).Set("description", Widgets.Text("Text", row.transform)).gameObject;
+                UILabel title = Widgets.Text("Title", row.transform);
+                title.gameObject.AddComponent<UISaturation>();
+                return row.Set("title", title).Set("description", Widgets.Text("Text", row.transform)).gameObject;
             }
         }
     }

@@ -15,6 +15,7 @@ namespace Host.Scenes.MainMenu
         public static void Build(Transform ui)
         {
             GameObject button = Widgets.Button("Video", ui.Find(MainMenuPart.MenuName), "MainMenu.Video");
+            button.AddComponent<UISaturation>();
             UILabel countdown = Widgets.Text("NextVideo", button.transform);
             countdown.gameObject.SetActive(false);
             button.AddComponent<RewardedVideoChecker>()
