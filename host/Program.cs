@@ -91,6 +91,10 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "earn":
+                    // Coins won where this program doesn't go (shows, videos, prizes) reach the wallet so.
+                    CYVATRA.LocalPlayer.AddCredits(int.Parse(rest, CultureInfo.InvariantCulture), MoneyType.Coin, null, null);
+                    break;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
