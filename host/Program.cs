@@ -79,6 +79,17 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "swipe":
+                case "drag":
+                    float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
+                    Slide(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), verb == "swipe" ? 0f : p.Length > 4 ? p[4] : 1f);
+                    break;
+                case "config":
+                    string[] setting = rest.Split(' ');
+                    var global = (ControlGlobals)Enum.Parse(typeof(ControlGlobals), setting[0], true);
+                    if (global == ControlGlobals.Scheme) ConfigGlobals.SetInt(global, int.Parse(setting[1], CultureInfo.InvariantCulture));
+                    else ConfigGlobals.SetFloat(global, float.Parse(setting[1], CultureInfo.InvariantCulture));
+                    break;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
@@ -97,6 +108,24 @@ namespace Host
             }
             Engine.Run(FramesPerAction);
             return true;
+        }
+
+        /// <summary>
+        /// A finger touches the screen at from, moves to to over 5 frames, stays there for hold
+        /// seconds and lifts (Input.touches, finger 0).
+        /// </summary>
+        private static void Slide(Vector2 from, Vector2 to, float hold)
+        {
+            for (int i = 0; i <= 5; i++)
+            {
+                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(from, to, i / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
+                HostInput.Queue(() => HostInput.SetTouches(new[] { touch }));
+            }
+            while (HostInput.Pending) Engine.Step();
+            Engine.RunSeconds(hold);
+            var end = new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended };
+            HostInput.Queue(() => HostInput.SetTouches(new[] { end }));
+            HostInput.Queue(() => HostInput.SetTouches(new Touch[0]));
         }
 
         /// <summary>

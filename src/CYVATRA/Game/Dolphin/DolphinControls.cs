@@ -145,12 +145,13 @@ namespace CYVATRA.Game.Dolphin
 
 			AchievementChecker.InitCheckForHugeJumpAchievement();
 
-			// Cached once here. UpdateConfig does not refresh these two values, so costume or
-			// globals changes after Start leave them as they are.
+			UpdateConfig();
+
+			// Cached once here, from the buff globals UpdateConfig has just read. UpdateConfig
+			// does not refresh these two values, so costume or globals changes after Start leave
+			// them as they are.
 			cachedAirDownForce = GetAirDownForce();
 			cachedMaxSpeed = GetMaxSpeed();
-
-			UpdateConfig();
 		}
 
 		protected override void OnEnable()

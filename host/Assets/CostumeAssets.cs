@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using CYVATRA.Game.Costumes;
+using CYVATRA.Game.Dolphin;
+using CYVATRA.Shop.Packages.Unlockables;
+using elbeRo.Database;
+using elbeRo.Rendering;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host.Assets
+{
+    /// <summary>
+    /// The costumes the dolphin wears and the accessories they carry, in their plainest working
+    /// form: the costume and accessory databases, each costume's prefab (its capsule, its sounds
+    /// (silent), its equipment slots and a body whose animation has the swim and bend clips) and
+    /// the default bubble trail.
+    /// </summary>
+    public static class CostumeAssets
+    {
+        public static void Register()
+        {
+            using (Engine.Assets())
+            {
+                var trailPrefab = new GameObject("BubbleTrail");
+                trailPrefab.AddComponent<AdvancedTrailRenderer>();
+                trailPrefab.AddComponent<ParticleSystem>();
+                EquipableItem trail = Item("bubbles", EquipCategory.Trail, EquipSlotType.Body, trailPrefab);
+                EquipableItem hat = Item("partyhat", EquipCategory.Hat, EquipSlotType.Hat, new GameObject("PartyHat"));
+
+                AddDatabase<CostumeDatabase, CostumeItem>(
+                    Costume(0, "Dolphin", 1f, 1f, 1.5f, trail),
+                    Costume(1, "Orca", 2f, 1.5f, 2f, trail));
+                AddDatabase<EquipableItemDatabase, EquipableItem>(trail, hat);
+            }
+        }
+
+        /// <summary>Adds a database of the given assets to the RuntimeDatabaseManager.</summary>
+        private static void AddDatabase<TDatabase, T>(params T[] assets) where TDatabase : AbstractGenericObjectDatabase<T> where T : ScriptableObject, IIdAsset
+        {
+            var database = ScriptableObject.CreateInstance<TDatabase>().Set("assets", new List<T>(assets));
+            var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
+            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager)
+                .GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager);
+            databases.Add(database);
+        }
+
+        private static EquipableItem Item(string id, EquipCategory category, EquipSlotType slot, GameObject prefab)
+        {
+            var item = ScriptableObject.CreateInstance<EquipableItem>()
+                .Set("id", id).Set("prefab", prefab).Set("category", category).Set("itemSlot", slot).Set("isVisible", true);
+            item.name = id;
+            return item;
+        }
+
+        /// <summary>
+        /// A costume owned from the start; its prefab's capsule lies along the body (z) with the
+        /// given length.
+        /// </summary>
+        private static CostumeItem Costume(int id, string name, float speed, float airTime, float length, EquipableItem trail)
+        {
+            var prefab = new GameObject("Costume" + name);
+            var capsule = prefab.AddComponent<CapsuleCollider>();
+            capsule.direction = 2;
+            capsule.radius = 0.6f;
+            capsule.height = length;
+            var costumeSounds = prefab.AddComponent<DolphinCostume>();
+            foreach (string sound in new[] { "laugh", "eatFish", "yawn", "choose", "walkWater", "frontflip" })
+                costumeSounds.Set(sound, AudioClip.Create(name.ToLowerInvariant() + "_" + sound, 0, 1, 44100, false));
+            var head = new GameObject("Head");
+            head.transform.SetParent(prefab.transform, false);
+            head.transform.localPosition = new Vector3(0f, 0.5f, length * 0.3f);
+            prefab.AddComponent<CostumeEquip>().Set("equipSlots", new List<EquipSlot>
+            {
+                new EquipSlot(EquipSlotType.Hat).Set("container", head.transform),
+                new EquipSlot(EquipSlotType.Body).Set("container", prefab.transform),
+            });
+
+            var body = new GameObject("Body");
+            body.transform.SetParent(prefab.transform, false);
+            var animation = body.AddComponent<Animation>();
+            foreach (string clip in new[] { "swim", "bend_in", "bend_out", "turn_in", "turn_out", "blink", "yawn", "nod" })
+                animation.AddClip(new AnimationClip { name = clip, length = 1f }, name.ToLowerInvariant() + "_" + clip);
+
+            var costume = ScriptableObject.CreateInstance<CostumeItem>()
+                .Set("id", "costume" + id).Set("costume", prefab.GetComponent<DolphinCostume>()).Set("costumeId", id)
+                .Set("costumeName", name).Set("speed", speed).Set("airTime", airTime).Set("defaultTrail", trail)
+                .Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true);
+            costume.name = name;
+            return costume;
+        }
+    }
+}

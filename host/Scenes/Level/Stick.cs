@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Host.Scenes.Level
+{
+    /// <summary>
+    /// The on-screen stick that the stick scheme reads: a UI camera (a world unit is a pixel, the
+    /// screen's centre is at the origin) and the stick's graphic, 200 pixels square, with its
+    /// bottom left corner at pixel (200, 100).
+    /// </summary>
+    public static class Stick
+    {
+        public static void Build()
+        {
+            int layer = LayerMask.NameToLayer("UI");
+            var camera = SceneSetup.Create<UnityEngine.Camera>("StickCamera");
+            camera.gameObject.layer = layer;
+            camera.orthographic = true;
+            camera.orthographicSize = Screen.height / 2f;
+            camera.cullingMask = 1 << layer;
+            camera.gameObject.AddComponent<UICamera>();
+
+            var stick = SceneSetup.Create<UIVirtualThumbstick>("Thumbstick");
+            stick.gameObject.layer = layer;
+            var graphic = SceneSetup.Create<UISprite>("StickGraphic", stick.transform);
+            graphic.gameObject.layer = layer;
+            graphic.pivot = UIWidget.Pivot.BottomLeft;
+            graphic.transform.position = new Vector3(200f - Screen.width / 2f, 100f - Screen.height / 2f, 0f);
+            graphic.transform.localScale = new Vector3(200f, 200f, 1f);
+            stick.stickGfx = graphic;
+        }
+    }
+}

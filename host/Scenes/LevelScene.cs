@@ -1,0 +1,19 @@
+namespace Host.Scenes
+{
+    /// <summary>
+    /// What the "FreeShow" scene holds: every regular level (RegularLevelData.Scene) and every
+    /// custom level plays there.
+    /// </summary>
+    public static class LevelScene
+    {
+        public const string Name = "FreeShow";
+
+        public static void Build()
+        {
+            Level.Water.Build();
+            Level.Dolphin.Build();
+            Level.Camera.Build();
+            Level.Stick.Build();
+        }
+    }
+}
