@@ -151,7 +151,8 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, and the rows an OnGUI window drew.
+    /// What the screen shows: the active menu, the text of the visible labels, the rows an OnGUI
+    /// window drew, and in a level where the dolphin and the camera are.
     /// </summary>
     public static class Screens
     {
@@ -165,6 +166,13 @@ namespace Host
             sb.Append("[screen] ").Append(menus && menus.CurrentMenu ? menus.CurrentMenu.name : "(no menu)").Append(": ");
             sb.Append(texts.Count == 0 ? "(no labels)" : string.Join(" | ", texts.ToArray()));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
+            CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
+            if (dolphin && Camera.main)
+            {
+                Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin at ({0:F0}, {1:F0}) {2}, camera at ({3:F0}, {4:F0})",
+                    at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
+            }
             return sb.ToString();
         }
 
