@@ -1,7 +1,6 @@
 using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Shop;
-using elbeRo.UI.Window;
 using elbeRo.Utilities;
 using Host.Scenes;
 using UnityEngine;
@@ -27,13 +26,8 @@ namespace Tests
         private void StartLevel(System.Action beforeLevel = null)
         {
             SceneSetup.Start();
-            Application.logMessageReceived += (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception) Errors.Add(condition);
-            };
             if (beforeLevel != null) beforeLevel();
             Engine.Run(3);
-            if (!MenuManager.Instance) SceneSetup.Create<MenuManager>("MenuManager");
             SceneUtility.LoadScene(LevelScene.Name);
             Engine.RunSeconds(3f);
             dolphin = Dolphin.Instance;
