@@ -203,7 +203,8 @@ namespace Tests
             TapAndWait("Buy");
             Assert.Same(DressUp.GetItemByGUID("Stripes"), LocalPlayer.LoadEquip(Costume(0)).GetEquippedItem(EquipSlotType.Body));
             TapAndWait("None");
-            Assert.Null(LocalPlayer.LoadEquip(Costume(0)).GetEquippedItem(EquipSlotType.Body));
+            // The tab's slots are emptied; the saved outfit falls back to the costume's own trail.
+            Assert.Same(Costume(0).DefaultTrail, LocalPlayer.LoadEquip(Costume(0)).GetEquippedItem(EquipSlotType.Body));
             Assert.False(preview.IsItemEquipped(DressUp.GetItemByGUID("Stripes")));
             Assert.Equal(1000 - 300 - 200 - 150, Coins);
 
