@@ -46,6 +46,7 @@ namespace Host.Scenes.Level
             var powerUps = SceneSetup.Create<PowerUpManager>("PowerUpManager");
             var doubleJump = SceneSetup.Create<DoubleJump>("DoubleJump", powerUps.transform);
             doubleJump.Id = PowerUpType.DoubleJump;
+            doubleJump.Set("iapItem", ScriptableObject.CreateInstance<CYVATRA.Platform.IAP.IAPItemSettings>().Set("sku", "powerup.doublejump"));
             powerUps.Set("powerUps", new System.Collections.Generic.List<PowerUpBase> { doubleJump });
 
             var hugeJump = ScriptableObject.CreateInstance<SerializedAchievement>().Set("id", "HugeJump").Set("gameServicesId", "HugeJump");

@@ -55,6 +55,7 @@ namespace Host.Scenes.MainMenu
                 .Set("freeCoinsButton", Widgets.Button("FreeCoins", t, "Shop.FreeCoins"))
                 .Set("dealPromotionButton", Widgets.Button("Deal", t, "MainMenu.Deal"));
             costumes.Set("costumePrefab", CostumeTile());
+            powers.Set("gridPowerPrefab", PowerTile<ShopPowerItem>("PowerTile")).Set("gridPowerDealPrefab", PowerTile<ShopPowerBase>("PowerDealTile"));
             sales.Set("costumeShop", costumes);
 
             Stat(shop, t, "Speed", "speed", "speed");
@@ -139,6 +140,27 @@ namespace Host.Scenes.MainMenu
         public static GameObject Trail(string name)
         {
             using (Engine.Assets()) return SceneSetup.Create<ParticleSystem>(name).gameObject;
+        }
+
+        /// <summary>A power-up's (or a deal's) tile: name, description, picture, price and buy button.</summary>
+        private static GameObject PowerTile<T>(string name) where T : ShopPowerBase
+        {
+            using (Engine.Assets())
+            {
+                T item = SceneSetup.Create<T>(name);
+                item.gameObject.AddComponent<BoxCollider>();
+                Transform t = item.transform;
+                GameObject buy = Widgets.Button("BuyPower", t);
+                item.Set("labelName", Widgets.Text("Name", t))
+                    .Set("labelDescription", Widgets.Text("Description", t))
+                    .Set("image", SceneSetup.Create<UISprite>("Picture", t))
+                    .Set("backgroundDisabled", SceneSetup.Create<UISprite>("BackgroundLocked", t))
+                    .Set("buyButton", buy)
+                    .Set("labelPrice", Widgets.Text("Price", buy.transform))
+                    .Set("originalPriceLabel", Widgets.Text("OldPrice", buy.transform))
+                    .Set("noAdsLabel", Widgets.Label("NoAds", t, "MoreCoins.NoAds").gameObject);
+                return item.gameObject;
+            }
         }
 
         /// <summary>
