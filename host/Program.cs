@@ -184,8 +184,8 @@ namespace Host
             if (dolphin && Camera.main)
             {
                 Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
-                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin at ({0:F0}, {1:F0}) {2}, camera at ({3:F0}, {4:F0})",
-                    at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",
+                    dolphin.Spawner.CurrentCostume.CostumeName, at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
             }
             return sb.ToString();
         }
