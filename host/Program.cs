@@ -181,7 +181,7 @@ namespace Host
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
-            if (dolphin && Camera.main)
+            if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
             {
                 Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
                 sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",

@@ -70,6 +70,8 @@ namespace Tests
             // A swipe up throws it out of the water, gravity brings it back.
             left = entered = 0;
             Commands.Run("swipe 960 100 960 1000");
+            Assert.Contains("[view] dolphin (Dolphin) at (0, 3", Host.Screens.Describe());
+            Assert.Contains(") in the air, camera at (0, 50)", Host.Screens.Describe());
             Assert.Equal(0f, dolphin.Buoyancy.submerged);
             Assert.True(Body.velocity.y > 0f);
             Assert.True(left > 0);
@@ -178,6 +180,7 @@ namespace Tests
             CostumeManager.SetCostume(1);
 
             Assert.Equal("CostumeOrca", dolphin.Costume.name);
+            Assert.Contains("[view] dolphin (Orca) at (0, 30) in the water", Host.Screens.Describe());
             Assert.False(costume.gameObject.activeSelf);
             Assert.Equal(2f, capsule.height);
             Assert.Same(dolphin.Costume, dolphin.Bend.GetCostume());
