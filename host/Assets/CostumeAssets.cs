@@ -55,9 +55,9 @@ namespace Host.Assets
             capsule.direction = 2;
             capsule.radius = 0.6f;
             capsule.height = length;
-            var dolphinCostume = prefab.AddComponent<DolphinCostume>();
+            var costumeSounds = prefab.AddComponent<DolphinCostume>();
             foreach (string sound in new[] { "laugh", "eatFish", "yawn", "choose", "walkWater", "frontflip" })
-                dolphinCostume.Set(sound, AudioClip.Create(name.ToLowerInvariant() + "_" + sound, 0, 1, 44100, false));
+                costumeSounds.Set(sound, AudioClip.Create(name.ToLowerInvariant() + "_" + sound, 0, 1, 44100, false));
             var head = new GameObject("Head");
             head.transform.SetParent(prefab.transform, false);
             head.transform.localPosition = new Vector3(0f, 0.5f, length * 0.3f);
@@ -74,7 +74,7 @@ namespace Host.Assets
                 animation.AddClip(new AnimationClip { name = clip, length = 1f }, name.ToLowerInvariant() + "_" + clip);
 
             var costume = ScriptableObject.CreateInstance<CostumeItem>()
-                .Set("id", "costume" + id).Set("costume", dolphinCostume).Set("costumeId", id)
+                .Set("id", "costume" + id).Set("costume", prefab.GetComponent<DolphinCostume>()).Set("costumeId", id)
                 .Set("costumeName", name).Set("speed", speed).Set("airTime", airTime).Set("defaultTrail", trail)
                 .Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true);
             costume.name = name;
