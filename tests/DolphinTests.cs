@@ -114,6 +114,22 @@ namespace Tests
         }
 
         [Fact]
+        public void SwitchingInputOffReleasesTheJointSchemesDrag()
+        {
+            StartLevel();
+            Commands.Run("config Scheme 1");
+            HostInput.Queue(() => HostInput.SetTouches(new[] { new Touch { fingerId = 0, position = new Vector2(960f, 280f), phase = TouchPhase.Began } }));
+            Engine.Run(3);
+            Assert.NotNull(Object.FindObjectOfType<SpringJoint>());
+
+            dolphin.Controls.InputEnabled = false;
+            Engine.Run(1);
+
+            Assert.Null(Object.FindObjectOfType<SpringJoint>());
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void FollowTouchSchemeSwimsTowardTheTouch()
         {
             StartLevel();

@@ -108,7 +108,7 @@ namespace CYVATRA.Game.Dolphin
 			set
 			{
 				Debug.Log("Pause Dolphin Controls: "+value);
-				inputEnabled = value; OnPause(value);
+				inputEnabled = value; OnPause(!value);
 			}
 		}
 
