@@ -70,6 +70,8 @@ namespace Tests
             // A swipe up throws it out of the water, gravity brings it back.
             left = entered = 0;
             Commands.Run("swipe 960 100 960 1000");
+            Assert.Contains("[view] dolphin (Dolphin) at (0, 3", Host.Screens.Describe());
+            Assert.Contains(") in the air, camera at (0, 50)", Host.Screens.Describe());
             Assert.Equal(0f, dolphin.Buoyancy.submerged);
             Assert.True(Body.velocity.y > 0f);
             Assert.True(left > 0);
@@ -108,6 +110,22 @@ namespace Tests
 
             Assert.InRange(dolphin.transform.position.x, 20f, 40f);
             Assert.True(Body.velocity.x > 0f);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void SwitchingInputOffReleasesTheJointSchemesDrag()
+        {
+            StartLevel();
+            Commands.Run("config Scheme 1");
+            HostInput.Queue(() => HostInput.SetTouches(new[] { new Touch { fingerId = 0, position = new Vector2(960f, 280f), phase = TouchPhase.Began } }));
+            Engine.Run(3);
+            Assert.NotNull(Object.FindObjectOfType<SpringJoint>());
+
+            dolphin.Controls.InputEnabled = false;
+            Engine.Run(1);
+
+            Assert.Null(Object.FindObjectOfType<SpringJoint>());
             Assert.Empty(Errors);
         }
 
@@ -178,6 +196,7 @@ namespace Tests
             CostumeManager.SetCostume(1);
 
             Assert.Equal("CostumeOrca", dolphin.Costume.name);
+            Assert.Contains("[view] dolphin (Orca) at (0, 30) in the water", Host.Screens.Describe());
             Assert.False(costume.gameObject.activeSelf);
             Assert.Equal(2f, capsule.height);
             Assert.Same(dolphin.Costume, dolphin.Bend.GetCostume());
