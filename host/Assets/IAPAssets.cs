@@ -17,8 +17,8 @@ namespace Host.Assets
     /// <summary>
     /// The store's products (IAPItemDatabase), each with the components it runs when bought: coin
     /// packs, the coin doubler, remove-ads and the starter pack (PackageDatabase), the starter
-    /// pack's deal of the day, a costume, a world and a limited deal; the costumes they sell; and
-    /// the prices the store shows. Nothing here pays for anything.
+    /// pack's deal of the day, a costume, a world and a limited deal (the costumes are
+    /// CostumeAssets', put on sale here); and the prices the store shows. Nothing here pays.
     /// </summary>
     public static class IAPAssets
     {
@@ -33,25 +33,21 @@ namespace Host.Assets
             using (Engine.Building())
             using (Engine.Assets())
             {
-                GameObject preview = Scenes.MainMenu.ShopBuyPart.CostumePreviewPrefab();
-                CostumeItem albert = ShopAssets.Costume(CostumeId.Albert_28, "Albert", UnlockType.IAP, 0, 1.1f, 1.1f, preview);
-                CostumeItem viking = ShopAssets.Costume(11, "Viking", UnlockType.IAP, 0, 0.9f, 0.9f, preview);
-                CostumeItem shark = ShopAssets.Costume(12, "Shark", UnlockType.Exclusive, 0, 0.9f, 1f, preview);
-                CostumeItem seal = ShopAssets.Costume(13, "Seal", UnlockType.Coins, 1500, 0.6f, 0.7f, preview).Set("canBePrize", true).Set("canBeTemptOffer", true);
-                ShopAssets.AddAssets<CostumeDatabase, CostumeItem>(albert, viking, shark, seal);
+                CostumeItem albert = CostumeDatabase.GetCostumeItem(CostumeId.Albert_28), viking = CostumeDatabase.GetCostumeItem(11);
                 GameSettings settings = Resources.Load<GameSettings>("GameSettings");
-                ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Find(m => m.name == "CostumeShop").list.Items.AddRange(new IdAsset[] { albert, viking, seal });
+                ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Find(m => m.name == "CostumeShop").list.Items
+                    .AddRange(new IdAsset[] { albert, viking, CostumeDatabase.GetCostumeItem(13) });
 
                 RemoveAdsPackage noAds = Package<RemoveAdsPackage>("NoAds", new List<AbstractUnlockable>());
-                MultiPack starter = Package<MultiPack>("StarterPack", new List<AbstractUnlockable> { shark })
+                MultiPack starter = Package<MultiPack>("StarterPack", new List<AbstractUnlockable> { CostumeDatabase.GetCostumeItem(12) })
                     .Set("bonusCoins", 5000).Set("hideOnAmountOfCostumesUnlocked", 1).Set("exclusivePack", true)
                     .Set("shopPreviewPrefab", Scenes.MainMenu.OffersPart.PackPreviewPrefab());
-                ShopAssets.AddAssets<PackageDatabase, BasicPackage>(noAds, starter);
+                Add<PackageDatabase, BasicPackage>(noAds, starter);
 
                 AbstractWorld harbour;
                 RuntimeDatabaseManager.TryGetAsset("Harbour", out harbour);
                 IAPItemSettings starterItem = Item(StarterPack, false, "3,99 €", Component<PackageComponent>().Set("package", starter));
-                ShopAssets.AddAssets<IAPItemDatabase, IAPItemSettings>(
+                Add<IAPItemDatabase, IAPItemSettings>(
                     Item(CoinsSmall, true, "0,99 €", Component<CoinPackComponent>().Set("coinValue", 5000)),
                     Item(CoinsLarge, true, "2,99 €", Component<CoinPackComponent>().Set("coinValue", 25000)),
                     Item(CoinsOffer, true, "1,99 €", Component<CoinPackComponent>().Set("coinValue", 25000).Set("isOffer", true)).Set("hasDiscount", true).Set("originalPriceSku", CoinsLarge),
@@ -66,6 +62,18 @@ namespace Host.Assets
                         .Set("hasDiscount", true).Set("originalPriceSku", VikingFull));
                 GoogleIABStandIn.SetPrice(VikingFull, "2,99 €");
             }
+        }
+
+        /// <summary>
+        /// Adds a database of these assets; the manager's lookup is made again on the next lookup,
+        /// so that it finds the new database.
+        /// </summary>
+        internal static TDatabase Add<TDatabase, T>(params T[] assets) where TDatabase : AbstractGenericObjectDatabase<T> where T : ScriptableObject, IIdAsset
+        {
+            TDatabase database = ScriptableObject.CreateInstance<TDatabase>().Set("assets", new List<T>(assets));
+            FrameworkAssets.AddDatabase(database);
+            Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager").Set("cachedDatabaseDictionary", null);
+            return database;
         }
 
         /// <summary>A product of the store with its components (each knowing its item) and the price the store shows.</summary>

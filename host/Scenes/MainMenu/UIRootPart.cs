@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Host.Scenes.MainMenu
 {
     /// <summary>
-    /// What every menu of the scene hangs from: the UI root with its camera, the MenuManager on it
+    /// What every menu of the scene hangs from: the UI root with its camera (orthographic, a world
+    /// unit is a pixel, the screen's centre at the root), the MenuManager on it
     /// (so the UI stays across scene loads), the camera fade; beside it GeneralSettings with the
     /// main menu's arena and trainer, and the services the menus call (SpilCYVATRA, RewardManager).
     /// </summary>
@@ -17,7 +18,10 @@ namespace Host.Scenes.MainMenu
         {
             UIRoot root = SceneSetup.Create<UIRoot>("UI Root");
             root.gameObject.AddComponent<MenuManager>();
-            SceneSetup.Create<Camera>("UICamera", root.transform).gameObject.AddComponent<UICamera>();
+            Camera camera = SceneSetup.Create<Camera>("UICamera", root.transform);
+            camera.orthographic = true;
+            camera.orthographicSize = Screen.height / 2f;
+            camera.gameObject.AddComponent<UICamera>();
             SceneSetup.Create<CameraFade>("CameraFade", root.transform);
 
             SceneSetup.Create<GeneralSettings>("GeneralSettings")
