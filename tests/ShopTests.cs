@@ -95,7 +95,7 @@ namespace Tests
         public void TheShopSellsItsCostumesForCoinsAndWearsTheOwnedOnesAfterARestartToo()
         {
             StartInShop(1000);
-            Assert.Equal(new[] { 0, 2, 3, 4 }, Object.FindObjectOfType<ShopGrid>().Items.Select(i => ((ShopItem)i).Costume.CostumeId));
+            Assert.Equal(new[] { 0, 2, 3, 4, 28, 11, 13 }, Object.FindObjectOfType<ShopGrid>().Items.Select(i => ((ShopItem)i).Costume.CostumeId));
 
             // An owned costume is worn once the trail reaches the stage.
             TapAndWait("Pirate");
@@ -124,7 +124,9 @@ namespace Tests
             Assert.Same(Costume(2), CostumeManager.CurrentCostume);
             Assert.True(Costume(3).IsUnlocked);
 
-            // A costume dearer than the wallet: its buy button leads to the coin store.
+            // A costume dearer than the wallet: its buy button leads to the coin store (with no deal
+            // of the day running, which would be offered first).
+            PlayerPrefsManager.SetObject("DealPromotionEndTime", System.DateTime.Now.AddSeconds(-1));
             Run("tap Start");
             Run("tap Shop");
             TapAndWait("Golden");
