@@ -52,8 +52,9 @@ namespace Tests
         {
             GoogleIABStandIn.Reset();
             SpilAdsStandIn.Reset();
-            SceneSetup.Start();
+            SceneSetup.RegisterAll();
             IAPManager.Instance.RestoreTransactions();
+            SceneSetup.Start();
             Engine.Run(Commands.FramesPerAction);
             Run("tap Close");
         }
@@ -219,19 +220,24 @@ namespace Tests
         }
 
         [Fact]
-        public void ExpiredLimitedDealLeavesTheSales()
+        public void TimedOffersCountDownInTheSalesAndLeaveThemWhenTheirTimeIsUp()
         {
             StartAtMainMenu();
             int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             PlayerPrefsManager.SetInt("LimitedDealStartTime1", now + 60);
             AbstractShopMenu.ActivateMenuWithCategory(ShopCategoryType.Sale);
             Engine.Run(Commands.FramesPerAction);
-            Assert.Contains("The Viking", Screens.Describe());
+            // The pack's three days start when it is first shown.
+            Assert.Matches(@"The Viking .* \| 00:0[01]:\d\d \| .* \| 2d 23:59:\d\d \| Starter pack \| 3,99 € .* \| No more ads \| 1,99 € \| Buy", Screens.Describe());
 
             PlayerPrefsManager.SetInt("LimitedDealStartTime1", now - 1);
+            PlayerPrefsManager.SetObject("Offer.EndTime_StarterPack", DateTime.Now.AddSeconds(-1));
             Engine.Run(Commands.FramesPerAction);
             Assert.True(LimitedItemManager.Instance.GetItemById(1).IsDurationExceeded());
+            Assert.False(Starter.CanBePurchased);
             Assert.DoesNotContain("The Viking", Screens.Describe());
+            Assert.DoesNotContain("Starter pack", Screens.Describe());
+            Assert.Contains("No more ads", Screens.Describe());
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace Host.Assets
 
                 RemoveAdsPackage noAds = Package<RemoveAdsPackage>("NoAds", new List<AbstractUnlockable>());
                 MultiPack starter = Package<MultiPack>("StarterPack", new List<AbstractUnlockable> { CostumeDatabase.GetCostumeItem(12) })
-                    .Set("bonusCoins", 5000).Set("hideOnAmountOfCostumesUnlocked", 1).Set("exclusivePack", true)
+                    .Set("bonusCoins", 5000).Set("hideOnAmountOfCostumesUnlocked", 1).Set("exclusivePack", true).Set("duration", 3 * 86400f)
                     .Set("shopPreviewPrefab", Scenes.MainMenu.OffersPart.PackPreviewPrefab());
                 Add<PackageDatabase, BasicPackage>(noAds, starter);
 

@@ -44,7 +44,7 @@ namespace Host.Assets
                 GameSettings.PromotionTypeOrder.AddRange(new[] { LevelCompletePromotion.TemptToBuy, LevelCompletePromotion.PackPromotion });
                 GameSettings.OrderedPromotionItems.Add(starter);
                 GameSettings.OrderedPromotionDeals.Add(IAPItemDatabase.GetIAPItemBySku(IAPAssets.Deal));
-                ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Add(ShopAssets.List("SalesShop", starter));
+                ShopAssets.Field<List<ListMapping>>(settings, "listMappings").Add(ShopAssets.List("SalesShop", starter, PackageDatabase.FindPackage(p => p.PackageName == "NoAds")));
 
                 CoinPrizeItem coins = Prize<CoinPrizeItem>("Coins").Set("icon", ShopAssets.Sprite("Coin"));
                 RandomPrizeItem random = Prize<RandomPrizeItem>("Surprise").Set("icon", ShopAssets.Sprite("Coin"));
