@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CYVATRA;
 using CYVATRA.Ads;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Level;
 using CYVATRA.Platform.IAP;
+using CYVATRA.PowerUp;
 using CYVATRA.Score;
 using CYVATRA.Shop;
 using CYVATRA.Shop.Packages;
@@ -131,7 +133,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CostumeAndWorldItemsUnlockTheirCostumeAndWorld()
+        public void CostumeWorldAndPowerUpItemsUnlockTheirCostumeWorldAndPowerUp()
         {
             StartAtMainMenu();
             GoogleIABStandIn.CompleteNextPurchase(IAPAssets.Albert);
@@ -144,6 +146,15 @@ namespace Tests
             IAPManager.Instance.PurchaseItemParentalGate(IAPAssets.Harbour);
             Assert.Equal(1000, Coins);
             Assert.True(CYVATRA.World.WorldDatabase.GetWorld(2).IsPendingUnlock);
+
+            // The power-ups, as a level holds them.
+            var powerUps = SceneSetup.Create<PowerUpManager>("PowerUpManager");
+            var doubleJump = SceneSetup.Create<DoubleJump>("DoubleJump", powerUps.transform);
+            doubleJump.Id = PowerUpType.DoubleJump;
+            powerUps.Set("powerUps", new List<PowerUpBase> { doubleJump });
+            GoogleIABStandIn.CompleteNextPurchase(IAPAssets.DoubleJump);
+            IAPManager.Instance.PurchaseItemParentalGate(IAPAssets.DoubleJump);
+            Assert.True(powerUps.OwnsPowerUp(PowerUpType.DoubleJump));
             Assert.Empty(Errors);
         }
 

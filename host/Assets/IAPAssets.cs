@@ -17,14 +17,15 @@ namespace Host.Assets
     /// <summary>
     /// The store's products (IAPItemDatabase), each with the components it runs when bought: coin
     /// packs, the coin doubler, remove-ads and the starter pack (PackageDatabase), the starter
-    /// pack's deal of the day, a costume, a world and a limited deal (the costumes are
-    /// CostumeAssets', put on sale here); and the prices the store shows. Nothing here pays.
+    /// pack's deal of the day, a costume, a world, a limited deal and the double jump (the
+    /// costumes are CostumeAssets', put on sale here); and the prices the store shows. Nothing
+    /// here pays.
     /// </summary>
     public static class IAPAssets
     {
         public const string CoinsSmall = "coins_small", CoinsLarge = "coins_large", CoinsOffer = "coins_offer", CoinDoubler = "coin_doubler",
             RemoveAds = "remove_ads", StarterPack = "starter_pack", Deal = "deal_starter_pack", Albert = "costume_albert",
-            Harbour = "world_harbour", Viking = "limited_viking", VikingFull = "limited_viking_full";
+            Harbour = "world_harbour", Viking = "limited_viking", VikingFull = "limited_viking_full", DoubleJump = "powerup.doublejump";
 
         public static void Register()
         {
@@ -46,6 +47,9 @@ namespace Host.Assets
 
                 AbstractWorld harbour;
                 RuntimeDatabaseManager.TryGetAsset("Harbour", out harbour);
+                // The power-up is granted through the level's PowerUpManager, by its id.
+                var doubleJump = SceneSetup.Create<CYVATRA.PowerUp.DoubleJump>("DoubleJump");
+                doubleJump.Id = CYVATRA.PowerUp.PowerUpType.DoubleJump;
                 IAPItemSettings starterItem = Item(StarterPack, false, "3,99 €", Component<PackageComponent>().Set("package", starter));
                 Add<IAPItemDatabase, IAPItemSettings>(
                     Item(CoinsSmall, true, "0,99 €", Component<CoinPackComponent>().Set("coinValue", 5000)),
@@ -59,8 +63,10 @@ namespace Host.Assets
                     Item(Albert, false, "2,99 €", Component<CostumeComponent>().Set("costumeItem", albert)),
                     Item(Harbour, false, "0,99 €", Component<WorldComponent>().Set("world", harbour).Set("coinGift", 1000)),
                     Item(Viking, false, "0,99 €", Component<LimitedDealComponent>().Set("costumeItem", viking).Set("coinGift", 2000).Set("dealId", 1))
-                        .Set("hasDiscount", true).Set("originalPriceSku", VikingFull));
+                        .Set("hasDiscount", true).Set("originalPriceSku", VikingFull),
+                    Item(DoubleJump, false, "0,99 €", Component<PowerUpComponent>().Set("power", doubleJump)));
                 GoogleIABStandIn.SetPrice(VikingFull, "2,99 €");
+
             }
         }
 
