@@ -2,15 +2,17 @@ using System.Collections.Generic;
 using CYVATRA.Game;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Level;
+using CYVATRA.Multiplayer.Level;
 using UnityEngine;
 
 namespace CYVATRA.Multiplayer
 {
     /// <summary>
     /// Moves the ghost along its recording: each trickset of the party replays the ghost's path of
-    /// the trickset with the same index, from the moment the trickset is spawned. The ghost is
-    /// kinematic while a trickset runs (MultiplayerTrickset.Activate); once it is finished the
-    /// ghost is handed back to physics, so that it sinks into the water for the next one.
+    /// the same trickset (by its place in the level's order), from the moment the trickset is
+    /// spawned. The ghost is kinematic while a trickset runs (MultiplayerTrickset.Activate); once
+    /// it is finished the ghost is handed back to physics, so that it sinks into the water for
+    /// the next one.
     /// </summary>
     [AddComponentMenu("CYVATRA/Multiplayer/Ghost Controls")]
     public sealed class GhostControls : AgentComponent, IPlayerControls
@@ -78,7 +80,10 @@ namespace CYVATRA.Multiplayer
 
             if (controller.CurrentTrickset != playingTrickset)
             {
-                int index = controller.CurrentTricksetIndex;
+                // Recordings are kept by the trickset's place in the level's order, not in the
+                // party's shuffled one.
+                MultiplayerLevelController multiplayer = controller as MultiplayerLevelController;
+                int index = multiplayer != null ? multiplayer.GetOrderedIndex() : controller.CurrentTricksetIndex;
                 playingTrickset = controller.CurrentTrickset;
                 recording = index >= 0 && index < data.TricksetData.Count ? data.TricksetData[index] : null;
                 playbackTime = 0f;

@@ -19,11 +19,12 @@ namespace CYVATRA.Multiplayer
         public static PlayerData CurrentGhostPlayerData { get; private set; }
 
         /// <summary>
-        /// Replaces the ghost (null clears it) and dresses the scene's ghost, if there is one, in
-        /// the new ghost's costume.
+        /// Replaces the ghost (null clears it), also as a player of the running party, and dresses
+        /// the scene's ghost, if there is one, in the new ghost's costume.
         /// </summary>
         public static void UpdateGhostData(GhostData data)
         {
+            PlayerData previous = CurrentGhostPlayerData;
             CurrentGhostData = data;
             CurrentGhostPlayerData = null;
 
@@ -37,6 +38,17 @@ namespace CYVATRA.Multiplayer
                 {
                     ghost.Initialize(data);
                 }
+            }
+
+            // The running party's ghost side follows: its show loads the ghost (LoadGhostData)
+            // after the controller gave the sides their players.
+            if (Utilities.LeftPlayer == previous)
+            {
+                Utilities.LeftPlayer = CurrentGhostPlayerData;
+            }
+            else if (Utilities.RightPlayer == previous)
+            {
+                Utilities.RightPlayer = CurrentGhostPlayerData;
             }
         }
     }

@@ -221,8 +221,20 @@ namespace CYVATRA.Multiplayer.Level
                 onComplete();
         }
 
+        /// <summary>
+        /// Takes the agent out of physics, where it stays until MultiplayerTrickset.Activate
+        /// hands it back, and tweens it to its spawn position in one second.
+        /// </summary>
         private System.Collections.IEnumerator MovePlayerToSpawn(IPlayerAgent player, Vector3 target) {
-            yield return null;
+            player.Buoyancy.EnableBuoyancy = false;
+            player.CachedRigidbody.velocity = Vector3.zero;
+            player.CachedRigidbody.useGravity = false;
+            player.CachedRigidbody.isKinematic = true;
+
+            GoTween tween = Go.to(player.CachedTransform, 1f, new GoTweenConfig().position(target));
+            while(tween.state == GoTweenState.Running || tween.state == GoTweenState.Paused) {
+                yield return null;
+            }
         }
 
         /// <summary>
