@@ -21,7 +21,7 @@ public class ScoreBonus : IPoolObject
     [DefaultValue(null)]
     public GameObject Target { get; set; }
     [DefaultValue(true)]
-    public bool ShowComboAchievement { get; set; }
+    public bool ShowComboAchievement { get; set; } = true;
 
     public virtual void OnReturnedToPool()
     {

@@ -316,8 +316,6 @@ namespace CYVATRA.UI
         {
             if (Target && Root)
             {
-                bool showFail = false;   
-
                 // Half-extents of the visible area in root units, less half the 64-unit widget.
                 // With activeHeight 768 on a 1024x768 screen: x = (1024 - 64) * 0.5 = 480, y =
                 // (768 - 64) * 0.5 = 352.

@@ -44,7 +44,8 @@ namespace CYVATRA.UI.Score
 		}
 
 		/// <summary>
-		/// A second call while shrinking is ignored.
+		/// A second call while shrinking is ignored. Once gone, the points land on the score
+		/// target's ScoreDisplay, which counts up to the player's score.
 		/// </summary>
 		public override void Dismiss()
 		{
@@ -57,7 +58,16 @@ namespace CYVATRA.UI.Score
 			Go.killAllTweensWithTarget(cachedTransform);
 			Go.to(cachedTransform, dismissTime, new GoTweenConfig()
 				.scale(Vector3.zero)
-				.onComplete(tween => base.Dismiss()));
+				.onComplete(tween =>
+				{
+					base.Dismiss();
+
+					ScoreDisplay display = ScoreDisplay.GetDisplay(player);
+					if (display)
+					{
+						display.ShowEffect();
+					}
+				}));
 		}
 
 		protected override void OnReturnedToPool()
