@@ -44,7 +44,7 @@ namespace Host.Assets
             {
                 RegularLevelData level = Asset<RegularLevelData>(name + (levelId - first + 1), levelId == first && unlock == UnlockType.InitiallyOwned ? UnlockType.InitiallyOwned : UnlockType.Custom)
                     .Set("levelId", levelId)
-                    .Set("orderedTricksets", new List<Trickset>())
+                    .Set("orderedTricksets", LevelAssets.Tricksets(levelId))
                     .Set("uniquePropSprite", new SerializedSprite { spriteName = "prop_" + name })
                     .Set("backgroundSprite", new SerializedSprite { spriteName = "bg_" + name });
                 levels.Add(level);
@@ -54,6 +54,7 @@ namespace Host.Assets
                 .Set("worldId", id)
                 .Set("uiPrefab", ItemPrefab(name))
                 .Set("levelDataList", levels)
+                .Set("arenas", LevelAssets.Arenas(name))
                 .Set("unlockRequirement", requirement)
                 .Set("unlockWorldLoca", new LocalizationSelector("WorldSelection.Unlock.World" + id));
         }

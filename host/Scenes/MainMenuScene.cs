@@ -15,6 +15,7 @@ namespace Host.Scenes
             WorldSelectionPart.Build(ui);
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
+            QuestDialogPart.Build(ui);
         }
     }
 }

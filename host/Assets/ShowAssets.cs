@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using CYVATRA.Level;
+using CYVATRA.Shared.Conditions;
+using CYVATRA.Show;
+using CYVATRA.Show.Actions;
+using CYVATRA.Show.Conditions;
+using elbeRo.StateMachine;
+using elbeRo.StateMachine.Actions.UI;
+using elbeRo.StateMachine.Conditions;
+using Host.Scenes;
+using TypeReferences;
+using UnityEngine;
+
+namespace Host.Assets
+{
+    /// <summary>
+    /// The show database: one show for every RegularLevelData (regular and event shows alike, as
+    /// ShowDatabase.GetShow picks by the level's type). Its state machine, as the editor would draw
+    /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD) →
+    /// Trickset (next trickset, until all its objectives are done) → Clear (audience bonus, tricks
+    /// gone) → back to Trickset while there is one, else Finish (result, save, unlock, event, HUD
+    /// out, "LevelComplete" in) → End (the show stops and its level controller is disposed).
+    /// </summary>
+    public static class ShowAssets
+    {
+        public static void Register()
+        {
+            ShowSettings show = ScriptableObject.CreateInstance<ShowSettings>()
+                .Set("id", "RegularShow")
+                .Set("stateMachine", RegularShow())
+                .Set("levelType", new ClassTypeReference(typeof(RegularLevelData)));
+            show.name = "RegularShow";
+            FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<ShowDatabase>().Set("assets", new List<ShowSettings> { show }));
+        }
+
+        private static StateMachineController RegularShow()
+        {
+            var controller = ScriptableObject.CreateInstance<StateMachineController>();
+            controller.name = "RegularShow";
+            var machine = ScriptableObject.CreateInstance<SerializedStateMachine>();
+            machine.name = "Show";
+            controller.SetGraph(machine);
+
+            SerializedState load = machine.AddState("Load");
+            Menu<DeactivateMenu>(load, string.Empty);
+            Add<LoadLevelScene>(load);
+
+            SerializedState arena = machine.AddState("Arena");
+            Add<SpawnArena>(arena);
+            Menu<ActivateMenu>(arena, "UIHUDMenu");
+
+            SerializedState trickset = machine.AddState("Trickset");
+            Add<SpawnNextTrickset>(trickset);
+
+            SerializedState clear = machine.AddState("Clear");
+            Add<ClearTrickset>(clear);
+
+            SerializedState finish = machine.AddState("Finish");
+            Add<FinishLevel>(finish);
+            Menu<DeactivateMenu>(finish, "UIHUDMenu");
+            Menu<ActivateMenu>(finish, "LevelComplete");
+
+            SerializedState end = machine.AddState("End");
+            Add<StopShow>(end);
+
+            When<WaitForFinish>(load.AddTransition(arena));
+            arena.AddTransition(trickset);
+            When<TricksetFinished>(When<WaitForFinish>(trickset.AddTransition(clear)));
+            When<HasNextTrickset>(When<WaitForFinish>(clear.AddTransition(trickset)));
+            When<WaitForFinish>(clear.AddTransition(finish));
+            finish.AddTransition(end);
+            return controller;
+        }
+
+        private static void Add<T>(SerializedState state) where T : SerializedAction
+        {
+            state.AddAction(ScriptableObject.CreateInstance<T>());
+        }
+
+        /// <summary>A menu action naming its menu (an empty name means the current menu).</summary>
+        private static void Menu<T>(SerializedState state, string menuName) where T : AbstractMenuAction
+        {
+            state.AddAction(ScriptableObject.CreateInstance<T>()).Set("menuName", menuName);
+        }
+
+        private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
+        {
+            transition.AddCondition(ScriptableObject.CreateInstance<T>());
+            return transition;
+        }
+    }
+}
