@@ -62,7 +62,7 @@ namespace Host.Assets
             return SceneSetup.Create<ObstacleTrickset>(name).Set("trickPrefabs", new List<TricksetElement>(tricks));
         }
 
-        private static TricksetElement Hoop(int id, Vector3 position)
+        internal static TricksetElement Hoop(int id, Vector3 position)
         {
             var hoop = new GameObject("Hoop" + id);
             hoop.AddComponent<BoxCollider>().isTrigger = true;

@@ -30,7 +30,7 @@ namespace Host.Assets
                 .Set("stateMachine", RegularShow())
                 .Set("levelType", new ClassTypeReference(typeof(RegularLevelData)));
             show.name = "RegularShow";
-            FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<ShowDatabase>().Set("assets", new List<ShowSettings> { show }));
+            FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<ShowDatabase>().Set("assets", new List<ShowSettings> { show, MultiplayerAssets.Show() }));
         }
 
         private static StateMachineController RegularShow()

@@ -32,7 +32,7 @@ namespace Host.Assets
                 .Set("rateUrl", "https://play.google.com/store/apps/details?id=com.example.show");
 
             FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<WorldDatabase>()
-                .Set("assets", new List<AbstractWorld> { lagoon, harbour, iceBay, rateUs }));
+                .Set("assets", new List<AbstractWorld> { lagoon, harbour, iceBay, MultiplayerAssets.World(), rateUs }));
             FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<LevelDatabase>().Set("assets", levels));
         }
 
@@ -72,7 +72,7 @@ namespace Host.Assets
         }
 
         /// <summary>The world's tile: its title and a lock shown while it is locked.</summary>
-        private static GameObject ItemPrefab(string name)
+        internal static GameObject ItemPrefab(string name)
         {
             using (Engine.Assets())
             {

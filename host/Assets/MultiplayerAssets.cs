@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using CYVATRA.Game.Costumes;
+using CYVATRA.Multiplayer;
+using CYVATRA.Multiplayer.Actions;
+using CYVATRA.Multiplayer.Level;
+using CYVATRA.Shared.Conditions;
+using CYVATRA.Show;
+using CYVATRA.Show.Actions;
+using CYVATRA.Show.Conditions;
+using CYVATRA.Show.Tricks;
+using CYVATRA.Shop.Packages.Unlockables;
+using CYVATRA.World;
+using elbeRo.StateMachine;
+using elbeRo.StateMachine.Actions.UI;
+using elbeRo.StateMachine.Conditions;
+using elbeRo.StateMachine.Parameters;
+using Host.Scenes;
+using Newtonsoft.Json;
+using TypeReferences;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host.Assets
+{
+    /// <summary>
+    /// The multiplayer world (open from the start) and its level "Party": two tricksets with a
+    /// hoop on each side (beside the dolphins, then above the water), the sides' spawn points
+    /// above the water at x = -15 and 15, and for each side a default ghost recording, a GhostData
+    /// JSON TextAsset of the current Multiplayer.Settings.Version that swims through its side's
+    /// hoops. Ghosts saved on this device (Ghosts/*.json, Utilities.SaveNewGhostData) take the
+    /// place of their side's default, as the studio imported its recordings.
+    /// </summary>
+    public static class MultiplayerAssets
+    {
+        public static MultiplayerWorld World()
+        {
+            MultiplayerLevelData level = ScriptableObject.CreateInstance<MultiplayerLevelData>()
+                .Set("id", "Party").Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true)
+                .Set("arenaSettings", LevelAssets.Arenas("Party")[0])
+                .Set("orderedTricksets", Tricksets())
+                .Set("defaultGhostsLeft", Ghosts(Side.Left, "Flipper", 1, 400))
+                .Set("defaultGhostsRight", Ghosts(Side.Right, "Splash", 0, 200));
+            level.name = "Party";
+
+            MultiplayerWorld world = ScriptableObject.CreateInstance<MultiplayerWorld>()
+                .Set("id", "Multiplayer").Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true)
+                .Set("worldId", 50)
+                .Set("uiPrefab", WorldAssets.ItemPrefab("Multiplayer"))
+                .Set("levelDataList", new List<MultiplayerLevelData> { level });
+            world.name = "Multiplayer";
+            return world;
+        }
+
+        /// <summary>
+        /// The show of every MultiplayerLevelData, as the editor would draw its state machine:
+        /// Load (leave the current menu, load "MultiplayerShow") → Arena (arena, audience, HUD, the
+        /// ghost for the other side, a new recording of the player) → Countdown (the party's, 3 s)
+        /// → Trickset (both dolphins in the water, at their spawns, the next trickset) → Race (the
+        /// player's path recorded, the trickset's 15 s timer, until its hoops are done or time is
+        /// up) → Clear (the path into the recording, tricks gone) → back to Trickset while there is
+        /// one, else Finish (the ghost's recorded score, the player's recording saved, result, HUD
+        /// out, "LevelComplete" in) → End.
+        /// </summary>
+        public static ShowSettings Show()
+        {
+            var controller = ScriptableObject.CreateInstance<StateMachineController>();
+            controller.name = "MultiplayerShow";
+            var machine = ScriptableObject.CreateInstance<SerializedStateMachine>();
+            machine.name = "Show";
+            controller.SetGraph(machine);
+            controller.AddParameter("ghost", ParameterType.Instance);
+            controller.AddParameter("recording", ParameterType.Instance);
+            controller.AddParameter("tricksetRecording", ParameterType.Instance);
+            controller.AddParameter("tricksetIndex", ParameterType.Int);
+
+            SerializedState load = machine.AddState("Load");
+            Add<DeactivateMenu>(load).Set("menuName", string.Empty);
+            Add<LoadLevelScene>(load);
+
+            SerializedState arena = machine.AddState("Arena");
+            Add<SpawnArena>(arena);
+            Add<ActivateMenu>(arena).Set("menuName", "UIHUDMenu");
+            Link(Add<LoadGhostData>(arena), "result", "ghost");
+            Link(Add<CreateNewGhostData>(arena), "ghostRecording", "recording");
+
+            SerializedState countdown = machine.AddState("Countdown");
+            Add<Countdown>(countdown);
+
+            SerializedState trickset = machine.AddState("Trickset");
+            Add<SpawnNextTrickset>(trickset);
+
+            SerializedState race = machine.AddState("Race");
+            Link(Link(Add<RecordGhostTrickset>(race), "recording", "tricksetRecording"), "tricksetIndex", "tricksetIndex");
+            Field<IntParameter>(Add<TricksetCountdown>(race), "time").Value = 15;
+
+            SerializedState clear = machine.AddState("Clear");
+            Link(Link(Link(Add<AddRecordingToGhostData>(clear), "ghostData", "recording"), "recording", "tricksetRecording"), "tricksetIndex", "tricksetIndex");
+            Add<ClearTrickset>(clear);
+
+            SerializedState finish = machine.AddState("Finish");
+            Link(Add<FinishRace>(finish), "ghostData", "recording");
+            Add<FinishLevel>(finish);
+            Add<DeactivateMenu>(finish).Set("menuName", "UIHUDMenu");
+            Add<ActivateMenu>(finish).Set("menuName", "LevelComplete");
+
+            SerializedState end = machine.AddState("End");
+            Add<StopShow>(end);
+
+            When<WaitForFinish>(load.AddTransition(arena));
+            arena.AddTransition(countdown);
+            When<WaitForFinish>(countdown.AddTransition(trickset));
+            When<WaitForFinish>(trickset.AddTransition(race));
+            When<TricksetFinished>(race.AddTransition(clear));
+            When<HasNextTrickset>(When<WaitForFinish>(clear.AddTransition(trickset)));
+            When<WaitForFinish>(clear.AddTransition(finish));
+            finish.AddTransition(end);
+
+            ShowSettings show = ScriptableObject.CreateInstance<ShowSettings>()
+                .Set("id", "MultiplayerShow")
+                .Set("stateMachine", controller)
+                .Set("levelType", new ClassTypeReference(typeof(MultiplayerLevelData)));
+            show.name = "MultiplayerShow";
+            return show;
+        }
+
+        private static T Add<T>(SerializedState state) where T : SerializedAction
+        {
+            return state.AddAction(ScriptableObject.CreateInstance<T>());
+        }
+
+        private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
+        {
+            transition.AddCondition(ScriptableObject.CreateInstance<T>());
+            return transition;
+        }
+
+        /// <summary>Links an action's parameter field to a parameter of the show's machine.</summary>
+        private static T Link<T>(T action, string field, string parameter) where T : SerializedAction
+        {
+            Field<AbstractParameter>(action, field).Link(parameter);
+            return action;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        private static List<Trickset> Tricksets()
+        {
+            using (Engine.Assets())
+            {
+                return new List<Trickset>
+                {
+                    Trickset("PartyTrickset1", 1, 26f),
+                    Trickset("PartyTrickset2", 3, 40f),
+                };
+            }
+        }
+
+        /// <summary>A hoop on each side at the given height, 10 from the middle.</summary>
+        private static Trickset Trickset(string name, int id, float height)
+        {
+            return SceneSetup.Create<MultiplayerTrickset>(name).Set("trickPrefabs", new List<TricksetElement>
+            {
+                LevelAssets.Hoop(id, new Vector3(-10f, height, 0f)),
+                LevelAssets.Hoop(id + 1, new Vector3(10f, height, 0f)),
+            });
+        }
+
+        /// <summary>
+        /// The side's ghosts saved on this device, else its default: a dolphin dropping from its
+        /// spawn into the water and through its side's hoop in each trickset (x is mirrored for
+        /// the right side).
+        /// </summary>
+        private static List<TextAsset> Ghosts(Side side, string username, int costumeId, int score)
+        {
+            var ghosts = new List<TextAsset>();
+            string folder = Path.Combine(Application.persistentDataPath, "Ghosts");
+            if (Directory.Exists(folder))
+            {
+                foreach (string file in Directory.GetFiles(folder, "*.json"))
+                {
+                    TextAsset saved = Text(Path.GetFileNameWithoutExtension(file), File.ReadAllText(file));
+                    GhostData data = Utilities.LoadGhostData(saved);
+                    if (data != null && data.Side == side) ghosts.Add(saved);
+                }
+            }
+            if (ghosts.Count > 0) return ghosts;
+
+            float x = side == Side.Left ? -1f : 1f;
+            var ghost = new GhostData
+            {
+                CostumeId = costumeId,
+                Speed = 2f,
+                AirTime = 1.5f,
+                Side = side,
+                MultiplayerVersion = Settings.Version,
+                Username = username,
+                Equip = new EquipRecord(),
+                Score = score,
+                TricksetData = new List<GhostTricksetRecording>
+                {
+                    Swim(new Vector3(15f * x, 40f), new Vector3(15f * x, 27f), new Vector3(10f * x, 26f), new Vector3(5f * x, 25f)),
+                    Swim(new Vector3(4f * x, 25f), new Vector3(8f * x, 32f), new Vector3(10f * x, 40f), new Vector3(12f * x, 28f)),
+                },
+            };
+            ghosts.Add(Text("Ghost_Party_" + side + "_" + username, JsonConvert.SerializeObject(ghost)));
+            return ghosts;
+        }
+
+        /// <summary>A recorded path through the given points, one second apart.</summary>
+        private static GhostTricksetRecording Swim(params Vector3[] points)
+        {
+            var recording = new GhostTricksetRecording { TimePoints = new List<TimePoint>() };
+            for (int i = 0; i < points.Length; i++) recording.TimePoints.Add(new TimePoint(points[i], i));
+            return recording;
+        }
+
+        private static TextAsset Text(string name, string text)
+        {
+            return new TextAsset(text) { name = name };
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using CYVATRA.Game.Dolphin;
+using CYVATRA.Multiplayer;
+using CYVATRA.Physics;
+using UnityEngine;
+
+namespace Host.Scenes.MultiplayerShow
+{
+    /// <summary>
+    /// The ghost dolphin the player races: a dolphin's body (rigidbody, buoyancy, bending) whose
+    /// capsule is a trigger, so that it bumps into the player (Ghost.OnTriggerEnter) and swims
+    /// through hoops; GhostControls moves it along its recording and GhostSpawner dresses it in
+    /// the recording's costume. It floats on the right until the first trickset brings it to its
+    /// side's spawn.
+    /// </summary>
+    public static class Ghost
+    {
+        public static void Build()
+        {
+            var go = new GameObject("Ghost");
+            go.transform.position = new Vector3(15f, 29f, 0f);
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<CapsuleCollider>().isTrigger = true;
+            go.AddComponent<Buoyancy>().volume = 1f;
+            go.AddComponent<DolphinCostume>();
+            go.AddComponent<DolphinBend>();
+            go.AddComponent<DolphinBendController>();
+            go.AddComponent<GhostControls>();
+            go.AddComponent<GhostSpawner>();
+            go.AddComponent<CYVATRA.Multiplayer.Ghost>();
+        }
+    }
+}
