@@ -17,7 +17,7 @@ namespace Host.Scenes.MultiplayerShow
         public static void Build()
         {
             var go = new GameObject("Ghost");
-            go.transform.position = new Vector3(15f, 29f, 0f);
+            go.transform.position = new Vector3(15f, Level.Water.Surface - 1f, 0f);
             go.AddComponent<Rigidbody>();
             go.AddComponent<CapsuleCollider>().isTrigger = true;
             go.AddComponent<Buoyancy>().volume = 1f;
