@@ -6,11 +6,11 @@ using UnityEngine;
 namespace Host.Scenes.MultiplayerShow
 {
     /// <summary>
-    /// The ghost dolphin the player races: a dolphin's body (rigidbody, buoyancy, bending) whose
-    /// capsule is a trigger, so that it bumps into the player (Ghost.OnTriggerEnter) and swims
-    /// through hoops; GhostControls moves it along its recording and GhostSpawner dresses it in
-    /// the recording's costume. It floats on the right until the first trickset brings it to its
-    /// side's spawn.
+    /// The ghost dolphin the player races: a dolphin's body (rigidbody, capsule, buoyancy,
+    /// bending) with a trigger sphere around it, its bumper, which meets the player
+    /// (Ghost.OnTriggerEnter); GhostControls moves it along its recording and GhostSpawner dresses
+    /// it in the recording's costume. It floats on the right until the first trickset brings it
+    /// to its side's spawn.
     /// </summary>
     public static class Ghost
     {
@@ -19,10 +19,15 @@ namespace Host.Scenes.MultiplayerShow
             var go = new GameObject("Ghost");
             go.transform.position = new Vector3(15f, Level.Water.Surface - 1f, 0f);
             go.AddComponent<Rigidbody>();
-            go.AddComponent<CapsuleCollider>().isTrigger = true;
+            go.AddComponent<CapsuleCollider>();
+            var bumper = new GameObject("Bumper");
+            bumper.transform.SetParent(go.transform, false);
+            var reach = bumper.AddComponent<SphereCollider>();
+            reach.isTrigger = true;
+            reach.radius = 1.5f;
             go.AddComponent<Buoyancy>().volume = 1f;
             go.AddComponent<DolphinCostume>();
-            go.AddComponent<DolphinBend>();
+            go.AddComponent<DolphinBend>().useDance = false;
             go.AddComponent<DolphinBendController>();
             go.AddComponent<GhostControls>();
             go.AddComponent<GhostSpawner>();
