@@ -16,6 +16,7 @@ namespace Host.Scenes
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
             QuestDialogPart.Build(ui);
+            DailyRewardsPart.Build(ui);
         }
     }
 }
