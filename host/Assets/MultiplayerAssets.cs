@@ -26,22 +26,32 @@ namespace Host.Assets
 {
     /// <summary>
     /// The multiplayer world (open from the start) and its level "Party": two tricksets with a
-    /// hoop on each side (beside the dolphins, then above the water), the sides' spawn points
-    /// above the water at x = -15 and 15, and for each side a default ghost recording, a GhostData
-    /// JSON TextAsset of the current Multiplayer.Settings.Version that swims through its side's
-    /// hoops. Ghosts saved on this device (Ghosts/*.json, Utilities.SaveNewGhostData) take the
-    /// place of their side's default, as the studio imported its recordings.
+    /// hoop on each side (a low one, then a high one, both on the arc of one leap from the
+    /// water), the sides' spawn points above the water at x = -15 and 15, and for each side a
+    /// default ghost recording, a GhostData JSON TextAsset of the current
+    /// Multiplayer.Settings.Version: "Flipper" on the left leaps through both hoops (score 200),
+    /// "Splash" on the right only through the low one (score 100). Ghosts saved on this device
+    /// (Ghosts/*.json, Utilities.SaveNewGhostData) take the place of their side's default, as the
+    /// studio imported its recordings.
     /// </summary>
     public static class MultiplayerAssets
     {
+        /// <summary>
+        /// The multiplayer settings: both dolphins go to their spawns before every trickset.
+        /// </summary>
+        public static void Register()
+        {
+            Engine.RegisterResource("MultiplayerSettings", ScriptableObject.CreateInstance<Settings>().Set("prepareTricksets", true));
+        }
+
         public static MultiplayerWorld World()
         {
             MultiplayerLevelData level = ScriptableObject.CreateInstance<MultiplayerLevelData>()
                 .Set("id", "Party").Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true)
                 .Set("arenaSettings", LevelAssets.Arenas("Party")[0])
                 .Set("orderedTricksets", Tricksets())
-                .Set("defaultGhostsLeft", Ghosts(Side.Left, "Flipper", 1, 400))
-                .Set("defaultGhostsRight", Ghosts(Side.Right, "Splash", 0, 200));
+                .Set("defaultGhostsLeft", Ghosts(Side.Left, "Flipper", 1, 48f, 200))
+                .Set("defaultGhostsRight", Ghosts(Side.Right, "Splash", 0, 40f, 100));
             level.name = "Party";
 
             MultiplayerWorld world = ScriptableObject.CreateInstance<MultiplayerWorld>()
@@ -154,28 +164,27 @@ namespace Host.Assets
             {
                 return new List<Trickset>
                 {
-                    Trickset("PartyTrickset1", 1, 26f),
-                    Trickset("PartyTrickset2", 3, 40f),
+                    Trickset("PartyTrickset1", 1, new Vector3(11f, 35f, 0f)),
+                    Trickset("PartyTrickset2", 3, new Vector3(8f, 48f, 0f)),
                 };
             }
         }
 
-        /// <summary>A hoop on each side at the given height, 10 from the middle.</summary>
-        private static Trickset Trickset(string name, int id, float height)
+        /// <summary>A hoop on each side, the left one at x mirrored.</summary>
+        private static Trickset Trickset(string name, int id, Vector3 right)
         {
             return SceneSetup.Create<MultiplayerTrickset>(name).Set("trickPrefabs", new List<TricksetElement>
             {
-                LevelAssets.Hoop(id, new Vector3(-10f, height, 0f)),
-                LevelAssets.Hoop(id + 1, new Vector3(10f, height, 0f)),
+                LevelAssets.Hoop(id, new Vector3(-right.x, right.y, right.z)),
+                LevelAssets.Hoop(id + 1, right),
             });
         }
 
         /// <summary>
-        /// The side's ghosts saved on this device, else its default: a dolphin dropping from its
-        /// spawn into the water and through its side's hoop in each trickset (x is mirrored for
-        /// the right side).
+        /// The side's ghosts saved on this device, else its default, which makes the same jump in
+        /// every trickset, as high as apex.
         /// </summary>
-        private static List<TextAsset> Ghosts(Side side, string username, int costumeId, int score)
+        private static List<TextAsset> Ghosts(Side side, string username, int costumeId, float apex, int score)
         {
             var ghosts = new List<TextAsset>();
             string folder = Path.Combine(Application.persistentDataPath, "Ghosts");
@@ -190,7 +199,7 @@ namespace Host.Assets
             }
             if (ghosts.Count > 0) return ghosts;
 
-            float x = side == Side.Left ? -1f : 1f;
+            GhostTricksetRecording jump = Jump(side == Side.Left ? -1f : 1f, apex);
             var ghost = new GhostData
             {
                 CostumeId = costumeId,
@@ -201,21 +210,25 @@ namespace Host.Assets
                 Username = username,
                 Equip = new EquipRecord(),
                 Score = score,
-                TricksetData = new List<GhostTricksetRecording>
-                {
-                    Swim(new Vector3(15f * x, 40f), new Vector3(15f * x, 27f), new Vector3(10f * x, 26f), new Vector3(5f * x, 25f)),
-                    Swim(new Vector3(4f * x, 25f), new Vector3(8f * x, 32f), new Vector3(10f * x, 40f), new Vector3(12f * x, 28f)),
-                },
+                TricksetData = new List<GhostTricksetRecording> { jump, jump },
             };
             ghosts.Add(Text("Ghost_Party_" + side + "_" + username, JsonConvert.SerializeObject(ghost)));
             return ghosts;
         }
 
-        /// <summary>A recorded path through the given points, one second apart.</summary>
-        private static GhostTricksetRecording Swim(params Vector3[] points)
+        /// <summary>
+        /// From the spawn (x = 15, mirrored by side) down into the water, then a leap through the
+        /// low hoop's place, as high as apex (48 reaches the high hoop), towards the middle.
+        /// </summary>
+        private static GhostTricksetRecording Jump(float side, float apex)
         {
+            float[,] path =
+            {
+                { 15f, 40f, 0f }, { 15f, 27f, 1f }, { 14f, 21f, 2f }, { 13f, 30f, 2.5f }, { 11f, 36f, 3f },
+                { 9.5f, apex - 4f, 3.5f }, { 8f, apex, 4f }, { 6.5f, apex - 3f, 4.5f }, { 5f, 33f, 5.2f }, { 4.5f, 25f, 6f },
+            };
             var recording = new GhostTricksetRecording { TimePoints = new List<TimePoint>() };
-            for (int i = 0; i < points.Length; i++) recording.TimePoints.Add(new TimePoint(points[i], i));
+            for (int i = 0; i < path.GetLength(0); i++) recording.TimePoints.Add(new TimePoint(new Vector3(path[i, 0] * side, path[i, 1]), path[i, 2]));
             return recording;
         }
 
