@@ -91,6 +91,11 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "app":
+                    // The game goes to the background ("app pause") or comes back ("app resume").
+                    foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+                        go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
+                    break;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
