@@ -15,8 +15,8 @@ namespace Host.Assets
     /// What the levels play: the arenas of a world (one per show type) and each level's tricksets.
     /// A trick is a hoop: an Objective worth 100 points with a trigger box, an Obstacle that fades
     /// when it is done, and a target indicator on the HUD while it is active. Every level has two
-    /// tricksets, the hoop beside the dolphin, then two hoops (one above the water); a level's id
-    /// moves them a little, so the levels differ.
+    /// tricksets: a hoop to the dolphin's right (a level's id moves it a little), then two hoops
+    /// in a row on the way back.
     /// </summary>
     public static class LevelAssets
     {
@@ -41,11 +41,12 @@ namespace Host.Assets
             using (Engine.Assets())
             {
                 if (!indicatorPrefab) indicatorPrefab = Indicator();
-                float x = 10f + levelId;
+                // Just under the water's surface (y 30), where the dolphin swims.
+                const float y = 29.5f;
                 return new List<Trickset>
                 {
-                    Trickset("Trickset" + levelId + "-1", Hoop(1, new Vector3(x, 26f, 0f))),
-                    Trickset("Trickset" + levelId + "-2", Hoop(2, new Vector3(-x, 26f, 0f)), Hoop(3, new Vector3(0f, 40f, 0f))),
+                    Trickset("Trickset" + levelId + "-1", Hoop(1, new Vector3(10f + levelId, y, 0f))),
+                    Trickset("Trickset" + levelId + "-2", Hoop(2, new Vector3(16f, y, 0f)), Hoop(3, new Vector3(10f, y, 0f))),
                 };
             }
         }
