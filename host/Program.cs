@@ -96,6 +96,17 @@ namespace Host
                     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                         go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
                     break;
+                case "swipe":
+                case "drag":
+                    float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
+                    Slide(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), verb == "swipe" ? 0f : p.Length > 4 ? p[4] : 1f);
+                    break;
+                case "config":
+                    string[] setting = rest.Split(' ');
+                    var global = (ControlGlobals)Enum.Parse(typeof(ControlGlobals), setting[0], true);
+                    if (global == ControlGlobals.Scheme) ConfigGlobals.SetInt(global, int.Parse(setting[1], CultureInfo.InvariantCulture));
+                    else ConfigGlobals.SetFloat(global, float.Parse(setting[1], CultureInfo.InvariantCulture));
+                    break;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
@@ -114,6 +125,24 @@ namespace Host
             }
             Engine.Run(FramesPerAction);
             return true;
+        }
+
+        /// <summary>
+        /// A finger touches the screen at from, moves to to over 5 frames, stays there for hold
+        /// seconds and lifts (Input.touches, finger 0).
+        /// </summary>
+        private static void Slide(Vector2 from, Vector2 to, float hold)
+        {
+            for (int i = 0; i <= 5; i++)
+            {
+                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(from, to, i / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
+                HostInput.Queue(() => HostInput.SetTouches(new[] { touch }));
+            }
+            while (HostInput.Pending) Engine.Step();
+            Engine.RunSeconds(hold);
+            var end = new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended };
+            HostInput.Queue(() => HostInput.SetTouches(new[] { end }));
+            HostInput.Queue(() => HostInput.SetTouches(new Touch[0]));
         }
 
         /// <summary>
@@ -139,7 +168,8 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, and the rows an OnGUI window drew.
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew,
+    /// and in a level where the dolphin and the camera are.
     /// </summary>
     public static class Screens
     {
@@ -155,6 +185,13 @@ namespace Host
             foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
+            CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
+            if (dolphin && Camera.main)
+            {
+                Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin at ({0:F0}, {1:F0}) {2}, camera at ({3:F0}, {4:F0})",
+                    at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
+            }
             return sb.ToString();
         }
 
