@@ -86,9 +86,9 @@ namespace Tests
 
             // Two hoops in a row make a combo worth 100 + 2^1.175 x 100.
             Run(SwimLeft);
-            Run("wait 0.5");
+            Run("wait 1");
             Assert.Equal(2, Score.CurrentCombo);
-            Run("wait 2");
+            Run("wait 1.5");
 
             PlayableLevelResult result = LevelManager.CurrentLevelResult;
             Assert.Equal(85, Satisfaction);
@@ -127,7 +127,7 @@ namespace Tests
             Assert.Same(hoop, indicators[0].Target);
 
             Run(SwimRight);
-            Run("wait 0.5");
+            Run("wait 0.8");
             Assert.Single(Object.FindObjectsOfType<ScoreMessageCYVATRA>());
             Assert.Contains("0 | Hoop | +100 | 1X", Shown);
 

@@ -45,7 +45,7 @@ namespace Host.Assets
                 const float y = 29.5f;
                 return new List<Trickset>
                 {
-                    Trickset("Trickset" + levelId + "-1", Hoop(1, new Vector3(10f + levelId, y, 0f))),
+                    Trickset("Trickset" + levelId + "-1", Hoop(1, new Vector3(14f + levelId, y, 0f))),
                     Trickset("Trickset" + levelId + "-2", Hoop(2, new Vector3(16f, y, 0f)), Hoop(3, new Vector3(10f, y, 0f))),
                 };
             }

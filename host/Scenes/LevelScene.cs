@@ -16,10 +16,10 @@ namespace Host.Scenes
             Level.Dolphin.Build();
             Level.Camera.Build();
             Level.Stick.Build();
-            Level.Show.Build();
             Transform ui = Level.Hud.Build();
             Level.PauseMenu.Build(ui);
             Level.LevelComplete.Build(ui);
+            Level.Show.Build();
         }
     }
 }
