@@ -113,6 +113,11 @@ namespace Tests
             Run("wait 2");
             Assert.True(SceneManager.GetSceneByName("MainMenu").isLoaded);
             Assert.Equal("LevelSelect", MenuManager.Instance.CurrentMenu.name);
+
+            // The next level is open now.
+            Run("tap Lagoon2Item");
+            Run("wait 1");
+            Assert.Equal(2, Controller.Level.LevelId);
             Assert.Empty(Errors);
         }
 
@@ -208,9 +213,10 @@ namespace Tests
         }
 
         [Fact]
-        public void AShowTheAudienceLeavesFailsWithoutStarsOrUnlock()
+        public void AShowTheAudienceLeavesFailsWithoutStarsOrUnlockAndTheCoinDoublerDoublesTheScore()
         {
             StartLevel();
+            CYVATRA.Platform.IAP.IAPManager.HasCoinDoubler = true;
             Run("wait 26");
             Run(SwimRight);
             Run("wait 3");
@@ -223,7 +229,7 @@ namespace Tests
             Assert.Equal(45, Satisfaction);
             Assert.False(result.Succeeded);
             Assert.Equal(0, result.NewStars);
-            Assert.Equal(426, result.Score);
+            Assert.Equal(2 * 426, result.Score);
             Assert.Equal(new[] { false }, completed);
             Assert.Equal(0, ((RegularLevelData)result.Level).WonStars);
             Assert.False(LevelManager.GetNextLevel(result.Level).IsPendingUnlock);
