@@ -91,6 +91,11 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "app":
+                    // The game goes to the background ("app pause") or comes back ("app resume").
+                    foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+                        go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
+                    break;
                 case "swipe":
                 case "drag":
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
@@ -163,7 +168,8 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, and the rows an OnGUI window drew.
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew,
+    /// and in a level where the dolphin and the camera are.
     /// </summary>
     public static class Screens
     {
@@ -179,6 +185,13 @@ namespace Host
             foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
+            CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
+            if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
+            {
+                Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",
+                    dolphin.Spawner.CurrentCostume.CostumeName, at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
+            }
             return sb.ToString();
         }
 

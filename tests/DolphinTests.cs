@@ -1,7 +1,6 @@
 using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Shop;
-using elbeRo.UI.Window;
 using elbeRo.Utilities;
 using Host.Scenes;
 using UnityEngine;
@@ -27,13 +26,8 @@ namespace Tests
         private void StartLevel(System.Action beforeLevel = null)
         {
             SceneSetup.Start();
-            Application.logMessageReceived += (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception) Errors.Add(condition);
-            };
             if (beforeLevel != null) beforeLevel();
             Engine.Run(3);
-            if (!MenuManager.Instance) SceneSetup.Create<MenuManager>("MenuManager");
             SceneUtility.LoadScene(LevelScene.Name);
             Engine.RunSeconds(3f);
             dolphin = Dolphin.Instance;
@@ -76,6 +70,8 @@ namespace Tests
             // A swipe up throws it out of the water, gravity brings it back.
             left = entered = 0;
             Commands.Run("swipe 960 100 960 1000");
+            Assert.Contains("[view] dolphin (Dolphin) at (0, 3", Host.Screens.Describe());
+            Assert.Contains(") in the air, camera at (0, 50)", Host.Screens.Describe());
             Assert.Equal(0f, dolphin.Buoyancy.submerged);
             Assert.True(Body.velocity.y > 0f);
             Assert.True(left > 0);
@@ -184,6 +180,7 @@ namespace Tests
             CostumeManager.SetCostume(1);
 
             Assert.Equal("CostumeOrca", dolphin.Costume.name);
+            Assert.Contains("[view] dolphin (Orca) at (0, 30) in the water", Host.Screens.Describe());
             Assert.False(costume.gameObject.activeSelf);
             Assert.Equal(2f, capsule.height);
             Assert.Same(dolphin.Costume, dolphin.Bend.GetCostume());

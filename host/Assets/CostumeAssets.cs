@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Shop.Packages.Unlockables;
-using elbeRo.Database;
 using elbeRo.Rendering;
 using Host.Scenes;
 using UnityEngine;
@@ -28,21 +27,13 @@ namespace Host.Assets
                 EquipableItem trail = Item("bubbles", EquipCategory.Trail, EquipSlotType.Body, trailPrefab);
                 EquipableItem hat = Item("partyhat", EquipCategory.Hat, EquipSlotType.Hat, new GameObject("PartyHat"));
 
-                AddDatabase<CostumeDatabase, CostumeItem>(
+                FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<CostumeDatabase>().Set("assets", new List<CostumeItem>
+                {
                     Costume(0, "Dolphin", 1f, 1f, 1.5f, trail),
-                    Costume(1, "Orca", 2f, 1.5f, 2f, trail));
-                AddDatabase<EquipableItemDatabase, EquipableItem>(trail, hat);
+                    Costume(1, "Orca", 2f, 1.5f, 2f, trail),
+                }));
+                FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<EquipableItemDatabase>().Set("assets", new List<EquipableItem> { trail, hat }));
             }
-        }
-
-        /// <summary>Adds a database of the given assets to the RuntimeDatabaseManager.</summary>
-        private static void AddDatabase<TDatabase, T>(params T[] assets) where TDatabase : AbstractGenericObjectDatabase<T> where T : ScriptableObject, IIdAsset
-        {
-            var database = ScriptableObject.CreateInstance<TDatabase>().Set("assets", new List<T>(assets));
-            var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
-            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager)
-                .GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager);
-            databases.Add(database);
         }
 
         private static EquipableItem Item(string id, EquipCategory category, EquipSlotType slot, GameObject prefab)

@@ -31,6 +31,7 @@ namespace Host.Scenes.Level
             go.AddComponent<CapsuleCollider>();
             go.AddComponent<AudioSource>();
             go.AddComponent<Buoyancy>().volume = 1f;
+            go.AddComponent<PhysicsSleep>();
             go.AddComponent<DolphinCostume>();
             go.AddComponent<DolphinBend>().danceAnimations = new[]
             {

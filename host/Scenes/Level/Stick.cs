@@ -3,22 +3,15 @@ using UnityEngine;
 namespace Host.Scenes.Level
 {
     /// <summary>
-    /// The on-screen stick that the stick scheme reads: a UI camera (a world unit is a pixel, the
-    /// screen's centre is at the origin) and the stick's graphic, 200 pixels square, with its
-    /// bottom left corner at pixel (200, 100).
+    /// The on-screen stick that the stick scheme reads, seen by the UI camera of the main menu's
+    /// UI root (a world unit is a pixel there): its graphic is 200 pixels square with its bottom
+    /// left corner at pixel (200, 100).
     /// </summary>
     public static class Stick
     {
         public static void Build()
         {
             int layer = LayerMask.NameToLayer("UI");
-            var camera = SceneSetup.Create<UnityEngine.Camera>("StickCamera");
-            camera.gameObject.layer = layer;
-            camera.orthographic = true;
-            camera.orthographicSize = Screen.height / 2f;
-            camera.cullingMask = 1 << layer;
-            camera.gameObject.AddComponent<UICamera>();
-
             var stick = SceneSetup.Create<UIVirtualThumbstick>("Thumbstick");
             stick.gameObject.layer = layer;
             var graphic = SceneSetup.Create<UISprite>("StickGraphic", stick.transform);
