@@ -81,15 +81,15 @@ namespace Tests
             Run("tap Start");
             Assert.Equal("WorldSelection", Menu);
             WorldItem[] items = UnityEngine.Object.FindObjectsOfType<WorldItem>();
-            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "RateUs" }, items.Select(i => i.name));
-            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Rate us", Screens.Describe());
+            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "Multiplayer", "RateUs" }, items.Select(i => i.name));
+            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Party | Rate us", Screens.Describe());
 
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(2).IsUnlocked);
             Assert.True(WorldDatabase.GetWorld(3).IsPendingUnlock);
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(3).IsUnlocked);
-            Assert.Contains("Lagoon | Harbour | Ice Bay | Rate us", Screens.Describe());
+            Assert.Contains("Lagoon | Harbour | Ice Bay | Party | Rate us", Screens.Describe());
 
             Run("tap Lagoon");
             Assert.Equal("LevelSelect", Menu);
