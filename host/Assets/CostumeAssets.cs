@@ -12,8 +12,9 @@ namespace Host.Assets
     /// <summary>
     /// The costumes the dolphin wears and the accessories they carry, in their plainest working
     /// form: the costume and accessory databases, each costume's prefab (its capsule, its sounds
-    /// (silent), its equipment slots and a body whose animation has the swim and bend clips) and
-    /// the default bubble trail.
+    /// (silent), a slot of each kind for accessories and a body whose animation has the swim and
+    /// bend clips) and the default bubble trail. The shop (ShopAssets) sells some of them, and
+    /// asks after costume 5 (the cannon, a prize).
     /// </summary>
     public static class CostumeAssets
     {
@@ -31,6 +32,10 @@ namespace Host.Assets
                 {
                     Costume(0, "Dolphin", 1f, 1f, 1.5f, trail),
                     Costume(1, "Orca", 2f, 1.5f, 2f, trail),
+                    Costume(2, "Pirate", 0.5f, 0.5f, 1.5f, trail),
+                    Costume(3, "Penguin", 0.4f, 0.6f, 1.2f, trail, UnlockType.Coins, 800),
+                    Costume(4, "Golden", 1f, 1f, 1.5f, trail, UnlockType.Coins, 50000),
+                    Costume(5, "Cannon", 0.8f, 0.8f, 1.5f, trail, UnlockType.SpecialPrize),
                 }));
                 FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<EquipableItemDatabase>().Set("assets", new List<EquipableItem> { trail, hat }));
             }
@@ -45,10 +50,10 @@ namespace Host.Assets
         }
 
         /// <summary>
-        /// A costume owned from the start; its prefab's capsule lies along the body (z) with the
-        /// given length.
+        /// A costume (owned from the start unless it is bought); its prefab's capsule lies along the
+        /// body (z) with the given length.
         /// </summary>
-        private static CostumeItem Costume(int id, string name, float speed, float airTime, float length, EquipableItem trail)
+        private static CostumeItem Costume(int id, string name, float speed, float airTime, float length, EquipableItem trail, UnlockType unlock = UnlockType.InitiallyOwned, int price = 0)
         {
             var prefab = new GameObject("Costume" + name);
             var capsule = prefab.AddComponent<CapsuleCollider>();
@@ -61,11 +66,13 @@ namespace Host.Assets
             var head = new GameObject("Head");
             head.transform.SetParent(prefab.transform, false);
             head.transform.localPosition = new Vector3(0f, 0.5f, length * 0.3f);
-            prefab.AddComponent<CostumeEquip>().Set("equipSlots", new List<EquipSlot>
+            var slots = new List<EquipSlot>();
+            foreach (EquipSlotType slot in System.Enum.GetValues(typeof(EquipSlotType)))
             {
-                new EquipSlot(EquipSlotType.Hat).Set("container", head.transform),
-                new EquipSlot(EquipSlotType.Body).Set("container", prefab.transform),
-            });
+                bool onHead = slot == EquipSlotType.Hat || slot == EquipSlotType.Horn || slot == EquipSlotType.Glasses || slot == EquipSlotType.Beard;
+                slots.Add(new EquipSlot(slot).Set("container", onHead ? head.transform : prefab.transform));
+            }
+            prefab.AddComponent<CostumeEquip>().Set("equipSlots", slots);
 
             var body = new GameObject("Body");
             body.transform.SetParent(prefab.transform, false);
@@ -76,7 +83,7 @@ namespace Host.Assets
             var costume = ScriptableObject.CreateInstance<CostumeItem>()
                 .Set("id", "costume" + id).Set("costume", prefab.GetComponent<DolphinCostume>()).Set("costumeId", id)
                 .Set("costumeName", name).Set("speed", speed).Set("airTime", airTime).Set("defaultTrail", trail)
-                .Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true);
+                .Set("unlockType", unlock).Set("coinPrice", price).Set("isVisible", true);
             costume.name = name;
             return costume;
         }
