@@ -96,6 +96,10 @@ namespace Host
                     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                         go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
                     break;
+                case "earn":
+                    // Coins won where this program doesn't go (shows, videos, prizes) reach the wallet so.
+                    CYVATRA.LocalPlayer.AddCredits(int.Parse(rest, CultureInfo.InvariantCulture), MoneyType.Coin, null, null);
+                    break;
                 case "swipe":
                 case "drag":
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
@@ -156,6 +160,13 @@ namespace Host
             {
                 if (go.name == name || (name.Contains("/") && PathOf(go).EndsWith(name, StringComparison.Ordinal))) found = go;
             }
+            // Else the tappable object (with a collider) showing a picture of that name, as a shop tile does.
+            if (found == null)
+                foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
+                {
+                    Collider tappable = sprite.spriteName == name && sprite.isVisible ? sprite.GetComponentInParent<Collider>() : null;
+                    if (tappable != null) found = tappable.gameObject;
+                }
             return found;
         }
 

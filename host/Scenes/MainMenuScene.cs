@@ -17,6 +17,7 @@ namespace Host.Scenes
             DialogsPart.Build(ui);
             QuestDialogPart.Build(ui);
             DailyRewardsPart.Build(ui);
+            ShopPart.Build(ui);
         }
     }
 }
