@@ -983,7 +983,7 @@ namespace CYVATRA.LevelEditor.UI
             int amount = PlayerPrefsManager.GetInt("LevelEditor.Create.AmountWithinTime", 0);
             // The default is DateTime.MinValue in round-trip "O" form, so the first creation
             // always opens a new window.
-            string creationTimeString = PlayerPrefsManager.GetString("LevelEditor.Create.EarliestCreationTime", DateTime.MinValue.ToString("O"));
+            string creationTimeString = PlayerPrefsManager.GetString("LevelEditor.Create.EarliestCreationTime", defaultValue: DateTime.MinValue.ToString("O"));
             DateTime earliestCreation = DateTime.Parse(creationTimeString);
             DateTime now = DateTime.Now;
             TimeSpan difference = now - earliestCreation;

@@ -73,7 +73,7 @@ namespace CYVATRA.LevelEditor.UI.Buttons
             DateTime earliestTime;
             // With nothing stored, the default is DateTime.MinValue in round-trip ("O") format.
             // The difference to now is then huge, so the hourly limit cannot trigger.
-            earliestTime = DateTime.Parse(PlayerPrefsManager.GetString("LevelEditor.Create.EarliestCreationTime",DateTime.MinValue.ToString("O")));
+            earliestTime = DateTime.Parse(PlayerPrefsManager.GetString("LevelEditor.Create.EarliestCreationTime",defaultValue: DateTime.MinValue.ToString("O")));
 
             var now = DateTime.Now;
             var diff = now - earliestTime;

@@ -179,7 +179,7 @@ namespace CYVATRA.LevelEditor.UI.Listings
                 else
                 {
                     // check if level already part of cached levels
-                    SaveData tmp = this.levels.FindFirstOrDefault(l => l.Id == level.Id);
+                    SaveData tmp = this.levels?.FindFirstOrDefault(l => l.Id == level.Id);
                     // A submitted file gets no button of its own. It only copies its flag onto the
                     // matching server entry, so that entry sorts as submitted.
                     if (tmp != null)
