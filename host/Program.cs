@@ -66,6 +66,22 @@ namespace Host
                         return false;
                     }
                     break;
+                case "drag":
+                    // drag <name> <x> <y>: drags the object until the finger is at (x, y), UI units from the screen's centre.
+                    string[] args = rest.Split(' ');
+                    GameObject dragged = args.Length >= 3 ? Find(string.Join(" ", args, 0, args.Length - 2)) : null;
+                    if (dragged == null || !UICamera.BeginDrag(dragged))
+                    {
+                        Console.WriteLine("nothing to drag named '" + rest + "'");
+                        return false;
+                    }
+                    Transform finger = UICamera.draggedObject.transform;
+                    Vector3 screen = new Vector3(Screen.width / 2f + float.Parse(args[args.Length - 2], CultureInfo.InvariantCulture), Screen.height / 2f + float.Parse(args[args.Length - 1], CultureInfo.InvariantCulture));
+                    Vector3 local = finger.parent.InverseTransformPoint(UICamera.mainCamera.ScreenToWorldPoint(screen));
+                    UICamera.MoveDrag(new Vector2(local.x - finger.localPosition.x, local.y - finger.localPosition.y));
+                    Engine.Run(3);
+                    UICamera.EndDrag();
+                    break;
                 case "key":
                     KeyCode key;
                     if (!Enum.TryParse(rest, true, out key))
@@ -110,7 +126,55 @@ namespace Host
             {
                 if (go.name == name || (name.Contains("/") && PathOf(go).EndsWith(name, StringComparison.Ordinal))) found = go;
             }
-            return found;
+            if (found == null)
+            {
+                // Else what the screen shows: a visible label's text or sprite, touched where its collider is.
+                foreach (var widget in UnityEngine.Object.FindObjectsOfType<UIWidget>())
+                {
+                    var label = widget as UILabel;
+                    var sprite = widget as UISprite;
+                    if (widget.isVisible && ((label != null && label.text == name) || (sprite != null && sprite.spriteName == name)))
+                    {
+                        Collider touched = widget.GetComponentInParent<Collider>();
+                        if (touched != null) found = touched.gameObject;
+                    }
+                }
+            }
+            return found == null || IsUI(found) ? found : UIOver(found) ?? found;
+        }
+
+        private static bool IsUI(GameObject go)
+        {
+            return go.GetComponentInParent<UIRoot>() != null || go.GetComponentInParent<UIPanel>() != null;
+        }
+
+        /// <summary>
+        /// An object of the game's world is touched through the UI drawn over it: the UI object
+        /// whose collider covers the point where a world camera shows it, if any.
+        /// </summary>
+        private static GameObject UIOver(GameObject target)
+        {
+            Camera ui = UICamera.mainCamera;
+            Camera world = null;
+            foreach (var cam in UnityEngine.Object.FindObjectsOfType<Camera>())
+                if (world == null && cam.enabled && cam.GetComponent<UICamera>() == null && !IsUI(cam.gameObject)) world = cam;
+            if (ui == null || world == null) return null;
+            Vector3 point = ui.ScreenToWorldPoint(world.WorldToScreenPoint(target.transform.position));
+            GameObject over = null;
+            foreach (var collider in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                Bounds b = collider.bounds;
+                if (collider.enabled && IsUI(collider.gameObject) && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y
+                    && (over == null || Depth(collider.transform) >= Depth(over.transform))) over = collider.gameObject;
+            }
+            return over;
+        }
+
+        private static int Depth(Transform t)
+        {
+            int depth = 0;
+            for (; t.parent != null; t = t.parent) depth++;
+            return depth;
         }
 
         private static string PathOf(GameObject go)

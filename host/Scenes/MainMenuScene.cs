@@ -10,6 +10,7 @@ namespace Host.Scenes
         public static void Build()
         {
             new GameObject("MainMenu");
+            LevelEditor.ListingMenus.Build();
         }
     }
 }

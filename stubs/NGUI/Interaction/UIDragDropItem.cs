@@ -79,18 +79,18 @@ public class UIDragDropItem : MonoBehaviour
         transform.localPosition += (Vector3)delta;
     }
 
-    /// <summary>Dropped on a container: the item moves under it. Elsewhere a dragged copy is
-    /// destroyed and the item itself goes back under its parent.</summary>
+    /// <summary>A dragged copy is destroyed. The item itself moves under the container it was
+    /// dropped on, or goes back under its parent.</summary>
     protected virtual void OnDragDropRelease(GameObject surface)
     {
         mDragging = false;
-        UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
-        if (container != null) transform.SetParent(container.transform, true);
-        else if (cloneOnDrag)
+        if (cloneOnDrag)
         {
             Destroy(gameObject);
             return;
         }
+        UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
+        if (container != null) transform.SetParent(container.transform, true);
         else transform.SetParent(mParent, true);
         NGUITools.MarkParentAsChanged(gameObject);
         UIGrid grid = transform.parent != null ? transform.parent.GetComponent<UIGrid>() : null;

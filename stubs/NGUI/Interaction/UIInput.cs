@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIInput: a typed text shown in its label (the default text while empty),
-// with delegates run on change and on submit.
+// with delegates run on change and on submit. A tap selects it; it then takes the typed
+// characters (Input.inputString), a backspace removes one and a return submits.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,9 +43,28 @@ public class UIInput : MonoBehaviour
         if (NGUITools.GetActive(this)) EventDelegate.Execute(onSubmit);
     }
 
+    /// <summary>The input that takes typed characters.</summary>
+    public static UIInput selection;
+
     private void Start()
     {
         UpdateLabel();
+    }
+
+    private void OnClick()
+    {
+        selection = this;
+    }
+
+    private void Update()
+    {
+        if (selection != this) return;
+        foreach (char c in Input.inputString)
+        {
+            if (c == '\b') { if (mValue.Length > 0) value = mValue.Substring(0, mValue.Length - 1); }
+            else if (c == '\n' || c == '\r') Submit();
+            else value = mValue + c;
+        }
     }
 
     private void UpdateLabel()

@@ -99,6 +99,21 @@ public class UICamera : MonoBehaviour
     /// </summary>
     public static bool Drag(GameObject go, Vector2 delta, GameObject surface = null)
     {
+        if (!BeginDrag(go)) return false;
+        MoveDrag(delta);
+        EndDrag(surface);
+        return true;
+    }
+
+    private static MouseOrTouch s_Drag;
+
+    /// <summary>The object the running drag moves (a drag-drop item may have handed it to a copy).</summary>
+    public static GameObject draggedObject { get { return s_Drag != null ? s_Drag.dragged : null; } }
+
+    /// <summary>Puts a finger down on the object and starts dragging it (frames may run before
+    /// it moves and lets go); false when the object cannot be touched.</summary>
+    public static bool BeginDrag(GameObject go)
+    {
         if (!CanTouch(go)) return false;
         BeginTouch(go);
         try
@@ -106,9 +121,39 @@ public class UICamera : MonoBehaviour
             Notify(go, "OnPress", true);
             currentTouch.dragged = go;
             Notify(go, "OnDragStart", null);
-            GameObject dragged = currentTouch.dragged;
+            s_Drag = currentTouch;
+        }
+        finally
+        {
+            EndTouch();
+        }
+        return true;
+    }
+
+    /// <summary>Moves the finger of the drag by delta (UI units).</summary>
+    public static void MoveDrag(Vector2 delta)
+    {
+        if (s_Drag == null) return;
+        ResumeTouch();
+        try
+        {
             currentTouch.delta = delta;
-            Notify(dragged, "OnDrag", delta);
+            Notify(currentTouch.dragged, "OnDrag", delta);
+        }
+        finally
+        {
+            EndTouch();
+        }
+    }
+
+    /// <summary>Lifts the finger of the drag over the surface (or nothing).</summary>
+    public static void EndDrag(GameObject surface = null)
+    {
+        if (s_Drag == null) return;
+        ResumeTouch();
+        try
+        {
+            GameObject dragged = currentTouch.dragged;
             if (surface != null)
             {
                 hoveredObject = surface;
@@ -117,13 +162,20 @@ public class UICamera : MonoBehaviour
                 Notify(surface, "OnDrop", dragged);
             }
             Notify(dragged, "OnDragEnd", null);
-            Notify(go, "OnPress", false);
+            Notify(currentTouch.pressed, "OnPress", false);
         }
         finally
         {
+            s_Drag = null;
             EndTouch();
         }
-        return true;
+    }
+
+    private static void ResumeTouch()
+    {
+        currentTouch = s_Drag;
+        hoveredObject = s_Drag.current;
+        current = FindCameraForLayer(s_Drag.pressed != null ? s_Drag.pressed.layer : 0);
     }
 
     private static bool CanTouch(GameObject go)

@@ -129,7 +129,8 @@ namespace elbeRo.UI.Window
             if (HideCurrentMenu && MenuManager.Instance)
             {
                 Menu menu = MenuManager.Instance.CurrentMenu;
-                if (menu && menu != hiddenMenu && !menu.IsHidden)
+                // A menu still on its way in (opening this dialog from its OnEnable) stays in view.
+                if (menu && menu != hiddenMenu && !menu.IsHidden && !menu.IsPending)
                 {
                     hiddenMenu = menu;
                     menu.Hide();

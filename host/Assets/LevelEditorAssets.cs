@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using CYVATRA.LevelEditor;
+using CYVATRA.LevelEditor.Level;
+using CYVATRA.LevelEditor.Tricks;
+using CYVATRA.LevelEditor.World;
+using CYVATRA.Shop.Packages.Unlockables;
+using CYVATRA.Show.Tricks;
+using CYVATRA.World;
+using elbeRo.Database;
+using elbeRo.Legacy.NGUIExtensions.Base;
+using elbeRo.Localization;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host.Assets
+{
+    /// <summary>
+    /// The level editor's assets: the "LevelEditorSettings" asset with one trick of each kind, and
+    /// the editor's world holding the custom level that saved levels are played as.
+    /// </summary>
+    public static class LevelEditorAssets
+    {
+        /// <summary>World id of the editor's entry in the world selection.</summary>
+        public const int EditorWorldId = 100;
+
+        public static void Register()
+        {
+            using (Engine.Assets())
+            {
+                var atlas = new GameObject("LevelEditorAtlas").AddComponent<UIAtlas>();
+                atlas.texture = new Texture2D(256, 256);
+                var outline = new Material(Shader.Find("Outlined"));
+                outline.SetColor("_OutlineColor", new Color(1f, 1f, 1f, 0f));
+                outline.SetColor("_HighlightColor", new Color(1f, 0.9f, 0.2f, 0f));
+
+                const LevelEditorAreaFlag Surface = LevelEditorAreaFlag.WaterSurface | LevelEditorAreaFlag.GapLeftSurface | LevelEditorAreaFlag.GapRightSurface;
+                const LevelEditorAreaFlag Air = LevelEditorAreaFlag.Air | LevelEditorAreaFlag.GapLeftAir | LevelEditorAreaFlag.GapRightAir;
+                var tricks = new List<TrickData>
+                {
+                    Trick<TrickData>(10, "Ball", atlas, Surface | Air, false, true),
+                    Trick<DonutPile>(1, "Donuts", atlas, Air, false, true),
+                    Trick<BarrelIsland>(2, "BarrelIsland", atlas, Surface, true, true)
+                        .Set("barrelPrefab", Placeholder("Barrel")).Set("barrelScale", Vector3.one)
+                        .Set("barrelOffsets", new List<Vector3> { new Vector3(-1, 1, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) }),
+                    Trick<BowlingPlatform>(3, "Bowling", atlas, Surface, true, true)
+                        .Set("pinPrefab", Placeholder("Pin"))
+                        .Set("pinOffsets", new List<Vector3> { new Vector3(-1, 1, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) }),
+                    Trick<WaterSprinkler>(4, "Sprinkler", atlas, Surface, true, true)
+                        .Set("ballPrefab", Placeholder("SprinklerBall")).Set("ballPosition", new Vector3(0, 3, 0)),
+                    Trick<WeightBalance>(5, "Weight", atlas, Air, false, false).Set("snappingOffset", new Vector3(0, 0.5f, 0)),
+                };
+
+                var worlds = new List<Settings.WorldImage>();
+                for (int i = 1; i <= 2; i++)
+                {
+                    worlds.Add(new Settings.WorldImage { name = "World" + i, worldIcon = Sprite(atlas, "World" + i) });
+                }
+
+                Settings settings = ScriptableObject.CreateInstance<Settings>()
+                    .Set("tricks", tricks)
+                    .Set("worlds", worlds)
+                    .Set("cloudService", Settings.CloudService.Parse)
+                    .Set("levelBaseHeight", 0f)
+                    .Set("maximumLoadingTime", 10f)
+                    .Set("editorObjectPositionOffset", new Vector3(0f, 0f, -1f))
+                    .Set("coloredOutlineMaterial", outline)
+                    .Set("coinCollectObjective", Placeholder("CoinCollectObjective"))
+                    .Set("audioDuckingCurve", AnimationCurve.Linear(0f, 1f, 1f, 0.3f))
+                    .Set("audioUnduckingCurve", AnimationCurve.Linear(0f, 0.3f, 1f, 1f));
+                foreach (string field in new[] { "shareButton", "shareDialogMessage", "shareDialogUnfinishedMessage", "shareFailedDialogTitle", "shareFailedDialogMessage", "tutorialPlaceObject", "tutorialPlayTestMode", "tutorialSelectObject", "tutorialDeleteObject", "tutorialTricksets", "tutorialShareLevel", "currentTricksetLoca", "invalidTricksetsLoca" })
+                {
+                    settings.Set(field, new LocalizationSelector("LevelEditor." + field));
+                }
+                Engine.RegisterResource("LevelEditorSettings", settings);
+
+                // The custom level: four obstacle tricksets that a loaded level fills.
+                var tricksets = new List<Trickset>();
+                for (int i = 1; i <= 4; i++)
+                {
+                    tricksets.Add(new GameObject("CustomTrickset" + i).AddComponent<ObstacleTrickset>());
+                }
+                CustomLevelData customLevel = ScriptableObject.CreateInstance<CustomLevelData>().Set("orderedTricksets", tricksets);
+                customLevel.name = "CustomLevel";
+
+                LevelEditorWorld world = ScriptableObject.CreateInstance<LevelEditorWorld>()
+                    .Set("worldId", EditorWorldId)
+                    .Set("id", "LevelEditorWorld")
+                    .Set("isVisible", true)
+                    .Set("unlockType", UnlockType.InitiallyOwned)
+                    .Set("customLevel", customLevel)
+                    .Set("unlockMessageLoca", new LocalizationSelector("LevelEditor.Locked"))
+                    .Set("unlockWorldLoca", new LocalizationSelector("LevelEditor.Locked"));
+                world.name = "LevelEditorWorld";
+                AddWorld(world);
+            }
+        }
+
+        /// <summary>Adds the world to the world database, creating the database when needed.</summary>
+        public static void AddWorld(AbstractWorld world)
+        {
+            var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
+            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager);
+            WorldDatabase database = databases.Find(d => d is WorldDatabase) as WorldDatabase;
+            if (database == null)
+            {
+                database = ScriptableObject.CreateInstance<WorldDatabase>();
+                databases.Add(database);
+            }
+            var assets = (List<AbstractWorld>)typeof(AbstractGenericObjectDatabase<AbstractWorld>).GetField("assets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(database);
+            assets.Add(world);
+            RuntimeDatabaseManager.Initialize();
+        }
+
+        private static T Trick<T>(int id, string name, UIAtlas atlas, LevelEditorAreaFlag areas, bool snapping, bool isTrick) where T : TrickData
+        {
+            T trick = ScriptableObject.CreateInstance<T>()
+                .Set("id", id)
+                .Set("editorTrickPrefab", EditorPrefab(name))
+                .Set("image", Sprite(atlas, name))
+                .Set("editorCollisionBounds", new Vector2(100f, 100f))
+                .Set("maximumAmount", 3)
+                .Set("allowedPlacementAreas", areas)
+                .Set("enableSurfaceSnapping", snapping)
+                .Set("isTrick", isTrick)
+                .Set("trickPrefab", Placeholder(name + "Trick"));
+            trick.name = name;
+            return trick;
+        }
+
+        /// <summary>The object shown in the editor's arena: a mesh with an outline, and a trigger
+        /// that meets the arena's placeable areas and other tricks.</summary>
+        private static GameObject EditorPrefab(string name)
+        {
+            var go = new GameObject(name);
+            var mesh = new GameObject("Mesh");
+            mesh.transform.SetParent(go.transform, false);
+            mesh.AddComponent<MeshRenderer>().materials = new[] { new Material(Shader.Find("Standard")) };
+            var box = go.AddComponent<BoxCollider>();
+            box.size = new Vector3(2f, 2f, 2f);
+            box.isTrigger = true;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<TrickWorldItem>().Set("meshes", new[] { mesh });
+            return go;
+        }
+
+        private static GameObject Placeholder(string name)
+        {
+            return new GameObject(name);
+        }
+
+        private static SerializedSprite Sprite(UIAtlas atlas, string name)
+        {
+            atlas.spriteList.Add(new UISpriteData { name = name, width = 100, height = 100 });
+            return new SerializedSprite { atlas = atlas, spriteName = name };
+        }
+    }
+}
