@@ -39,14 +39,8 @@ namespace Tests
             Debug.Output = log;
             SceneSetup.Start();
             Engine.Run(10);
-            Utilities.LevelEditorWorld.TryInteraction();
-            Run("wait 2");
-            Run("tap CreateLevel");
-            Run("wait 3");
-            Run("drag Ball 0 270");
-            Run("wait 1");
-            Run("drag Donuts 200 270");
-            Run("wait 1");
+            ((CYVATRA.Level.RegularLevelData)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1)).GetType().GetProperty("Item").GetValue(((System.Collections.IList)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1))).Count > 0 ? ((System.Collections.IList)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1))) : null, new object[] { 0 })).WonStars = 1;
+            foreach (var l in new[] { "tap Start", "wait 3", "tap Level Editor", "wait 2", "tap CreateLevel", "wait 3", "drag Ball 0 270", "drag Donuts 200 270", "drag Bowling 400 0", "drag Donuts -200 -300", "tap Trickset1/Ball", "tap Delete", "tap Trickset2Button", "drag Ball 0 100", "tap Back", "wait 1", "tap ConfirmYes", "wait 3", "tap Unshared 1", "wait 3" }) Run(l);
             output.WriteLine(log.ToString());
             output.WriteLine(string.Join("\n", Errors));
         }

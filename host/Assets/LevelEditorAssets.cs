@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using CYVATRA.Level;
 using CYVATRA.LevelEditor;
 using CYVATRA.LevelEditor.Level;
 using CYVATRA.LevelEditor.Tricks;
 using CYVATRA.LevelEditor.World;
 using CYVATRA.Shop.Packages.Unlockables;
 using CYVATRA.Show.Tricks;
+using CYVATRA.UI.World;
 using CYVATRA.World;
 using elbeRo.Database;
 using elbeRo.Legacy.NGUIExtensions.Base;
@@ -87,17 +89,26 @@ namespace Host.Assets
                     .Set("worldId", EditorWorldId)
                     .Set("id", "LevelEditorWorld")
                     .Set("isVisible", true)
-                    .Set("unlockType", UnlockType.InitiallyOwned)
+                    .Set("unlockType", UnlockType.Custom)
+                    .Set("uiPrefab", WorldItemPrefab())
                     .Set("customLevel", customLevel)
                     .Set("unlockMessageLoca", new LocalizationSelector("LevelEditor.Locked"))
                     .Set("unlockWorldLoca", new LocalizationSelector("LevelEditor.Locked"));
                 world.name = "LevelEditorWorld";
                 AddWorld(world);
+                // The level whose star opens the editor: the first of the first world.
+                LevelWorld first = Worlds().Find(w => w.WorldId == 1) as LevelWorld;
+                world.Set("unlockRequirement", first != null ? first.LevelDataList[0] as RegularLevelData : null);
             }
         }
 
         /// <summary>Adds the world to the world database, creating the database when needed.</summary>
         public static void AddWorld(AbstractWorld world)
+        {
+            Worlds().Add(world);
+        }
+
+        private static List<AbstractWorld> Worlds()
         {
             var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
             var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager);
@@ -107,9 +118,19 @@ namespace Host.Assets
                 database = ScriptableObject.CreateInstance<WorldDatabase>();
                 databases.Add(database);
             }
-            var assets = (List<AbstractWorld>)typeof(AbstractGenericObjectDatabase<AbstractWorld>).GetField("assets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(database);
-            assets.Add(world);
-            RuntimeDatabaseManager.Initialize();
+            return (List<AbstractWorld>)typeof(AbstractGenericObjectDatabase<AbstractWorld>).GetField("assets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(database);
+        }
+
+        /// <summary>The editor's tile in the world selection: its title and a lock.</summary>
+        private static GameObject WorldItemPrefab()
+        {
+            WorldItem item = SceneSetup.Create<WorldItem>("LevelEditor");
+            item.gameObject.AddComponent<UISprite>();
+            item.gameObject.AddComponent<BoxCollider>();
+            GameObject locked = new GameObject("Lock");
+            locked.transform.SetParent(item.transform, false);
+            locked.AddComponent<UILabel>().text = "Locked";
+            return item.Set("title", SceneSetup.Create<UILabel>("Title", item.transform)).Set("lockIcon", locked).gameObject;
         }
 
         private static T Trick<T>(int id, string name, UIAtlas atlas, LevelEditorAreaFlag areas, bool snapping, bool isTrick) where T : TrickData

@@ -3,8 +3,6 @@ using CYVATRA.LevelEditor;
 using CYVATRA.LevelEditor.UI;
 using CYVATRA.LevelEditor.UI.Buttons;
 using CYVATRA.LevelEditor.UI.Listings;
-using CYVATRA.UI.Menu;
-using elbeRo.UI.Window;
 using UnityEngine;
 
 namespace Host.Scenes.LevelEditor
@@ -17,9 +15,8 @@ namespace Host.Scenes.LevelEditor
     /// </summary>
     public static class ListingMenus
     {
-        public static void Build()
+        public static void Build(Transform parent)
         {
-            Transform parent = MenuRoot();
 
             ListingsMenu create = Menu("LevelEditorCreate", parent);
             Transform levels = List<UserLevels>(create, LevelButton<UserLevelButton>("UserLevel")).transform;
@@ -45,22 +42,6 @@ namespace Host.Scenes.LevelEditor
             input.onSubmit.Add(new EventDelegate(window, "HandleInputFieldSubmission"));
 
             EditorDialogues.Build();
-        }
-
-        /// <summary>Where the menus go: beside the main menu's, or under a menu manager of their own
-        /// (with the loading screen) when the scene has none.</summary>
-        private static Transform MenuRoot()
-        {
-            MenuManager manager = Object.FindObjectOfType<MenuManager>();
-            if (manager) return manager.transform;
-            UIRoot root = SceneSetup.Create<UIRoot>("UI Root");
-            Camera camera = SceneSetup.Create<Camera>("UICamera", root.transform);
-            camera.orthographic = true;
-            camera.orthographicSize = 540f;
-            camera.gameObject.AddComponent<UICamera>();
-            manager = SceneSetup.Create<MenuManager>("MenuManager", root.transform);
-            SceneSetup.Create<UILoadingScreenMenu>("LoadingScreen", manager.transform).gameObject.SetActive(false);
-            return manager.transform;
         }
 
         private static ListingsMenu Menu(string name, Transform parent)
