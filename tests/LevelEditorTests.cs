@@ -40,7 +40,9 @@ namespace Tests
             SceneSetup.Start();
             Engine.Run(10);
             ((CYVATRA.Level.RegularLevelData)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1)).GetType().GetProperty("Item").GetValue(((System.Collections.IList)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1))).Count > 0 ? ((System.Collections.IList)CYVATRA.World.WorldDatabase.GetWorld(1).GetType().GetProperty("LevelDataList").GetValue(CYVATRA.World.WorldDatabase.GetWorld(1))) : null, new object[] { 0 })).WonStars = 1;
-            foreach (var l in new[] { "tap Start", "wait 3", "tap Level Editor", "wait 2", "tap CreateLevel", "wait 3", "drag Ball 0 270", "drag Donuts 200 270", "drag Bowling 400 0", "drag Donuts -200 -300", "tap Trickset1/Ball", "tap Delete", "tap Trickset2Button", "drag Ball 0 100", "tap Back", "wait 1", "tap ConfirmYes", "wait 3", "tap Unshared 1", "wait 3" }) Run(l);
+            foreach (var l in new[] { "tap Start", "wait 3", "tap Level Editor", "wait 2", "tap CreateLevel", "wait 3", "move Ball 594 0",
+                "tap Trickset2Button", "move Ball 270 0", "tap Trickset3Button", "move Ball 594 0", "tap Trickset4Button", "move Ball 270 0",
+                "tap TestLevel", "wait 2", "swipe 960 280 1500 280", "wait 3", "swipe 1500 280 960 280", "wait 3", "swipe 960 280 1500 280", "wait 3", "swipe 1500 280 960 280", "wait 3", "screen", "tap Share", "wait 3" }) Run(l);
             output.WriteLine(log.ToString());
             output.WriteLine(string.Join("\n", Errors));
         }

@@ -1,4 +1,17 @@
 using System.Collections.Generic;
+using System.Reflection;
+using CYVATRA.LevelEditor.Conditions;
+using CYVATRA.LevelEditor.Show.Actions;
+using CYVATRA.Shared.Conditions;
+using CYVATRA.Show;
+using CYVATRA.Show.Actions;
+using CYVATRA.Show.Conditions;
+using elbeRo.StateMachine;
+using elbeRo.StateMachine.Actions.UI;
+using elbeRo.StateMachine.Conditions;
+using elbeRo.StateMachine.Parameters;
+using TypeReferences;
+using CYVATRA.Game;
 using CYVATRA.Level;
 using CYVATRA.LevelEditor;
 using CYVATRA.LevelEditor.Level;
@@ -63,13 +76,14 @@ namespace Host.Assets
                     .Set("tricks", tricks)
                     .Set("worlds", worlds)
                     .Set("cloudService", Settings.CloudService.Parse)
-                    .Set("levelBaseHeight", 0f)
+                    .Set("levelBaseHeight", 30f)
                     .Set("maximumLoadingTime", 10f)
                     .Set("editorObjectPositionOffset", new Vector3(0f, 0f, -1f))
                     .Set("coloredOutlineMaterial", outline)
                     .Set("coinCollectObjective", Placeholder("CoinCollectObjective"))
                     .Set("audioDuckingCurve", AnimationCurve.Linear(0f, 1f, 1f, 0.3f))
-                    .Set("audioUnduckingCurve", AnimationCurve.Linear(0f, 0.3f, 1f, 1f));
+                    .Set("audioUnduckingCurve", AnimationCurve.Linear(0f, 0.3f, 1f, 1f))
+                    .Set("editModeShow", Show("EditModeShow", true));
                 foreach (string field in new[] { "shareButton", "shareDialogMessage", "shareDialogUnfinishedMessage", "shareFailedDialogTitle", "shareFailedDialogMessage", "tutorialPlaceObject", "tutorialPlayTestMode", "tutorialSelectObject", "tutorialDeleteObject", "tutorialTricksets", "tutorialShareLevel", "currentTricksetLoca", "invalidTricksetsLoca" })
                 {
                     settings.Set(field, new LocalizationSelector("LevelEditor." + field));
@@ -99,10 +113,11 @@ namespace Host.Assets
                 // The level whose star opens the editor: the first of the first world.
                 LevelWorld first = Worlds().Find(w => w.WorldId == 1) as LevelWorld;
                 world.Set("unlockRequirement", first != null ? first.LevelDataList[0] as RegularLevelData : null);
+                Database<ShowDatabase, ShowSettings>().Add(Show("CustomShow", false));
             }
         }
 
-        /// <summary>Adds the world to the world database, creating the database when needed.</summary>
+        /// <summary>Adds the world to the world database.</summary>
         public static void AddWorld(AbstractWorld world)
         {
             Worlds().Add(world);
@@ -110,15 +125,101 @@ namespace Host.Assets
 
         private static List<AbstractWorld> Worlds()
         {
+            return Database<WorldDatabase, AbstractWorld>();
+        }
+
+        /// <summary>The asset list of the database of that type, created when there is none yet.</summary>
+        private static List<TAsset> Database<TDatabase, TAsset>() where TDatabase : AbstractGenericObjectDatabase<TAsset> where TAsset : ScriptableObject, IIdAsset
+        {
             var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
-            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(manager);
-            WorldDatabase database = databases.Find(d => d is WorldDatabase) as WorldDatabase;
+            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+            AbstractObjectDatabase database = databases.Find(d => d is TDatabase);
             if (database == null)
             {
-                database = ScriptableObject.CreateInstance<WorldDatabase>();
+                database = ScriptableObject.CreateInstance<TDatabase>();
                 databases.Add(database);
             }
-            return (List<AbstractWorld>)typeof(AbstractGenericObjectDatabase<AbstractWorld>).GetField("assets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(database);
+            return (List<TAsset>)typeof(AbstractGenericObjectDatabase<TAsset>).GetField("assets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(database);
+        }
+
+        /// <summary>
+        /// A custom level's show: Load (the level's scene) → Arena (arena, "CustomLevelHUD") →
+        /// Trickset → Clear → the next trickset, or once all are played Finish. Played from a
+        /// list, Finish saves the result and opens "CustomLevelComplete", then the show stops. In
+        /// the editor's test (testMode), Finish saves the result and FinishTestModeShow asks what
+        /// next; the answer names the scene and menu that Leave goes to before the show stops.
+        /// </summary>
+        private static ShowSettings Show(string name, bool testMode)
+        {
+            var controller = ScriptableObject.CreateInstance<StateMachineController>();
+            controller.name = name;
+            var machine = ScriptableObject.CreateInstance<SerializedStateMachine>();
+            machine.name = "Show";
+            controller.SetGraph(machine);
+
+            SerializedState load = machine.AddState("Load");
+            Action<DeactivateMenu>(load).Set("menuName", string.Empty);
+            Action<LoadLevelScene>(load);
+            SerializedState arena = machine.AddState("Arena");
+            Action<SpawnArena>(arena);
+            Action<ActivateMenu>(arena).Set("menuName", "CustomLevelHUD");
+            SerializedState trickset = machine.AddState("Trickset");
+            Action<SpawnNextTrickset>(trickset);
+            SerializedState clear = machine.AddState("Clear");
+            Action<ClearTrickset>(clear);
+            SerializedState finish = machine.AddState("Finish");
+            Action<FinishLevel>(finish);
+            SerializedState end = machine.AddState("End");
+            Action<StopShow>(end);
+
+            When<WaitForFinish>(load.AddTransition(arena));
+            arena.AddTransition(trickset);
+            When<TricksetFinished>(When<WaitForFinish>(trickset.AddTransition(clear)));
+            When<HasNextTrickset>(When<WaitForFinish>(clear.AddTransition(trickset)));
+            When<AllTricksetsPlayed>(When<WaitForFinish>(clear.AddTransition(finish)));
+            if (testMode)
+            {
+                controller.AddParameter("NextScene", ParameterType.String, string.Empty);
+                controller.AddParameter("NextMenu", ParameterType.String, string.Empty);
+                var next = Action<FinishTestModeShow>(finish).Set("nextMenu", Linked("NextMenu")).Set("nextScene", Linked("NextScene"));
+                SerializedState leave = machine.AddState("Leave");
+                Action<LeaveShow>(leave).Set("scene", Linked("NextScene")).Set("menu", Linked("NextMenu"));
+                When<WaitForFinish>(finish.AddTransition(leave));
+                When<WaitForFinish>(leave.AddTransition(end));
+            }
+            else
+            {
+                Action<DeactivateMenu>(finish).Set("menuName", "CustomLevelHUD");
+                Action<ActivateMenu>(finish).Set("menuName", "CustomLevelComplete");
+                finish.AddTransition(end);
+            }
+
+            ShowSettings show = ScriptableObject.CreateInstance<ShowSettings>()
+                .Set("id", name)
+                .Set("stateMachine", controller)
+                .Set("levelType", new ClassTypeReference(typeof(CustomLevelData)));
+            show.name = name;
+            return show;
+        }
+
+        private static StringParameter Linked(string parameter)
+        {
+            var value = new StringParameter();
+            value.Link(parameter);
+            return value;
+        }
+
+        private static T Action<T>(SerializedState state) where T : SerializedAction
+        {
+            return state.AddAction(ScriptableObject.CreateInstance<T>());
+        }
+
+        private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
+        {
+            T condition = ScriptableObject.CreateInstance<T>();
+            if (condition is AllTricksetsPlayed) condition.Set("equals", new BoolParameter(true));
+            transition.AddCondition(condition);
+            return transition;
         }
 
         /// <summary>The editor's tile in the world selection: its title and a lock.</summary>
@@ -144,7 +245,7 @@ namespace Host.Assets
                 .Set("allowedPlacementAreas", areas)
                 .Set("enableSurfaceSnapping", snapping)
                 .Set("isTrick", isTrick)
-                .Set("trickPrefab", Placeholder(name + "Trick"));
+                .Set("trickPrefab", PlayPrefab(name + "Trick", id));
             trick.name = name;
             return trick;
         }
@@ -163,6 +264,21 @@ namespace Host.Assets
             go.AddComponent<Rigidbody>().isKinematic = true;
             go.AddComponent<TrickWorldItem>().Set("meshes", new[] { mesh });
             return go;
+        }
+
+        /// <summary>What the trick is in the show: an objective worth 100 points that the dolphin
+        /// completes by swimming or jumping through it.</summary>
+        private static GameObject PlayPrefab(string name, int id)
+        {
+            var trick = new GameObject(name);
+            BoxCollider box = trick.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 4f, 8f);
+            trick.AddComponent<Objective>().Set("description", name).Set("points", 100);
+            trick.AddComponent<Obstacle>().id = id;
+            trick.AddComponent<ObjectiveEffects>();
+            trick.AddComponent<ObjectiveTrigger>();
+            return trick;
         }
 
         private static GameObject Placeholder(string name)

@@ -15,6 +15,8 @@ namespace Host.Scenes
             WorldSelectionPart.Build(ui);
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
+            QuestDialogPart.Build(ui);
+            DailyRewardsPart.Build(ui);
             LevelEditor.ListingMenus.Build(ui);
         }
     }

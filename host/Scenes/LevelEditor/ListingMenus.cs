@@ -78,7 +78,7 @@ namespace Host.Scenes.LevelEditor
             BoxCollider box = SceneSetup.Create<BoxCollider>(name, null);
             Transform t = box.transform;
             box.gameObject.AddComponent<UIDragScrollView>();
-            GameObject delete = Widgets.Button("DeleteLevel", t, "Delete");
+            GameObject delete = typeof(T) == typeof(UserLevelButton) ? Widgets.Button("DeleteLevel", t, "Delete") : null;
             GameObject likes = Widgets.Sprite("Likes", t).gameObject;
             T button = box.gameObject.AddComponent<T>()
                 .Set("labelTitle", Widgets.Label("Title", t))

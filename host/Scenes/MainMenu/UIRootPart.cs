@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Host.Scenes.MainMenu
 {
     /// <summary>
-    /// What every menu of the scene hangs from: the UI root with its camera, the MenuManager on it
+    /// What every menu of the scene hangs from: the UI root with its camera (orthographic, a world
+    /// unit is a pixel, the screen's centre at the root), the MenuManager on it
     /// (so the UI stays across scene loads), the camera fade; beside it GeneralSettings with the
     /// main menu's arena and trainer, and the services the menus call (SpilCYVATRA, RewardManager).
     /// </summary>

@@ -68,10 +68,13 @@ public class UIDragDropItem : MonoBehaviour
         if (mDragging) OnDragDropRelease(UICamera.hoveredObject);
     }
 
+    /// <summary>While the item is dragged, its drags move it, not the scroll view it sits in.</summary>
     protected virtual void OnDragDropStart()
     {
         mDragging = true;
         mParent = transform.parent;
+        UIDragScrollView scroll = GetComponent<UIDragScrollView>();
+        if (scroll != null) scroll.enabled = false;
     }
 
     protected virtual void OnDragDropMove(Vector2 delta)
@@ -84,6 +87,8 @@ public class UIDragDropItem : MonoBehaviour
     protected virtual void OnDragDropRelease(GameObject surface)
     {
         mDragging = false;
+        UIDragScrollView scroll = GetComponent<UIDragScrollView>();
+        if (scroll != null) scroll.enabled = true;
         if (cloneOnDrag)
         {
             Destroy(gameObject);
