@@ -86,9 +86,9 @@ namespace Tests
 
             // Two hoops in a row make a combo worth 100 + 2^1.175 x 100.
             Run(SwimLeft);
-            Run("wait 0.5");
+            Run("wait 1");
             Assert.Equal(2, Score.CurrentCombo);
-            Run("wait 2");
+            Run("wait 1.5");
 
             PlayableLevelResult result = LevelManager.CurrentLevelResult;
             Assert.Equal(85, Satisfaction);
@@ -113,6 +113,11 @@ namespace Tests
             Run("wait 2");
             Assert.True(SceneManager.GetSceneByName("MainMenu").isLoaded);
             Assert.Equal("LevelSelect", MenuManager.Instance.CurrentMenu.name);
+
+            // The next level is open now.
+            Run("tap Lagoon2Item");
+            Run("wait 1");
+            Assert.Equal(2, Controller.Level.LevelId);
             Assert.Empty(Errors);
         }
 
@@ -127,7 +132,7 @@ namespace Tests
             Assert.Same(hoop, indicators[0].Target);
 
             Run(SwimRight);
-            Run("wait 0.5");
+            Run("wait 0.8");
             Assert.Single(Object.FindObjectsOfType<ScoreMessageCYVATRA>());
             Assert.Contains("0 | Hoop | +100 | 1X", Shown);
 
@@ -208,9 +213,10 @@ namespace Tests
         }
 
         [Fact]
-        public void AShowTheAudienceLeavesFailsWithoutStarsOrUnlock()
+        public void AShowTheAudienceLeavesFailsWithoutStarsOrUnlockAndTheCoinDoublerDoublesTheScore()
         {
             StartLevel();
+            CYVATRA.Platform.IAP.IAPManager.HasCoinDoubler = true;
             Run("wait 26");
             Run(SwimRight);
             Run("wait 3");
@@ -223,7 +229,7 @@ namespace Tests
             Assert.Equal(45, Satisfaction);
             Assert.False(result.Succeeded);
             Assert.Equal(0, result.NewStars);
-            Assert.Equal(426, result.Score);
+            Assert.Equal(2 * 426, result.Score);
             Assert.Equal(new[] { false }, completed);
             Assert.Equal(0, ((RegularLevelData)result.Level).WonStars);
             Assert.False(LevelManager.GetNextLevel(result.Level).IsPendingUnlock);
