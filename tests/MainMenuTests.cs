@@ -81,15 +81,16 @@ namespace Tests
             Run("tap Start");
             Assert.Equal("WorldSelection", Menu);
             WorldItem[] items = UnityEngine.Object.FindObjectsOfType<WorldItem>();
-            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "RateUs" }, items.Select(i => i.name));
-            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Rate us", Screens.Describe());
+            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "LevelEditor", "RateUs" }, items.Select(i => i.name));
+            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Level Editor | Locked | Rate us", Screens.Describe());
 
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(2).IsUnlocked);
             Assert.True(WorldDatabase.GetWorld(3).IsPendingUnlock);
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(3).IsUnlocked);
-            Assert.Contains("Lagoon | Harbour | Ice Bay | Rate us", Screens.Describe());
+            Engine.RunSeconds(1f);
+            Assert.Contains("Lagoon | Harbour | Ice Bay | Level Editor | Rate us", Screens.Describe());
 
             Run("tap Lagoon");
             Assert.Equal("LevelSelect", Menu);

@@ -228,10 +228,11 @@ namespace Host.Assets
             WorldItem item = SceneSetup.Create<WorldItem>("LevelEditor");
             item.gameObject.AddComponent<UISprite>();
             item.gameObject.AddComponent<BoxCollider>();
+            item.Set("title", SceneSetup.Create<UILabel>("Title", item.transform));
             GameObject locked = new GameObject("Lock");
             locked.transform.SetParent(item.transform, false);
             locked.AddComponent<UILabel>().text = "Locked";
-            return item.Set("title", SceneSetup.Create<UILabel>("Title", item.transform)).Set("lockIcon", locked).gameObject;
+            return item.Set("lockIcon", locked).gameObject;
         }
 
         private static T Trick<T>(int id, string name, UIAtlas atlas, LevelEditorAreaFlag areas, bool snapping, bool isTrick) where T : TrickData
