@@ -20,6 +20,7 @@ namespace Host.Scenes
             Level.PauseMenu.Build(ui);
             Level.LevelComplete.Build(ui);
             Level.Show.Build();
+            Level.CustomLevel.Build(ui);
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Host.Scenes
             QuestDialogPart.Build(ui);
             DailyRewardsPart.Build(ui);
             ShopPart.Build(ui);
+            LevelEditor.ListingMenus.Build(ui);
         }
     }
 }
