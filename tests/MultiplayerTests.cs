@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using CYVATRA;
 using CYVATRA.Game.Dolphin;
@@ -94,6 +95,12 @@ namespace Tests
             Assert.Equal(0, Ghost.Instance.Spawner.CurrentCostume.CostumeId);
             Assert.Same(LocalPlayer.CurrentPlayerData, Utilities.LeftPlayer);
             Assert.Same(GhostManager.CurrentGhostPlayerData, Utilities.RightPlayer);
+            // The party's countdown, then each trickset's timer.
+            float countdown = Time.time;
+            RunUntil(() => State == "Trickset");
+            Assert.InRange(Time.time - countdown, 2.95f, 3.05f);
+            var timers = new List<int>();
+            ((MultiplayerLevelController)LevelManager.CurrentLevelController).OnTricksetTimerStart += timers.Add;
 
             for (int i = 0; i < 2; i++)
             {
@@ -104,6 +111,7 @@ namespace Tests
             }
             MultiplayerLevelResult result = Finish();
 
+            Assert.Equal(new[] { 15, 15 }, timers);
             Assert.Equal(MatchResult.Win, result.UserResult);
             Assert.Equal(200, result.LeftPlayerResult.Score);
             Assert.Equal(100, result.RightPlayerResult.Score);
