@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Host.Scenes
 {
     /// <summary>
@@ -14,6 +16,11 @@ namespace Host.Scenes
             Level.Dolphin.Build();
             Level.Camera.Build();
             Level.Stick.Build();
+            Transform ui = Level.Hud.Build();
+            Level.PauseMenu.Build(ui);
+            Level.LevelComplete.Build(ui);
+            Level.Show.Build();
+            Level.CustomLevel.Build(ui);
         }
     }
 }

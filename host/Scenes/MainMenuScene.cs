@@ -15,6 +15,7 @@ namespace Host.Scenes
             WorldSelectionPart.Build(ui);
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
+            QuestDialogPart.Build(ui);
             DailyRewardsPart.Build(ui);
             ShopPart.Build(ui);
             CoinStorePart.Build(ui);
@@ -23,6 +24,7 @@ namespace Host.Scenes
             OffersPart.Build(ui);
             AchievementsPart.Build(ui);
             SeasonPart.Build(ui);
+            LevelEditor.ListingMenus.Build(ui);
         }
     }
 }

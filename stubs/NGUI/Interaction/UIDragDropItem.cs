@@ -68,10 +68,13 @@ public class UIDragDropItem : MonoBehaviour
         if (mDragging) OnDragDropRelease(UICamera.hoveredObject);
     }
 
+    /// <summary>While the item is dragged, its drags move it, not the scroll view it sits in.</summary>
     protected virtual void OnDragDropStart()
     {
         mDragging = true;
         mParent = transform.parent;
+        UIDragScrollView scroll = GetComponent<UIDragScrollView>();
+        if (scroll != null) scroll.enabled = false;
     }
 
     protected virtual void OnDragDropMove(Vector2 delta)
@@ -79,18 +82,20 @@ public class UIDragDropItem : MonoBehaviour
         transform.localPosition += (Vector3)delta;
     }
 
-    /// <summary>Dropped on a container: the item moves under it. Elsewhere a dragged copy is
-    /// destroyed and the item itself goes back under its parent.</summary>
+    /// <summary>A dragged copy is destroyed. The item itself moves under the container it was
+    /// dropped on, or goes back under its parent.</summary>
     protected virtual void OnDragDropRelease(GameObject surface)
     {
         mDragging = false;
-        UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
-        if (container != null) transform.SetParent(container.transform, true);
-        else if (cloneOnDrag)
+        UIDragScrollView scroll = GetComponent<UIDragScrollView>();
+        if (scroll != null) scroll.enabled = true;
+        if (cloneOnDrag)
         {
             Destroy(gameObject);
             return;
         }
+        UIDragDropContainer container = surface != null ? NGUITools.FindInParents<UIDragDropContainer>(surface) : null;
+        if (container != null) transform.SetParent(container.transform, true);
         else transform.SetParent(mParent, true);
         NGUITools.MarkParentAsChanged(gameObject);
         UIGrid grid = transform.parent != null ? transform.parent.GetComponent<UIGrid>() : null;
