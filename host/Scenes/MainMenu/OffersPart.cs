@@ -30,10 +30,13 @@ namespace Host.Scenes.MainMenu
             SalesGrid sales = ui.GetComponentInChildren<SalesGrid>(true);
             sales.Set("limitedItemPrefab", LimitedCard<UILimitedItem>("LimitedDeal", null)).Set("packagePrefab", PackageCard());
 
-            Object.FindObjectOfType<LimitedItemManager>().LimitedOffers.Add(new ShopLimitedItem()
+            ShopLimitedItem viking = new ShopLimitedItem()
                 .Set("id", 1).Set("costumeItem", CostumeDatabase.GetCostumeItem(11)).Set("name", "Limited.Viking")
                 .Set("description", "Limited.Viking.Text").Set("coinGiftAmount", 2000).Set("basePrice", IAPAssets.VikingFull)
-                .Set("discountPrice", IAPAssets.Viking).Set("duration", 2 * 86400f).Set("showOnLevelFinished", 2).Set("showInFirstWorldToo", true));
+                .Set("discountPrice", IAPAssets.Viking).Set("duration", 2 * 86400f).Set("showOnLevelFinished", 2).Set("showInFirstWorldToo", true);
+            // The scene's manager, and the one kept from an earlier load of the scene.
+            foreach (LimitedItemManager manager in Object.FindObjectsOfType<LimitedItemManager>())
+                manager.LimitedOffers = new List<ShopLimitedItem> { viking };
 
             UIShopLimitedBuyMenu offer = Widgets.Menu<UIShopLimitedBuyMenu>("ShopLimitedBuy", ui);
             Widgets.Label("Title", offer.transform, "Limited.Title");
