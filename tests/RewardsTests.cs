@@ -151,6 +151,37 @@ namespace Tests
         }
 
         [Fact]
+        public void ShopOffersAnOwedSpinOncePerVersion()
+        {
+            Start();
+            CostumeDatabase.GetCostumeItem(5).IsUnlocked = true;
+            // Closed unspun: the spin is owed, the next free one is minutes away.
+            Run("tap Close");
+            Run("tap Start");
+            Run("tap Shop");
+            Assert.True(UIPrizeWheelDialog.Instance.IsActive);
+            Run("tap Close");
+            Run("tap Back");
+            Run("tap Shop");
+            Assert.False(UIPrizeWheelDialog.Instance.IsActive);
+
+            // An update: the owed spin is offered again.
+            Application.version = "1.1";
+            try
+            {
+                Restart();
+                Engine.Run(Commands.FramesPerAction);
+                Run("tap Start");
+                Run("tap Shop");
+                Assert.True(UIPrizeWheelDialog.Instance.IsActive);
+            }
+            finally
+            {
+                Application.version = "1.0";
+            }
+        }
+
+        [Fact]
         public void WheelButtonPlaysAVideoForASpinOnceOneIsDue()
         {
             Start();

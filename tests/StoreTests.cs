@@ -10,6 +10,7 @@ using CYVATRA.PowerUp;
 using CYVATRA.Score;
 using CYVATRA.Shop;
 using CYVATRA.Shop.Packages;
+using CYVATRA.UI.Menu;
 using CYVATRA.UI.Shop;
 using elbeRo.Platform;
 using elbeRo.UI.Window;
@@ -91,6 +92,23 @@ namespace Tests
             IAPManager.Instance.PurchaseItem(IAPAssets.CoinsSmall);
             IAPManager.Instance.RestoreTransactions();
             Assert.Equal(10000, Coins);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void CoinOfferEndsOnceBoughtAndTheStoreOpensWithoutIt()
+        {
+            StartAtMainMenu();
+            Run("tap Start");
+            Run("tap AddCoins");
+            Assert.Equal("MoreCoinsOffer", Menu);
+            GoogleIABStandIn.CompleteNextPurchase(IAPAssets.CoinsOffer);
+            Run("tap CoinsOffer");
+            Assert.Equal(25000, Coins);
+            Assert.Equal("MoreCoins", UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu());
+
+            Run("tap AddCoins");
+            Assert.Equal("MoreCoins", Menu);
             Assert.Empty(Errors);
         }
 
