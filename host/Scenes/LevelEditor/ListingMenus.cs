@@ -87,7 +87,7 @@ namespace Host.Scenes.LevelEditor
                 .Set("deleteButton", delete)
                 .Set("editLabel", Widgets.Label("EditLabel", t, "Edit"))
                 .Set("playLabel", Widgets.Label("PlayLabel", t, "Play"))
-                .Set("greenBackground", Widgets.Sprite("Mine", t).gameObject)
+                .Set("greenBackground", Widgets.Sprite("MineMark", t).gameObject)
                 .Set("likesLabel", Widgets.Label("LikesCount", likes.transform))
                 .Set("likesImage", likes);
             if (button is LatestLevelButton)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's SystemInfo and Screen: the facts of a plain Android phone, which the
-// start program and tests may change.
+// start program and tests may change (the device id also by $UNITY_DEVICE_ID).
 namespace UnityEngine
 {
     public enum DeviceType
@@ -24,7 +24,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
-        public static string deviceUniqueIdentifier { get; set; } = "0123456789abcdef";
+        public static string deviceUniqueIdentifier { get; set; } = System.Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? "0123456789abcdef";
         public static string deviceModel { get; set; } = "Generic Android Phone";
         public static string deviceName { get; set; } = "Phone";
         public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
