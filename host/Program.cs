@@ -112,6 +112,10 @@ namespace Host
                     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                         go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
                     break;
+                case "earn":
+                    // Coins won where this program doesn't go (shows, videos, prizes) reach the wallet so.
+                    CYVATRA.LocalPlayer.AddCredits(int.Parse(rest, CultureInfo.InvariantCulture), MoneyType.Coin, null, null);
+                    break;
                 case "swipe":
                 case "drag":
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
