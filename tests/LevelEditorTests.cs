@@ -244,6 +244,7 @@ namespace Tests
             Assert.Contains("Play again | Edit | Share", Shown);
             var result = (CYVATRA.LevelEditor.Score.CustomLevelResult)LevelManager.CurrentLevelResult;
             Assert.True(result.NewStars > 0);
+            Assert.True(result.Score >= 400);
             Assert.Equal(result.NewStars, Utilities.GetScore(Utilities.CurrentEditorLevel.Id));
             Assert.Equal(coins + result.Score, Coins());
 

@@ -1,13 +1,16 @@
 using CYVATRA.LevelEditor.UI;
+using CYVATRA.UI;
 using CYVATRA.UI.Score;
 using Host.Scenes.MainMenu;
 using UnityEngine;
+using UnityEngine.Hosting;
 
 namespace Host.Scenes.Level
 {
     /// <summary>
     /// The menus of a custom level (one made in the level editor): its HUD "CustomLevelHUD" (the
-    /// current trickset, a button and a tick per trickset, the stop button, the score) and its end
+    /// current trickset, a button and a tick per trickset, the stop button, the score and its
+    /// messages) and its end
     /// "CustomLevelComplete" (Like and Dislike for someone else's level not yet rated, else
     /// Proceed and Retry).
     /// </summary>
@@ -26,6 +29,14 @@ namespace Host.Scenes.Level
                 ticks[i].GetComponent<UILabel>().text = "Done " + (i + 1);
                 ticks[i].SetActive(false);
             }
+            ScoreMessageCYVATRA message;
+            using (Engine.Assets())
+            {
+                message = SceneSetup.Create<ScoreMessageCYVATRA>("CustomScoreMessage");
+                message.Set("descriptionLabel", Widgets.Text("Description", message.transform))
+                    .Set("pointsLabel", Widgets.Text("Points", message.transform))
+                    .Set("comboLabel", Widgets.Text("Combo", message.transform));
+            }
             ScoreDisplay score = SceneSetup.Create<ScoreDisplay>("CustomScore", t);
             score.Set("label", Widgets.Text("CustomScoreLabel", score.transform));
             hud.Set("stopButton", Widgets.Button("Stop", t))
@@ -35,6 +46,7 @@ namespace Host.Scenes.Level
                 .Set("defaultColor", Color.white)
                 .Set("currentTrickLabel", Widgets.Text("CustomTrickset", t))
                 .Set("poiContainer", new GameObject("CustomTargets").transform)
+                .Set("messagePrefab", message)
                 .Set("leftScoreDisplay", score);
             hud.PoiContainer.SetParent(t, false);
 
