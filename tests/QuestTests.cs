@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using CYVATRA;
+using CYVATRA.Events.Level;
+using CYVATRA.Game.Missions;
+using CYVATRA.Game.Missions.Events;
+using CYVATRA.Game.Missions.Records;
+using CYVATRA.Game.Missions.UI;
+using CYVATRA.Level;
+using CYVATRA.Level.UI;
+using elbeRo.Database;
+using elbeRo.EventSystems;
+using elbeRo.General;
+using elbeRo.Singleton;
+using Host;
+using Host.Assets;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace Tests
+{
+    public class QuestTests : GameTest
+    {
+        private readonly List<QuestRecord> finished = new List<QuestRecord>();
+
+        public QuestTests()
+        {
+            NewProcess();
+        }
+
+        /// <summary>
+        /// What a new run of the program starts with: no quest controller, no event listeners and
+        /// no shutdown flag left from an earlier run (they are statics, which the tests' one
+        /// process keeps).
+        /// </summary>
+        private void NewProcess()
+        {
+            typeof(CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
+            typeof(QuestManager).GetField("questController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(AbstractSingleton<EventSystem>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            EventSystem.Instance.AddListener<QuestFinished>(e => finished.Add(e.Quest));
+        }
+
+        private void StartGame()
+        {
+            SceneSetup.Start();
+            Engine.Run(3);
+        }
+
+        /// <summary>Quits (saving the preferences) and starts the program again.</summary>
+        private void Restart()
+        {
+            Engine.Quit();
+            NewProcess();
+            StartGame();
+        }
+
+        private static RegularLevelData Level(int id)
+        {
+            AbstractLevelData level;
+            RuntimeDatabaseManager.TryGetAsset("Lagoon" + id, out level);
+            return (RegularLevelData)level;
+        }
+
+        /// <summary>The player has won the shows before this one and taps it in the level selection.</summary>
+        private static void TapLevel(int id)
+        {
+            for (int i = 2; i <= id; i++) LevelManager.UnlockLevel(Level(i), false);
+            Commands.Run("tap Start");
+            Commands.Run("tap Lagoon");
+            RegularLevelItem item = UnityEngine.Object.FindObjectsOfType<RegularLevelItem>().First(l => l.Level == Level(id));
+            UICamera.Tap(item.gameObject);
+            Engine.Run(Commands.FramesPerAction);
+        }
+
+        /// <summary>What the end of a show sends.</summary>
+        private static void FinishLevel(int id, bool succeeded)
+        {
+            EventSystem.Instance.SendEvent<LevelCompletedEvent<PlayableLevelData>>(e =>
+            {
+                e.Level = Level(id);
+                e.Succeeded = succeeded;
+            });
+            Engine.Run(1);
+        }
+
+        [Fact]
+        public void TappingALevelStartsAMissionThatWonShowsFinish()
+        {
+            StartGame();
+            TapLevel(3);
+
+            QuestRecord quest = QuestManager.CurrentQuest;
+            Assert.Equal(QuestState.InProgress, quest.QuestState);
+            Assert.Equal(QuestAssets.QuestId, quest.Settings.Id);
+            Assert.Contains("Win 3 shows to earn 300 coins!", Screens.Describe());
+
+            FinishLevel(3, false);
+            Assert.Equal(0, quest.Progress);
+            FinishLevel(3, true);
+            FinishLevel(3, true);
+            Assert.Equal(2, quest.Progress);
+            Assert.Empty(finished);
+            FinishLevel(3, true);
+
+            Assert.Equal(3, quest.Progress);
+            Assert.Equal(QuestState.Successful, quest.QuestState);
+            Assert.Same(quest, finished.Single());
+        }
+
+        [Fact]
+        public void TheMissionFailsWhenItsTimeIsUp()
+        {
+            StartGame();
+            QuestDatabase.GetNewQuest().Set("timeLimit", 1f);
+            TapLevel(3);
+            QuestRecord quest = QuestManager.CurrentQuest;
+            FinishLevel(3, true);
+
+            Thread.Sleep(1100);
+            Engine.RunSeconds(1.5f);
+            Assert.Equal(QuestState.Failed, quest.QuestState);
+            Assert.Same(quest, finished.Single());
+            Assert.Contains("Time is up!", Screens.Describe());
+            FinishLevel(3, true);
+            Assert.Equal(1, quest.Progress);
+
+            // Showing the mission for the next show starts the next one.
+            Commands.Run("tap Continue");
+            Assert.Null(QuestManager.CurrentQuest);
+            QuestDialog.Instance.TryShowNewQuest();
+            Engine.Run(Commands.FramesPerAction);
+            Assert.Equal(QuestState.InProgress, QuestManager.CurrentQuestState);
+            Assert.NotSame(quest, QuestManager.CurrentQuest);
+        }
+
+        [Fact]
+        public void TheDialogAnimatesTheBarAndPaysEachGoalOnce()
+        {
+            StartGame();
+            TapLevel(3);
+            Commands.Run("tap Continue");
+            int coins = LocalPlayer.GetCredits();
+            FinishLevel(3, true);
+            FinishLevel(3, true);
+
+            QuestDialog dialog = QuestDialog.Instance;
+            dialog.TryShowQuestProgress();
+            Engine.Run(20);
+            Assert.InRange(dialog.CurrentProgress, 0.01f, 0.6f);
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(2f / 3f, dialog.CurrentProgress, 3);
+            // 50 coins at the first goal; the random prize at the second finds nothing else to
+            // win and gives the fallback coins.
+            Assert.Equal(coins + 50 + 1000, LocalPlayer.GetCredits());
+            Assert.Equal(2, Screens.Describe().Split(new[] { "Collected" }, StringSplitOptions.None).Length - 1);
+            Assert.True(QuestManager.CurrentQuest.QuestGoals.All(g => g.PrizeCollected));
+
+            Commands.Run("tap Continue");
+            dialog.TryShowQuestProgress();
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(coins + 1050, LocalPlayer.GetCredits());
+            Commands.Run("tap Continue");
+
+            FinishLevel(3, true);
+            dialog.TryShowQuestProgress();
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(coins + 1350, LocalPlayer.GetCredits());
+            Assert.Contains("Mission complete!", Screens.Describe());
+            Commands.Run("tap Continue");
+            Assert.Null(QuestManager.CurrentQuest);
+        }
+
+        [Fact]
+        public void TheMissionAndItsGoalsSurviveARestart()
+        {
+            StartGame();
+            TapLevel(3);
+            Commands.Run("tap Continue");
+            FinishLevel(3, true);
+            QuestDialog.Instance.TryShowQuestProgress();
+            Engine.RunSeconds(2.5f);
+            Commands.Run("tap Continue");
+            QuestRecord before = QuestManager.CurrentQuest;
+
+            Restart();
+            QuestRecord after = QuestManager.CurrentQuest;
+            Assert.NotSame(before, after);
+            Assert.Equal(before.Guid, after.Guid);
+            Assert.Equal(1, after.Progress);
+            Assert.Equal(QuestState.InProgress, after.QuestState);
+            Assert.Equal(before.TimeLimit, after.TimeLimit);
+            Assert.Equal(new[] { 1, 2 }, after.QuestGoals.Select(g => g.TargetValue));
+            Assert.Equal(new[] { "Coins", "RandomPrize" }, after.QuestGoals.Select(g => g.Prize.Id));
+            Assert.Equal(new[] { true, false }, after.QuestGoals.Select(g => g.PrizeCollected));
+            Assert.Equal(new[] { 3, 300 }, new[] { after.MainGoal.TargetValue, after.MainGoal.PrizeAmount });
+
+            // It still counts won shows.
+            FinishLevel(3, true);
+            Assert.Equal(2, QuestManager.CurrentQuest.Progress);
+            Assert.Empty(Errors);
+        }
+    }
+}
