@@ -73,9 +73,7 @@ namespace Tests
             for (int i = 2; i <= id; i++) LevelManager.UnlockLevel(Level(i), false);
             Commands.Run("tap Start");
             Commands.Run("tap Lagoon");
-            RegularLevelItem item = UnityEngine.Object.FindObjectsOfType<RegularLevelItem>().First(l => l.Level == Level(id));
-            UICamera.Tap(item.gameObject);
-            Engine.Run(Commands.FramesPerAction);
+            Commands.Run("tap Lagoon" + id + "Item");
         }
 
         /// <summary>What the end of a show sends.</summary>
