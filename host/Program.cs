@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using elbeRo.UI.Window;
 using Host.Scenes;
+using SpilGames.Unity;
 using UnityEngine;
 using UnityEngine.Hosting;
 
@@ -96,6 +97,17 @@ namespace Host
                     foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                         go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
                     break;
+                case "ad":
+                    // The ad network's side, never the store's: whether a rewarded video is ready,
+                    // and whether the videos played from now on are watched or dismissed.
+                    if (rest == "available" || rest == "unavailable") SpilAdsStandIn.Available = rest == "available";
+                    else if (rest == "watched" || rest == "dismissed") SpilAdsStandIn.NextAdResult = rest == "watched" ? SpilAdsStandIn.AdResult.Watched : SpilAdsStandIn.AdResult.Dismissed;
+                    else
+                    {
+                        Console.WriteLine("ad: available, unavailable, watched or dismissed");
+                        return false;
+                    }
+                    return true;
                 case "frames":
                     Engine.Run(int.Parse(rest, CultureInfo.InvariantCulture));
                     return true;
@@ -127,6 +139,13 @@ namespace Host
             {
                 if (go.name == name || (name.Contains("/") && PathOf(go).EndsWith(name, StringComparison.Ordinal))) found = go;
             }
+            // Else the tappable object (with a collider) showing a picture of that name, as a shop tile does.
+            if (found == null)
+                foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
+                {
+                    Collider tappable = sprite.spriteName == name && sprite.isVisible ? sprite.GetComponentInParent<Collider>() : null;
+                    if (tappable != null) found = tappable.gameObject;
+                }
             return found;
         }
 
