@@ -49,6 +49,11 @@ namespace Tests
         private void StartGame()
         {
             SceneSetup.Start();
+            // The engine's reset drops the log's listeners: the errors are collected again.
+            Application.logMessageReceived += (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(condition);
+            };
             Engine.Run(3);
         }
 
@@ -109,6 +114,7 @@ namespace Tests
             Assert.Equal(3, quest.Progress);
             Assert.Equal(QuestState.Successful, quest.QuestState);
             Assert.Same(quest, finished.Single());
+            Assert.Empty(Errors);
         }
 
         [Fact]
@@ -135,6 +141,7 @@ namespace Tests
             Engine.Run(Commands.FramesPerAction);
             Assert.Equal(QuestState.InProgress, QuestManager.CurrentQuestState);
             Assert.NotSame(quest, QuestManager.CurrentQuest);
+            Assert.Empty(Errors);
         }
 
         [Fact]
@@ -172,6 +179,7 @@ namespace Tests
             Assert.Contains("Mission complete!", Screens.Describe());
             Commands.Run("tap Continue");
             Assert.Null(QuestManager.CurrentQuest);
+            Assert.Empty(Errors);
         }
 
         [Fact]
