@@ -4,17 +4,14 @@ using CYVATRA.Game.Missions.Tokens;
 using CYVATRA.Shop;
 using CYVATRA.Shop.Packages.Unlockables;
 using elbeRo.Database;
-using elbeRo.Legacy.NGUIExtensions.Base;
 using Host.Scenes;
 using UnityEngine;
-using UnityEngine.Hosting;
 
 namespace Host.Assets
 {
     /// <summary>
-    /// The missions (QuestDatabase) and the prizes they pay (PrizeItemDatabase). The one mission,
-    /// a PlayLevelQuest, asks for 3 won shows within a minute: 50 coins at 1, a random prize at 2
-    /// (coins while no other prize is left to win) and 300 coins at 3.
+    /// The missions (QuestDatabase). The one mission, a PlayLevelQuest, asks for 3 won shows
+    /// within a minute: 50 coins at 1, the random prize at 2 and 300 coins at 3.
     /// </summary>
     public static class QuestAssets
     {
@@ -22,18 +19,12 @@ namespace Host.Assets
 
         public static void Register()
         {
-            CoinPrizeItem coins = Prize<CoinPrizeItem>("Coins", "prize_coins");
-            RandomPrizeItem random = Prize<RandomPrizeItem>("RandomPrize", "prize_random");
-            FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<PrizeItemDatabase>()
-                .Set("assets", new List<AbstractPrizeItem> { coins, random })
-                .Set("randomReward", random)
-                .Set("coinRewardItem", coins));
-
+            CoinPrizeItem coins = PrizeAssets.Coins;
             PlayLevelQuest quest = ScriptableObject.CreateInstance<PlayLevelQuest>().Set("id", QuestId);
             quest.name = QuestId;
             quest.Set("questDescription", "Quest.WinShows")
                 .Set("mainGoal", Goal(quest, 3, coins, 300))
-                .Set("goals", new List<SubGoal> { Goal(quest, 1, coins, 50), Goal(quest, 2, random, 1) })
+                .Set("goals", new List<SubGoal> { Goal(quest, 1, coins, 50), Goal(quest, 2, PrizeAssets.Random, 1) })
                 .Set("tokens", new List<AbstractToken>
                 {
                     Token<IntToken>("[levels]", quest, false).Set("propertyName", "TargetValue"),
@@ -45,14 +36,6 @@ namespace Host.Assets
                 .Set("assets", new List<AbstractQuestSettings> { quest })
                 .Set("randomQuestList", List(quest))
                 .Set("specificQuestList", List()));
-        }
-
-        private static T Prize<T>(string id, string sprite) where T : AbstractPrizeItem
-        {
-            T prize = ScriptableObject.CreateInstance<T>().Set("id", id)
-                .Set("icon", new SerializedSprite { spriteName = sprite });
-            prize.name = id;
-            return prize;
         }
 
         private static SubGoal Goal(AbstractQuestSettings quest, int target, AbstractPrizeItem prize, int amount)

@@ -18,6 +18,8 @@ namespace Host.Scenes.MainMenu
             dialog.gameObject.AddComponent<UIPanel>();
             Transform t = dialog.transform;
             Widgets.Label("Title", t, "Quest.Title");
+            dialog.Set("descriptionLabel", Widgets.Text("Description", t))
+                .Set("timerLabel", Widgets.Text("Timer", t));
 
             UISprite background = SceneSetup.Create<UISprite>("BarBackground", t);
             background.width = 400;
@@ -26,9 +28,7 @@ namespace Host.Scenes.MainMenu
             Transform markers = new GameObject("Markers").transform;
             markers.SetParent(t, false);
 
-            dialog.Set("descriptionLabel", Widgets.Text("Description", t))
-                .Set("timerLabel", Widgets.Text("Timer", t))
-                .Set("progressBarBackground", background)
+            dialog.Set("progressBarBackground", background)
                 .Set("progressBarSprite", SceneSetup.Create<UISprite>("Bar", t))
                 .Set("progressIndicator", indicator)
                 .Set("progressLabel", Widgets.Text("Progress", indicator))
