@@ -13,7 +13,6 @@ using CYVATRA.Level;
 using CYVATRA.Level.UI;
 using elbeRo.Database;
 using elbeRo.EventSystems;
-using elbeRo.General;
 using elbeRo.Singleton;
 using Host;
 using Host.Assets;
@@ -34,35 +33,28 @@ namespace Tests
         }
 
         /// <summary>
-        /// What a new run of the program starts with: no quest controller, no event listeners and
-        /// no shutdown flag left from an earlier run (they are statics, which the tests' one
-        /// process keeps).
+        /// What a new run of the program starts with: no quest controller and no event listeners
+        /// left from an earlier run (they are statics, which the tests' one process keeps).
         /// </summary>
         private void NewProcess()
         {
-            typeof(CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
             typeof(QuestManager).GetField("questController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(AbstractSingleton<EventSystem>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             EventSystem.Instance.AddListener<QuestFinished>(e => finished.Add(e.Quest));
         }
 
-        private void StartGame()
+        private static void StartGame()
         {
             SceneSetup.Start();
-            // The engine's reset drops the log's listeners: the errors are collected again.
-            Application.logMessageReceived += (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert) Errors.Add(condition);
-            };
             Engine.Run(3);
         }
 
         /// <summary>Quits (saving the preferences) and starts the program again.</summary>
-        private void Restart()
+        private void RestartGame()
         {
-            Engine.Quit();
             NewProcess();
-            StartGame();
+            Restart();
+            Engine.Run(3);
         }
 
         private static RegularLevelData Level(int id)
@@ -194,7 +186,7 @@ namespace Tests
             Commands.Run("tap Continue");
             QuestRecord before = QuestManager.CurrentQuest;
 
-            Restart();
+            RestartGame();
             QuestRecord after = QuestManager.CurrentQuest;
             Assert.NotSame(before, after);
             Assert.Equal(before.Guid, after.Guid);
@@ -202,7 +194,7 @@ namespace Tests
             Assert.Equal(QuestState.InProgress, after.QuestState);
             Assert.Equal(before.TimeLimit, after.TimeLimit);
             Assert.Equal(new[] { 1, 2 }, after.QuestGoals.Select(g => g.TargetValue));
-            Assert.Equal(new[] { "Coins", "RandomPrize" }, after.QuestGoals.Select(g => g.Prize.Id));
+            Assert.Equal(new[] { "Coins", "Surprise" }, after.QuestGoals.Select(g => g.Prize.Id));
             Assert.Equal(new[] { true, false }, after.QuestGoals.Select(g => g.PrizeCollected));
             Assert.Equal(new[] { 3, 300 }, new[] { after.MainGoal.TargetValue, after.MainGoal.PrizeAmount });
 

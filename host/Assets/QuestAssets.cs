@@ -11,7 +11,8 @@ namespace Host.Assets
 {
     /// <summary>
     /// The missions (QuestDatabase). The one mission, a PlayLevelQuest, asks for 3 won shows
-    /// within a minute: 50 coins at 1, the random prize at 2 and 300 coins at 3.
+    /// within a minute: 50 coins at 1, the random prize at 2 and 300 coins at 3 (the prizes of
+    /// the PrizeItemDatabase).
     /// </summary>
     public static class QuestAssets
     {
@@ -19,12 +20,12 @@ namespace Host.Assets
 
         public static void Register()
         {
-            CoinPrizeItem coins = PrizeAssets.Coins;
+            AbstractPrizeItem coins = PrizeItemDatabase.CoinRewardItem;
             PlayLevelQuest quest = ScriptableObject.CreateInstance<PlayLevelQuest>().Set("id", QuestId);
             quest.name = QuestId;
             quest.Set("questDescription", "Quest.WinShows")
                 .Set("mainGoal", Goal(quest, 3, coins, 300))
-                .Set("goals", new List<SubGoal> { Goal(quest, 1, coins, 50), Goal(quest, 2, PrizeAssets.Random, 1) })
+                .Set("goals", new List<SubGoal> { Goal(quest, 1, coins, 50), Goal(quest, 2, PrizeItemDatabase.RandomReward, 1) })
                 .Set("tokens", new List<AbstractToken>
                 {
                     Token<IntToken>("[levels]", quest, false).Set("propertyName", "TargetValue"),
@@ -36,6 +37,7 @@ namespace Host.Assets
                 .Set("assets", new List<AbstractQuestSettings> { quest })
                 .Set("randomQuestList", List(quest))
                 .Set("specificQuestList", List()));
+            RuntimeDatabaseManager.Initialize();
         }
 
         private static SubGoal Goal(AbstractQuestSettings quest, int target, AbstractPrizeItem prize, int amount)

@@ -16,6 +16,13 @@ namespace Host.Scenes
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
             DailyRewardsPart.Build(ui);
+            ShopPart.Build(ui);
+            CoinStorePart.Build(ui);
+            RewardedVideoPart.Build(ui);
+            PrizeWheelPart.Build(ui);
+            OffersPart.Build(ui);
+            AchievementsPart.Build(ui);
+            SeasonPart.Build(ui);
             QuestDialogPart.Build(ui);
         }
     }
