@@ -5,12 +5,13 @@ using System.Reflection;
 using System.Threading;
 using CYVATRA;
 using CYVATRA.Events.Level;
+using CYVATRA.Game.Costumes;
 using CYVATRA.Game.Missions;
 using CYVATRA.Game.Missions.Events;
 using CYVATRA.Game.Missions.Records;
 using CYVATRA.Game.Missions.UI;
 using CYVATRA.Level;
-using CYVATRA.Level.UI;
+using CYVATRA.Shop;
 using elbeRo.Database;
 using elbeRo.EventSystems;
 using elbeRo.Singleton;
@@ -152,25 +153,37 @@ namespace Tests
             Assert.InRange(dialog.CurrentProgress, 0.01f, 0.6f);
             Engine.RunSeconds(2.5f);
             Assert.Equal(2f / 3f, dialog.CurrentProgress, 3);
-            // 50 coins at the first goal; the random prize at the second finds nothing else to
-            // win and gives the fallback coins.
-            Assert.Equal(coins + 50 + 1000, LocalPlayer.GetCredits());
+            // 50 coins at the first goal; the random prize at the second is the one costume left
+            // to win, which is worn at once.
+            Assert.Equal(coins + 50, LocalPlayer.GetCredits());
+            CostumeItem seal = CostumeDatabase.GetCostumeItem(13);
+            Assert.True(seal.IsUnlocked);
+            Assert.Same(seal, CostumeManager.CurrentCostume);
             Assert.Equal(2, Screens.Describe().Split(new[] { "Collected" }, StringSplitOptions.None).Length - 1);
             Assert.True(QuestManager.CurrentQuest.QuestGoals.All(g => g.PrizeCollected));
 
             Commands.Run("tap Continue");
             dialog.TryShowQuestProgress();
             Engine.RunSeconds(2.5f);
-            Assert.Equal(coins + 1050, LocalPlayer.GetCredits());
+            Assert.Equal(coins + 50, LocalPlayer.GetCredits());
             Commands.Run("tap Continue");
 
             FinishLevel(3, true);
             dialog.TryShowQuestProgress();
             Engine.RunSeconds(2.5f);
-            Assert.Equal(coins + 1350, LocalPlayer.GetCredits());
+            Assert.Equal(coins + 350, LocalPlayer.GetCredits());
             Assert.Contains("Mission complete!", Screens.Describe());
             Commands.Run("tap Continue");
             Assert.Null(QuestManager.CurrentQuest);
+
+            // The next mission's random prize finds no prize left to win: the fallback coins.
+            dialog.TryShowNewQuest();
+            Commands.Run("tap Continue");
+            FinishLevel(3, true);
+            FinishLevel(3, true);
+            dialog.TryShowQuestProgress();
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(coins + 350 + 50 + 1000, LocalPlayer.GetCredits());
             Assert.Empty(Errors);
         }
 
