@@ -12,6 +12,10 @@ namespace Host.Scenes
 
         public static void Build()
         {
+            Level.Water.Build();
+            Level.Dolphin.Build();
+            Level.Camera.Build();
+            Level.Stick.Build();
             Level.Show.Build();
             Transform ui = Level.Hud.Build();
             Level.PauseMenu.Build(ui);
