@@ -39,11 +39,12 @@ namespace Tests
 
         /// <summary>
         /// Quits the game as the player does (PlayerPrefs are saved) and starts it again as a new
-        /// process would: with the game's quit flag down.
+        /// process would: with the game's quit flag down (the old objects go while it is up).
         /// </summary>
         protected static void Restart()
         {
             Engine.Quit();
+            Engine.Reset();
             typeof(elbeRo.General.CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
             Host.Scenes.SceneSetup.Start();
         }

@@ -84,17 +84,54 @@ namespace Tests
             Engine.Run(1);
         }
 
+        /// <summary>The player swims through the show's hoops: one to the right, then two on the way back.</summary>
+        private static void WinShow()
+        {
+            Commands.Run("wait 1");
+            Commands.Run("swipe 960 280 1500 280");
+            Commands.Run("wait 3");
+            Commands.Run("swipe 1500 280 960 280");
+            Commands.Run("wait 4.5");
+        }
+
         [Fact]
-        public void TappingALevelStartsAMissionThatWonShowsFinish()
+        public void TappingAShowStartsAMissionWhichTheWonShowAdvances()
         {
             StartGame();
             TapLevel(3);
-
             QuestRecord quest = QuestManager.CurrentQuest;
             Assert.Equal(QuestState.InProgress, quest.QuestState);
             Assert.Equal(QuestAssets.QuestId, quest.Settings.Id);
-            Assert.Contains("Win 3 shows to earn 300 coins!", Screens.Describe());
+            Assert.Contains("Mission | Win 3 shows to earn 300 coins! | 00:59 | 0 | 1 | 50 | 2 | 3 | 300 | Continue", Screens.Describe());
 
+            Commands.Run("tap Continue");
+            int coins = LocalPlayer.GetCredits();
+            WinShow();
+            Assert.True(LevelManager.CurrentLevelResult.Succeeded);
+            Assert.Equal(1, quest.Progress);
+
+            // Retry shows the mission first: the bar moves to 1 of 3 and the first goal pays.
+            int won = LocalPlayer.GetCredits() - coins;
+            Commands.Run("tap Retry");
+            QuestDialog dialog = QuestDialog.Instance;
+            Assert.InRange(dialog.CurrentProgress, 0.01f, 0.3f);
+            Commands.Run("wait 2");
+            Assert.Equal(1f / 3f, dialog.CurrentProgress, 3);
+            Assert.Equal(coins + won + 50, LocalPlayer.GetCredits());
+            Assert.Contains("Mission | Win 3 shows to earn 300 coins! | 00:5", Screens.Describe());
+            Assert.Contains(" | 1 | 1 | 50 | Collected | 2 | 3 | 300 | Continue", Screens.Describe());
+            Commands.Run("tap Continue");
+            Assert.False(dialog.IsActive);
+            Assert.Same(quest, QuestManager.CurrentQuest);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void OnlyWonShowsCountAndReachingTheGoalFinishesTheMission()
+        {
+            StartGame();
+            TapLevel(3);
+            QuestRecord quest = QuestManager.CurrentQuest;
             FinishLevel(3, false);
             Assert.Equal(0, quest.Progress);
             FinishLevel(3, true);
