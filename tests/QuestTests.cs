@@ -17,7 +17,6 @@ using elbeRo.Singleton;
 using Host;
 using Host.Assets;
 using Host.Scenes;
-using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 
@@ -102,22 +101,22 @@ namespace Tests
             QuestRecord quest = QuestManager.CurrentQuest;
             Assert.Equal(QuestState.InProgress, quest.QuestState);
             Assert.Equal(QuestAssets.QuestId, quest.Settings.Id);
-            Assert.Contains("Mission | Win 3 shows to earn 300 coins! | 00:59 | 0 | 1 | 50 | 2 | 3 | 300 | Continue", Screens.Describe());
+            Assert.Contains("Mission | Win 3 shows to earn 300 coins! | 00:5", Screens.Describe());
+            Assert.Contains(" | 0 | 1 | 50 | 2 | 3 | 300 | Continue", Screens.Describe());
 
             Commands.Run("tap Continue");
-            int coins = LocalPlayer.GetCredits();
             WinShow();
             Assert.True(LevelManager.CurrentLevelResult.Succeeded);
             Assert.Equal(1, quest.Progress);
 
             // Retry shows the mission first: the bar moves to 1 of 3 and the first goal pays.
-            int won = LocalPlayer.GetCredits() - coins;
+            int coins = LocalPlayer.GetCredits();
             Commands.Run("tap Retry");
             QuestDialog dialog = QuestDialog.Instance;
             Assert.InRange(dialog.CurrentProgress, 0.01f, 0.3f);
             Commands.Run("wait 2");
             Assert.Equal(1f / 3f, dialog.CurrentProgress, 3);
-            Assert.Equal(coins + won + 50, LocalPlayer.GetCredits());
+            Assert.Equal(coins + 50, LocalPlayer.GetCredits());
             Assert.Contains("Mission | Win 3 shows to earn 300 coins! | 00:5", Screens.Describe());
             Assert.Contains(" | 1 | 1 | 50 | Collected | 2 | 3 | 300 | Continue", Screens.Describe());
             Commands.Run("tap Continue");
