@@ -108,6 +108,10 @@ namespace Host
                         return false;
                     }
                     return true;
+                case "earn":
+                    // Coins won where this program doesn't go (shows, videos, prizes) reach the wallet so.
+                    CYVATRA.LocalPlayer.AddCredits(int.Parse(rest, CultureInfo.InvariantCulture), MoneyType.Coin, null, null);
+                    break;
                 case "swipe":
                 case "drag":
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
@@ -205,11 +209,11 @@ namespace Host
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
             CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
-            if (dolphin && Camera.main)
+            if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
             {
                 Vector3 at = dolphin.transform.position, camera = Camera.main.transform.position;
-                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin at ({0:F0}, {1:F0}) {2}, camera at ({3:F0}, {4:F0})",
-                    at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",
+                    dolphin.Spawner.CurrentCostume.CostumeName, at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
             }
             return sb.ToString();
         }
