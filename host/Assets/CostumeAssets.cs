@@ -36,6 +36,11 @@ namespace Host.Assets
                     Costume(3, "Penguin", 0.4f, 0.6f, 1.2f, trail, UnlockType.Coins, 800),
                     Costume(4, "Golden", 1f, 1f, 1.5f, trail, UnlockType.Coins, 50000),
                     Costume(5, "Cannon", 0.8f, 0.8f, 1.5f, trail, UnlockType.SpecialPrize),
+                    // Sold by the store (IAPAssets), in a limited deal, in the starter pack, as a prize.
+                    Costume(CostumeId.Albert_28, "Albert", 1.1f, 1.1f, 1.5f, trail, UnlockType.IAP),
+                    Costume(11, "Viking", 0.9f, 0.9f, 1.5f, trail, UnlockType.IAP),
+                    Costume(12, "Shark", 0.9f, 1f, 1.8f, trail, UnlockType.Exclusive),
+                    Costume(13, "Seal", 0.6f, 0.7f, 1.4f, trail, UnlockType.Coins, 1500).Set("canBePrize", true).Set("canBeTemptOffer", true),
                 }));
                 FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<EquipableItemDatabase>().Set("assets", new List<EquipableItem> { trail, hat }));
             }

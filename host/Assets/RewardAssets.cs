@@ -48,16 +48,16 @@ namespace Host.Assets
 
                 CoinPrizeItem coins = Prize<CoinPrizeItem>("Coins").Set("icon", ShopAssets.Sprite("Coin"));
                 RandomPrizeItem random = Prize<RandomPrizeItem>("Surprise").Set("icon", ShopAssets.Sprite("Coin"));
-                FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<PrizeItemDatabase>().Set("coinRewardItem", coins).Set("randomReward", random)
-                    .Set("assets", new List<AbstractPrizeItem> { coins, random, CostumeDatabase.GetCostumeItem(13) }));
+                IAPAssets.Add<PrizeItemDatabase, AbstractPrizeItem>(coins, random, CostumeDatabase.GetCostumeItem(13))
+                    .Set("coinRewardItem", coins).Set("randomReward", random);
 
-                ShopAssets.AddAssets<PushNotificationDatabase, PushNotificationSettings>(
+                IAPAssets.Add<PushNotificationDatabase, PushNotificationSettings>(
                     Notification("Notification.Gift1", 86400f), Notification("Notification.Gift2", 3 * 86400f));
 
                 OutfitNews news = ScriptableObject.CreateInstance<OutfitNews>().Set("id", "News.Golden").Set("title", "News.Golden")
                     .Set("costume", CostumeDatabase.GetCostumeItem(4));
                 news.name = "News.Golden";
-                ShopAssets.AddAssets<NewsDatabase, AbstractNewsSettings>(news);
+                IAPAssets.Add<NewsDatabase, AbstractNewsSettings>(news);
 
                 SeasonEventSettings christmas = ScriptableObject.CreateInstance<SeasonEventSettings>().Set("id", "Christmas2016")
                     .Set("seasonEvent", SeasonEvent.Christmas2016)
@@ -65,7 +65,7 @@ namespace Host.Assets
                     .Set("mainMenuTrainer", new GameObject("ChristmasTrainer"))
                     .Set("freeCostume", CostumeDatabase.GetCostumeItem(13));
                 christmas.name = "Christmas2016";
-                ShopAssets.AddAssets<SeasonEventsDatabase, SeasonEventSettings>(christmas);
+                IAPAssets.Add<SeasonEventsDatabase, SeasonEventSettings>(christmas);
             }
         }
 
