@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -35,18 +36,30 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
             Debug.Output = Log;
             Engine.Reset();
+            NewProcess();
         }
 
         /// <summary>
         /// Quits the game as the player does (PlayerPrefs are saved) and starts it again as a new
-        /// process would: with the game's quit flag down (the old objects go while it is up).
+        /// process would (the old objects go while the game's quit flag is up).
         /// </summary>
         protected static void Restart()
         {
             Engine.Quit();
             Engine.Reset();
-            typeof(elbeRo.General.CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
+            NewProcess();
             Host.Scenes.SceneSetup.Start();
+        }
+
+        /// <summary>
+        /// The game's statics as a new process has them (the tests' one process keeps them): the
+        /// quit flag down, no mission controller, no event listeners.
+        /// </summary>
+        private static void NewProcess()
+        {
+            typeof(elbeRo.General.CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
+            typeof(CYVATRA.Game.Missions.QuestManager).GetField("questController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(elbeRo.Singleton.AbstractSingleton<elbeRo.EventSystems.EventSystem>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         public void Dispose()

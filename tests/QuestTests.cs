@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using CYVATRA;
 using CYVATRA.Events.Level;
@@ -13,7 +12,6 @@ using CYVATRA.Game.Missions.UI;
 using CYVATRA.Level;
 using elbeRo.Database;
 using elbeRo.EventSystems;
-using elbeRo.Singleton;
 using Host;
 using Host.Assets;
 using Host.Scenes;
@@ -28,31 +26,12 @@ namespace Tests
 
         public QuestTests()
         {
-            NewProcess();
-        }
-
-        /// <summary>
-        /// What a new run of the program starts with: no quest controller and no event listeners
-        /// left from an earlier run (they are statics, which the tests' one process keeps).
-        /// </summary>
-        private void NewProcess()
-        {
-            typeof(QuestManager).GetField("questController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(AbstractSingleton<EventSystem>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             EventSystem.Instance.AddListener<QuestFinished>(e => finished.Add(e.Quest));
         }
 
         private static void StartGame()
         {
             SceneSetup.Start();
-            Engine.Run(3);
-        }
-
-        /// <summary>Quits (saving the preferences) and starts the program again.</summary>
-        private void RestartGame()
-        {
-            NewProcess();
-            Restart();
             Engine.Run(3);
         }
 
@@ -233,7 +212,8 @@ namespace Tests
             Commands.Run("tap Continue");
             QuestRecord before = QuestManager.CurrentQuest;
 
-            RestartGame();
+            Restart();
+            Engine.Run(3);
             QuestRecord after = QuestManager.CurrentQuest;
             Assert.NotSame(before, after);
             Assert.Equal(before.Guid, after.Guid);

@@ -33,11 +33,9 @@ namespace Host.Assets
                 })
                 .Set("timeLimit", 60f);
 
-            FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<QuestDatabase>()
-                .Set("assets", new List<AbstractQuestSettings> { quest })
+            IAPAssets.Add<QuestDatabase, AbstractQuestSettings>(quest)
                 .Set("randomQuestList", List(quest))
-                .Set("specificQuestList", List()));
-            RuntimeDatabaseManager.Initialize();
+                .Set("specificQuestList", List());
         }
 
         private static SubGoal Goal(AbstractQuestSettings quest, int target, AbstractPrizeItem prize, int amount)
