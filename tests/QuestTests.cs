@@ -10,6 +10,7 @@ using CYVATRA.Game.Missions.Events;
 using CYVATRA.Game.Missions.Records;
 using CYVATRA.Game.Missions.UI;
 using CYVATRA.Level;
+using CYVATRA.Shop;
 using elbeRo.Database;
 using elbeRo.EventSystems;
 using Host;
@@ -168,10 +169,11 @@ namespace Tests
             Engine.RunSeconds(2.5f);
             Assert.Equal(2f / 3f, dialog.CurrentProgress, 3);
             // 50 coins at the first goal; the random prize at the second is the one costume left
-            // to win.
+            // to win, which is worn at once.
             Assert.Equal(coins + 50, LocalPlayer.GetCredits());
             CostumeItem seal = CostumeDatabase.GetCostumeItem(13);
             Assert.True(seal.IsUnlocked);
+            Assert.Same(seal, CostumeManager.CurrentCostume);
             Assert.Equal(2, Screens.Describe().Split(new[] { "Collected" }, StringSplitOptions.None).Length - 1);
             Assert.True(QuestManager.CurrentQuest.QuestGoals.All(g => g.PrizeCollected));
 
