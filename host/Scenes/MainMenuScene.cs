@@ -24,6 +24,7 @@ namespace Host.Scenes
             AchievementsPart.Build(ui);
             SeasonPart.Build(ui);
             QuestDialogPart.Build(ui);
+            LevelEditor.ListingMenus.Build(ui);
         }
     }
 }

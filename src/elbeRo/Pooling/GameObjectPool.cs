@@ -66,14 +66,15 @@ namespace elbeRo.Pooling
 
         /// <summary>
         /// A prefab seen for the first time gets an empty pool, so its first instance is always
-        /// freshly created.
+        /// freshly created; so does one whose pool's prefab is gone (a scene template of a scene
+        /// loaded again).
         /// </summary>
         public static GameObject Instantiate(GameObject prefab, Transform parent = null, Vector3? position = null, Quaternion? rotation = null, Vector3? localScale = null)
         {
             if (prefab && Instance)
             {
                 GameObjectPoolObject pool = null;
-                if (!Instance.objectPool.TryGetValue(prefab.name, out pool))
+                if (!Instance.objectPool.TryGetValue(prefab.name, out pool) || !pool.prefab)
                 {
                     pool = RegisterObject(prefab, 0);
                 }
