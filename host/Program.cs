@@ -108,6 +108,11 @@ namespace Host
                     HostGUI.Type(rest);
                     HostInput.TypeText(rest);
                     break;
+                case "app":
+                    // The game goes to the background ("app pause") or comes back ("app resume").
+                    foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+                        go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
+                    break;
                 case "ad":
                     // The ad network's side, never the store's: whether a rewarded video is ready,
                     // and whether the videos played from now on are watched or dismissed.
@@ -119,11 +124,6 @@ namespace Host
                         return false;
                     }
                     return true;
-                case "app":
-                    // The game goes to the background ("app pause") or comes back ("app resume").
-                    foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>())
-                        go.SendMessage("OnApplicationPause", rest == "pause", SendMessageOptions.DontRequireReceiver);
-                    break;
                 case "earn":
                     // Coins won where this program doesn't go (shows, videos, prizes) reach the wallet so.
                     CYVATRA.LocalPlayer.AddCredits(int.Parse(rest, CultureInfo.InvariantCulture), MoneyType.Coin, null, null);

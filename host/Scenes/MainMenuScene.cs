@@ -15,7 +15,6 @@ namespace Host.Scenes
             WorldSelectionPart.Build(ui);
             OptionsPart.Build(ui);
             DialogsPart.Build(ui);
-            QuestDialogPart.Build(ui);
             DailyRewardsPart.Build(ui);
             ShopPart.Build(ui);
             CoinStorePart.Build(ui);
@@ -24,6 +23,7 @@ namespace Host.Scenes
             OffersPart.Build(ui);
             AchievementsPart.Build(ui);
             SeasonPart.Build(ui);
+            QuestDialogPart.Build(ui);
             LevelEditor.ListingMenus.Build(ui);
         }
     }
