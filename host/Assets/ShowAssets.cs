@@ -16,7 +16,7 @@ namespace Host.Assets
     /// <summary>
     /// The show database: one show for every RegularLevelData (regular and event shows alike, as
     /// ShowDatabase.GetShow picks by the level's type). Its state machine, as the editor would draw
-    /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD) →
+    /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD, power-ups) →
     /// Trickset (next trickset, until all its objectives are done) → Clear (audience bonus, tricks
     /// gone) → back to Trickset while there is one, else Finish (result, save, unlock, event, HUD
     /// out, "LevelComplete" in) → End (the show stops and its level controller is disposed).
@@ -48,6 +48,7 @@ namespace Host.Assets
             SerializedState arena = machine.AddState("Arena");
             Add<SpawnArena>(arena);
             Menu<ActivateMenu>(arena, "UIHUDMenu");
+            Add<Scenes.Level.OfferPowerUps>(arena);
 
             SerializedState trickset = machine.AddState("Trickset");
             Add<SpawnNextTrickset>(trickset);

@@ -14,6 +14,7 @@ namespace Host.Scenes
         {
             Level.Water.Build();
             Level.Dolphin.Build();
+            Level.PowerUps.Build();
             Level.Camera.Build();
             Level.Stick.Build();
             Transform ui = Level.Hud.Build();

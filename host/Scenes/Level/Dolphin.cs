@@ -1,6 +1,5 @@
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Physics;
-using CYVATRA.PowerUp;
 using elbeRo.Platform.Social.Achievements;
 using elbeRo.Rendering;
 using UnityEngine;
@@ -11,8 +10,7 @@ namespace Host.Scenes.Level
     /// <summary>
     /// The player's dolphin, just under the surface: its body (rigidbody, capsule, buoyancy), its
     /// controls with the four schemes (ConfigGlobals "Scheme" picks one), the spawner that puts
-    /// the selected costume on, bending and one dance; beside it the power-ups the swipe scheme
-    /// looks up and the achievements that a huge jump reports to.
+    /// the selected costume on, bending and one dance; beside it the achievements that a huge jump reports to.
     /// </summary>
     public static class Dolphin
     {
@@ -43,12 +41,6 @@ namespace Host.Scenes.Level
                 .Set("jointControl", new DolphinJointControl { SwipeTrailPrefab = swipeTrail });
             go.AddComponent<DolphinSpawner>();
             go.AddComponent<CYVATRA.Game.Dolphin.Dolphin>();
-
-            var powerUps = SceneSetup.Create<PowerUpManager>("PowerUpManager");
-            var doubleJump = SceneSetup.Create<DoubleJump>("DoubleJump", powerUps.transform);
-            doubleJump.Id = PowerUpType.DoubleJump;
-            doubleJump.Set("iapItem", ScriptableObject.CreateInstance<CYVATRA.Platform.IAP.IAPItemSettings>().Set("sku", "powerup.doublejump"));
-            powerUps.Set("powerUps", new System.Collections.Generic.List<PowerUpBase> { doubleJump });
 
             var hugeJump = ScriptableObject.CreateInstance<SerializedAchievement>().Set("id", "HugeJump").Set("gameServicesId", "HugeJump");
             SceneSetup.Create<CYVATRAAchievementsManager>("AchievementsManager").Set("achievements", new SerializedAchievement[] { hugeJump });
