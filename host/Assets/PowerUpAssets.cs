@@ -13,7 +13,7 @@ namespace Host.Assets
 {
     /// <summary>
     /// The power-ups (PowerUpManager, in the first scene and kept from then on): the double jump
-    /// (offered after 2 or 3 shows below three stars) and the parachute (after 4 or 5), each with
+    /// (offered after 1 or 2 shows below three stars) and the parachute (after 3 or 4), each with
     /// two free uses a day, and the deal of both. Each is sold by the store's product of its sku
     /// (IAPAssets), which grants the manager's own power-up. The parachute is a backpack put on the
     /// dolphin's "Attach_Parachute"; it opens above y 58 while falling and lets the dolphin fall at
@@ -24,9 +24,9 @@ namespace Host.Assets
         public static void Build()
         {
             PowerUpManager manager = SceneSetup.Create<PowerUpManager>("PowerUpManager");
-            DoubleJump doubleJump = Item<DoubleJump>(manager, PowerUpType.DoubleJump, IAPAssets.DoubleJump, 2, 3)
+            DoubleJump doubleJump = Item<DoubleJump>(manager, PowerUpType.DoubleJump, IAPAssets.DoubleJump, 1, 2)
                 .Set("usedEffect", ShopPart.Effect("DoubleJumpUsed"));
-            Parachute parachute = Item<Parachute>(manager, PowerUpType.Parachute, IAPAssets.Parachute, 4, 5)
+            Parachute parachute = Item<Parachute>(manager, PowerUpType.Parachute, IAPAssets.Parachute, 3, 4)
                 .Set("backpack", Backpack());
             PowerUpDeal deal = Power<PowerUpDeal>(manager, PowerUpType.DealDoubleJumpAndParachute, IAPAssets.PowerUpDeal);
             deal.Powers = new List<PowerUpItem> { doubleJump, parachute };

@@ -13,7 +13,7 @@ namespace Host.Scenes.Level
     /// The dolphin's power-ups: DolphinPowerUpController puts them on (the parachute's backpack at
     /// "Attach_Parachute"); and the dialog offering two of them ("PowerUpDialogue", a root of its own
     /// as the singleton keeps it across scene loads), a slot each ("Slot1", "Slot2": name, "Video"
-    /// for a free use, "Buy" when no video is left, "Owned" with the toggler "Toggle").
+    /// for a free use or the message that none is left, "Buy", "Owned" with the toggler "Toggle").
     /// </summary>
     public static class PowerUps
     {
@@ -37,7 +37,7 @@ namespace Host.Scenes.Level
             Widgets.CloseButton(dialog, "PowerUp.Play");
         }
 
-        /// <summary>A slot: the buy button sits in the no-video message, as PowerUpSlot.EnableBuyButton finds it.</summary>
+        /// <summary>A slot of the dialog.</summary>
         private static PowerUpSlot Slot(string name, Transform parent)
         {
             PowerUpSlot slot = SceneSetup.Create<PowerUpSlot>(name, parent);
@@ -49,7 +49,7 @@ namespace Host.Scenes.Level
                 .Set("viewVideoButton", Widgets.Button("Video", t, "PowerUp.Video"))
                 .Set("boughtDisplay", Widgets.Label("Owned", t, "MoreCoins.Owned").gameObject)
                 .Set("noVideoDisplay", noVideo)
-                .Set("buyButton", Widgets.Button("Buy", noVideo.transform, "Buy"))
+                .Set("buyButton", Widgets.Button("Buy", t, "Buy"))
                 .Set("toggler", toggler)
                 .Set("togglerActive", Widgets.Label("On", toggler.transform, "PowerUp.On").gameObject)
                 .Set("togglerInactive", Widgets.Label("Off", toggler.transform, "PowerUp.Off").gameObject);

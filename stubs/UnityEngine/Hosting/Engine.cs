@@ -361,6 +361,8 @@ namespace UnityEngine.Hosting
         {
             bool isActive = t.gameObject.activeInHierarchy;
             if (wasActive != isActive) OnHierarchyActiveChanged(t.gameObject, isActive);
+            if (isActive && !IsAsset(t.gameObject))
+                foreach (var go in WalkObjects(t.gameObject, false)) SendMessageTo(go, "OnTransformParentChanged", null);
         }
 
         internal static void DontDestroyOnLoad(Object target)

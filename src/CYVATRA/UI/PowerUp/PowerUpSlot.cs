@@ -131,8 +131,7 @@ namespace CYVATRA.UI.PowerUp
 
         public void EnableBuyButton (bool enabled)
         {
-            // Acts on the first collider under noVideoDisplay, not on buyButton.
-            noVideoDisplay.GetComponentInChildren<Collider> ().enabled = enabled;
+            buyButton.GetComponent<Collider> ().enabled = enabled;
         }
 
         #region private Methods
