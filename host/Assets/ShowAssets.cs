@@ -16,7 +16,7 @@ namespace Host.Assets
     /// <summary>
     /// The show database: one show for every RegularLevelData (regular and event shows alike, as
     /// ShowDatabase.GetShow picks by the level's type). Its state machine, as the editor would draw
-    /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD, power-ups) →
+    /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD, power-ups, until their dialog is closed) →
     /// Trickset (next trickset, until all its objectives are done) → Clear (audience bonus, tricks
     /// gone) → back to Trickset while there is one, else Finish (result, save, unlock, event, HUD
     /// out, "LevelComplete" in) → End (the show stops and its level controller is disposed).
@@ -65,7 +65,7 @@ namespace Host.Assets
             Add<StopShow>(end);
 
             When<WaitForFinish>(load.AddTransition(arena));
-            arena.AddTransition(trickset);
+            When<WaitForFinish>(arena.AddTransition(trickset));
             When<TricksetFinished>(When<WaitForFinish>(trickset.AddTransition(clear)));
             When<HasNextTrickset>(When<WaitForFinish>(clear.AddTransition(trickset)));
             When<WaitForFinish>(clear.AddTransition(finish));

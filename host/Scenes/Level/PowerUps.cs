@@ -34,7 +34,6 @@ namespace Host.Scenes.Level
                 .Set("tryOutContainer", tryOut)
                 .Set("tryOutButton", Widgets.Button("TryOutButton", tryOut.transform))
                 .Set("tryOutSprite", SceneSetup.Create<UISprite>("TryOutCostume", tryOut.transform));
-            Widgets.CloseButton(dialog, "PowerUp.Play");
         }
 
         /// <summary>A slot of the dialog.</summary>
@@ -59,10 +58,22 @@ namespace Host.Scenes.Level
     /// <summary>
     /// The show's power-up step (the show's own action is not among the game's files): the
     /// enabled power-ups are put on the dolphin, and after shows below three stars the power-up
-    /// GetPowerUpByLevelFailed picks is offered with another one.
+    /// GetPowerUpByLevelFailed picks is offered with another one, for OfferSeconds or until a
+    /// slot closes the dialog (which has no close button); then the show goes on.
     /// </summary>
     public sealed class OfferPowerUps : AbstractShowAction
     {
+        public const float OfferSeconds = 5f;
+        private float end;
+
+        public override bool IsFinished { get { return Time.time >= end || !PowerUpDialogue.Instance.gameObject.activeSelf; } }
+
+        public override void OnStateExit()
+        {
+            base.OnStateExit();
+            if (PowerUpDialogue.Instance.gameObject.activeSelf) PowerUpDialogue.Instance.CloseDialogue();
+        }
+
         public override void OnStateEnter()
         {
             base.OnStateEnter();
@@ -70,6 +81,7 @@ namespace Host.Scenes.Level
             DolphinPowerUpController dolphin = Object.FindObjectOfType<DolphinPowerUpController>();
             if (dolphin) dolphin.UpdatePowerUps();
             PowerUpItem offer = manager.AllPowerUpsBought ? null : manager.GetPowerUpByLevelFailed(PlayerPrefsManager.GetInt("LevelFailedPowerUp", 0));
+            end = Time.time + (offer != null ? OfferSeconds : 0f);
             if (offer != null) PowerUpDialogue.Instance.Show(offer, (PowerUpItem)manager.PowerUps.Find(p => p is PowerUpItem && p != offer), false);
         }
     }
