@@ -237,9 +237,9 @@ namespace Tests
             Run("wait 2");
             Assert.DoesNotContain("*", Shown);
 
-            // Retry plays it again.
+            // Retry plays it again (after the power-up offer a show below three stars brings).
             Run("tap Retry");
-            Run("wait 1");
+            Run("wait 5");
             Assert.Equal(0, Controller.CurrentTricksetIndex);
             Assert.Equal(65, Satisfaction);
             Assert.Empty(Errors);

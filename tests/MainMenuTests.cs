@@ -82,8 +82,8 @@ namespace Tests
             Run("tap Start");
             Assert.Equal("WorldSelection", Menu);
             WorldItem[] items = UnityEngine.Object.FindObjectsOfType<WorldItem>();
-            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "Multiplayer", "LevelEditor", "RateUs" }, items.Select(i => i.name));
-            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Party | Level Editor | Locked | Rate us", Screens.Describe());
+            Assert.Equal(new[] { "Lagoon", "Harbour", "IceBay", "Multiplayer", "CoinMode", "LevelEditor", "RateUs" }, items.Select(i => i.name));
+            Assert.Contains("Lagoon | Harbour | Locked | Ice Bay | Locked | Party | Coin bonus | Locked | Level Editor | Locked | Rate us", Screens.Describe());
 
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(2).IsUnlocked);
@@ -91,7 +91,7 @@ namespace Tests
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(3).IsUnlocked);
             Engine.RunSeconds(1f);
-            Assert.Contains("Lagoon | Harbour | Ice Bay | Party | Level Editor | Rate us", Screens.Describe());
+            Assert.Contains("Lagoon | Harbour | Ice Bay | Party | Coin bonus | Level Editor | Rate us", Screens.Describe());
 
             Run("tap Lagoon");
             Assert.Equal("LevelSelect", Menu);

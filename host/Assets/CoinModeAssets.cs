@@ -54,6 +54,8 @@ namespace Host.Assets
                 .Set("unlockWorldLoca", new LocalizationSelector("WorldSelection.Unlock.CoinMode"));
             world.name = "CoinMode";
             ShopAssets.Field<List<AbstractWorld>>(worlds, "assets").Add(world);
+            // The manager's lookup is made again on the next lookup (a test may swap the databases).
+            Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager").Set("cachedDatabaseDictionary", null);
         }
 
         /// <summary>The world's tile: title, lock, and the timer's video prompt, countdown or nothing.</summary>

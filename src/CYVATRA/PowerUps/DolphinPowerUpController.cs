@@ -39,9 +39,10 @@ namespace CYVATRA.PowerUps
             EventSystem.Instance.RemoveListener<PowerUpActivated>(HandlePowerUpActivatedEvent);
             EventSystem.Instance.RemoveListener<PowerUpDeactivated>(HandlePowerUpDeactivatedEvent);
 
-            // Temporary power-ups are switched off before detaching. Attachments are returned to
-            // the pool only when the application is not shutting down.
-            PowerUpManager.Instance.DisableAllTemporarilyActivePowerUps();
+            // Temporary power-ups are switched off before detaching (unless the manager is already
+            // gone at shutdown). Attachments are returned to the pool only when the application is
+            // not shutting down.
+            PowerUpManager.Instance?.DisableAllTemporarilyActivePowerUps();
             if (!CachedMonoBehaviour.IsApplicationShuttingDown)
             {
                 RemoveAllPowerUps();
