@@ -64,7 +64,6 @@ namespace Tests
 
         public void Dispose()
         {
-            File.WriteAllText("/tmp/l1log.txt", Log.ToString());
             Engine.Reset();
             if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
