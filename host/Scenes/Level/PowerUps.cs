@@ -80,7 +80,8 @@ namespace Host.Scenes.Level
             PowerUpManager manager = PowerUpManager.Instance;
             DolphinPowerUpController dolphin = Object.FindObjectOfType<DolphinPowerUpController>();
             if (dolphin) dolphin.UpdatePowerUps();
-            PowerUpItem offer = manager.AllPowerUpsBought ? null : manager.GetPowerUpByLevelFailed(PlayerPrefsManager.GetInt("LevelFailedPowerUp", 0));
+            bool left = manager.PowerUps.Exists(p => p is PowerUpItem && !manager.OwnsPowerUp(p.Id));
+            PowerUpItem offer = !left ? null : manager.GetPowerUpByLevelFailed(PlayerPrefsManager.GetInt("LevelFailedPowerUp", 0));
             end = Time.time + (offer != null ? OfferSeconds : 0f);
             if (offer != null) PowerUpDialogue.Instance.Show(offer, (PowerUpItem)manager.PowerUps.Find(p => p is PowerUpItem && p != offer), false);
         }

@@ -142,7 +142,7 @@ namespace Host.Scenes.MainMenu
             using (Engine.Assets()) return SceneSetup.Create<ParticleSystem>(name).gameObject;
         }
 
-        /// <summary>A power-up's (or a deal's) tile: name, description, picture, price and buy button.</summary>
+        /// <summary>A power-up's (or a deal's) tile: name, description, picture, price and buy button; a power-up's on/off toggle once owned.</summary>
         private static GameObject PowerTile<T>(string name) where T : ShopPowerBase
         {
             using (Engine.Assets())
@@ -159,6 +159,14 @@ namespace Host.Scenes.MainMenu
                     .Set("labelPrice", Widgets.Text("Price", buy.transform))
                     .Set("originalPriceLabel", Widgets.Text("OldPrice", buy.transform))
                     .Set("noAdsLabel", Widgets.Label("NoAds", t, "MoreCoins.NoAds").gameObject);
+                if (item is ShopPowerItem)
+                {
+                    GameObject toggler = Widgets.Button("Toggle", t);
+                    item.Set("toggler", toggler)
+                        .Set("togglerActive", Widgets.Label("On", toggler.transform, "PowerUp.On").gameObject)
+                        .Set("togglerInactive", Widgets.Label("Off", toggler.transform, "PowerUp.Off").gameObject)
+                        .Set("confettiEffect", Effect("PowerConfetti"));
+                }
                 return item.gameObject;
             }
         }
