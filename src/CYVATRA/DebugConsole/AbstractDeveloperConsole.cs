@@ -70,8 +70,6 @@ namespace CYVATRA.DebugConsole
             gesture.boundaryFrame = new TKRect(0.0f, 0.0f, 50.0f, 50.0f);
             gesture.gestureRecognizedEvent += (g) => { ++taps; };
             TouchKit.addGestureRecognizer(gesture);
-
-            elbeRo.General.ELBEROTools.SetActive(gameObject, false);
         }
 
         protected virtual void OnDisable()

@@ -169,10 +169,13 @@ namespace CYVATRA.DebugConsole
 
     protected override void OnEnable()
     {
+      base.OnEnable();
+      LogCallback.OnLogCallback += HandleLogCallback;
     }
 
     protected override void OnDisable()
     {
+      base.OnDisable();
       LogCallback.OnLogCallback -= HandleLogCallback;
     }
 
