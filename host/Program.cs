@@ -55,6 +55,14 @@ namespace Host
             switch (verb)
             {
                 case "tap":
+                    string[] at = rest.Split(' ');
+                    float tx, ty;
+                    if (at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out tx) && float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out ty))
+                    {
+                        // tap <x> <y>: a tap on the screen at that pixel, seen by TouchKit's gestures.
+                        TouchKit.Tap(new Vector2(tx, ty));
+                        break;
+                    }
                     if (HostGUI.Shows(rest))
                     {
                         HostGUI.Tap(rest);
@@ -248,7 +256,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew,
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew, the clipboard,
     /// and in a level where the dolphin and the camera are.
     /// </summary>
     public static class Screens
@@ -265,6 +273,7 @@ namespace Host
             foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
+            if (!string.IsNullOrEmpty(HostGUI.Clipboard)) sb.Append("\n[clipboard] ").Append(HostGUI.Clipboard.Trim().Replace("\n", " | "));
             CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
             if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
             {

@@ -43,6 +43,7 @@ namespace UnityEngine.Hosting
         /// <summary>
         /// Taps, in a coming frame (in turn with HostInput's queued keys), the button, toggle,
         /// toolbar or grid entry showing exactly this text; occurrence picks among several.
+        /// "Label/text" taps the one drawn after that label ("Penguin/Buy Costume").
         /// </summary>
         public static void Tap(string text, int occurrence = 0)
         {
@@ -145,8 +146,10 @@ namespace UnityEngine.Hosting
         internal static bool Tapped(string text)
         {
             if (!GUI.enabled) return false;
+            string labelled = Trimmed(s_LastLabel) + "/" + text;
             s_Tappable.Add(text);
-            if (s_Tap == null || s_Tap != text) return false;
+            s_Tappable.Add(labelled);
+            if (s_Tap == null || (s_Tap != text && s_Tap != labelled)) return false;
             if (s_TapSkip-- > 0) return false;
             s_Tap = null;
             return true;
@@ -170,8 +173,10 @@ namespace UnityEngine.Hosting
 
         private static bool Matches(string label, string wanted)
         {
-            return label != null && label.Trim().TrimEnd(':').Trim() == wanted.Trim().TrimEnd(':').Trim();
+            return label != null && Trimmed(label) == Trimmed(wanted);
         }
+
+        private static string Trimmed(string label) { return (label ?? string.Empty).Trim().TrimEnd(':').Trim(); }
 
         // ------------------------------------------------------------------ layout
 

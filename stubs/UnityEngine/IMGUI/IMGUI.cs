@@ -152,12 +152,21 @@ namespace UnityEngine
             return selected;
         }
 
-        /// <summary>A button: shown as [text], pressed when tapped this frame.</summary>
+        /// <summary>A button: shown as [text] with its tint ("(green, yellow text)"), pressed when tapped this frame.</summary>
         internal static bool Pressed(string text, GUIStyle style, GUILayoutOption[] options)
         {
             bool pressed = HostGUI.Tapped(text);
-            HostGUI.Show("[" + text + "]" + (enabled ? string.Empty : " (disabled)"), style ?? skin.button, options);
+            var tint = new System.Collections.Generic.List<string>();
+            if (backgroundColor != Color.white) tint.Add(Named(backgroundColor));
+            if (contentColor != Color.white) tint.Add(Named(contentColor) + " text");
+            if (!enabled) tint.Add("disabled");
+            HostGUI.Show("[" + text + "]" + (tint.Count > 0 ? " (" + string.Join(", ", tint) + ")" : string.Empty), style ?? skin.button, options);
             return pressed;
+        }
+
+        private static string Named(Color c)
+        {
+            return c == Color.green ? "green" : c == Color.red ? "red" : c == Color.yellow ? "yellow" : c.ToString();
         }
 
         public static void SetNextControlName(string name) { HostGUI.NameNextControl(name); }
