@@ -256,7 +256,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew, the clipboard,
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew, the clipboard's first line,
     /// and in a level where the dolphin and the camera are.
     /// </summary>
     public static class Screens
@@ -273,7 +273,8 @@ namespace Host
             foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
-            if (!string.IsNullOrEmpty(HostGUI.Clipboard)) sb.Append("\n[clipboard] ").Append(HostGUI.Clipboard.Trim().Replace("\n", " | "));
+            string[] clipboard = (HostGUI.Clipboard ?? string.Empty).Split('\n');
+            if (clipboard[0].Length > 0) sb.Append("\n[clipboard] ").Append(clipboard[0]).Append(clipboard.Length > 1 ? " (and " + (clipboard.Length - 1) + " lines more)" : string.Empty);
             CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
             if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
             {
