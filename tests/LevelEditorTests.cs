@@ -302,6 +302,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ASharedLevelIsSentToAFriendWithItsId()
+        {
+            OpenListings();
+            Run("tap CreateLevel", "wait 3");
+            PlaceFourBalls();
+            TestPlay();
+            Run("tap Share", "wait 3", "tap Mine", "wait 2");
+            Assert.Contains("Play | Send to a friend", Shown);
+            Run("tap SendToFriend", "wait 1");
+            string id = SaveData.Load(Assert.Single(LevelFiles())).Id;
+            Assert.Equal(new[] { "subject: My Dolphin Show", "title: My Dolphin Show", "text: Play my dolphin show! Load my level with the id " + id + ".", "image: " + Path.Combine(Application.persistentDataPath, "Shared", "Game_Icon.jpg") },
+                File.ReadAllLines(Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "Shared"), "share_*.txt"))));
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void LikesPayTheCreatorAtFiveTwentyFiveAndFifty()
         {
             OpenListings();

@@ -226,6 +226,22 @@ namespace Tests
             Assert.Empty(Errors);
         }
 
+        [Fact]
+        public void DressUpShareRendersAPictureAndSavesItToTheGallery()
+        {
+            StartInShop(0);
+            TapAndWait("DressUp");
+            TapAndWait("Share");
+            string picture = Assert.Single(System.IO.Directory.GetFiles(Application.persistentDataPath, "my_dolphin_show_*.jpg"));
+            string saved = System.IO.Path.Combine(Application.persistentDataPath, "Gallery", System.IO.Path.GetFileName(picture));
+            Assert.Equal(System.IO.File.ReadAllBytes(picture), System.IO.File.ReadAllBytes(saved));
+            var image = new Texture2D(2, 2);
+            Assert.True(image.LoadImage(System.IO.File.ReadAllBytes(saved)));
+            Assert.Equal(Screen.width, image.width);
+            Assert.Contains("| Share | Preview", Screens.Describe());
+            Assert.Empty(Errors);
+        }
+
         /// <summary>The item the costume shows in a slot.</summary>
         private static EquipableItem CurrentOn(CostumeEquip equip, EquipSlotType slot)
         {

@@ -72,7 +72,7 @@ namespace Host.Scenes.LevelEditor
             return grid.gameObject.AddComponent<T>().Set("levelPrefab", button).Set("rateUsPrefab", rateUs.gameObject);
         }
 
-        /// <summary>A level's button: its id or name, date, likes, stars, and play or edit.</summary>
+        /// <summary>A level's button: its id or name, date, likes, stars, and play or edit (the player's own: delete, or send to a friend once shared).</summary>
         private static GameObject LevelButton<T>(string name) where T : AbstractLevelButton
         {
             BoxCollider box = SceneSetup.Create<BoxCollider>(name, null);
@@ -90,6 +90,7 @@ namespace Host.Scenes.LevelEditor
                 .Set("greenBackground", Widgets.Sprite("MineMark", t).gameObject)
                 .Set("likesLabel", Widgets.Label("LikesCount", likes.transform))
                 .Set("likesImage", likes);
+            if (delete != null) button.Set("sendToFriend", Widgets.Button("SendToFriend", t, "Send to a friend").AddComponent<SendToFriendButton>());
             if (button is LatestLevelButton)
             {
                 var stars = new List<GameObject>();
