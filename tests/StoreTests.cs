@@ -241,6 +241,14 @@ namespace Tests
             Assert.Matches(@"Sales \| The Viking .* \| (48:00:00|47:59:\d\d) \| .* \| Starter pack", Screens.Describe());
             Assert.False(CostumeDatabase.GetCostumeItem(11).IsUnlocked);
 
+            // Paid in the Sales (the outfits grid inactive behind them): its costume, worn, and its coins.
+            GoogleIABStandIn.CompleteNextPurchase(IAPAssets.Viking);
+            Run("tap LimitedDeal/Buy");
+            Engine.Run(30);
+            Assert.Equal(11, CostumeManager.CurrentCostume.CostumeId);
+            Assert.Equal(2000, Coins);
+            Assert.DoesNotContain("The Viking", Screens.Describe());
+
             // Once started it is not shown again after its level.
             next = "Shop";
             ShopManager.TryShowPromotion(ref next);

@@ -390,9 +390,10 @@ namespace CYVATRA.UI.Shop
 
 		public ShopItem GetItem(int id)
 		{
-			// Only active children are searched and the first match wins; the result is null when
-			// absent.
-			ShopItem[] items = GetComponentsInChildren<ShopItem>();
+			// Inactive children are searched too (the grid is inactive while another category
+			// shows, e.g. a limited deal bought in the Sales); the first match wins; the result is
+			// null when absent.
+			ShopItem[] items = GetComponentsInChildren<ShopItem>(true);
 			for(int i = 0, count = items.Length; i < count; ++i)
 			{
 				ShopItem item = items[i];
