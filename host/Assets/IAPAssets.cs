@@ -17,7 +17,7 @@ namespace Host.Assets
     /// <summary>
     /// The store's products (IAPItemDatabase), each with the components it runs when bought: coin
     /// packs, the coin doubler, remove-ads and the starter pack (PackageDatabase), the starter
-    /// pack's deal of the day, a costume, a world, a limited deal and the double jump (the
+    /// pack's deal of the day, a costume, a world, a limited deal, the double jump and the level editor's unlock-all (the
     /// costumes are CostumeAssets', put on sale here); and the prices the store shows. Nothing
     /// here pays.
     /// </summary>
@@ -25,7 +25,7 @@ namespace Host.Assets
     {
         public const string CoinsSmall = "coins_small", CoinsLarge = "coins_large", CoinsOffer = "coins_offer", CoinDoubler = "coin_doubler",
             RemoveAds = "remove_ads", StarterPack = "starter_pack", Deal = "deal_starter_pack", Albert = "costume_albert",
-            Harbour = "world_harbour", Viking = "limited_viking", VikingFull = "limited_viking_full", DoubleJump = "powerup.doublejump";
+            Harbour = "world_harbour", Viking = "limited_viking", VikingFull = "limited_viking_full", DoubleJump = "powerup.doublejump", EditorUnlockAll = "editor_unlock_all";
 
         public static void Register()
         {
@@ -64,7 +64,8 @@ namespace Host.Assets
                     Item(Harbour, false, "0,99 €", Component<WorldComponent>().Set("world", harbour).Set("coinGift", 1000)),
                     Item(Viking, false, "0,99 €", Component<LimitedDealComponent>().Set("costumeItem", viking).Set("coinGift", 2000).Set("dealId", 1))
                         .Set("hasDiscount", true).Set("originalPriceSku", VikingFull),
-                    Item(DoubleJump, false, "0,99 €", Component<PowerUpComponent>().Set("power", doubleJump)));
+                    Item(DoubleJump, false, "0,99 €", Component<PowerUpComponent>().Set("power", doubleJump)),
+                    Item(EditorUnlockAll, false, "2,99 €", Component<LevelEditorComponent>()));
                 GoogleIABStandIn.SetPrice(VikingFull, "2,99 €");
 
             }

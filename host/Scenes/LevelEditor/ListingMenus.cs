@@ -3,14 +3,16 @@ using CYVATRA.LevelEditor;
 using CYVATRA.LevelEditor.UI;
 using CYVATRA.LevelEditor.UI.Buttons;
 using CYVATRA.LevelEditor.UI.Listings;
+using CYVATRA.UI.Menu;
+using Host.Assets;
 using UnityEngine;
 
 namespace Host.Scenes.LevelEditor
 {
     /// <summary>
     /// The main menu's level editor menus, each a ListingsMenu with the tabs Back, Top rated,
-    /// New, Load and Mine: "LevelEditorCreate" (the player's levels, the create button and empty
-    /// slots), "LevelEditorNew" (the latest shared levels), "LevelEditorTopRated" and
+    /// New, Load and Mine: "LevelEditorCreate" (the player's levels, the create button, empty
+    /// slots and the unlock-all purchase), "LevelEditorNew" (the latest shared levels), "LevelEditorTopRated" and
     /// "LevelEditorLoad" (a level id typed into LevelIdInput, loaded by LoadLevel).
     /// </summary>
     public static class ListingMenus
@@ -29,6 +31,7 @@ namespace Host.Scenes.LevelEditor
                 .Set("spriteWatchVideo", Widgets.Sprite("WatchVideo", createButton.transform))
                 .Set("labelMaxAmountReached", Widgets.Label("MaximumReached", createButton.transform, "No more free slots"));
             levels.GetComponent<UserLevels>().Set("slotPrefab", slot.gameObject).Set("createButton", creation);
+            Widgets.Button("UnlockAll", create.transform, "Unlock all tricks").AddComponent<UIPurchaseCreditsButton>().Set("sku", IAPAssets.EditorUnlockAll);
 
             List<LatestLevels>(Menu("LevelEditorNew", parent), LevelButton<LatestLevelButton>("LatestLevel"));
             List<TopRatedLevels>(Menu("LevelEditorTopRated", parent), LevelButton<LatestLevelButton>("TopLevel"));
