@@ -120,6 +120,9 @@ namespace Tests
             Assert.Equal(500, result.WonCoins);
             Assert.Equal(coins + 500, LocalPlayer.GetCredits());
             Assert.StartsWith("[screen] LevelComplete", Host.Screens.Describe());
+            // Proceed: no promotion this time, so the dress-up menu of the main menu.
+            Assert.True(Commands.Run("tap Proceed") && Commands.Run("wait 3"));
+            Assert.StartsWith("[screen] DressUpMenu", Host.Screens.Describe());
             Assert.Empty(Errors);
         }
 
