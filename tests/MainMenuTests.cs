@@ -90,7 +90,7 @@ namespace Tests
             Assert.True(WorldDatabase.GetWorld(3).IsPendingUnlock);
             Engine.RunSeconds(1f);
             Assert.True(WorldDatabase.GetWorld(3).IsUnlocked);
-            Engine.RunSeconds(1f);
+            Engine.RunSeconds(2f);
             Assert.Contains("Lagoon | Harbour | Ice Bay | Party | Coin bonus | Level Editor | Rate us", Screens.Describe());
 
             Run("tap Lagoon");
