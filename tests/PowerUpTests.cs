@@ -138,11 +138,13 @@ namespace Tests
             Assert.Null(Manager.GetPowerUpByLevelFailed(3));
             Assert.Single(Errors);
 
-            // Nothing left to offer: the show starts at once.
+            // Nothing left to offer: the show starts at once, with the enabled parachute on.
+            Manager.EnablePowerUp(PowerUpType.Parachute, true);
             PlayerPrefsManager.SetInt("LevelFailedPowerUp", 3);
             Run("tap PauseButton");
             Run("tap Retry");
             Assert.DoesNotContain("Power-ups", Screens.Describe());
+            Assert.Equal(1, GameObject.Find("Attach_Parachute").transform.childCount);
             Assert.Single(Errors);
         }
 

@@ -165,11 +165,7 @@ namespace Tests
             Assert.Equal(1000, Coins);
             Assert.True(CYVATRA.World.WorldDatabase.GetWorld(2).IsPendingUnlock);
 
-            // The power-ups, as a level holds them.
-            var powerUps = SceneSetup.Create<PowerUpManager>("PowerUpManager");
-            var doubleJump = SceneSetup.Create<DoubleJump>("DoubleJump", powerUps.transform);
-            doubleJump.Id = PowerUpType.DoubleJump;
-            powerUps.Set("powerUps", new List<PowerUpBase> { doubleJump });
+            PowerUpManager powerUps = PowerUpManager.Instance;
             GoogleIABStandIn.CompleteNextPurchase(IAPAssets.DoubleJump);
             IAPManager.Instance.PurchaseItemParentalGate(IAPAssets.DoubleJump);
             Assert.True(powerUps.OwnsPowerUp(PowerUpType.DoubleJump));
