@@ -130,8 +130,12 @@ namespace Host
                     break;
                 case "swipe":
                 case "drag":
+                case "trace":
+                    // trace x1 y1 x2 y2 x3 y3 ...: the finger goes through every point and lifts.
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
-                    Slide(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), verb == "swipe" ? 0f : p.Length > 4 ? p[4] : 1f);
+                    var path = new Vector2[verb == "trace" ? p.Length / 2 : 2];
+                    for (int i = 0; i < path.Length; i++) path[i] = new Vector2(p[2 * i], p[2 * i + 1]);
+                    Slide(path, verb == "drag" ? p.Length > 4 ? p[4] : 1f : 0f);
                     break;
                 case "config":
                     string[] setting = rest.Split(' ');
@@ -160,21 +164,56 @@ namespace Host
         }
 
         /// <summary>
-        /// A finger touches the screen at from, moves to to over 5 frames, stays there for hold
-        /// seconds and lifts (Input.touches, finger 0).
+        /// A finger touches the screen at the path's start, moves to each next point over 5
+        /// frames, stays at the end for hold seconds and lifts (Input.touches, finger 0).
         /// </summary>
-        private static void Slide(Vector2 from, Vector2 to, float hold)
+        private static void Slide(Vector2[] path, float hold)
         {
-            for (int i = 0; i <= 5; i++)
+            for (int i = 0; i <= 5 * (path.Length - 1); i++)
             {
-                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(from, to, i / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
-                HostInput.Queue(() => HostInput.SetTouches(new[] { touch }));
+                int leg = Math.Min(i / 5, path.Length - 2);
+                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(path[leg], path[leg + 1], (i - 5 * leg) / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
+                HostInput.Queue(() => { HostInput.SetTouches(new[] { touch }); Point(touch); });
             }
             while (HostInput.Pending) Engine.Step();
             Engine.RunSeconds(hold);
-            var end = new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended };
-            HostInput.Queue(() => HostInput.SetTouches(new[] { end }));
+            var end = new Touch { fingerId = 0, position = path[path.Length - 1], phase = TouchPhase.Ended };
+            HostInput.Queue(() => { HostInput.SetTouches(new[] { end }); Point(end); });
             HostInput.Queue(() => HostInput.SetTouches(new Touch[0]));
+        }
+
+        private static GameObject pointed;
+
+        /// <summary>
+        /// The uGUI pointer events of the finger (a physics raycaster on the main camera): down on
+        /// the nearest collider with handlers where it lands, enter and exit as it moves over
+        /// such colliders, up and exit where it lifts.
+        /// </summary>
+        private static void Point(Touch touch)
+        {
+            GameObject over = null;
+            float nearest = float.MaxValue;
+            Ray ray = Camera.main != null ? Camera.main.ScreenPointToRay(touch.position) : default(Ray);
+            if (Camera.main != null)
+                foreach (RaycastHit hit in Physics.RaycastAll(ray.origin, ray.direction))
+                    if (hit.distance < nearest && hit.collider.GetComponent<UnityEngine.EventSystems.IEventSystemHandler>() != null)
+                    {
+                        nearest = hit.distance;
+                        over = hit.collider.gameObject;
+                    }
+            bool lifted = touch.phase == TouchPhase.Ended;
+            if (lifted) Send(over, "OnPointerUp");
+            if (pointed != over || lifted) Send(pointed, "OnPointerExit");
+            if (pointed != over && !lifted) Send(over, "OnPointerEnter");
+            if (touch.phase == TouchPhase.Began) Send(over, "OnPointerDown");
+            pointed = lifted ? null : over;
+        }
+
+        private static void Send(GameObject target, string handler)
+        {
+            if (target != null)
+                foreach (var listener in target.GetComponents<UnityEngine.EventSystems.IEventSystemHandler>())
+                    listener.GetType().GetMethod(handler)?.Invoke(listener, new object[] { null });
         }
 
         /// <summary>

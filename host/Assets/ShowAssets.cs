@@ -7,6 +7,7 @@ using CYVATRA.Show.Conditions;
 using elbeRo.StateMachine;
 using elbeRo.StateMachine.Actions.UI;
 using elbeRo.StateMachine.Conditions;
+using elbeRo.StateMachine.Parameters;
 using Host.Scenes;
 using TypeReferences;
 using UnityEngine;
@@ -40,6 +41,8 @@ namespace Host.Assets
             var machine = ScriptableObject.CreateInstance<SerializedStateMachine>();
             machine.name = "Show";
             controller.SetGraph(machine);
+            // Set by the tutorial's GestureAction once the player's swipe did what it asked.
+            controller.AddParameter("InputSuccessful", ParameterType.Trigger);
 
             SerializedState load = machine.AddState("Load");
             Menu<DeactivateMenu>(load, string.Empty);

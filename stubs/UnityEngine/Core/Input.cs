@@ -35,7 +35,9 @@ namespace UnityEngine
         private static readonly List<Touch> s_Touches = new List<Touch>();
         private static string s_InputString = string.Empty;
 
-        public static Vector3 mousePosition { get; internal set; }
+        /// <summary>As on a phone (simulateMouseWithTouches), the first touch stands for the mouse.</summary>
+        public static Vector3 mousePosition { get { return simulateMouseWithTouches && s_Touches.Count > 0 ? (Vector3)s_Touches[0].position : s_MousePosition; } internal set { s_MousePosition = value; } }
+        private static Vector3 s_MousePosition;
         public static Vector2 mouseScrollDelta { get; internal set; }
         public static bool anyKey { get { return s_Held.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
@@ -57,9 +59,14 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button) || Touched(button, TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button) || Touched(button, TouchPhase.Began); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button) || Touched(button, TouchPhase.Ended, TouchPhase.Canceled); }
+
+        private static bool Touched(int button, params TouchPhase[] phases)
+        {
+            return button == 0 && simulateMouseWithTouches && s_Touches.Count > 0 && Array.IndexOf(phases, s_Touches[0].phase) >= 0;
+        }
         public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }
