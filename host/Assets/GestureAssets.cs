@@ -86,7 +86,7 @@ namespace Host.Assets
                 spots[i].AddComponent<TriggerIndicator>();
             }
             tutorial.gestures = new[] { new GestureInfo { triggerObjects = spots } };
-            tutorial.successClip = new AudioClip { name = "tutorial_success" };
+            tutorial.successClip = AudioClip.Create("tutorial_success", 44100, 1, 44100, false);
             tutorial.trailPrefab = Trail();
             return tutorial.gameObject;
         }

@@ -21,6 +21,7 @@ namespace Host.Scenes
             Level.LevelComplete.Build(ui);
             Level.Show.Build();
             Level.CustomLevel.Build(ui);
+            Level.GestureHud.Build(ui);
         }
     }
 }

@@ -21,6 +21,8 @@ namespace Host.Scenes.MainMenu
             Camera camera = SceneSetup.Create<Camera>("UICamera", root.transform);
             camera.orthographic = true;
             camera.orthographicSize = Screen.height / 2f;
+            // As NGUI makes it: it sees UI in front of and behind the root (the gesture board at z 0).
+            camera.nearClipPlane = -10f;
             camera.gameObject.AddComponent<UICamera>();
             SceneSetup.Create<CameraFade>("CameraFade", root.transform);
 
