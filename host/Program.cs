@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using elbeRo.UI.Window;
 using Host.Scenes;
@@ -288,7 +289,7 @@ namespace Host
 
     /// <summary>
     /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew,
-    /// and in a level where the dolphin and the camera are.
+    /// and in a level where the dolphin and the camera are, the gesture board's points left to trace and the tutorial's spots.
     /// </summary>
     public static class Screens
     {
@@ -311,7 +312,23 @@ namespace Host
                 sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",
                     dolphin.Spawner.CurrentCostume.CostumeName, at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
             }
+            foreach (GestureBoard board in UnityEngine.Object.FindObjectsOfType<GestureBoard>())
+            {
+                string points = At(UICamera.mainCamera, board.GetComponentsInChildren<GesturePoint>().Where(p => !p.triggered).Select(p => p.gameObject));
+                if (points.Length > 0) sb.Append("\n[gesture] trace ").Append(points);
+            }
+            foreach (CYVATRA.Tutorial.GestureAction tutorial in UnityEngine.Object.FindObjectsOfType<CYVATRA.Tutorial.GestureAction>())
+            {
+                CYVATRA.Show.ShowRuntime show = CYVATRA.Show.ShowRuntimeManager.CurrentShowRuntime;
+                sb.Append("\n[tutorial] ").Append(show && show.Controller.GetBool("InputSuccessful") ? "InputSuccessful" : "swipe through " + At(Camera.main, tutorial.gestures[0].triggerObjects));
+            }
             return sb.ToString();
+        }
+
+        /// <summary>Where the camera shows the objects on the screen, in pixels.</summary>
+        private static string At(Camera camera, IEnumerable<GameObject> objects)
+        {
+            return string.Join(" ", objects.Select(o => camera.WorldToScreenPoint(o.transform.position)).Select(s => string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", s.x, s.y)));
         }
 
         /// <summary>Prints the screen when it differs from the last print; returns it.</summary>

@@ -68,6 +68,7 @@ namespace Tests
             Run("swipe 960 280 1500 280");
             Assert.True(InputSuccessful);
             Assert.True(SuccessSounds);
+            Assert.Contains("[tutorial] InputSuccessful", Host.Screens.Describe());
             Assert.Empty(Errors);
         }
 
@@ -102,6 +103,7 @@ namespace Tests
             Assert.Equal(0, Controller.CurrentTricksetIndex);
             Assert.True(Dolphin.Instance.CachedRigidbody.isKinematic);
             Assert.Equal(10, trickset.board.CurrentShape.points.Length);
+            Assert.Contains("[gesture] trace (660, 540) (727, 540) (793, 540)", Host.Screens.Describe());
 
             // Each point the finger passes flies to the score: 10 points, then the backflip's 100.
             Run(Line);
