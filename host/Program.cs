@@ -56,6 +56,14 @@ namespace Host
             switch (verb)
             {
                 case "tap":
+                    string[] at = rest.Split(' ');
+                    float tx, ty;
+                    if (at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out tx) && float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out ty))
+                    {
+                        // tap <x> <y>: a tap on the screen at that pixel, seen by TouchKit's gestures.
+                        TouchKit.Tap(new Vector2(tx, ty));
+                        break;
+                    }
                     if (HostGUI.Shows(rest))
                     {
                         HostGUI.Tap(rest);
@@ -288,7 +296,7 @@ namespace Host
     }
 
     /// <summary>
-    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew,
+    /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew, the clipboard's first line,
     /// and in a level where the dolphin and the camera are, the gesture board's points left to trace and the tutorial's spots.
     /// </summary>
     public static class Screens
@@ -305,6 +313,8 @@ namespace Host
             foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
                 sb.Append("\n[slider] ").Append(slider.name).Append(' ').Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             foreach (string row in HostGUI.LastFrame) sb.Append("\n[gui] ").Append(row);
+            string[] clipboard = (HostGUI.Clipboard ?? string.Empty).Split('\n');
+            if (clipboard[0].Length > 0) sb.Append("\n[clipboard] ").Append(clipboard[0]).Append(clipboard.Length > 1 ? " (and " + (clipboard.Length - 1) + " lines more)" : string.Empty);
             CYVATRA.Game.Dolphin.Dolphin dolphin = CYVATRA.Game.Dolphin.Dolphin.Instance;
             if (dolphin && dolphin.Spawner && dolphin.Spawner.CurrentCostume != null && Camera.main)
             {
