@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using elbeRo.UI.Window;
 using Host.Scenes;
@@ -138,8 +139,12 @@ namespace Host
                     break;
                 case "swipe":
                 case "drag":
+                case "trace":
+                    // trace x1 y1 x2 y2 x3 y3 ...: the finger goes through every point and lifts.
                     float[] p = Array.ConvertAll(rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), x => float.Parse(x, CultureInfo.InvariantCulture));
-                    Slide(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), verb == "swipe" ? 0f : p.Length > 4 ? p[4] : 1f);
+                    var path = new Vector2[verb == "trace" ? p.Length / 2 : 2];
+                    for (int i = 0; i < path.Length; i++) path[i] = new Vector2(p[2 * i], p[2 * i + 1]);
+                    Slide(path, verb == "drag" ? p.Length > 4 ? p[4] : 1f : 0f);
                     break;
                 case "config":
                     string[] setting = rest.Split(' ');
@@ -168,21 +173,56 @@ namespace Host
         }
 
         /// <summary>
-        /// A finger touches the screen at from, moves to to over 5 frames, stays there for hold
-        /// seconds and lifts (Input.touches, finger 0).
+        /// A finger touches the screen at the path's start, moves to each next point over 5
+        /// frames, stays at the end for hold seconds and lifts (Input.touches, finger 0).
         /// </summary>
-        private static void Slide(Vector2 from, Vector2 to, float hold)
+        private static void Slide(Vector2[] path, float hold)
         {
-            for (int i = 0; i <= 5; i++)
+            for (int i = 0; i <= 5 * (path.Length - 1); i++)
             {
-                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(from, to, i / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
-                HostInput.Queue(() => HostInput.SetTouches(new[] { touch }));
+                int leg = Math.Min(i / 5, path.Length - 2);
+                var touch = new Touch { fingerId = 0, position = Vector2.Lerp(path[leg], path[leg + 1], (i - 5 * leg) / 5f), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved };
+                HostInput.Queue(() => { HostInput.SetTouches(new[] { touch }); Point(touch); });
             }
             while (HostInput.Pending) Engine.Step();
             Engine.RunSeconds(hold);
-            var end = new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended };
-            HostInput.Queue(() => HostInput.SetTouches(new[] { end }));
+            var end = new Touch { fingerId = 0, position = path[path.Length - 1], phase = TouchPhase.Ended };
+            HostInput.Queue(() => { HostInput.SetTouches(new[] { end }); Point(end); });
             HostInput.Queue(() => HostInput.SetTouches(new Touch[0]));
+        }
+
+        private static GameObject pointed;
+
+        /// <summary>
+        /// The uGUI pointer events of the finger (a physics raycaster on the main camera): down on
+        /// the nearest collider with handlers where it lands, enter and exit as it moves over
+        /// such colliders, up and exit where it lifts.
+        /// </summary>
+        private static void Point(Touch touch)
+        {
+            GameObject over = null;
+            float nearest = float.MaxValue;
+            Ray ray = Camera.main != null ? Camera.main.ScreenPointToRay(touch.position) : default(Ray);
+            if (Camera.main != null)
+                foreach (RaycastHit hit in Physics.RaycastAll(ray.origin, ray.direction))
+                    if (hit.distance < nearest && hit.collider.GetComponent<UnityEngine.EventSystems.IEventSystemHandler>() != null)
+                    {
+                        nearest = hit.distance;
+                        over = hit.collider.gameObject;
+                    }
+            bool lifted = touch.phase == TouchPhase.Ended;
+            if (lifted) Send(over, "OnPointerUp");
+            if (pointed != over || lifted) Send(pointed, "OnPointerExit");
+            if (pointed != over && !lifted) Send(over, "OnPointerEnter");
+            if (touch.phase == TouchPhase.Began) Send(over, "OnPointerDown");
+            pointed = lifted ? null : over;
+        }
+
+        private static void Send(GameObject target, string handler)
+        {
+            if (target != null)
+                foreach (var listener in target.GetComponents<UnityEngine.EventSystems.IEventSystemHandler>())
+                    listener.GetType().GetMethod(handler)?.Invoke(listener, new object[] { null });
         }
 
         /// <summary>
@@ -257,7 +297,7 @@ namespace Host
 
     /// <summary>
     /// What the screen shows: the active menu, the text of the visible labels, the active sliders' values, the rows an OnGUI window drew, the clipboard's first line,
-    /// and in a level where the dolphin and the camera are.
+    /// and in a level where the dolphin and the camera are, the gesture board's points left to trace and the tutorial's spots.
     /// </summary>
     public static class Screens
     {
@@ -282,7 +322,23 @@ namespace Host
                 sb.AppendFormat(CultureInfo.InvariantCulture, "\n[view] dolphin ({0}) at ({1:F0}, {2:F0}) {3}, camera at ({4:F0}, {5:F0})",
                     dolphin.Spawner.CurrentCostume.CostumeName, at.x, at.y, dolphin.Buoyancy.submerged > 0f ? "in the water" : "in the air", camera.x, camera.y);
             }
+            foreach (GestureBoard board in UnityEngine.Object.FindObjectsOfType<GestureBoard>())
+            {
+                string points = At(UICamera.mainCamera, board.GetComponentsInChildren<GesturePoint>().Where(p => !p.triggered).Select(p => p.gameObject));
+                if (points.Length > 0) sb.Append("\n[gesture] trace ").Append(points);
+            }
+            foreach (CYVATRA.Tutorial.GestureAction tutorial in UnityEngine.Object.FindObjectsOfType<CYVATRA.Tutorial.GestureAction>())
+            {
+                CYVATRA.Show.ShowRuntime show = CYVATRA.Show.ShowRuntimeManager.CurrentShowRuntime;
+                sb.Append("\n[tutorial] ").Append(show && show.Controller.GetBool("InputSuccessful") ? "InputSuccessful" : "swipe through " + At(Camera.main, tutorial.gestures[0].triggerObjects));
+            }
             return sb.ToString();
+        }
+
+        /// <summary>Where the camera shows the objects on the screen, in pixels.</summary>
+        private static string At(Camera camera, IEnumerable<GameObject> objects)
+        {
+            return string.Join(" ", objects.Select(o => camera.WorldToScreenPoint(o.transform.position)).Select(s => string.Format(CultureInfo.InvariantCulture, "({0:F0}, {1:F0})", s.x, s.y)));
         }
 
         /// <summary>Prints the screen when it differs from the last print; returns it.</summary>
