@@ -162,6 +162,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TheScoreDisplayCountsUpAgainInARetriedShow()
+        {
+            // The show's last bonus message goes back to the pool after the HUD has gone; the
+            // retried show reuses it.
+            StartLevel();
+            Run(SwimRight);
+            Run("wait 3");
+            Run(SwimLeft);
+            Run("wait 4.5");
+            Run("tap Retry");
+            Run("wait 8");
+            Run(SwimRight);
+            Run("wait 2.1");
+            Assert.Equal("100", Text("ScoreLabel"));
+            Assert.Empty(Object.FindObjectsOfType<ScoreMessageCYVATRA>());
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void PauseFreezesTheShowAndContinueRetryAndMainMenuLeaveIt()
         {
             StartLevel();

@@ -60,6 +60,9 @@ namespace CYVATRA.UI.Score
 				.scale(Vector3.zero)
 				.onComplete(tween =>
 				{
+					// The pool's OnReturnedToPool broadcast misses a message whose HUD has gone
+					// inactive meanwhile (the show's end), so it is reset here too.
+					OnReturnedToPool();
 					base.Dismiss();
 
 					ScoreDisplay display = ScoreDisplay.GetDisplay(player);
