@@ -36,6 +36,8 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
             Debug.Output = Log;
             Engine.Reset();
+            Prime31.GoogleIABStandIn.Reset();
+            SpilGames.Unity.SpilAdsStandIn.Reset();
             NewProcess();
         }
 
