@@ -20,9 +20,7 @@ namespace UnityEngine.AI
     {
         public bool valid { get; internal set; }
         public bool activated { get; internal set; }
-        public OffMeshLinkType linkType { get; internal set; }
         public Vector3 startPos { get; internal set; }
-        public Vector3 endPos { get; internal set; }
     }
 
     public sealed class NavMeshPath
@@ -48,11 +46,9 @@ namespace UnityEngine.AI
         public bool autoRepath { get; set; } = true;
         public bool autoTraverseOffMeshLink { get; set; } = true;
         public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public int areaMask { get; set; } = -1;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
@@ -69,8 +65,6 @@ namespace UnityEngine.AI
             get { return hasPath ? m_Path.corners[m_Path.corners.Length - 1] : transform.position; }
             set { SetDestination(value); }
         }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-        public Vector3 steeringTarget { get { return destination; } }
         /// <summary>Straight-line distance left to the destination; infinity without a path.</summary>
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : Mathf.Infinity; } }
         /// <summary>Full speed towards the destination while it is beyond the stopping distance.</summary>

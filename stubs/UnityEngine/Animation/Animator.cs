@@ -96,20 +96,15 @@ namespace UnityEngine
         /// <summary>The stand-in has no humanoid rig: no bone has a transform.</summary>
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return null; }
 
-        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation) { isMatchingTarget = true; targetPosition = matchPosition; targetRotation = matchRotation; }
         public void InterruptMatchTarget(bool completeMatch)
         {
             if (isMatchingTarget && completeMatch) { transform.position = targetPosition; transform.rotation = targetRotation; }
             isMatchingTarget = false;
         }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[(int)goal] = goalPosition; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions[(int)goal]; }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKWeights[(int)goal] = value; }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKWeights[(int)goal]; }
-        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { m_IKHintPositions[(int)hint] = hintPosition; }
         public Vector3 GetIKHintPosition(AvatarIKHint hint) { return m_IKHintPositions[(int)hint]; }
-        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { m_IKHintWeights[(int)hint] = value; }
         public float GetIKHintPositionWeight(AvatarIKHint hint) { return m_IKHintWeights[(int)hint]; }
     }
 
@@ -121,7 +116,6 @@ namespace UnityEngine
         public AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
 
         public int fullPathHash { get { return m_Hash; } }
-        public int shortNameHash { get { return m_Hash; } }
         public float normalizedTime { get { return m_NormalizedTime; } }
         /// <summary>The state's length in seconds: 0, as the stand-in knows no clips.</summary>
         public float length { get { return 0f; } }
@@ -141,7 +135,6 @@ namespace UnityEngine
 
     public class Avatar : Object
     {
-        public bool isHuman { get; set; }
     }
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }

@@ -57,21 +57,16 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         public static string dataPath { get { return Path.Combine(persistentDataPath, "Data"); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isFocused { get { return true; } }
-        public static bool runInBackground { get; set; }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.cyvatra.game";
         public static string bundleIdentifier { get { return identifier; } }
         public static string productName { get; set; } = "CYVATRA";
         public static string companyName { get; set; } = "CYVATRA";
-        public static string unityVersion { get { return "5.6.0f3"; } }
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

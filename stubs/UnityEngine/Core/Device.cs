@@ -25,17 +25,10 @@ namespace UnityEngine
     {
         public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
         public static string deviceUniqueIdentifier { get; set; } = System.Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? "0123456789abcdef";
-        public static string deviceModel { get; set; } = "Generic Android Phone";
-        public static string deviceName { get; set; } = "Phone";
-        public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
         public static int systemMemorySize { get; set; } = 3072;
         public static int graphicsMemorySize { get; set; } = 512;
         public static int processorCount { get; set; } = 4;
-        public static int processorFrequency { get; set; } = 2000;
-        public static string graphicsDeviceName { get; set; } = "Generic GPU";
         public static int graphicsShaderLevel { get; set; } = 35;
-        public static bool supportsGyroscope { get; set; } = true;
-        public static bool supportsVibration { get; set; } = true;
     }
 
     public static class Screen
@@ -45,13 +38,7 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
         public static float dpi { get; set; } = 440f;
         public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -61,11 +48,6 @@ namespace UnityEngine
         }
     }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
 
     public struct Resolution
     {

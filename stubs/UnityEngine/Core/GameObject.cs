@@ -51,7 +51,6 @@ namespace UnityEngine
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
         public Scene scene { get { return transform.root.gameObject.m_Scene; } }
         public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
         public int layer { get; set; }

@@ -18,12 +18,9 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     public static class Input
@@ -42,14 +39,10 @@ namespace UnityEngine
         public static bool anyKey { get { return s_Held.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static string inputString { get { return s_InputString; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool mousePresent { get { return true; } }
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static Vector3 acceleration { get; internal set; }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
-        public static string compositionString { get { return string.Empty; } }
 
         public static Touch GetTouch(int index) { return s_Touches[index]; }
 
@@ -70,8 +63,6 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
 
         private static KeyCode KeyFromName(string name)
         {

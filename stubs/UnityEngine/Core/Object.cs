@@ -80,7 +80,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.DestroyNow(obj);
         }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
         public static Object FindObjectOfType(Type type)

@@ -25,22 +25,7 @@ namespace UnityEngine
         }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            string prefix = string.IsNullOrEmpty(path) ? string.Empty : path.TrimEnd('/') + "/";
-            foreach (var pair in s_Assets)
-                if ((prefix.Length == 0 || pair.Key.StartsWith(prefix, StringComparison.Ordinal)) && pair.Value is T) list.Add((T)pair.Value);
-            return list.ToArray();
-        }
 
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var pair in s_Assets) if (pair.Value is T && !list.Contains((T)pair.Value)) list.Add((T)pair.Value);
-            foreach (var o in Engine.FindObjects(typeof(T), true)) if (!list.Contains((T)o)) list.Add((T)o);
-            return list.ToArray();
-        }
 
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -48,7 +33,6 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public class ScriptableObject : Object
@@ -76,7 +60,6 @@ namespace UnityEngine
 
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
-        public void SetDirty() { }
     }
 
     /// <summary>A text file asset; the start program makes one from its text.</summary>

@@ -27,7 +27,6 @@ namespace UnityEngine
             get { return isPlaying ? m_Time + Time.time - m_Since : m_Time; }
             set { m_Time = value; m_Since = Time.time; }
         }
-        public int particleCount { get { return 0; } }
         public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }

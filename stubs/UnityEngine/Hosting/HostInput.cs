@@ -10,11 +10,7 @@ namespace UnityEngine.Hosting
         /// <summary>Presses and releases a key over the next two frames.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
-        /// <summary>Holds a key down, or lets it go, from the next frame on.</summary>
-        public static void HoldKey(KeyCode key, bool held) { Input.Hold(key, held); }
 
-        /// <summary>Moves the pointer at once.</summary>
-        public static void SetPointer(Vector2 screenPosition) { Input.mousePosition = screenPosition; }
 
         /// <summary>Queues a change of input state for the next frame that takes one.</summary>
         public static void Queue(Action change) { Input.Queue(change); }

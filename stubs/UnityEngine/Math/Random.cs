@@ -30,6 +30,5 @@ namespace UnityEngine
         {
             get { float u = value, a = Range(0f, Mathf.PI * 2f), b = Range(0f, Mathf.PI * 2f), p = Mathf.Sqrt(1f - u), q = Mathf.Sqrt(u); return new Quaternion(p * Mathf.Sin(a), p * Mathf.Cos(a), q * Mathf.Sin(b), q * Mathf.Cos(b)); }
         }
-        public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public float targetVelocity { get; set; }
         public float force { get; set; }
-        public bool freeSpin { get; set; }
     }
 
     public struct JointLimits
@@ -94,8 +93,6 @@ namespace UnityEngine
 
         public JointMotor motor { get { return m_Motor; } set { m_Motor = value; } }
         public JointLimits limits { get { return m_Limits; } set { m_Limits = value; } }
-        public bool useMotor { get { return m_UseMotor; } set { m_UseMotor = value; } }
-        public bool useLimits { get { return m_UseLimits; } set { m_UseLimits = value; } }
         public float angle { get; internal set; }
     }
 }

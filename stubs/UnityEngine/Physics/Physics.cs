@@ -18,7 +18,6 @@ namespace UnityEngine
 
         /// <summary>The built-in layers only; other names give -1.</summary>
         public static int NameToLayer(string layerName) { return System.Array.IndexOf(s_BuiltinLayers, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_BuiltinLayers.Length ? s_BuiltinLayers[layer] ?? string.Empty : string.Empty; }
     }
 
     public struct RaycastHit

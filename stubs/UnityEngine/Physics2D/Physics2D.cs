@@ -32,7 +32,6 @@ namespace UnityEngine
         public Vector2 pointB { get; set; }
         public float distance { get; set; }
         public bool isValid { get; set; }
-        public bool isOverlapped { get { return distance < 0f; } }
         public Vector2 normal { get { Vector2 d = pointB - pointA; return d.sqrMagnitude > 0f ? d.normalized : Vector2.zero; } }
     }
 
@@ -50,7 +49,6 @@ namespace UnityEngine
             useTriggers = true; useLayerMask = false; useDepth = false;
             return this;
         }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
 
         internal bool Accepts(Collider2D c)
         {
@@ -97,7 +95,6 @@ namespace UnityEngine
         }
 
         public static void SetLayerCollisionMask(int layer, int layerMask) { s_LayerCollisionMasks[layer] = layerMask; }
-        public static int GetLayerCollisionMask(int layer) { return s_LayerCollisionMasks[layer]; }
 
         // ------------------------------------------------------------------ the query core
 

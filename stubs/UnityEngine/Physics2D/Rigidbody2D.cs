@@ -38,7 +38,6 @@ namespace UnityEngine
         }
         public RigidbodyInterpolation2D interpolation { get { return m_Interpolation; } set { m_Interpolation = value; } }
         public CollisionDetectionMode2D collisionDetectionMode { get { return m_CollisionDetectionMode; } set { m_CollisionDetectionMode = value; } }
-        public float gravityScale { get; set; } = 1f;
         public Vector2 centerOfMass { get; set; }
         public Vector2 worldCenterOfMass { get { return GetRelativePoint(centerOfMass); } }
         public float inertia { get; set; } = 1f;

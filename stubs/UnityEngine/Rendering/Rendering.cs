@@ -232,7 +232,6 @@ namespace UnityEngine
     {
         [SerializeField] private System.Collections.Generic.List<Vector3> m_Positions = new System.Collections.Generic.List<Vector3> { Vector3.zero, Vector3.zero };
 
-        public int positionCount { get { return m_Positions.Count; } }
 
         public void SetPosition(int index, Vector3 position)
         {

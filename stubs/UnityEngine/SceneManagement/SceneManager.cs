@@ -22,7 +22,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return Engine.SceneBuildIndex(m_Handle); } }
         public bool isLoaded { get { return Engine.SceneIsLoaded(m_Handle); } }
         public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
-        public int rootCount { get { return Engine.SceneRoots(m_Handle).Length; } }
 
         public bool IsValid() { return m_Handle != 0; }
         public GameObject[] GetRootGameObjects() { return Engine.SceneRoots(m_Handle); }
@@ -40,7 +39,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return Engine.SceneCount; } }
-        public static int sceneCountInBuildSettings { get { int i = 0; while (Engine.SceneNameAt(i) != null) i++; return i; } }
 
         public static Scene GetActiveScene() { return Engine.ActiveScene; }
         public static bool SetActiveScene(Scene scene) { return Engine.SetActiveScene(scene); }
