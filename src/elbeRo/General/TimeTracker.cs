@@ -18,10 +18,6 @@ namespace elbeRo.General
 
         public float Interval { get; private set; }
 
-        public TimeSpan ElapsedTime
-        {
-            get { return DateTime.Now - StartTime; }
-        }
 
         public TimeTracker(DateTime startTime, float interval = 1f)
         {

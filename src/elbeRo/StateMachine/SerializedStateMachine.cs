@@ -147,21 +147,7 @@ namespace elbeRo.StateMachine
             return machine;
         }
 
-        public SerializedStateTransition AddEntryTransition(SerializedNode destination)
-        {
-            var transition = SerializedStateTransition.Create(null, destination, this, null);
-            transition.IsEntryTransition = true;
-            graphTransitions.Add(transition);
-            return transition;
-        }
 
-        public SerializedStateTransition AddAnyStateTransition(SerializedNode destination)
-        {
-            var transition = SerializedStateTransition.Create(null, destination, this, null);
-            transition.IsAnyStateTransition = true;
-            graphTransitions.Add(transition);
-            return transition;
-        }
 
         /// <summary>
         /// Adds a way out of a sub-machine: taken when a state of it takes an exit transition.

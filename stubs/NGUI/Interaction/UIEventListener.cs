@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIEventListener: a component holding delegates that the touch messages
-// (OnClick, OnPress, OnHover, OnScroll, OnDragOver, OnDragOut) sent to its object call.
+// (OnClick, OnPress, OnHover, OnScroll, OnDragOver) sent to its object call.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -20,7 +20,6 @@ public class UIEventListener : MonoBehaviour
     private void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
     private void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
     private void OnDragOver(GameObject dragged) { if (onDragOver != null) onDragOver(gameObject); }
-    private void OnDragOut(GameObject dragged) { if (onDragOut != null) onDragOut(gameObject); }
 
     /// <summary>The object's listener, added if it has none.</summary>
     public static UIEventListener Get(GameObject go)

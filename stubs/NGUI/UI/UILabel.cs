@@ -21,8 +21,6 @@ public class UILabel : UIWidget
         }
     }
 
-    /// <summary>Every enabled label in an active hierarchy, in the order they were enabled.</summary>
-    public static IList<UILabel> enabledLabels { get { return s_Enabled.AsReadOnly(); } }
 
     /// <summary>
     /// The labels on screen: enabled, in an active hierarchy and not faded out (alpha above zero

@@ -81,14 +81,6 @@ namespace UnityEngine
             s_Queued.Enqueue(() => { s_Held.Remove(key); s_Up.Add(key); });
         }
 
-        internal static void Hold(KeyCode key, bool held)
-        {
-            s_Queued.Enqueue(() =>
-            {
-                if (held) { s_Held.Add(key); s_Down.Add(key); }
-                else { s_Held.Remove(key); s_Up.Add(key); }
-            });
-        }
 
         internal static void Queue(Action change) { s_Queued.Enqueue(change); }
 

@@ -34,7 +34,7 @@ namespace UnityEngine
         public Joint() { Physics.Register(); }
 
         /// <summary>
-        /// Setting it with autoConfigureConnectedAnchor on puts the connected anchor where the
+        /// Setting it with m_AutoConfigureConnectedAnchor on puts the connected anchor where the
         /// anchor is now, so the joint holds the bodies as they are placed at that moment.
         /// </summary>
         public Rigidbody connectedBody
@@ -49,7 +49,6 @@ namespace UnityEngine
         }
         public Vector3 anchor { get { return m_Anchor; } set { m_Anchor = value; } }
         public Vector3 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; } }
-        public bool autoConfigureConnectedAnchor { get { return m_AutoConfigureConnectedAnchor; } set { m_AutoConfigureConnectedAnchor = value; } }
     }
 
     /// <summary>Keeps the anchors between minDistance and maxDistance with a damped spring.</summary>
@@ -88,8 +87,6 @@ namespace UnityEngine
     {
         [SerializeField] private JointMotor m_Motor;
         [SerializeField] private JointLimits m_Limits;
-        [SerializeField] private bool m_UseMotor;
-        [SerializeField] private bool m_UseLimits;
 
         public JointMotor motor { get { return m_Motor; } set { m_Motor = value; } }
         public JointLimits limits { get { return m_Limits; } set { m_Limits = value; } }

@@ -32,10 +32,6 @@ namespace elbeRo.StateMachine.Parameters
             get { return isConstant; }
         }
 
-        public string ParameterName
-        {
-            get { return parameterName; }
-        }
 
         /// <summary>
         /// The live controller parameter this field is linked to, or null (testing false) when the
