@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using CYVATRA.Game.Costumes;
 using CYVATRA.Multiplayer;
 using CYVATRA.Multiplayer.Actions;
@@ -21,6 +20,7 @@ using Newtonsoft.Json;
 using TypeReferences;
 using UnityEngine;
 using UnityEngine.Hosting;
+using static Host.Assets.ShowAssets;
 
 namespace Host.Assets
 {
@@ -103,7 +103,7 @@ namespace Host.Assets
 
             SerializedState race = machine.AddState("Race");
             Link(Link(Add<RecordGhostTrickset>(race), "recording", "tricksetRecording"), "tricksetIndex", "tricksetIndex");
-            Field<IntParameter>(Add<TricksetCountdown>(race), "time").Value = 15;
+            ShopAssets.Field<IntParameter>(Add<TricksetCountdown>(race), "time").Value = 15;
 
             SerializedState clear = machine.AddState("Clear");
             Link(Link(Link(Add<AddRecordingToGhostData>(clear), "ghostData", "recording"), "recording", "tricksetRecording"), "tricksetIndex", "tricksetIndex");
@@ -135,27 +135,11 @@ namespace Host.Assets
             return show;
         }
 
-        private static T Add<T>(SerializedState state) where T : SerializedAction
-        {
-            return state.AddAction(ScriptableObject.CreateInstance<T>());
-        }
-
-        private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
-        {
-            transition.AddCondition(ScriptableObject.CreateInstance<T>());
-            return transition;
-        }
-
         /// <summary>Links an action's parameter field to a parameter of the show's machine.</summary>
         private static T Link<T>(T action, string field, string parameter) where T : SerializedAction
         {
-            Field<AbstractParameter>(action, field).Link(parameter);
+            ShopAssets.Field<AbstractParameter>(action, field).Link(parameter);
             return action;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         private static List<Trickset> Tricksets()

@@ -76,9 +76,9 @@ namespace Host.Assets
             return controller;
         }
 
-        private static void Add<T>(SerializedState state) where T : SerializedAction
+        internal static T Add<T>(SerializedState state) where T : SerializedAction
         {
-            state.AddAction(ScriptableObject.CreateInstance<T>());
+            return state.AddAction(ScriptableObject.CreateInstance<T>());
         }
 
         /// <summary>A menu action naming its menu (an empty name means the current menu).</summary>
@@ -87,7 +87,7 @@ namespace Host.Assets
             state.AddAction(ScriptableObject.CreateInstance<T>()).Set("menuName", menuName);
         }
 
-        private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
+        internal static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
         {
             transition.AddCondition(ScriptableObject.CreateInstance<T>());
             return transition;

@@ -1,6 +1,5 @@
 using CYVATRA.Game.Missions.UI;
 using UnityEngine;
-using UnityEngine.Hosting;
 
 namespace Host.Scenes.MainMenu
 {
@@ -38,7 +37,7 @@ namespace Host.Scenes.MainMenu
                 .Set("winMessageLabel", Widgets.Label("Won", t, "Quest.Won"))
                 .Set("failedMessageLabel", Widgets.Label("Failed", t, "Quest.Failed"))
                 .Set("continueButton", Widgets.Button("Continue", t, "Quest.Continue"))
-                .Set("barFilledFX", Effect("BarFilledFX"));
+                .Set("barFilledFX", ShopPart.Effect("BarFilledFX"));
         }
 
         /// <summary>A goal's marker: its target, the prize's icon and amount, collected and missed marks.</summary>
@@ -55,7 +54,7 @@ namespace Host.Scenes.MainMenu
                 .Set("rewardLabel", Widgets.Text("Reward", t))
                 .Set("collectedIcon", Mark("Collected", t, "Quest.Collected"))
                 .Set("failedIcon", Mark("Missed", t, "Quest.Missed"))
-                .Set("defaultUnlockFX", Effect("UnlockFX"))
+                .Set("defaultUnlockFX", ShopPart.Effect("UnlockFX"))
                 .Set("lockedColor", Color.grey)
                 .Set("unlockedColor", Color.white)
                 .Set("wobbleStrength", new Vector3(0.3f, 0.3f, 0f))
@@ -68,15 +67,6 @@ namespace Host.Scenes.MainMenu
             UISprite sprite = SceneSetup.Create<UISprite>(name, parent);
             Widgets.Label(name + "Label", sprite.transform, key);
             return sprite;
-        }
-
-        /// <summary>A particle effect's prefab; blank, as the art is missing.</summary>
-        private static GameObject Effect(string name)
-        {
-            using (Engine.Assets())
-            {
-                return new GameObject(name);
-            }
         }
     }
 }

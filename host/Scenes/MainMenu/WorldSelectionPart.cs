@@ -23,7 +23,7 @@ namespace Host.Scenes.MainMenu
                 .Set("shopButton", Widgets.Button("Shop", worlds.transform, "Shop"))
                 .Set("addCoinsButton", Widgets.Button("AddCoins", worlds.transform, "AddCoins"))
                 .Set("achievementsButton", Widgets.Button("Achievements", worlds.transform));
-            ScrolledGrid<UIWorldSelectionGrid>("Worlds", worlds.transform);
+            ShopPart.ScrolledGrid<UIWorldSelectionGrid>("Worlds", worlds.transform);
 
             UILevelSelectMenu levels = Widgets.Menu<UILevelSelectMenu>("LevelSelect", ui);
             Widgets.Label("Title", levels.transform, "LevelSelect.Title");
@@ -31,7 +31,7 @@ namespace Host.Scenes.MainMenu
                 .Set("shopButton", Widgets.Button("Shop", levels.transform, "Shop"))
                 .Set("addCoinsButton", Widgets.Button("AddCoins", levels.transform, "AddCoins"))
                 .Set("achievementsButton", Widgets.Button("Achievements", levels.transform));
-            ScrolledGrid<UILevelSelectionGrid>("Levels", levels.transform)
+            ShopPart.ScrolledGrid<UILevelSelectionGrid>("Levels", levels.transform)
                 .Set("itemMapping", new List<UILevelSelectionGrid.LevelItemMapping>
                 {
                     new UILevelSelectionGrid.LevelItemMapping
@@ -40,15 +40,6 @@ namespace Host.Scenes.MainMenu
                         itemPrefab = RegularLevelItemPrefab()
                     }
                 });
-        }
-
-        /// <summary>A grid (UIGrid and the game's grid component) in a clipped scroll view.</summary>
-        private static T ScrolledGrid<T>(string name, Transform parent) where T : Component
-        {
-            UIScrollView view = SceneSetup.Create<UIScrollView>(name + "View", parent);
-            view.gameObject.AddComponent<UIPanel>();
-            UIGrid grid = SceneSetup.Create<UIGrid>(name, view.transform);
-            return grid.gameObject.AddComponent<T>();
         }
 
         /// <summary>The level tile: three stars, title, art, recommended stats, early-unlock badge.</summary>
