@@ -20,13 +20,6 @@ namespace Tests
     /// </summary>
     public class CoinModeTests : GameTest
     {
-        private static int Coins { get { return LocalPlayer.GetCredits(MoneyType.Coin); } }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
-
         /// <summary>From the start to the world selection, the coin world open (or not) and a video ready.</summary>
         private static void StartAtWorlds(bool open)
         {

@@ -25,14 +25,7 @@ namespace Tests
     /// </summary>
     public class DeveloperConsoleTests : GameTest
     {
-        private static int Coins { get { return LocalPlayer.GetCredits(MoneyType.Coin); } }
-
         private static string Gui { get { return string.Join("\n", HostGUI.LastFrame); } }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
 
         /// <summary>Starts the game, closes the daily prize wheel and opens the console.</summary>
         private static void OpenConsole()

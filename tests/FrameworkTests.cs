@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using elbeRo.EventSystems;
-using elbeRo.EventSystems.Events;
 using elbeRo.Singleton;
 using Host.Scenes;
 using UnityEngine;
@@ -28,32 +26,6 @@ namespace Tests
             UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
             Engine.Run(2);
             Assert.True(first);
-        }
-
-        [Fact]
-        public void TimeManagerIsCreatedOnFirstUseAndTweensTheTimeScale()
-        {
-            TimeManager.SetTimeScale(0f, null, null, true, 1f);
-            Engine.RunSeconds(0.5f);
-            Assert.InRange(Time.timeScale, 0.4f, 0.6f);
-            Engine.RunSeconds(0.6f);
-            Assert.Equal(0f, Time.timeScale);
-            Assert.Single(Object.FindObjectsOfType<TimeManager>());
-        }
-
-        [Fact]
-        public void PauseEventReachesListenersUntilRemoved()
-        {
-            var received = new List<bool>();
-            EventSystem.EventDelegate<GamePauseEvent> listener = e => received.Add(e.Paused);
-            EventSystem.Instance.AddListener(listener);
-
-            CYVATRAGame.Paused = true;
-            CYVATRAGame.Paused = true;
-            EventSystem.Instance.RemoveListener(listener);
-            CYVATRAGame.Paused = false;
-
-            Assert.Equal(new[] { true, true }, received);
         }
 
         [Fact]

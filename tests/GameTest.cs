@@ -30,6 +30,18 @@ namespace Tests
         }
         private readonly string dataPath;
 
+        /// <summary>The menu on screen.</summary>
+        protected static string Menu { get { return elbeRo.UI.Window.MenuManager.Instance.CurrentMenu.name; } }
+
+        /// <summary>The player's coins.</summary>
+        protected static int Coins { get { return CYVATRA.LocalPlayer.GetCredits(MoneyType.Coin); } }
+
+        /// <summary>A typed line, which must be understood.</summary>
+        protected static void Run(string line)
+        {
+            Assert.True(Host.Commands.Run(line), line);
+        }
+
         protected GameTest()
         {
             dataPath = Path.Combine(Path.GetTempPath(), "cyvatra-tests", Guid.NewGuid().ToString("N"));

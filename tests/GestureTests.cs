@@ -20,11 +20,6 @@ namespace Tests
         private const string Line = "trace 660 540 960 540 1260 540";
         private const string Circle = "trace 1141 540 1088 668 960 721 832 668 779 540 832 412 960 359 1088 412 1141 540";
 
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
-
         private static int Score { get { return ScoreManager.GetScore(CYVATRA.LocalPlayer.CurrentPlayerData).CurrentScore; } }
 
         private static PlayableLevelController Controller { get { return LevelManager.CurrentLevelController; } }

@@ -25,13 +25,6 @@ namespace Tests
     /// </summary>
     public class MainMenuTests : GameTest
     {
-        private static string Menu { get { return MenuManager.Instance.CurrentMenu.name; } }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
-
         /// <summary>Starts the game and closes the daily prize wheel that greets a first start.</summary>
         private static void StartAtMainMenu()
         {

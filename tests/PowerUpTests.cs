@@ -28,11 +28,6 @@ namespace Tests
 
         private static Rigidbody Body { get { return Dolphin.Instance.CachedRigidbody; } }
 
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
-
         /// <summary>From the start to the Lagoon's first show after the given number of shows below three stars, with a video ready to be watched.</summary>
         private static void StartLevel(int failedShows)
         {

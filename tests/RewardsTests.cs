@@ -32,16 +32,7 @@ namespace Tests
     /// </summary>
     public class RewardsTests : GameTest
     {
-        private static string Menu { get { return MenuManager.Instance.CurrentMenu.name; } }
-
-        private static int Coins { get { return LocalPlayer.GetCredits(MoneyType.Coin); } }
-
         private static CostumeItem Seal { get { return CostumeDatabase.GetCostumeItem(13); } }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
 
         /// <summary>
         /// Starts with no video and nothing scheduled; the wheel's one-second clock lives in a

@@ -23,18 +23,9 @@ namespace Tests
     /// </summary>
     public class ShopTests : GameTest
     {
-        private static string Menu { get { return MenuManager.Instance.CurrentMenu.name; } }
-
-        private static int Coins { get { return LocalPlayer.GetCredits(MoneyType.Coin); } }
-
         private static CostumeItem Costume(int id)
         {
             return CostumeDatabase.GetCostumeItem(id);
-        }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
         }
 
         /// <summary>Starts the game, closes the daily prize wheel and opens the shop.</summary>

@@ -31,16 +31,7 @@ namespace Tests
     /// </summary>
     public class StoreTests : GameTest
     {
-        private static string Menu { get { return MenuManager.Instance.CurrentMenu.name; } }
-
-        private static int Coins { get { return LocalPlayer.GetCredits(MoneyType.Coin); } }
-
         private static BasicPackage Starter { get { return PackageDatabase.FindPackage(p => p.PackageName == "StarterPack"); } }
-
-        private static void Run(string line)
-        {
-            Assert.True(Commands.Run(line), line);
-        }
 
         private static bool Sent(string name, string sku)
         {

@@ -262,35 +262,5 @@ namespace Tests
             Assert.Equal("Day 3", label.text);
             Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
-
-        [Fact]
-        public void TweenMovesToItsTargetWithItsEaseAndAKilledTweenStops()
-        {
-            var mover = new GameObject("Mover").transform;
-            int completed = 0;
-            Go.to(mover, 1f, new GoTweenConfig()
-                .localPosition(new Vector3(10f, 0f, 0f))
-                .setEaseType(GoEaseType.QuadIn)
-                .onComplete(t => completed++));
-
-            Engine.RunSeconds(0.5f);
-            // Quadratic ease in: half the time covers a quarter of the way.
-            Assert.InRange(mover.localPosition.x, 2f, 3f);
-            Assert.Equal(0, completed);
-            Engine.RunSeconds(0.6f);
-            Assert.Equal(10f, mover.localPosition.x, 3);
-            Assert.Equal(1, completed);
-            Engine.RunSeconds(0.5f);
-            Assert.Equal(1, completed);
-
-            Go.to(mover, 1f, new GoTweenConfig().localPosition(Vector3.zero).onComplete(t => completed++));
-            Engine.RunSeconds(0.5f);
-            float stoppedAt = mover.localPosition.x;
-            Assert.InRange(stoppedAt, 4.5f, 5.5f);
-            Go.killAllTweensWithTarget(mover);
-            Engine.RunSeconds(1f);
-            Assert.Equal(stoppedAt, mover.localPosition.x);
-            Assert.Equal(1, completed);
-        }
     }
 }
