@@ -45,7 +45,6 @@ namespace UnityEngine
         public float leftFeetBottomHeight { get; set; }
         public float rightFeetBottomHeight { get; set; }
         public bool linearVelocityBlending { get; set; }
-        public bool isMatchingTarget { get; private set; }
 
         public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -68,13 +67,9 @@ namespace UnityEngine
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
         /// <summary>A trigger is a bool parameter that stays set until reset, as no state machine consumes it here.</summary>
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { m_Bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { m_Bools[id] = false; }
 
         public void CrossFade(int stateHashName, float transitionDuration, int layer, float normalizedTime)
         {
@@ -96,11 +91,7 @@ namespace UnityEngine
         /// <summary>The stand-in has no humanoid rig: no bone has a transform.</summary>
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return null; }
 
-        public void InterruptMatchTarget(bool completeMatch)
-        {
-            if (isMatchingTarget && completeMatch) { transform.position = targetPosition; transform.rotation = targetRotation; }
-            isMatchingTarget = false;
-        }
+        public void InterruptMatchTarget(bool completeMatch) { }
 
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions[(int)goal]; }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKWeights[(int)goal]; }

@@ -68,13 +68,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal LoadSceneMode m_Mode;

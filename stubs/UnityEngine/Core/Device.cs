@@ -37,14 +37,12 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
         public static float dpi { get; set; } = 440f;
-        public static bool fullScreen { get; set; } = true;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 

@@ -35,7 +35,6 @@ namespace UnityEngine
         /// <summary>As on a phone (simulateMouseWithTouches), the first touch stands for the mouse.</summary>
         public static Vector3 mousePosition { get { return simulateMouseWithTouches && s_Touches.Count > 0 ? (Vector3)s_Touches[0].position : s_MousePosition; } internal set { s_MousePosition = value; } }
         private static Vector3 s_MousePosition;
-        public static Vector2 mouseScrollDelta { get; internal set; }
         public static bool anyKey { get { return s_Held.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static string inputString { get { return s_InputString; } }
@@ -102,7 +101,6 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_InputString = string.Empty;
-            mouseScrollDelta = Vector2.zero;
         }
 
         internal static bool HasQueued { get { return s_Queued.Count > 0; } }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedTime { get; private set; }
-        public static float fixedUnscaledTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
@@ -36,7 +35,6 @@ namespace UnityEngine
         {
             s_InFixed = true;
             fixedTime += fixedDeltaTime;
-            fixedUnscaledTime += fixedDeltaTime;
         }
 
         internal static void EndFixed() { s_InFixed = false; }
@@ -46,7 +44,7 @@ namespace UnityEngine
             s_TimeScale = 1f;
             s_InFixed = false;
             s_DeltaTime = 0f;
-            time = unscaledTime = unscaledDeltaTime = fixedTime = fixedUnscaledTime = 0f;
+            time = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
         }

@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
-        public static int seed { set { InitState(value); } }
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
         /// <summary>Float range: both ends included.</summary>

@@ -10,7 +10,6 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
         public Collider2D collider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -124,7 +123,6 @@ namespace UnityEngine
             float rx = flat.extents.x > 0f ? local.x / flat.extents.x : 0f, ry = flat.extents.y > 0f ? local.y / flat.extents.y : 0f;
             hit.collider = c;
             hit.distance = distance;
-            hit.fraction = float.IsInfinity(maxDistance) ? 0f : distance / maxDistance;
             hit.normal = Mathf.Abs(rx) >= Mathf.Abs(ry) ? new Vector2(Mathf.Sign(rx), 0f) : new Vector2(0f, Mathf.Sign(ry));
             hit.point = (Vector2)b.ClosestPoint(centre);
             return true;

@@ -41,11 +41,6 @@ namespace UnityEngine
             if (x >= 0 && x < width && y >= 0 && y < height) Pixels[y * width + x] = color;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            return x >= 0 && x < width && y >= 0 && y < height ? Pixels[y * width + x] : default(Color);
-        }
-
         /// <summary>Copies the area of the active render texture (the screen's clear colour without one) to (destX, destY).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {

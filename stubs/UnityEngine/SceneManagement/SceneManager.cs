@@ -52,8 +52,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueSceneLoad(sceneName, mode); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return LoadSceneAsync(Engine.SceneNameAt(sceneBuildIndex), mode); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return Engine.UnloadScene(sceneName); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return Engine.UnloadScene(scene.name); }
         public static bool UnloadScene(string sceneName) { Engine.UnloadScene(sceneName); return true; }
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) { var h = sceneLoaded; if (h != null) h(scene, mode); }
