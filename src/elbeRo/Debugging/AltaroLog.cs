@@ -12,19 +12,7 @@ namespace elbeRo.Debugging
             UnityEngine.Debug.Log(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            UnityEngine.Debug.LogWarning(message);
-        }
 
-        public static void LogError(object message)
-        {
-            UnityEngine.Debug.LogError(message);
-        }
 
-        public static void LogException(System.Exception exception)
-        {
-            UnityEngine.Debug.LogException(exception);
-        }
     }
 }

@@ -26,10 +26,6 @@ namespace elbeRo.General
             coroutine = Coroutine.Create(Tick());
         }
 
-        public void KillCoroutine()
-        {
-            coroutine.KillCoroutine();
-        }
 
         private IEnumerator Tick()
         {

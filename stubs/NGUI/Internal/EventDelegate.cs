@@ -40,17 +40,7 @@ public class EventDelegate
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return;
-        list.Clear();
-        Add(list, callback);
-    }
 
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        return list != null && list.RemoveAll(d => d.m_Callback == callback) > 0;
-    }
 
     /// <summary>Runs every delegate of the list in order.</summary>
     public static void Execute(List<EventDelegate> list)

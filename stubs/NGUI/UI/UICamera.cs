@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UICamera: the camera that sends touches to UI objects as messages. There is
-// no screen to touch here: the start program calls Tap (or Drag) with the touched object, and it
+// no screen to touch here: the start program calls Tap (or BeginDrag, MoveDrag, EndDrag) with the touched object, and it
 // gets the messages a finger's touch would send it.
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,18 +92,6 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
-    /// <summary>
-    /// Drags the object by delta (UI units) as a finger would: OnPress(true), OnDragStart, OnDrag(delta);
-    /// when released over a surface, the surface gets OnDragOver and OnDrop(dragged object); then
-    /// OnDragEnd and OnPress(false). False when the object cannot be touched.
-    /// </summary>
-    public static bool Drag(GameObject go, Vector2 delta, GameObject surface = null)
-    {
-        if (!BeginDrag(go)) return false;
-        MoveDrag(delta);
-        EndDrag(surface);
-        return true;
-    }
 
     private static MouseOrTouch s_Drag;
 

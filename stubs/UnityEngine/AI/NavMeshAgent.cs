@@ -16,9 +16,6 @@ namespace UnityEngine.AI
 
     public struct OffMeshLinkData
     {
-        public bool valid { get; internal set; }
-        public bool activated { get; internal set; }
-        public Vector3 startPos { get; internal set; }
     }
 
     public sealed class NavMeshPath
@@ -38,15 +35,12 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool autoBraking { get; set; } = true;
         public bool autoRepath { get; set; } = true;
         public bool autoTraverseOffMeshLink { get; set; } = true;
         public int avoidancePriority { get; set; } = 50;
         public int areaMask { get; set; } = -1;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }

@@ -51,21 +51,15 @@ namespace UnityEngine
         public Vector3 bodyPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion bodyRotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { m_Floats[id] = value; }
         /// <summary>Moves the parameter towards value, reaching it over dampTime.</summary>
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
             float current = GetFloat(id);
             m_Floats[id] = dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / dampTime);
         }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
         /// <summary>A trigger is a bool parameter that stays set until reset, as no state machine consumes it here.</summary>
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
@@ -107,7 +101,6 @@ namespace UnityEngine
         public AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
 
         public int fullPathHash { get { return m_Hash; } }
-        public float normalizedTime { get { return m_NormalizedTime; } }
         /// <summary>The state's length in seconds: 0, as the stand-in knows no clips.</summary>
         public float length { get { return 0f; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
@@ -116,7 +109,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; set; }
-        public float weight { get; set; }
     }
 
     public class AnimationClip : Object

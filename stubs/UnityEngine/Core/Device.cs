@@ -2,24 +2,7 @@
 // start program and tests may change (the device id also by $UNITY_DEVICE_ID).
 namespace UnityEngine
 {
-    public enum DeviceType
-    {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
-        Desktop = 3
-    }
 
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
-    }
 
     public static class SystemInfo
     {
@@ -37,7 +20,6 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
         public static float dpi { get; set; } = 440f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {

@@ -39,16 +39,6 @@ namespace UnityEngine
     {
         public ScriptableObject() { }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (var type in assembly.GetTypes())
-                    if ((type.Name == className || type.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(type))
-                        return CreateInstance(type);
-            }
-            return null;
-        }
 
         public static ScriptableObject CreateInstance(Type type)
         {

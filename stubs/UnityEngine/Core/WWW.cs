@@ -30,8 +30,6 @@ namespace UnityEngine
         public string text { get; private set; }
         /// <summary>Null when the file was read.</summary>
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
 
         /// <summary>A texture of the image's size (see Texture2D.LoadImage).</summary>
         public Texture2D texture

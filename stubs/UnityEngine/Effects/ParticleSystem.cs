@@ -19,8 +19,6 @@ namespace UnityEngine
         private float m_EmittedUntil = float.NegativeInfinity;
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
         public bool isEmitting { get { return isPlaying && m_EnableEmission && (m_Loop || time < m_Duration); } }
         public float time
         {
@@ -114,7 +112,6 @@ namespace UnityEngine
             Each(withChildren, ps => { ps.m_Time = restart ? t : ps.time + t; ps.m_Since = Time.time; ps.m_Playing = true; ps.m_Paused = true; });
         }
 
-        public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren)
         {
             bool alive = false;

@@ -16,13 +16,7 @@ namespace UnityEngine
         /// <summary>World-space box around the shape; a bare Collider is a point at its transform.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Physics.Cast(this, ray.origin, ray.direction, Vector3.zero, maxDistance, out hitInfo);
-        }
     }
 
     public class BoxCollider : Collider

@@ -15,7 +15,6 @@ namespace UnityEngine
     public struct JointMotor
     {
         public float targetVelocity { get; set; }
-        public float force { get; set; }
     }
 
     public struct JointLimits

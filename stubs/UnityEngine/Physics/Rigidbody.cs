@@ -110,7 +110,6 @@ namespace UnityEngine
             m_PendingVelocity += Change(force, mode, m_Mass);
             m_Sleeping = false;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {

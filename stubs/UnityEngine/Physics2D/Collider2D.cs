@@ -26,7 +26,6 @@ namespace UnityEngine
             return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
         }
 
-        public ColliderDistance2D Distance(Collider2D collider) { return Physics2D.Distance(this, collider); }
     }
 
     public class BoxCollider2D : Collider2D

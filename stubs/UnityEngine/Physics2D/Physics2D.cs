@@ -11,8 +11,6 @@ namespace UnityEngine
         public Vector2 normal { get; set; }
         public float distance { get; set; }
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -31,7 +29,6 @@ namespace UnityEngine
         public Vector2 pointB { get; set; }
         public float distance { get; set; }
         public bool isValid { get; set; }
-        public Vector2 normal { get { Vector2 d = pointB - pointA; return d.sqrMagnitude > 0f ? d.normalized : Vector2.zero; } }
     }
 
     public struct ContactFilter2D
@@ -71,15 +68,11 @@ namespace UnityEngine
         public Collider2D collider { get; private set; }
         public Vector2 relativeVelocity { get; private set; }
         public ContactPoint2D[] contacts { get; private set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         private static readonly int[] s_LayerCollisionMasks = NewMasks();
 
@@ -232,10 +225,6 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ overlaps
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = -Mathf.Infinity, float maxDepth = Mathf.Infinity)
-        {
-            return FirstOf(OverlapPointAll(point, layerMask, minDepth, maxDepth));
-        }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = -Mathf.Infinity, float maxDepth = Mathf.Infinity)
         {
             return Overlap(point.x, point.y, point.x, point.y, Filter(layerMask, minDepth, maxDepth));

@@ -45,7 +45,6 @@ namespace UnityEngine
         /// <summary>Degrees about the z axis.</summary>
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0f, 0f, value); } }
 
-        public bool IsSleeping() { return m_Sleeping; }
         public void Sleep() { m_Sleeping = true; }
         public void WakeUp() { m_Sleeping = false; }
 

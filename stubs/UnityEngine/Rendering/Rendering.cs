@@ -55,7 +55,6 @@ namespace UnityEngine
 
         /// <summary>The stand-in has no JPEG coder: the file it gives holds the pixels as PNG.</summary>
         public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
 
         /// <summary>Takes the size of a PNG file; the pixels are not decoded and read clear. False for other data.</summary>
         public bool LoadImage(byte[] data)
@@ -77,10 +76,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
     }
 
     public sealed class Shader : Object
@@ -111,7 +106,6 @@ namespace UnityEngine
 
         /// <summary>Whether a colour or float property of that name has been given to the material.</summary>
         public bool HasProperty(string propertyName) { return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName); }
-        public float GetFloat(string propertyName) { float f; return m_Floats.TryGetValue(propertyName, out f) ? f : 0f; }
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 
         public Shader shader { get; set; }
@@ -215,7 +209,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class MeshRenderer : Renderer
@@ -234,7 +227,6 @@ namespace UnityEngine
             m_Positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     /// <summary>A texture a camera can render into; the stand-in fills it with the camera's background colour.</summary>

@@ -19,11 +19,8 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get { return m_Handle; } }
         public string name { get { return Engine.SceneName(m_Handle); } }
-        public int buildIndex { get { return Engine.SceneBuildIndex(m_Handle); } }
         public bool isLoaded { get { return Engine.SceneIsLoaded(m_Handle); } }
-        public string path { get { return "Assets/Scenes/" + name + ".unity"; } }
 
-        public bool IsValid() { return m_Handle != 0; }
         public GameObject[] GetRootGameObjects() { return Engine.SceneRoots(m_Handle); }
 
         public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Handle == rhs.m_Handle; }
@@ -41,18 +38,12 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount { get { return Engine.SceneCount; } }
 
         public static Scene GetActiveScene() { return Engine.ActiveScene; }
-        public static bool SetActiveScene(Scene scene) { return Engine.SetActiveScene(scene); }
         public static Scene GetSceneAt(int index) { return Engine.GetSceneAt(index); }
         public static Scene GetSceneByName(string name) { return Engine.GetSceneByName(name); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(Engine.SceneNameAt(sceneBuildIndex), mode); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueSceneLoad(sceneName, mode); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return LoadSceneAsync(Engine.SceneNameAt(sceneBuildIndex), mode); }
-        public static bool UnloadScene(string sceneName) { Engine.UnloadScene(sceneName); return true; }
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) { var h = sceneLoaded; if (h != null) h(scene, mode); }
         internal static void RaiseSceneUnloaded(Scene scene) { var h = sceneUnloaded; if (h != null) h(scene); }
