@@ -1,18 +1,9 @@
-using UnityEngine;
-
 namespace elbeRo.Debugging
 {
     /// <summary>
-    /// The framework's log, written through Unity's Debug.
+    /// The framework's log. The files that name it (as Debug) call nothing of it, so it has no members.
     /// </summary>
     public static class AltaroLog
     {
-        public static void Log(object message)
-        {
-            UnityEngine.Debug.Log(message);
-        }
-
-
-
     }
 }

@@ -18,14 +18,12 @@ namespace elbeRo.General
 
         public float Interval { get; private set; }
 
-
         public TimeTracker(DateTime startTime, float interval = 1f)
         {
             StartTime = startTime;
             Interval = interval;
             coroutine = Coroutine.Create(Tick());
         }
-
 
         private IEnumerator Tick()
         {

@@ -13,7 +13,6 @@ namespace elbeRo.Rendering
 
         public int Count { get { return positions.Count; } }
 
-
         /// <summary>
         /// Lays a point at position unless the last one is closer than minDistance.
         /// </summary>

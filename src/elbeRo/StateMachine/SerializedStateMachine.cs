@@ -147,8 +147,6 @@ namespace elbeRo.StateMachine
             return machine;
         }
 
-
-
         /// <summary>
         /// Adds a way out of a sub-machine: taken when a state of it takes an exit transition.
         /// </summary>

@@ -8,7 +8,6 @@ public class BetterList<T> : IEnumerable<T>
     public T[] buffer = new T[0];
     public int size;
 
-
     public void Add(T item)
     {
         if (size == buffer.Length) Array.Resize(ref buffer, Math.Max(8, buffer.Length * 2));

@@ -40,8 +40,6 @@ public class EventDelegate
         return del;
     }
 
-
-
     /// <summary>Runs every delegate of the list in order.</summary>
     public static void Execute(List<EventDelegate> list)
     {

@@ -92,7 +92,6 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
-
     private static MouseOrTouch s_Drag;
 
     /// <summary>The object the running drag moves (a drag-drop item may have handed it to a copy).</summary>

@@ -21,7 +21,6 @@ public class UILabel : UIWidget
         }
     }
 
-
     /// <summary>
     /// The labels on screen: enabled, in an active hierarchy and not faded out (alpha above zero
     /// after their widgets' and panels' alpha), in hierarchy order (earlier-made roots first, then

@@ -67,11 +67,8 @@ namespace UnityEngine
         public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute { }
-
-
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class HelpURLAttribute : Attribute
@@ -80,7 +77,6 @@ namespace UnityEngine
         public string URL { get; private set; }
     }
 
-
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute
     {
@@ -88,7 +84,6 @@ namespace UnityEngine
         public ContextMenu(string itemName, bool isValidateFunction) { }
         public ContextMenu(string itemName, bool isValidateFunction, int priority) { }
     }
-
 }
 
 namespace UnityEngine.Serialization

@@ -2,8 +2,6 @@
 // start program and tests may change (the device id also by $UNITY_DEVICE_ID).
 namespace UnityEngine
 {
-
-
     public static class SystemInfo
     {
         public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
@@ -27,7 +25,6 @@ namespace UnityEngine
             Screen.height = height;
         }
     }
-
 
     public struct Resolution
     {

@@ -77,7 +77,6 @@ namespace UnityEngine
             s_Queued.Enqueue(() => { s_Held.Remove(key); s_Up.Add(key); });
         }
 
-
         internal static void Queue(Action change) { s_Queued.Enqueue(change); }
 
         internal static void SetTouches(IEnumerable<Touch> touches)

@@ -25,8 +25,6 @@ namespace UnityEngine
         }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
@@ -39,7 +37,6 @@ namespace UnityEngine
     {
         public ScriptableObject() { }
 
-
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -49,7 +46,6 @@ namespace UnityEngine
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
     }
 
     /// <summary>A text file asset; the start program makes one from its text.</summary>

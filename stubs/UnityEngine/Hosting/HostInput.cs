@@ -10,8 +10,6 @@ namespace UnityEngine.Hosting
         /// <summary>Presses and releases a key over the next two frames.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
-
-
         /// <summary>Queues a change of input state for the next frame that takes one.</summary>
         public static void Queue(Action change) { Input.Queue(change); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
         public Vector3 eulerAngles
@@ -42,7 +41,6 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
-
 
         private static float Wrap(float angle)
         {

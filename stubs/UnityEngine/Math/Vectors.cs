@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 down { get { return new Vector2(0f, -1f); } }
@@ -166,7 +165,6 @@ namespace UnityEngine
 
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public Vector4(float x, float y, float z) { this.x = x; this.y = y; this.z = z; w = 0f; }
-
 
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         /// <summary>World-space box around the shape; a bare Collider is a point at its transform.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-
     }
 
     public class BoxCollider : Collider

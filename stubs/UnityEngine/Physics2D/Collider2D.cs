@@ -25,7 +25,6 @@ namespace UnityEngine
             Bounds b = bounds;
             return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
         }
-
     }
 
     public class BoxCollider2D : Collider2D

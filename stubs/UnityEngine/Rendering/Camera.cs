@@ -31,7 +31,6 @@ namespace UnityEngine
 
         [SerializeField] private Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
-
         /// <summary>Where Render draws; null is the screen.</summary>
         public RenderTexture targetTexture { get; set; }
 

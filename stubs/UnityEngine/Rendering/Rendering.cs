@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-
     }
 
     public sealed class Shader : Object
@@ -220,13 +219,11 @@ namespace UnityEngine
     {
         [SerializeField] private System.Collections.Generic.List<Vector3> m_Positions = new System.Collections.Generic.List<Vector3> { Vector3.zero, Vector3.zero };
 
-
         public void SetPosition(int index, Vector3 position)
         {
             while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
             m_Positions[index] = position;
         }
-
     }
 
     /// <summary>A texture a camera can render into; the stand-in fills it with the camera's background colour.</summary>

@@ -32,7 +32,6 @@ namespace elbeRo.StateMachine.Parameters
             get { return isConstant; }
         }
 
-
         /// <summary>
         /// The live controller parameter this field is linked to, or null (testing false) when the
         /// field is constant, names nothing, or its owner has no state-machine controller.
