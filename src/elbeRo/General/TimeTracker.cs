@@ -18,21 +18,11 @@ namespace elbeRo.General
 
         public float Interval { get; private set; }
 
-        public TimeSpan ElapsedTime
-        {
-            get { return DateTime.Now - StartTime; }
-        }
-
         public TimeTracker(DateTime startTime, float interval = 1f)
         {
             StartTime = startTime;
             Interval = interval;
             coroutine = Coroutine.Create(Tick());
-        }
-
-        public void KillCoroutine()
-        {
-            coroutine.KillCoroutine();
         }
 
         private IEnumerator Tick()

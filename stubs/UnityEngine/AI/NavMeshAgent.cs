@@ -3,10 +3,6 @@ namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
 
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
-
-    public enum OffMeshLinkType { LinkTypeManual, LinkTypeDropDown, LinkTypeJumpAcross }
-
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
@@ -18,11 +14,6 @@ namespace UnityEngine.AI
 
     public struct OffMeshLinkData
     {
-        public bool valid { get; internal set; }
-        public bool activated { get; internal set; }
-        public OffMeshLinkType linkType { get; internal set; }
-        public Vector3 startPos { get; internal set; }
-        public Vector3 endPos { get; internal set; }
     }
 
     public sealed class NavMeshPath
@@ -42,17 +33,12 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool autoBraking { get; set; } = true;
         public bool autoRepath { get; set; } = true;
         public bool autoTraverseOffMeshLink { get; set; } = true;
         public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
         public int areaMask { get; set; } = -1;
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
@@ -69,8 +55,6 @@ namespace UnityEngine.AI
             get { return hasPath ? m_Path.corners[m_Path.corners.Length - 1] : transform.position; }
             set { SetDestination(value); }
         }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-        public Vector3 steeringTarget { get { return destination; } }
         /// <summary>Straight-line distance left to the destination; infinity without a path.</summary>
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : Mathf.Infinity; } }
         /// <summary>Full speed towards the destination while it is beyond the stopping distance.</summary>

@@ -45,36 +45,25 @@ namespace UnityEngine
         public float leftFeetBottomHeight { get; set; }
         public float rightFeetBottomHeight { get; set; }
         public bool linearVelocityBlending { get; set; }
-        public bool isMatchingTarget { get; private set; }
 
         public Vector3 rootPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rootRotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public Vector3 bodyPosition { get { return transform.position; } set { transform.position = value; } }
         public Quaternion bodyRotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { m_Floats[id] = value; }
         /// <summary>Moves the parameter towards value, reaching it over dampTime.</summary>
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
             float current = GetFloat(id);
             m_Floats[id] = dampTime <= 0f ? value : current + (value - current) * Mathf.Clamp01(deltaTime / dampTime);
         }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }
         public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
         public void SetInteger(int id, int value) { m_Ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
         /// <summary>A trigger is a bool parameter that stays set until reset, as no state machine consumes it here.</summary>
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { m_Bools[id] = true; }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { m_Bools[id] = false; }
 
         public void CrossFade(int stateHashName, float transitionDuration, int layer, float normalizedTime)
         {
@@ -96,20 +85,11 @@ namespace UnityEngine
         /// <summary>The stand-in has no humanoid rig: no bone has a transform.</summary>
         public Transform GetBoneTransform(HumanBodyBones humanBoneId) { return null; }
 
-        public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation) { isMatchingTarget = true; targetPosition = matchPosition; targetRotation = matchRotation; }
-        public void InterruptMatchTarget(bool completeMatch)
-        {
-            if (isMatchingTarget && completeMatch) { transform.position = targetPosition; transform.rotation = targetRotation; }
-            isMatchingTarget = false;
-        }
+        public void InterruptMatchTarget(bool completeMatch) { }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[(int)goal] = goalPosition; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions[(int)goal]; }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKWeights[(int)goal] = value; }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKWeights[(int)goal]; }
-        public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) { m_IKHintPositions[(int)hint] = hintPosition; }
         public Vector3 GetIKHintPosition(AvatarIKHint hint) { return m_IKHintPositions[(int)hint]; }
-        public void SetIKHintPositionWeight(AvatarIKHint hint, float value) { m_IKHintWeights[(int)hint] = value; }
         public float GetIKHintPositionWeight(AvatarIKHint hint) { return m_IKHintWeights[(int)hint]; }
     }
 
@@ -121,8 +101,6 @@ namespace UnityEngine
         public AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
 
         public int fullPathHash { get { return m_Hash; } }
-        public int shortNameHash { get { return m_Hash; } }
-        public float normalizedTime { get { return m_NormalizedTime; } }
         /// <summary>The state's length in seconds: 0, as the stand-in knows no clips.</summary>
         public float length { get { return 0f; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == m_Hash; }
@@ -131,7 +109,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; set; }
-        public float weight { get; set; }
     }
 
     public class AnimationClip : Object
@@ -141,7 +118,6 @@ namespace UnityEngine
 
     public class Avatar : Object
     {
-        public bool isHuman { get; set; }
     }
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }

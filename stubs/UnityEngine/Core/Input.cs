@@ -18,12 +18,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     public static class Input
@@ -38,18 +33,12 @@ namespace UnityEngine
         /// <summary>As on a phone (simulateMouseWithTouches), the first touch stands for the mouse.</summary>
         public static Vector3 mousePosition { get { return simulateMouseWithTouches && s_Touches.Count > 0 ? (Vector3)s_Touches[0].position : s_MousePosition; } internal set { s_MousePosition = value; } }
         private static Vector3 s_MousePosition;
-        public static Vector2 mouseScrollDelta { get; internal set; }
         public static bool anyKey { get { return s_Held.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static string inputString { get { return s_InputString; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool mousePresent { get { return true; } }
         public static bool simulateMouseWithTouches { get; set; } = true;
-        public static Vector3 acceleration { get; internal set; }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
-        public static string compositionString { get { return string.Empty; } }
 
         public static Touch GetTouch(int index) { return s_Touches[index]; }
 
@@ -70,8 +59,6 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) { return false; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
 
         private static KeyCode KeyFromName(string name)
         {
@@ -88,15 +75,6 @@ namespace UnityEngine
         {
             s_Queued.Enqueue(() => { s_Held.Add(key); s_Down.Add(key); });
             s_Queued.Enqueue(() => { s_Held.Remove(key); s_Up.Add(key); });
-        }
-
-        internal static void Hold(KeyCode key, bool held)
-        {
-            s_Queued.Enqueue(() =>
-            {
-                if (held) { s_Held.Add(key); s_Down.Add(key); }
-                else { s_Held.Remove(key); s_Up.Add(key); }
-            });
         }
 
         internal static void Queue(Action change) { s_Queued.Enqueue(change); }
@@ -119,7 +97,6 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_InputString = string.Empty;
-            mouseScrollDelta = Vector2.zero;
         }
 
         internal static bool HasQueued { get { return s_Queued.Count > 0; } }

@@ -19,15 +19,12 @@ namespace UnityEngine
         private float m_EmittedUntil = float.NegativeInfinity;
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
         public bool isEmitting { get { return isPlaying && m_EnableEmission && (m_Loop || time < m_Duration); } }
         public float time
         {
             get { return isPlaying ? m_Time + Time.time - m_Since : m_Time; }
             set { m_Time = value; m_Since = Time.time; }
         }
-        public int particleCount { get { return 0; } }
         public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
@@ -115,7 +112,6 @@ namespace UnityEngine
             Each(withChildren, ps => { ps.m_Time = restart ? t : ps.time + t; ps.m_Since = Time.time; ps.m_Playing = true; ps.m_Paused = true; });
         }
 
-        public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren)
         {
             bool alive = false;

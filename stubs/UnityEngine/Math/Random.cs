@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
-        public static int seed { set { InitState(value); } }
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
         /// <summary>Float range: both ends included.</summary>
@@ -30,6 +29,5 @@ namespace UnityEngine
         {
             get { float u = value, a = Range(0f, Mathf.PI * 2f), b = Range(0f, Mathf.PI * 2f), p = Mathf.Sqrt(1f - u), q = Mathf.Sqrt(u); return new Quaternion(p * Mathf.Sin(a), p * Mathf.Cos(a), q * Mathf.Sin(b), q * Mathf.Cos(b)); }
         }
-        public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
     public struct JointMotor
     {
         public float targetVelocity { get; set; }
-        public float force { get; set; }
-        public bool freeSpin { get; set; }
     }
 
     public struct JointLimits
@@ -35,7 +33,7 @@ namespace UnityEngine
         public Joint() { Physics.Register(); }
 
         /// <summary>
-        /// Setting it with autoConfigureConnectedAnchor on puts the connected anchor where the
+        /// Setting it with m_AutoConfigureConnectedAnchor on puts the connected anchor where the
         /// anchor is now, so the joint holds the bodies as they are placed at that moment.
         /// </summary>
         public Rigidbody connectedBody
@@ -50,7 +48,6 @@ namespace UnityEngine
         }
         public Vector3 anchor { get { return m_Anchor; } set { m_Anchor = value; } }
         public Vector3 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; } }
-        public bool autoConfigureConnectedAnchor { get { return m_AutoConfigureConnectedAnchor; } set { m_AutoConfigureConnectedAnchor = value; } }
     }
 
     /// <summary>Keeps the anchors between minDistance and maxDistance with a damped spring.</summary>
@@ -89,13 +86,9 @@ namespace UnityEngine
     {
         [SerializeField] private JointMotor m_Motor;
         [SerializeField] private JointLimits m_Limits;
-        [SerializeField] private bool m_UseMotor;
-        [SerializeField] private bool m_UseLimits;
 
         public JointMotor motor { get { return m_Motor; } set { m_Motor = value; } }
         public JointLimits limits { get { return m_Limits; } set { m_Limits = value; } }
-        public bool useMotor { get { return m_UseMotor; } set { m_UseMotor = value; } }
-        public bool useLimits { get { return m_UseLimits; } set { m_UseLimits = value; } }
         public float angle { get; internal set; }
     }
 }

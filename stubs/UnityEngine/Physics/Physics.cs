@@ -18,7 +18,6 @@ namespace UnityEngine
 
         /// <summary>The built-in layers only; other names give -1.</summary>
         public static int NameToLayer(string layerName) { return System.Array.IndexOf(s_BuiltinLayers, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_BuiltinLayers.Length ? s_BuiltinLayers[layer] ?? string.Empty : string.Empty; }
     }
 
     public struct RaycastHit
@@ -27,8 +26,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct ContactPoint
@@ -53,9 +50,6 @@ namespace UnityEngine
         public Collider collider { get; private set; }
         public Vector3 relativeVelocity { get; private set; }
         public ContactPoint[] contacts { get; private set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static partial class Physics
@@ -138,10 +132,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return CastFirst(origin, direction, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, out hitInfo);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
         }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {

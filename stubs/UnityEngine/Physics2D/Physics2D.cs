@@ -10,10 +10,7 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -32,8 +29,6 @@ namespace UnityEngine
         public Vector2 pointB { get; set; }
         public float distance { get; set; }
         public bool isValid { get; set; }
-        public bool isOverlapped { get { return distance < 0f; } }
-        public Vector2 normal { get { Vector2 d = pointB - pointA; return d.sqrMagnitude > 0f ? d.normalized : Vector2.zero; } }
     }
 
     public struct ContactFilter2D
@@ -50,7 +45,6 @@ namespace UnityEngine
             useTriggers = true; useLayerMask = false; useDepth = false;
             return this;
         }
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
 
         internal bool Accepts(Collider2D c)
         {
@@ -74,15 +68,11 @@ namespace UnityEngine
         public Collider2D collider { get; private set; }
         public Vector2 relativeVelocity { get; private set; }
         public ContactPoint2D[] contacts { get; private set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         private static readonly int[] s_LayerCollisionMasks = NewMasks();
 
@@ -97,7 +87,6 @@ namespace UnityEngine
         }
 
         public static void SetLayerCollisionMask(int layer, int layerMask) { s_LayerCollisionMasks[layer] = layerMask; }
-        public static int GetLayerCollisionMask(int layer) { return s_LayerCollisionMasks[layer]; }
 
         // ------------------------------------------------------------------ the query core
 
@@ -127,7 +116,6 @@ namespace UnityEngine
             float rx = flat.extents.x > 0f ? local.x / flat.extents.x : 0f, ry = flat.extents.y > 0f ? local.y / flat.extents.y : 0f;
             hit.collider = c;
             hit.distance = distance;
-            hit.fraction = float.IsInfinity(maxDistance) ? 0f : distance / maxDistance;
             hit.normal = Mathf.Abs(rx) >= Mathf.Abs(ry) ? new Vector2(Mathf.Sign(rx), 0f) : new Vector2(0f, Mathf.Sign(ry));
             hit.point = (Vector2)b.ClosestPoint(centre);
             return true;
@@ -237,10 +225,6 @@ namespace UnityEngine
 
         // ------------------------------------------------------------------ overlaps
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = -Mathf.Infinity, float maxDepth = Mathf.Infinity)
-        {
-            return FirstOf(OverlapPointAll(point, layerMask, minDepth, maxDepth));
-        }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = -Mathf.Infinity, float maxDepth = Mathf.Infinity)
         {
             return Overlap(point.x, point.y, point.x, point.y, Filter(layerMask, minDepth, maxDepth));

@@ -38,7 +38,6 @@ namespace UnityEngine
         }
         public RigidbodyInterpolation2D interpolation { get { return m_Interpolation; } set { m_Interpolation = value; } }
         public CollisionDetectionMode2D collisionDetectionMode { get { return m_CollisionDetectionMode; } set { m_CollisionDetectionMode = value; } }
-        public float gravityScale { get; set; } = 1f;
         public Vector2 centerOfMass { get; set; }
         public Vector2 worldCenterOfMass { get { return GetRelativePoint(centerOfMass); } }
         public float inertia { get; set; } = 1f;
@@ -46,7 +45,6 @@ namespace UnityEngine
         /// <summary>Degrees about the z axis.</summary>
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0f, 0f, value); } }
 
-        public bool IsSleeping() { return m_Sleeping; }
         public void Sleep() { m_Sleeping = true; }
         public void WakeUp() { m_Sleeping = false; }
 

@@ -41,11 +41,6 @@ namespace UnityEngine
             if (x >= 0 && x < width && y >= 0 && y < height) Pixels[y * width + x] = color;
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            return x >= 0 && x < width && y >= 0 && y < height ? Pixels[y * width + x] : default(Color);
-        }
-
         /// <summary>Copies the area of the active render texture (the screen's clear colour without one) to (destX, destY).</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -60,7 +55,6 @@ namespace UnityEngine
 
         /// <summary>The stand-in has no JPEG coder: the file it gives holds the pixels as PNG.</summary>
         public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
-        public byte[] EncodeToJPG() { return EncodeToPNG(); }
 
         /// <summary>Takes the size of a PNG file; the pixels are not decoded and read clear. False for other data.</summary>
         public bool LoadImage(byte[] data)
@@ -81,11 +75,6 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
         public Texture2D texture { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect };
-        }
     }
 
     public sealed class Shader : Object
@@ -116,7 +105,6 @@ namespace UnityEngine
 
         /// <summary>Whether a colour or float property of that name has been given to the material.</summary>
         public bool HasProperty(string propertyName) { return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName); }
-        public float GetFloat(string propertyName) { float f; return m_Floats.TryGetValue(propertyName, out f) ? f : 0f; }
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 
         public Shader shader { get; set; }
@@ -220,7 +208,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class MeshRenderer : Renderer
@@ -232,15 +219,11 @@ namespace UnityEngine
     {
         [SerializeField] private System.Collections.Generic.List<Vector3> m_Positions = new System.Collections.Generic.List<Vector3> { Vector3.zero, Vector3.zero };
 
-        public int positionCount { get { return m_Positions.Count; } }
-
         public void SetPosition(int index, Vector3 position)
         {
             while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     /// <summary>A texture a camera can render into; the stand-in fills it with the camera's background colour.</summary>
