@@ -72,8 +72,9 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        // Nothing in the game calls Invoke, so no call is ever pending.
+        public bool IsInvoking() { return false; }
+        public bool IsInvoking(string methodName) { return false; }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -13,14 +13,6 @@ namespace UnityEngine.Hosting
 {
     public static class Engine
     {
-        private class InvokeEntry
-        {
-            public MonoBehaviour Target;
-            public string Method;
-            public float Time;
-            public float Repeat;
-        }
-
         private class SceneData
         {
             public int Handle;
@@ -43,7 +35,6 @@ namespace UnityEngine.Hosting
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<ScriptableObject> s_ScriptableObjects = new List<ScriptableObject>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly List<Object> s_Pending = new List<Object>();
         private static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
@@ -122,7 +113,6 @@ namespace UnityEngine.Hosting
             foreach (var so in s_ScriptableObjects) so.m_Destroyed = true;
             s_ScriptableObjects.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_Pending.Clear();
             s_SceneBuilders.Clear();
@@ -185,7 +175,6 @@ namespace UnityEngine.Hosting
             ProcessStarts();
             Input.BeginFrame();
             ForEachRunning("Update");
-            RunInvokes();
             RunCoroutines(null);
             ForEachRunning("LateUpdate");
             HostGUI.BeginPass();
@@ -407,7 +396,6 @@ namespace UnityEngine.Hosting
                         if (mb != null)
                         {
                             StopCoroutines(mb, co => true);
-                            CancelInvoke(mb, null);
                             if (mb.m_Awoken && !IsAsset(g)) Call(mb, "OnDestroy", null, false);
                         }
                     }
@@ -433,7 +421,6 @@ namespace UnityEngine.Hosting
                 if (mb != null && !IsAsset(mb.gameObject))
                 {
                     StopCoroutines(mb, co => true);
-                    CancelInvoke(mb, null);
                     if (mb.m_OnEnableCalled) { mb.m_OnEnableCalled = false; Call(mb, "OnDisable", null, false); }
                     if (mb.m_Awoken) Call(mb, "OnDestroy", null, false);
                 }
@@ -580,25 +567,6 @@ namespace UnityEngine.Hosting
             return true;
         }
 
-        internal static object InvokeMethod(MonoBehaviour target, string name, object arg)
-        {
-            MethodInfo m = FindMethod(target.GetType(), name, arg, arg != null);
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + name + "' couldn't be started!");
-                return null;
-            }
-            try
-            {
-                return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e, target);
-                return null;
-            }
-        }
-
         internal static bool SendMessageTo(GameObject go, string name, object value)
         {
             bool received = false;
@@ -700,35 +668,6 @@ namespace UnityEngine.Hosting
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.time + time, Repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_Invokes.RemoveAll(e => e.Target == target && (method == null || e.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(e => e.Target == target && (method == null || e.Method == method));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (var e in s_Invokes.ToArray())
-            {
-                if (!s_Invokes.Contains(e)) continue;
-                if (e.Target.m_Destroyed) { s_Invokes.Remove(e); continue; }
-                if (Time.time < e.Time) continue;
-                if (e.Repeat > 0f) e.Time += e.Repeat;
-                else s_Invokes.Remove(e);
-                if (!Call(e.Target, e.Method, null, false))
-                    Debug.LogError("Trying to Invoke method: " + e.Target.GetType().Name + "." + e.Method + " couldn't be called.");
-            }
-        }
-
         // ------------------------------------------------------------------ scenes
 
         internal static Scene ActiveScene { get { return s_ActiveScene == null ? default(Scene) : new Scene(s_ActiveScene.Handle); } }
@@ -746,16 +685,6 @@ namespace UnityEngine.Hosting
             return data == null ? default(Scene) : new Scene(data.Handle);
         }
 
-        internal static bool SetActiveScene(Scene scene)
-        {
-            var data = SceneFor(scene.handle);
-            if (data == null || !data.IsLoaded) return false;
-            var previous = ActiveScene;
-            s_ActiveScene = data;
-            SceneManager.RaiseActiveSceneChanged(previous, scene);
-            return true;
-        }
-
         private static SceneData SceneFor(int handle)
         {
             if (s_DontDestroyScene != null && s_DontDestroyScene.Handle == handle) return s_DontDestroyScene;
@@ -763,7 +692,6 @@ namespace UnityEngine.Hosting
         }
 
         internal static string SceneName(int handle) { var d = SceneFor(handle); return d == null ? null : d.Name; }
-        internal static int SceneBuildIndex(int handle) { var d = SceneFor(handle); return d == null ? -1 : d.BuildIndex; }
         internal static bool SceneIsLoaded(int handle) { var d = SceneFor(handle); return d != null && d.IsLoaded; }
 
         internal static GameObject[] SceneRoots(int handle)
@@ -774,24 +702,10 @@ namespace UnityEngine.Hosting
             return list.ToArray();
         }
 
-        internal static string SceneNameAt(int buildIndex)
-        {
-            return buildIndex >= 0 && buildIndex < s_SceneOrder.Count ? s_SceneOrder[buildIndex] : null;
-        }
-
         internal static AsyncOperation QueueSceneLoad(string name, LoadSceneMode mode)
         {
             var op = new AsyncOperation { m_Mode = mode };
             s_PendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
-            return op;
-        }
-
-        internal static AsyncOperation UnloadScene(string name)
-        {
-            var op = new AsyncOperation();
-            var data = s_Scenes.Find(s => s.IsLoaded && s.Name == name);
-            if (data != null) Unload(data);
-            op.Complete();
             return op;
         }
 
