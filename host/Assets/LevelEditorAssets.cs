@@ -27,6 +27,7 @@ using elbeRo.Localization;
 using Host.Scenes;
 using UnityEngine;
 using UnityEngine.Hosting;
+using static Host.Assets.ShowAssets;
 
 namespace Host.Assets
 {
@@ -159,19 +160,19 @@ namespace Host.Assets
             controller.SetGraph(machine);
 
             SerializedState load = machine.AddState("Load");
-            Action<DeactivateMenu>(load).Set("menuName", string.Empty);
-            Action<LoadLevelScene>(load);
+            Add<DeactivateMenu>(load).Set("menuName", string.Empty);
+            Add<LoadLevelScene>(load);
             SerializedState arena = machine.AddState("Arena");
-            Action<SpawnArena>(arena);
-            Action<ActivateMenu>(arena).Set("menuName", "CustomLevelHUD");
+            Add<SpawnArena>(arena);
+            Add<ActivateMenu>(arena).Set("menuName", "CustomLevelHUD");
             SerializedState trickset = machine.AddState("Trickset");
-            Action<SpawnNextTrickset>(trickset);
+            Add<SpawnNextTrickset>(trickset);
             SerializedState clear = machine.AddState("Clear");
-            Action<ClearTrickset>(clear);
+            Add<ClearTrickset>(clear);
             SerializedState finish = machine.AddState("Finish");
-            Action<FinishLevel>(finish);
+            Add<FinishLevel>(finish);
             SerializedState end = machine.AddState("End");
-            Action<StopShow>(end);
+            Add<StopShow>(end);
 
             When<WaitForFinish>(load.AddTransition(arena));
             arena.AddTransition(trickset);
@@ -182,16 +183,16 @@ namespace Host.Assets
             {
                 controller.AddParameter("NextScene", ParameterType.String, string.Empty);
                 controller.AddParameter("NextMenu", ParameterType.String, string.Empty);
-                var next = Action<FinishTestModeShow>(finish).Set("nextMenu", Linked("NextMenu")).Set("nextScene", Linked("NextScene"));
+                var next = Add<FinishTestModeShow>(finish).Set("nextMenu", Linked("NextMenu")).Set("nextScene", Linked("NextScene"));
                 SerializedState leave = machine.AddState("Leave");
-                Action<LeaveShow>(leave).Set("scene", Linked("NextScene")).Set("menu", Linked("NextMenu"));
+                Add<LeaveShow>(leave).Set("scene", Linked("NextScene")).Set("menu", Linked("NextMenu"));
                 When<WaitForFinish>(finish.AddTransition(leave));
                 When<WaitForFinish>(leave.AddTransition(end));
             }
             else
             {
-                Action<DeactivateMenu>(finish).Set("menuName", "CustomLevelHUD");
-                Action<ActivateMenu>(finish).Set("menuName", "CustomLevelComplete");
+                Add<DeactivateMenu>(finish).Set("menuName", "CustomLevelHUD");
+                Add<ActivateMenu>(finish).Set("menuName", "CustomLevelComplete");
                 finish.AddTransition(end);
             }
 
@@ -208,11 +209,6 @@ namespace Host.Assets
             var value = new StringParameter();
             value.Link(parameter);
             return value;
-        }
-
-        private static T Action<T>(SerializedState state) where T : SerializedAction
-        {
-            return state.AddAction(ScriptableObject.CreateInstance<T>());
         }
 
         private static SerializedStateTransition When<T>(SerializedStateTransition transition) where T : SerializedCondition
