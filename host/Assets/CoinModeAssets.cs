@@ -63,12 +63,8 @@ namespace Host.Assets
         {
             using (Engine.Assets())
             {
-                CoinWorldItem item = SceneSetup.Create<CoinWorldItem>("CoinMode");
-                item.gameObject.AddComponent<UISprite>();
-                item.gameObject.AddComponent<BoxCollider>();
+                CoinWorldItem item = WorldAssets.ItemPrefab<CoinWorldItem>("CoinMode");
                 Transform t = item.transform;
-                item.Set("title", Widgets.Text("Title", t))
-                    .Set("lockIcon", Widgets.Label("Lock", t, "WorldSelection.Locked").gameObject);
                 UICoinModeTimer timer = SceneSetup.Create<UICoinModeTimer>("Timer", t);
                 GameObject countdown = new GameObject("Countdown"), empty = new GameObject("Empty");
                 countdown.transform.SetParent(timer.transform, false);

@@ -106,7 +106,7 @@ namespace Host.Assets
                     .Set("id", "LevelEditorWorld")
                     .Set("isVisible", true)
                     .Set("unlockType", UnlockType.Custom)
-                    .Set("uiPrefab", WorldItemPrefab())
+                    .Set("uiPrefab", WorldAssets.ItemPrefab<WorldItem>("LevelEditor").gameObject)
                     .Set("customLevel", customLevel)
                     .Set("unlockMessageLoca", new LocalizationSelector("LevelEditor.Locked"))
                     .Set("unlockWorldLoca", new LocalizationSelector("LevelEditor.Locked"));
@@ -217,19 +217,6 @@ namespace Host.Assets
             if (condition is AllTricksetsPlayed) condition.Set("equals", new BoolParameter(true));
             transition.AddCondition(condition);
             return transition;
-        }
-
-        /// <summary>The editor's tile in the world selection: its title and a lock.</summary>
-        private static GameObject WorldItemPrefab()
-        {
-            WorldItem item = SceneSetup.Create<WorldItem>("LevelEditor");
-            item.gameObject.AddComponent<UISprite>();
-            item.gameObject.AddComponent<BoxCollider>();
-            item.Set("title", SceneSetup.Create<UILabel>("Title", item.transform));
-            GameObject locked = new GameObject("Lock");
-            locked.transform.SetParent(item.transform, false);
-            locked.AddComponent<UILabel>().text = "Locked";
-            return item.Set("lockIcon", locked).gameObject;
         }
 
         private static T Trick<T>(int id, string name, UIAtlas atlas, LevelEditorAreaFlag areas, bool snapping, bool isTrick) where T : TrickData

@@ -57,7 +57,7 @@ namespace Host.Assets
             MultiplayerWorld world = ScriptableObject.CreateInstance<MultiplayerWorld>()
                 .Set("id", "Multiplayer").Set("unlockType", UnlockType.InitiallyOwned).Set("isVisible", true)
                 .Set("worldId", 50)
-                .Set("uiPrefab", WorldAssets.ItemPrefab("Multiplayer"))
+                .Set("uiPrefab", WorldAssets.ItemPrefab<CYVATRA.UI.World.WorldItem>("Multiplayer").gameObject)
                 .Set("levelDataList", new List<MultiplayerLevelData> { level });
             world.name = "Multiplayer";
             return world;

@@ -28,7 +28,7 @@ namespace Host.Assets
             LevelWorld iceBay = World("IceBay", 3, UnlockType.Coins, Level(levels, 5), levels, 6, 7);
             RateUsWorld rateUs = Asset<RateUsWorld>("RateUs", UnlockType.InitiallyOwned)
                 .Set("worldId", 99)
-                .Set("uiPrefab", ItemPrefab("RateUs"))
+                .Set("uiPrefab", ItemPrefab<WorldItem>("RateUs").gameObject)
                 .Set("rateUrl", "https://play.google.com/store/apps/details?id=com.example.show");
 
             FrameworkAssets.AddDatabase(ScriptableObject.CreateInstance<WorldDatabase>()
@@ -52,7 +52,7 @@ namespace Host.Assets
             }
             return Asset<LevelWorld>(name, unlock)
                 .Set("worldId", id)
-                .Set("uiPrefab", ItemPrefab(name))
+                .Set("uiPrefab", ItemPrefab<WorldItem>(name).gameObject)
                 .Set("levelDataList", levels)
                 .Set("arenas", LevelAssets.Arenas(name))
                 .Set("unlockRequirement", requirement)
@@ -72,16 +72,16 @@ namespace Host.Assets
         }
 
         /// <summary>The world's tile: its title and a lock shown while it is locked.</summary>
-        internal static GameObject ItemPrefab(string name)
+        internal static T ItemPrefab<T>(string name) where T : WorldItem
         {
             using (Engine.Assets())
             {
-                WorldItem item = SceneSetup.Create<WorldItem>(name);
+                T item = SceneSetup.Create<T>(name);
                 item.gameObject.AddComponent<UISprite>();
                 item.gameObject.AddComponent<BoxCollider>();
                 item.Set("title", Widgets.Text("Title", item.transform))
                     .Set("lockIcon", Widgets.Label("Lock", item.transform, "WorldSelection.Locked").gameObject);
-                return item.gameObject;
+                return item;
             }
         }
     }
