@@ -7,7 +7,6 @@ using CYVATRA.Platform.IAP;
 using elbeRo.Platform;
 using Host;
 using Host.Scenes;
-using SpilGames.Unity;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -23,7 +22,6 @@ namespace Tests
         /// <summary>From the start to the world selection, the coin world open (or not) and a video ready.</summary>
         private static void StartAtWorlds(bool open)
         {
-            SpilAdsStandIn.Reset();
             SceneSetup.Start();
             LevelDatabase.GetAllLevel<RegularLevelData>().Single(l => l.LevelId == 2).IsUnlocked = open;
             Run("tap Close");

@@ -194,7 +194,6 @@ namespace Tests
         [Fact]
         public void AfterTheFirstLevelCreatingTakesAWatchedVideoWhenOneIsReady()
         {
-            SpilGames.Unity.SpilAdsStandIn.Reset();
             OpenListings();
             Run("tap CreateLevel", "wait 3", "tap Back", "tap Leave", "wait 3", "ad available", "tap New", "wait 2", "tap Mine", "wait 2");
             Assert.Contains("Watch a video to create a level", Shown);
@@ -203,13 +202,11 @@ namespace Tests
             Run("ad watched", "tap CreateLevel", "wait 3");
             Assert.Equal("LevelEditor", Menu);
             Assert.Equal(2, Log.ToString().Split("rewardedVideoStarted(location=Create New Level)").Length - 1);
-            SpilGames.Unity.SpilAdsStandIn.Reset();
         }
 
         [Fact]
         public void UnlockAllIsBoughtOnlyWhenTheStorePays()
         {
-            Prime31.GoogleIABStandIn.Reset();
             OpenListings();
             Run("tap UnlockAll");
             Assert.DoesNotContain(Settings.Tricks, t => t.IsBought);
@@ -217,7 +214,6 @@ namespace Tests
             Run("tap UnlockAll");
             Assert.All(Settings.Tricks, t => Assert.True(t.IsBought));
             Assert.True(CloudSave.GetBool("BackgroundBought1", (a, b) => a || b, false));
-            Prime31.GoogleIABStandIn.Reset();
         }
 
         [Fact]

@@ -31,8 +31,6 @@ namespace Tests
         /// <summary>From the start to the Lagoon's first show after the given number of shows below three stars, with a video ready to be watched.</summary>
         private static void StartLevel(int failedShows)
         {
-            GoogleIABStandIn.Reset();
-            SpilAdsStandIn.Reset();
             SceneSetup.Start();
             PlayerPrefsManager.SetInt("LevelFailedPowerUp", failedShows);
             Run("tap Close");

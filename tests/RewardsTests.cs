@@ -19,7 +19,6 @@ using Host.Assets;
 using Host.Scenes;
 using Host.Scenes.MainMenu;
 using Prime31;
-using SpilGames.Unity;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -41,7 +40,6 @@ namespace Tests
         private static void Start()
         {
             typeof(UIPrizeWheelDialog).GetField("timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            SpilAdsStandIn.Reset();
             EtceteraAndroid.Reset();
             UnityEngine.Social.Reset();
             SceneSetup.Start();

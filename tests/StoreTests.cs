@@ -44,8 +44,6 @@ namespace Tests
         /// </summary>
         private static void StartAtMainMenu()
         {
-            GoogleIABStandIn.Reset();
-            SpilAdsStandIn.Reset();
             SceneSetup.RegisterAll();
             IAPManager.Instance.RestoreTransactions();
             SceneSetup.Start();
