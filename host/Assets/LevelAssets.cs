@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CYVATRA.Game;
 using CYVATRA.Level;
 using CYVATRA.Show;
 using CYVATRA.Show.Tricks;
@@ -83,19 +82,6 @@ namespace Host.Assets
             indicator.Set("arrow", SceneSetup.Create<UISprite>("Arrow", indicator.transform))
                 .Set("indicator", SceneSetup.Create<UISprite>("Icon", indicator.transform));
             return indicator.gameObject;
-        }
-    }
-
-    /// <summary>
-    /// The hoop's own logic (in the game it comes with the trick's prefab): the player swimming or
-    /// jumping into the trigger completes the objective.
-    /// </summary>
-    public sealed class ObjectiveTrigger : MonoBehaviour
-    {
-        private void OnTriggerEnter(Collider other)
-        {
-            IPlayerAgent agent = other.GetComponentInParent<IPlayerAgent>();
-            if (agent != null) GetComponent<Objective>().SetCompleted(agent);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Host.Assets
             SerializedState arena = machine.AddState("Arena");
             Add<SpawnArena>(arena);
             Menu<ActivateMenu>(arena, "UIHUDMenu");
-            Add<Scenes.Level.OfferPowerUps>(arena);
+            Add<OfferPowerUps>(arena);
 
             SerializedState trickset = machine.AddState("Trickset");
             Add<SpawnNextTrickset>(trickset);
