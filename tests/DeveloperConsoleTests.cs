@@ -202,7 +202,10 @@ namespace Tests
             Run("key Backslash");
             Run("tap Level");
             Run("tap Finish Current Trickset");
-            Run("wait 1");
+            Assert.True(LevelManager.CurrentLevelController.CurrentTricksetFinished);
+            // The tutorial's trickset goes on once its own swipe succeeded.
+            Run("swipe 960 280 1500 280");
+            Run("wait 4");
             Assert.Equal(1, LevelManager.CurrentLevelController.CurrentTricksetIndex);
             Run("type 90");
             Run("tap Finish Level");

@@ -91,6 +91,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheShowGoesPastTheTutorialOnlyOnceItsSwipeSucceeded()
+        {
+            StartTutorial();
+            // Only the first spot: the hoop is done, but the show waits at the tutorial.
+            Run("swipe 960 280 1100 280");
+            Run("wait 5");
+            Assert.True(Controller.CurrentTricksetFinished);
+            Assert.Equal(0, Controller.CurrentTricksetIndex);
+
+            Run("swipe 960 280 1500 280");
+            Run("wait 4");
+            Assert.Equal(1, Controller.CurrentTricksetIndex);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void GestureTrickScoresEachPointAndADancePerShapeThenCompletes()
         {
             StartGestureShow();

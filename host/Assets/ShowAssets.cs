@@ -7,6 +7,7 @@ using CYVATRA.Show.Conditions;
 using elbeRo.StateMachine;
 using elbeRo.StateMachine.Actions.UI;
 using elbeRo.StateMachine.Conditions;
+using elbeRo.StateMachine.Conditions.Parameter;
 using elbeRo.StateMachine.Parameters;
 using Host.Scenes;
 using TypeReferences;
@@ -18,7 +19,8 @@ namespace Host.Assets
     /// The show database: one show for every RegularLevelData (regular and event shows alike, as
     /// ShowDatabase.GetShow picks by the level's type). Its state machine, as the editor would draw
     /// it: Load (leave the current menu, load the level's scene) → Arena (arena, audience, HUD, power-ups, until their dialog is closed) →
-    /// Trickset (next trickset, until all its objectives are done) → Clear (audience bonus, tricks
+    /// Trickset (next trickset, until all its objectives are done; a trickset holding the tutorial
+    /// goes on to Tutorial, until its trigger InputSuccessful is set) → Clear (audience bonus, tricks
     /// gone) → back to Trickset while there is one, else Finish (result, save, unlock, event, HUD
     /// out, "LevelComplete" in) → End (the show stops and its level controller is disposed).
     /// </summary>
@@ -56,6 +58,9 @@ namespace Host.Assets
             SerializedState trickset = machine.AddState("Trickset");
             Add<SpawnNextTrickset>(trickset);
 
+            // The tutorial's trickset goes on only once its GestureAction has set the trigger.
+            SerializedState tutorial = machine.AddState("Tutorial");
+
             SerializedState clear = machine.AddState("Clear");
             Add<ClearTrickset>(clear);
 
@@ -69,7 +74,9 @@ namespace Host.Assets
 
             When<WaitForFinish>(load.AddTransition(arena));
             When<WaitForFinish>(arena.AddTransition(trickset));
+            When<HasTutorial>(When<TricksetFinished>(When<WaitForFinish>(trickset.AddTransition(tutorial))));
             When<TricksetFinished>(When<WaitForFinish>(trickset.AddTransition(clear)));
+            ShopAssets.Field<BoolParameter>(When<CompareBool>(tutorial.AddTransition(clear)).GetCondition(0), "parameter").Link("InputSuccessful");
             When<HasNextTrickset>(When<WaitForFinish>(clear.AddTransition(trickset)));
             When<WaitForFinish>(clear.AddTransition(finish));
             finish.AddTransition(end);
