@@ -67,18 +67,19 @@ namespace Tests
             Engine.Run(Commands.FramesPerAction);
             Assert.Equal(650, Coins);
 
-            // The worn dolphin's next speed step costs more than the wallet holds: refused.
+            // The worn pirate's second speed step (400) costs more than the wallet holds: refused.
             Run("tap Start");
             Run("tap Shop");
-            float speed = Costume(0).Speed;
-            Assert.True(Costume(0).GetNextSpeedUpgradeCosts() > 650);
+            TapAndWait("Pirate");
+            Run("tap UpgradeSpeed");
+            Assert.Equal(350, Coins);
             Run("tap UpgradeSpeed");
             Run("wait 1");
-            Assert.Equal(650, Coins);
-            Assert.Equal(speed, Costume(0).Speed);
+            Assert.Equal(350, Coins);
+            Assert.Equal(0.6f, Costume(2).Speed, 3);
             Assert.StartsWith("MoreCoins", Menu);
             Assert.Equal(CYVATRA.UI.Menu.UIPurchaseCreditsButtonOffer.GetMoreCoinsMenu(), Menu);
-            Assert.Contains("| 650 | Back", Screens.Describe());
+            Assert.Contains("| 350 | Back", Screens.Describe());
             Assert.Empty(Errors);
         }
 
@@ -155,9 +156,14 @@ namespace Tests
             Assert.Equal(UpgradeError.NotEnoughCredits, LocalPlayer.TryUpgradeSpeed(pirate));
             Assert.Equal(0.6f, pirate.Speed, 3);
             Run("earn 5000");
-            Assert.Equal(UpgradeError.MaxLevelReached, LocalPlayer.TryUpgradeSpeed(Costume(0)));
-            Assert.Equal(UpgradeError.MaxLevelReached, LocalPlayer.TryUpgradeAirTime(Costume(0)));
+            // No step has a cost past the top: nothing is taken, and the shop hides its buttons.
+            LocalPlayer.TryUpgradeSpeed(Costume(0));
+            LocalPlayer.TryUpgradeAirTime(Costume(0));
+            Assert.Equal(1f, Costume(0).Speed, 3);
             Assert.Equal(5000, Coins);
+            TapAndWait("Dolphin");
+            Assert.Null(GameObject.Find("UpgradeSpeed"));
+            Assert.Null(GameObject.Find("UpgradeAirtime"));
             Assert.Empty(Errors);
         }
 
