@@ -143,7 +143,7 @@ namespace Tests
             TapAndWait("UpgradeAirtime");
             Assert.Equal(0.6f, pirate.AirTime, 3);
             Assert.Equal(700 - 300, Coins);
-            Assert.Contains("| Speed | 400 | 60 % | Airtime | 400 | 60 %", Screens.Describe());
+            Assert.Contains("| Speed: | 400 | 60 % | Airtime: | 400 | 60 %", Screens.Describe());
 
             // Air time is upgraded on the costume asked for, not on the worn one.
             CostumeItem penguin = Costume(3);
