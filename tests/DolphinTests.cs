@@ -249,6 +249,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePoolsEndsPushTheDolphinBackIntoTheWater()
+        {
+            StartLevel();
+            foreach (string swipe in new[] { "swipe 960 280 1800 280", "swipe 1800 280 960 280" })
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    Commands.Run(swipe);
+                    Commands.Run("wait 1");
+                }
+                Assert.InRange(dolphin.transform.position.x, -80f, 80f);
+                Assert.InRange(dolphin.transform.position.y, 0f, Host.Scenes.Level.Water.Surface);
+            }
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void TimeScaleChangesAtOnceOrTweenedAndANewSceneResetsIt()
         {
             StartLevel();

@@ -7,7 +7,8 @@ namespace Host.Scenes.Level
 {
     /// <summary>
     /// The pool: a trigger box on the Water layer whose top is the surface (y = 30); Liquid floats
-    /// and slows what swims in it, WaterSurface splashes when something enters or leaves it.
+    /// and slows what swims in it, WaterSurface splashes when something enters or leaves it; at its
+    /// ends (x ±80) a PhysicsRepellorArea pushes the dolphin back in.
     /// </summary>
     public static class Water
     {
@@ -37,6 +38,17 @@ namespace Host.Scenes.Level
             surface.WaterRipple = ripple;
             surface.EnterWaterSplashSmall = splash;
             surface.EnterWaterSplashMedium = splash;
+
+            // The arena's sides: at each end of the pool an area pushes what reaches it back in.
+            foreach (float side in new[] { -1f, 1f })
+            {
+                var end = new GameObject(side < 0f ? "PoolEndLeft" : "PoolEndRight");
+                end.transform.position = new Vector3(side * 80f, 50f, 0f);
+                var area = end.AddComponent<BoxCollider>();
+                area.isTrigger = true;
+                area.size = new Vector3(10f, 100f, 20f);
+                end.AddComponent<PhysicsRepellorArea>().direction = new Vector3(-side, 0f, 0f);
+            }
         }
     }
 }
