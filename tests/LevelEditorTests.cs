@@ -251,6 +251,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AReopenedLevelKeepsItsWorldAndShowType()
+        {
+            OpenListings();
+            Run("tap CreateLevel", "wait 3", "move Ball 594 0", "tap SelectWorld", "tap Night", "tap NextWorld", "tap CloseWorlds", "tap Back", "tap ConfirmYes", "wait 3");
+
+            RestartApp();
+            Run("tap Start", "wait 3", "tap Level Editor", "wait 2", "tap Unshared 1", "wait 3", "tap SelectWorld");
+            Assert.Contains("> | < | Harbour | Close", Shown);
+            Assert.Equal(ShowType.EventShow, Arena.Instance.SelectedLevelType);
+            Assert.NotNull(GameObject.Find("HarbourEventArena(Clone)"));
+
+            // Saved again, the level keeps them.
+            Run("tap CloseWorlds", "tap Back", "tap ConfirmYes", "wait 3");
+            SaveData saved = SaveData.Load(Assert.Single(LevelFiles()));
+            Assert.Equal(2, saved.Data["World"]);
+            Assert.Equal(0, saved.Data["Regular"]);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void TestPlayingPlaysEveryTricksetAndOffersPlayAgainEditAndShare()
         {
             OpenListings();

@@ -66,8 +66,11 @@ namespace CYVATRA.LevelEditor
 		protected override void OnAwake()
 		{
 			base.OnAwake();
-			SelectedWorld = 1;
-			SelectedLevelType = ShowType.RegularShow;
+			// An opened level starts on its saved world and show type ("Regular" is 1 for a
+			// regular show, as EditorHUD saves it); a new one on world 1 by day.
+			SaveData level = Utilities.CurrentEditorLevel;
+			SelectedWorld = level != null ? Convert.ToInt32(level.Data["World"]) : 1;
+			SelectedLevelType = level != null && Convert.ToInt32(level.Data["Regular"]) == 0 ? ShowType.EventShow : ShowType.RegularShow;
 		}
 
 		protected override void OnStart()
