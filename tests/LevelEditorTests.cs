@@ -361,6 +361,8 @@ namespace Tests
             Assert.EndsWith(" | 27", Shown);
             Run("tap RewardOK", "wait 1");
             Assert.Equal(coins + 1000 + 2500, Coins());
+            // Back behind the dialog, Mine lists the level and Create.
+            Assert.Contains("| 27 | " + SaveData.Load(Assert.Single(LevelFiles())).Id + " | Play | Send to a friend | Create level", Shown);
 
             // The same likes pay nothing again.
             Utilities.TimeCache.Set(LevelType.User, DateTime.Now.AddMinutes(-31));

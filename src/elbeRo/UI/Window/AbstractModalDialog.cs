@@ -129,7 +129,8 @@ namespace elbeRo.UI.Window
             if (HideCurrentMenu && MenuManager.Instance)
             {
                 Menu menu = MenuManager.Instance.CurrentMenu;
-                // A menu still on its way in (opening this dialog from its OnEnable) stays in view.
+                // A menu still on its way in or back (opening this dialog from its OnEnable) stays
+                // in view.
                 if (menu && menu != hiddenMenu && !menu.IsHidden && !menu.IsPending)
                 {
                     hiddenMenu = menu;

@@ -195,12 +195,13 @@ namespace elbeRo.UI.Window
 
         /// <summary>
         /// Brings a hidden menu back into view (its object active again), with its transitions
-        /// unless skipTransitions, and unless it is on its way in or out already.
+        /// unless skipTransitions, and unless it is on its way in or out already. It counts as
+        /// hidden until its object is active, so a dialog it opens from OnEnable leaves it in view.
         /// </summary>
         public virtual void Show(bool skipTransitions = false)
         {
-            isHidden = false;
             cachedGameObject.SetActive(true);
+            isHidden = false;
 
             if (!skipTransitions && !IsPending)
             {
