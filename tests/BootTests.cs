@@ -1,5 +1,7 @@
+using elbeRo.Platform;
 using elbeRo.Singleton;
 using Host.Scenes;
+using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,6 +18,26 @@ namespace Tests
 
             Assert.True(SceneManager.GetSceneByName("MainMenu").isLoaded);
             Assert.True(MonoBehaviourSingleton<OBBDownloader>.Instance);
+            Assert.Empty(Errors);
+        }
+
+        /// <summary>The boot scene detects the 5-inch screen (1920x1080 at 440 dpi) as a phone before anything reads ConfigGlobals, once per install.</summary>
+        [Fact]
+        public void FirstStartDetectsThePhoneAndChoosesTheQuality()
+        {
+            SceneSetup.Start();
+            Engine.Run(3);
+
+            Assert.Equal(Platform.DeviceType.PHONE, Platform.type);
+            Assert.Equal(9f, ConfigGlobals.GetFloat(ControlGlobals.SwipePower));
+            Assert.False(PlayerPrefsManager.GetBool("first_quality_detection", true));
+            Assert.Equal("High", QualitySettings.names[QualitySettings.GetQualityLevel()]);
+
+            // A later start detects nothing: the device type stays unknown and the tablet's defaults apply.
+            Restart();
+            Engine.Run(3);
+            Assert.Equal(Platform.DeviceType.UNKNOWN, Platform.type);
+            Assert.Equal(3f, ConfigGlobals.GetFloat(ControlGlobals.SwipePower));
             Assert.Empty(Errors);
         }
     }

@@ -67,13 +67,21 @@ namespace Tests
 
         /// <summary>
         /// The game's statics as a new process has them (the tests' one process keeps them): the
-        /// quit flag down, no mission controller, no event listeners.
+        /// quit flag down, no mission controller, no event listeners, no device detected, no
+        /// control defaults picked and the first quality level.
         /// </summary>
         private static void NewProcess()
         {
             typeof(elbeRo.General.CachedMonoBehaviour).GetProperty("IsApplicationShuttingDown").SetValue(null, false);
             typeof(CYVATRA.Game.Missions.QuestManager).GetField("questController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(elbeRo.Singleton.AbstractSingleton<elbeRo.EventSystems.EventSystem>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Platform.device = Platform.Device.UNKNOWN;
+            Platform.type = Platform.DeviceType.UNKNOWN;
+            Platform.os = Platform.OS.UNKNOWN;
+            typeof(Platform).GetField("availableQualities", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Dictionary<string, int>());
+            typeof(ConfigGlobals).GetField("controlValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(ConfigGlobals).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            QualitySettings.SetQualityLevel(0);
         }
 
         public void Dispose()

@@ -1,13 +1,17 @@
 namespace Host.Scenes
 {
     /// <summary>
-    /// The first scene: it holds the OBBDownloader, whose OnAwake loads "MainMenu", the
-    /// developer console, and the power-ups' manager, which stays.
+    /// The first scene: it holds the device and quality detection (QualityDetection,
+    /// QualityDetectionCYVATRA), woken before anything reads ConfigGlobals, the OBBDownloader,
+    /// whose OnAwake loads "MainMenu", the developer console, and the power-ups' manager, which
+    /// stays.
     /// </summary>
     public static class BootScene
     {
         public static void Build()
         {
+            SceneSetup.Create<QualityDetection>("QualityDetection");
+            SceneSetup.Create<CYVATRA.General.QualityDetectionCYVATRA>("QualityDetectionCYVATRA");
             SceneSetup.Create<OBBDownloader>("OBBDownloader");
             Boot.DeveloperConsolePart.Build();
             Assets.PowerUpAssets.Build();
