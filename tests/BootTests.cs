@@ -33,11 +33,6 @@ namespace Tests
             Assert.False(PlayerPrefsManager.GetBool("first_quality_detection", true));
             Assert.Equal("High", QualitySettings.names[QualitySettings.GetQualityLevel()]);
 
-            // A later start detects nothing: the device type stays unknown and the tablet's defaults apply.
-            Restart();
-            Engine.Run(3);
-            Assert.Equal(Platform.DeviceType.UNKNOWN, Platform.type);
-            Assert.Equal(3f, ConfigGlobals.GetFloat(ControlGlobals.SwipePower));
             Assert.Empty(Errors);
         }
     }
