@@ -7,6 +7,7 @@ using CYVATRA.Score;
 using CYVATRA.Show;
 using CYVATRA.UI;
 using CYVATRA.UI.Score;
+using elbeRo.Audio;
 using elbeRo.EventSystems;
 using elbeRo.Platform;
 using elbeRo.UI.Window;
@@ -158,6 +159,25 @@ namespace Tests
             Assert.InRange(int.Parse(audienceBonus.text), 100, 8400);
             Run("wait 2");
             Assert.Equal("8500", audienceBonus.text);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void TheShowsSoundsPlayByNameThroughAnAudioSourceAtTheSfxVolume()
+        {
+            StartLevel();
+            AudioManager.SetVolume(AudioManager.sfxCategoryId, 0.5f);
+            Run(SwimRight);
+            Run("wait 3");
+            Run(SwimLeft);
+            Run("wait 5.5");
+
+            // The audience bonus counts up with the "score" sound.
+            GameObject score = GameObject.Find("Audio: score");
+            Assert.Equal(AudioManager.sfxCategoryId, score.GetComponent<AudioObjectComponent>().AudioObject.Category);
+            Assert.True(score.GetComponent<AudioSource>().isPlaying);
+            Assert.Equal(0.5f, score.GetComponent<AudioSource>().volume, 3);
+            Assert.DoesNotContain("no audio object named", Log.ToString());
             Assert.Empty(Errors);
         }
 

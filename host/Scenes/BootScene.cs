@@ -2,7 +2,7 @@ namespace Host.Scenes
 {
     /// <summary>
     /// The first scene: it holds the OBBDownloader, whose OnAwake loads "MainMenu", the
-    /// developer console, and the power-ups' manager, which stays.
+    /// developer console, and the power-ups' and the audio managers, which stay.
     /// </summary>
     public static class BootScene
     {
@@ -11,6 +11,7 @@ namespace Host.Scenes
             SceneSetup.Create<OBBDownloader>("OBBDownloader");
             Boot.DeveloperConsolePart.Build();
             Assets.PowerUpAssets.Build();
+            Assets.AudioAssets.Build();
         }
     }
 }
