@@ -3,8 +3,8 @@ namespace Host.Scenes
     /// <summary>
     /// The first scene: it holds the device and quality detection (QualityDetection,
     /// QualityDetectionCYVATRA), woken before anything reads ConfigGlobals, the OBBDownloader,
-    /// whose OnAwake loads "MainMenu", the developer console, and the power-ups' manager, which
-    /// stays.
+    /// whose OnAwake loads "MainMenu", the developer console, and the power-ups' and the audio
+    /// managers, which stay.
     /// </summary>
     public static class BootScene
     {
@@ -15,6 +15,7 @@ namespace Host.Scenes
             SceneSetup.Create<OBBDownloader>("OBBDownloader");
             Boot.DeveloperConsolePart.Build();
             Assets.PowerUpAssets.Build();
+            Assets.AudioAssets.Build();
         }
     }
 }
