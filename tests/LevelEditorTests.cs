@@ -74,7 +74,7 @@ namespace Tests
         {
             SceneSetup.Start();
             ((RegularLevelData)((LevelWorld)WorldDatabase.GetWorld(1)).LevelDataList[0]).WonStars = 1;
-            Run("tap Start", "wait 3", "tap Level Editor", "wait 2");
+            Run("tap Close", "tap Start", "wait 3", "tap Level Editor", "wait 2");
         }
 
         /// <summary>A ball for each trickset on the water line where the dolphin swims: the first at

@@ -53,6 +53,7 @@ namespace Tests
         {
             SceneSetup.Start();
             EventSystem.Instance.AddListener<LevelCompletedEvent<PlayableLevelData>>(e => completed.Add(e.Succeeded));
+            Run("tap Close");
             Run("tap Start");
             Run("tap Lagoon");
             Run("tap Lagoon1Item");

@@ -168,6 +168,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ATapOnTheMenuUnderTheCopyrightReachesItsBlockerWhichClosesIt()
+        {
+            StartAtMainMenu();
+            Run("tap Parents");
+
+            // Start lies under the dialog's blocker: the tap closes the dialog, not opening the worlds.
+            Run("tap Start");
+            Assert.False(CopyrightDialogue.Instance.IsActive);
+            Assert.Equal("MainMenu", Menu);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void ParentalGateRefusesAWrongAnswerAndRemembersARightOnePerVersion()
         {
             StartAtMainMenu();

@@ -53,6 +53,7 @@ namespace Tests
         private static void StartParty()
         {
             SceneSetup.Start();
+            Commands.Run("tap Close");
             Commands.Run("tap Start");
             Commands.Run("tap Multiplayer");
             RunUntil(() => State == "Countdown");
@@ -180,6 +181,7 @@ namespace Tests
             int coins = LocalPlayer.GetCredits();
             SceneSetup.Start();
             Utilities.GhostEnabled = false;
+            Commands.Run("tap Close");
             Commands.Run("tap Start");
             Commands.Run("tap Multiplayer");
             RunUntil(() => State == "Countdown");
@@ -207,6 +209,7 @@ namespace Tests
         {
             SceneSetup.Start();
             CostumeManager.SetCostume(costume);
+            Commands.Run("tap Close");
             Commands.Run("tap Start");
             Commands.Run("tap Multiplayer");
             PlayTrickset(0, false);

@@ -34,6 +34,7 @@ namespace Tests
         {
             SceneSetup.Start();
             Engine.Run(3);
+            Commands.Run("tap Close");
         }
 
         private static RegularLevelData Level(int id)

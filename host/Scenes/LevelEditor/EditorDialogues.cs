@@ -6,7 +6,9 @@ namespace Host.Scenes.LevelEditor
 {
     /// <summary>
     /// The level editor's dialogs. They outlive their scene (as the game's singletons do), so
-    /// each is built once, by the first scene that needs it.
+    /// each is built once, by the first scene that needs it. All but the loading dialog (which a
+    /// tap on a blocker would hide before its loading ends) are made as the menus' dialogs, with
+    /// their blocker.
     /// </summary>
     public static class EditorDialogues
     {
@@ -16,7 +18,7 @@ namespace Host.Scenes.LevelEditor
             Transform root = holder ? holder.transform : SceneSetup.Create<UIRoot>("LevelEditorDialogs").transform;
             if (!ErrorMessageDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<ErrorMessageDialogue>("ErrorMessageDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<ErrorMessageDialogue>("ErrorMessageDialogue", root);
                 GameObject ok = Widgets.Button("ErrorOK", dialog.transform);
                 dialog.Set("headlineLabel", Widgets.Label("ErrorText", dialog.transform))
                     .Set("okButton", ok)
@@ -24,7 +26,7 @@ namespace Host.Scenes.LevelEditor
             }
             if (!ConfirmDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<ConfirmDialogue>("ConfirmDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<ConfirmDialogue>("ConfirmDialogue", root);
                 GameObject yes = Widgets.Button("ConfirmYes", dialog.transform);
                 GameObject no = Widgets.Button("ConfirmNo", dialog.transform);
                 dialog.Set("headlineLabel", Widgets.Label("ConfirmText", dialog.transform))
@@ -39,7 +41,7 @@ namespace Host.Scenes.LevelEditor
             }
             if (!LevelSavedDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<LevelSavedDialogue>("LevelSavedDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<LevelSavedDialogue>("LevelSavedDialogue", root);
                 GameObject ok = Widgets.Button("SavedOK", dialog.transform);
                 dialog.Set("headlineLabel", Widgets.Label("SavedTitle", dialog.transform))
                     .Set("descriptionLabel", Widgets.Label("SavedText", dialog.transform))
@@ -50,7 +52,7 @@ namespace Host.Scenes.LevelEditor
             }
             if (!WorldSelectionDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<WorldSelectionDialogue>("WorldSelectionDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<WorldSelectionDialogue>("WorldSelectionDialogue", root);
                 dialog.Set("dayTimeButton", Widgets.Button("Day", dialog.transform, "Day"))
                     .Set("nightTimeButton", Widgets.Button("Night", dialog.transform, "Night"))
                     .Set("nextWorldButton", Widgets.Button("NextWorld", dialog.transform, ">"))
@@ -64,14 +66,14 @@ namespace Host.Scenes.LevelEditor
             }
             if (!TestModeFinishedDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<TestModeFinishedDialogue>("TestModeFinishedDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<TestModeFinishedDialogue>("TestModeFinishedDialogue", root);
                 dialog.Set("playAgainButton", Widgets.Button("PlayAgain", dialog.transform, "Play again"))
                     .Set("editButton", Widgets.Button("Edit", dialog.transform, "Edit"))
                     .Set("shareButton", Widgets.Button("Share", dialog.transform, "Share"));
             }
             if (!LevelRewardDialogue.Instance)
             {
-                var dialog = SceneSetup.Create<LevelRewardDialogue>("LevelRewardDialogue", root);
+                var dialog = MainMenu.Widgets.Dialog<LevelRewardDialogue>("LevelRewardDialogue", root);
                 var rows = new List<GameObject>();
                 var likes = new List<UILabel>();
                 var amounts = new List<UILabel>();

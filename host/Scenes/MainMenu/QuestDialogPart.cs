@@ -13,8 +13,7 @@ namespace Host.Scenes.MainMenu
     {
         public static void Build(Transform ui)
         {
-            QuestDialog dialog = SceneSetup.Create<QuestDialog>("QuestDialog", ui);
-            dialog.gameObject.AddComponent<UIPanel>();
+            QuestDialog dialog = Widgets.Dialog<QuestDialog>("QuestDialog", ui);
             Transform t = dialog.transform;
             Widgets.Label("Title", t, "Quest.Title");
             dialog.Set("descriptionLabel", Widgets.Text("Description", t))

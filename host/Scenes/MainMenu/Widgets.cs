@@ -42,11 +42,19 @@ namespace Host.Scenes.MainMenu
             return menu;
         }
 
-        /// <summary>A dialog; it starts active so that its Awake registers it, then it hides itself.</summary>
+        /// <summary>
+        /// A dialog; it starts active so that its Awake registers it, then it hides itself. Its
+        /// panel lies over the menus; its blocker ("Blocker", a full-screen background behind its
+        /// controls) takes the touches on what it covers.
+        /// </summary>
         public static T Dialog<T>(string name, Transform parent) where T : MonoBehaviour
         {
             T dialog = SceneSetup.Create<T>(name, parent);
-            dialog.gameObject.AddComponent<UIPanel>();
+            dialog.gameObject.AddComponent<UIPanel>().depth = 10;
+            UIWidget blocker = SceneSetup.Create<UIWidget>("Blocker", dialog.transform);
+            blocker.depth = -1;
+            blocker.gameObject.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0f);
+            dialog.Set("blocker", blocker.gameObject);
             return dialog;
         }
 

@@ -73,11 +73,14 @@ public class UICamera : MonoBehaviour
     /// Taps the object as a finger would: it gets OnPress(true), OnPress(false), then OnClick
     /// (SendMessage to all its scripts, no receiver needed), with hoveredObject and currentTouch
     /// pointing at it meanwhile. An inactive object, or one whose collider is off, cannot be
-    /// touched: false, and nothing is sent.
+    /// touched: false, and nothing is sent. As NGUI's raycast takes the topmost collider, a UI
+    /// collider of higher raycast depth covering the object (an open dialog's full-screen
+    /// blocker over the menu under it) gets the tap instead.
     /// </summary>
     public static bool Tap(GameObject go)
     {
         if (!CanTouch(go)) return false;
+        go = Topmost(go);
         BeginTouch(go);
         try
         {
@@ -170,6 +173,46 @@ public class UICamera : MonoBehaviour
         if (go == null || !go.activeInHierarchy) return false;
         Collider c = go.GetComponent<Collider>();
         return c == null || c.enabled;
+    }
+
+    /// <summary>
+    /// Of the enabled colliders below a panel whose box holds the UI object's box and is larger
+    /// (so that wherever on the object the finger lands, it lands on them too), the one of highest
+    /// raycast depth if above the object's own; else the object. A box the same as the object's
+    /// tells nothing: controls the start program does not place share the root's centre.
+    /// </summary>
+    private static GameObject Topmost(GameObject go)
+    {
+        if (NGUITools.FindInParents<UIPanel>(go) == null) return go;
+        Collider own = go.GetComponent<Collider>();
+        Bounds at = own != null ? own.bounds : new Bounds(go.transform.position, Vector3.zero);
+        int depth = RaycastDepth(go);
+        foreach (Collider c in FindObjectsOfType<Collider>())
+        {
+            Bounds b = c.bounds;
+            if (c.enabled && NGUITools.FindInParents<UIPanel>(c.gameObject) != null
+                && b.min.x <= at.min.x && b.min.y <= at.min.y && b.max.x >= at.max.x && b.max.y >= at.max.y && (b.size.x > at.size.x || b.size.y > at.size.y)
+                && RaycastDepth(c.gameObject) > depth)
+            {
+                go = c.gameObject;
+                depth = RaycastDepth(go);
+            }
+        }
+        return go;
+    }
+
+    /// <summary>As NGUITools.CalculateRaycastDepth: the object's widget's depth plus its panel's
+    /// depth times 1000, else the lowest of the enabled widgets below it, else 0.</summary>
+    private static int RaycastDepth(GameObject go)
+    {
+        UIWidget w = go.GetComponent<UIWidget>();
+        if (w != null) return w.depth + (w.panel != null ? w.panel.depth * 1000 : 0);
+        UIWidget[] widgets = go.GetComponentsInChildren<UIWidget>();
+        if (widgets.Length == 0) return 0;
+        int depth = int.MaxValue;
+        foreach (UIWidget child in widgets)
+            if (child.enabled) depth = Mathf.Min(depth, RaycastDepth(child.gameObject));
+        return depth;
     }
 
     private static void BeginTouch(GameObject go)
