@@ -242,8 +242,7 @@ namespace Tests
         /// <summary>The item the costume shows in a slot.</summary>
         private static EquipableItem CurrentOn(CostumeEquip equip, EquipSlotType slot)
         {
-            var slots = (System.Collections.Generic.List<EquipSlot>)typeof(CostumeEquip)
-                .GetField("equipSlots", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(equip);
+            var slots = ShopAssets.Field<System.Collections.Generic.List<EquipSlot>>(equip, "equipSlots");
             return slots.Single(s => s.SlotType == slot).CurrentItem;
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using elbeRo.Graphs;
 using elbeRo.StateMachine;
 using elbeRo.StateMachine.Actions.Parameter;
@@ -10,6 +9,8 @@ using elbeRo.StateMachine.Conditions.GameObject.Messages;
 using elbeRo.StateMachine.Conditions.Input;
 using elbeRo.StateMachine.Conditions.Parameter;
 using elbeRo.StateMachine.Parameters;
+using Host.Assets;
+using Host.Scenes;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -51,35 +52,12 @@ namespace Tests
             return transition.AddCondition(ScriptableObject.CreateInstance<T>());
         }
 
-        /// <summary>A serialized field of a graph object, as the inspector edits it.</summary>
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)FindField(owner, name).GetValue(owner);
-        }
-
-        private static void SetField(object owner, string name, object value)
-        {
-            FindField(owner, name).SetValue(owner, value);
-        }
-
-        private static FieldInfo FindField(object owner, string name)
-        {
-            for (System.Type t = owner.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (field != null)
-                    return field;
-            }
-
-            throw new System.MissingFieldException(owner.GetType().Name, name);
-        }
-
         /// <summary>Adds a CompareBool reading a controller parameter (equals true).</summary>
         private static CompareBool When(SerializedStateTransition transition, string parameter, bool equals = true)
         {
             CompareBool condition = Add<CompareBool>(transition);
-            Field<BoolParameter>(condition, "parameter").Link(parameter);
-            Field<BoolParameter>(condition, "equals").Value = equals;
+            ShopAssets.Field<BoolParameter>(condition, "parameter").Link(parameter);
+            ShopAssets.Field<BoolParameter>(condition, "equals").Value = equals;
             return condition;
         }
 
@@ -87,10 +65,10 @@ namespace Tests
         private static void CountTicks(SerializedState state)
         {
             var add = Add<Vector2Actions.Add>(state);
-            Field<Vector2Parameter>(add, "a").Link("ticks");
-            Field<Vector2Parameter>(add, "b").Value = new Vector2(1f, 0f);
-            Field<Vector2Parameter>(add, "result").Link("ticks");
-            SetField(add, "everyFrame", true);
+            ShopAssets.Field<Vector2Parameter>(add, "a").Link("ticks");
+            ShopAssets.Field<Vector2Parameter>(add, "b").Value = new Vector2(1f, 0f);
+            ShopAssets.Field<Vector2Parameter>(add, "result").Link("ticks");
+            add.Set("everyFrame", true);
         }
 
         [Fact]
@@ -105,8 +83,8 @@ namespace Tests
 
             SerializedState idle = machine.AddState("Idle");
             SetInt setInt = Add<SetInt>(idle);
-            Field<IntParameter>(setInt, "parameter").Link("entered");
-            Field<IntParameter>(setInt, "value").Value = 1;
+            ShopAssets.Field<IntParameter>(setInt, "parameter").Link("entered");
+            ShopAssets.Field<IntParameter>(setInt, "value").Value = 1;
             CountTicks(idle);
             SerializedState jump = machine.AddState("Jump");
             SerializedStateMachine show = machine.AddStateMachine("Show");
@@ -164,9 +142,9 @@ namespace Tests
             template.AddParameter("ticks", ParameterType.Vector2);
             SerializedState run = machine.AddState("Run");
             SetFloat setFloat = Add<SetFloat>(run);
-            Field<FloatParameter>(setFloat, "parameter").Link("speed");
-            Field<FloatParameter>(setFloat, "value").Value = 3f;
-            SetField(setFloat, "everyFrame", true);
+            ShopAssets.Field<FloatParameter>(setFloat, "parameter").Link("speed");
+            ShopAssets.Field<FloatParameter>(setFloat, "value").Value = 3f;
+            setFloat.Set("everyFrame", true);
             CountTicks(run);
 
             var first = (StateMachineController)template.Instantiate();
@@ -197,7 +175,7 @@ namespace Tests
             SerializedState a = machine.AddState("A"), b = machine.AddState("B"), c = machine.AddState("C"), d = machine.AddState("D");
             SerializedStateMachine sub = machine.AddStateMachine("Sub");
             SerializedState e = sub.AddState("E");
-            SetField(a.AddTransition(b), "mute", true);
+            a.AddTransition(b).Set("mute", true);
             When(a.AddTransition(c), "no");
             a.AddTransition(d);
             a.AddTransition(sub);
@@ -245,24 +223,24 @@ namespace Tests
 
             SerializedState wait = machine.AddState("Wait");
             var distance = Add<Vector2Actions.Distance>(wait);
-            Field<Vector2Parameter>(distance, "b").Value = new Vector2(3f, 4f);
-            Field<FloatParameter>(distance, "result").Link("distance");
-            Field<Vector3Parameter>(Add<Translate>(wait), "translation").Value = new Vector3(1f, 2f, 3f);
+            ShopAssets.Field<Vector2Parameter>(distance, "b").Value = new Vector2(3f, 4f);
+            ShopAssets.Field<FloatParameter>(distance, "result").Link("distance");
+            ShopAssets.Field<Vector3Parameter>(Add<Translate>(wait), "translation").Value = new Vector3(1f, 2f, 3f);
             var roll = Add<RandomRangeInt>(wait);
-            Field<IntParameter>(roll, "min").Value = 1;
-            Field<IntParameter>(roll, "max").Value = 7;
-            Field<IntParameter>(roll, "store").Link("roll");
+            ShopAssets.Field<IntParameter>(roll, "min").Value = 1;
+            ShopAssets.Field<IntParameter>(roll, "max").Value = 7;
+            ShopAssets.Field<IntParameter>(roll, "store").Link("roll");
             var save = Add<SetPlayerPrefInt>(wait);
-            Field<StringParameter>(save, "key").Value = "best";
-            Field<IntParameter>(save, "value").Value = 42;
+            ShopAssets.Field<StringParameter>(save, "key").Value = "best";
+            ShopAssets.Field<IntParameter>(save, "value").Value = 42;
             var load = Add<GetPlayerPrefInt>(wait);
-            Field<StringParameter>(load, "key").Value = "best";
-            Field<IntParameter>(load, "result").Link("best");
+            ShopAssets.Field<StringParameter>(load, "key").Value = "best";
+            ShopAssets.Field<IntParameter>(load, "result").Link("best");
 
             SerializedState pressed = machine.AddState("Pressed");
             SerializedState hit = machine.AddState("Hit");
             SerializedState done = machine.AddState("Done");
-            Field<StringParameter>(Add<IsKeyDown>(wait.AddTransition(pressed)), "keyName").Value = "space";
+            ShopAssets.Field<StringParameter>(Add<IsKeyDown>(wait.AddTransition(pressed)), "keyName").Value = "space";
             Add<OnCollisionEnter>(pressed.AddTransition(hit));
             When(hit.AddTransition(done), "armed");
 

@@ -36,8 +36,7 @@ namespace Host.Assets
         public static void AddDatabase(AbstractObjectDatabase database)
         {
             var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
-            var field = typeof(RuntimeDatabaseManager).GetField("databases", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            ((List<AbstractObjectDatabase>)field.GetValue(manager)).Add(database);
+            ShopAssets.Field<List<AbstractObjectDatabase>>(manager, "databases").Add(database);
         }
     }
 }

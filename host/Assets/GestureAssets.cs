@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using CYVATRA.Game.Dolphin;
 using CYVATRA.Level;
 using CYVATRA.Show.Tricks;
@@ -45,8 +44,7 @@ namespace Host.Assets
         /// <summary>A level of the registered LevelDatabase (asked before the game has looked the databases up).</summary>
         private static RegularLevelData Level(int id)
         {
-            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager"));
+            var databases = ShopAssets.Field<List<AbstractObjectDatabase>>(Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager"), "databases");
             return (RegularLevelData)databases.OfType<LevelDatabase>().First().FindFirst(level => ((AbstractLevelData)level).LevelId == id);
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using CYVATRA.LevelEditor.Conditions;
 using CYVATRA.LevelEditor.Show.Actions;
 using CYVATRA.Shared.Conditions;
@@ -134,14 +133,14 @@ namespace Host.Assets
         private static List<TAsset> Database<TDatabase, TAsset>() where TDatabase : AbstractGenericObjectDatabase<TAsset> where TAsset : ScriptableObject, IIdAsset
         {
             var manager = Resources.Load<RuntimeDatabaseManager>("RuntimeDatabaseManager");
-            var databases = (List<AbstractObjectDatabase>)typeof(RuntimeDatabaseManager).GetField("databases", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+            var databases = ShopAssets.Field<List<AbstractObjectDatabase>>(manager, "databases");
             AbstractObjectDatabase database = databases.Find(d => d is TDatabase);
             if (database == null)
             {
                 database = ScriptableObject.CreateInstance<TDatabase>();
                 databases.Add(database);
             }
-            return (List<TAsset>)typeof(AbstractGenericObjectDatabase<TAsset>).GetField("assets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(database);
+            return ShopAssets.Field<List<TAsset>>(database, "assets");
         }
 
         /// <summary>
