@@ -508,11 +508,12 @@ namespace CYVATRA.Game.Dolphin
 		/// </summary>
 		private void FinishDance()
 		{
-			// Handlers added during this invoke are dropped by the reset to null.
+			// The event is reset before the invoke, so handlers added during it are kept.
 			if (OnDanceComplete != null)
 			{
-				OnDanceComplete.Invoke(currentDance);
+				DanceDelegate handler = OnDanceComplete;
 				OnDanceComplete = null;
+				handler.Invoke(currentDance);
 			}
 			EnableBend = true;
 		}
@@ -557,9 +558,9 @@ namespace CYVATRA.Game.Dolphin
 		{
 			yield return new WaitForSeconds(delay);
 			
-			// Without a main camera the dance finishes at once. Otherwise FinishDance waits for
-			// the ShowCenter callback, and time scale is restored only when a follow camera
-			// exists.
+			// Without a main camera or a follow camera the dance finishes at once. Otherwise
+			// FinishDance waits for the ShowCenter callback, and time scale is restored only when
+			// a follow camera exists.
 			if (Camera.main != null)
 			{
 				var camFollow = FollowPanCYVATRA.main;
@@ -567,6 +568,10 @@ namespace CYVATRA.Game.Dolphin
 				{
 					camFollow.ShowCenter(OnShowCenter);
 					TimeManager.SetTimeScale(1f, null, null, true, 1f, GoEaseType.ExpoIn);
+				}
+				else
+				{
+					OnShowCenter();
 				}
 			}
 			else
@@ -592,7 +597,7 @@ namespace CYVATRA.Game.Dolphin
 				return;
 				
 			// The yawn is skipped while a nod is mid-play, meaning its normalized time is not 0.
-			if (this.animationTarget && yawn != null && this.nod.normalizedTime == 0.0f)
+			if (this.animationTarget && yawn != null && (this.nod == null || this.nod.normalizedTime == 0.0f))
 			{
 				// Play yawn directly
 				yawn.wrapMode = WrapMode.Once;
