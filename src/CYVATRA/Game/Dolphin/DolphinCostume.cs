@@ -119,6 +119,18 @@ namespace CYVATRA.Game.Dolphin
 					case DolphinAudio.FrontFlip:
 						AudioManager.Play(frontflip.name);
 						break;
+					case DolphinAudio.Accelerate:
+						if (accelerate)
+						{
+							AudioManager.Play(accelerate.name);
+						}
+						break;
+					case DolphinAudio.Slowdown:
+						if (slowdown)
+						{
+							AudioManager.Play(slowdown.name);
+						}
+						break;
 					case DolphinAudio.Idle:
 						// Each loop starts only once. The handle is kept so the volume can be
 						// changed and OnDisable can destroy it.
