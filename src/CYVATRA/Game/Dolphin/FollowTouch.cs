@@ -41,11 +41,13 @@ namespace CYVATRA.Game.Dolphin
 			}
 
 			var rigid = controls.GetComponent<Rigidbody>();
+			bool found = false;
 
 			foreach (var fingerId in InputHelper.FingerIds)
 			{
 				if (currentFinger == fingerId)
 				{
+					found = true;
 					Vector2 touchPosition = InputHelper.GetTouchLocation(fingerId);
 					Ray ray = Camera.main.ScreenPointToRay(touchPosition);
 
@@ -63,6 +65,11 @@ namespace CYVATRA.Game.Dolphin
 					rigid.AddForceAtPosition((target - controls.GetComponent<Rigidbody>().position).normalized * force, position);
 					break;
 				}
+			}
+
+			if (!found)
+			{
+				currentFinger = -1;
 			}
 
 			// Fully out of water, the torque turns the nose toward the direction of travel.
