@@ -64,7 +64,10 @@ namespace CYVATRA.Game.Missions
 
         public static void Shutdown()
         {
-            questController.Dispose();
+            if (questController)
+            {
+                questController.Dispose();
+            }
             questController = null;
         }
 
