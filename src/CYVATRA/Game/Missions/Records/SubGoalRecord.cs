@@ -17,12 +17,16 @@ namespace CYVATRA.Game.Missions.Records
     {
         #region Fields
         [SerializeField]
+        [DataMember]
         private int targetValue;
         [SerializeField]
+        [DataMember]
         private AssetRef<AbstractPrizeItem> prize;
         [SerializeField]
+        [DataMember]
         private int prizeAmount;
         [SerializeField]
+        [DataMember]
         private bool prizeCollected;
         #endregion
 
