@@ -39,13 +39,13 @@ namespace CYVATRA.GameLogic
 
             /// <summary>
             /// An entry passes when each required condition holds. With both flags off it always
-            /// passes and turns its objects on. worldRequirement is dereferenced even when
-            /// requireWorld is false.
+            /// passes and turns its objects on. worldRequirement is only read when
+            /// requireWorld is set.
             /// </summary>
             public bool CheckSeason()
             {
                 bool isActiveSeason = seasonEvent == GameSettings.ActiveSeason;
-                bool isCurrentWorld = worldRequirement.WorldId == WorldManager.CurrentWorld.WorldId;
+                bool isCurrentWorld = requireWorld && worldRequirement.WorldId == WorldManager.CurrentWorld.WorldId;
                 bool result = (!requireSeason || isActiveSeason) && (!requireWorld || isCurrentWorld);
                 for (int i = 0; i < gameObjects.Count; i++)
                 {
@@ -60,7 +60,7 @@ namespace CYVATRA.GameLogic
             public void UpdateDescription(Objective objective)
             {
                 bool isActiveSeason = seasonEvent == GameSettings.ActiveSeason;
-                bool isCurrentWorld = worldRequirement.WorldId == WorldManager.CurrentWorld.WorldId;
+                bool isCurrentWorld = requireWorld && worldRequirement.WorldId == WorldManager.CurrentWorld.WorldId;
                 bool replaceText = (!requireSeason || isActiveSeason) && (!requireWorld || isCurrentWorld) && overwriteDescription;
                 if (replaceText)
                 {
