@@ -76,7 +76,13 @@ namespace CYVATRA.Legacy
             // of the grid.
             if (resetCurrentWhenDisabled)
             {
+                Vector3 before = scrollView.transform.localPosition;
                 scrollView.transform.localPosition = Vector3.zero;
+
+                Vector2 cr = scrollView.panel.clipOffset;
+                cr.x += before.x;
+                cr.y += before.y;
+                scrollView.panel.clipOffset = cr;
             }
             
             if (scrollView != null)
