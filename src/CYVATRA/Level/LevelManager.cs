@@ -92,15 +92,15 @@ namespace CYVATRA.Level
 			// The score is reset before anything starts, so the new run always begins from zero.
 			ScoreManager.ResetScore();
 
-			// Register show stop event
-			ShowRuntimeManager.OnShowStopped += HandleShowStopped;
-			
 			// Stop possibly running show
 			if (ShowRuntimeManager.CurrentShowRuntime) {
 				// The new controller is assigned only after this stop, so stop handling for the
 				// old show disposes the old controller rather than the new one.
 				ShowRuntimeManager.StopCurrentShow();
 			}
+
+			// Register show stop event
+			ShowRuntimeManager.OnShowStopped += HandleShowStopped;
 			
 			// Create new controller for the level
 			CurrentLevelController = level.GetController();
@@ -109,6 +109,8 @@ namespace CYVATRA.Level
 			if (CurrentLevelController) {
 
 				Debug.Log ("Start Level - " + level.name);
+
+				LastPlayedLevel = level;
 
 				// Start the show runtime
 				CurrentLevelController.StartShowRuntime();
