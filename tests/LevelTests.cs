@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using CYVATRA.Events.Level;
 using CYVATRA.Game.Dolphin;
@@ -12,6 +14,7 @@ using elbeRo.EventSystems;
 using elbeRo.Platform;
 using elbeRo.UI.Window;
 using Host.Scenes;
+using SpilGames.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -121,6 +124,24 @@ namespace Tests
             Run("wait 1");
             Assert.Equal(2, Controller.Level.LevelId);
             Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void TheRemoteAudienceTimeReadsTheSameOnAPhoneInGerman()
+        {
+            StartLevel();
+            Directory.CreateDirectory(Path.GetDirectoryName(Spil.ConfigPath));
+            File.WriteAllText(Spil.ConfigPath, "{ \"cooldown_world_1\": \"7.5\" }");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(7.5f, Controller.Level.AudienceTimeBonus);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

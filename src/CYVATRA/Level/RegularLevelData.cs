@@ -1,6 +1,7 @@
 namespace CYVATRA.Level
 {
 	using System.Collections.Generic;
+	using System.Globalization;
 	
 	using UnityEngine;
 	
@@ -188,7 +189,10 @@ namespace CYVATRA.Level
 					audienceTimeBonusStr = audienceTimeBonus.ToString();
 				}
 
-				time = float.Parse(audienceTimeBonusStr);
+				if (!float.TryParse(audienceTimeBonusStr, NumberStyles.Float, CultureInfo.InvariantCulture, out time))
+				{
+					time = audienceTimeBonus;
+				}
 				return time;
 			}
 		}
