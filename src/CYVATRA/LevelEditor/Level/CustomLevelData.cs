@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using elbeRo.Legacy.NGUIExtensions.Base;
 using CYVATRA.Level;
 using elbeRo.Audio;
@@ -76,9 +77,9 @@ namespace CYVATRA.LevelEditor.Level
 				// non-numeric config value makes float.Parse throw.
 				string bonus = SpilCYVATRA.Instance.GetConfig("cooldown_level_editor");
 				if (bonus == string.Empty || bonus == null) {
-					bonus = audienceTimeBonus.ToString();
+					bonus = audienceTimeBonus.ToString(CultureInfo.InvariantCulture);
 				}
-				audienceTimeBonus = float.Parse(bonus);
+				audienceTimeBonus = float.Parse(bonus, CultureInfo.InvariantCulture);
 				return audienceTimeBonus;
 			}
 		}
