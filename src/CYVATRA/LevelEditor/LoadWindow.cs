@@ -108,10 +108,13 @@ namespace CYVATRA.LevelEditor {
 			if(callbackLoadingFailed || loadingInProgress)
 			{
 				// Not-found is reported only once the bar finishes. A request still running at
-				// that point is also treated as missing, and its id is cached as failed.
+				// that point is reported too, but only a failed one caches its id as missing.
 				if(loadingBarFinished)
 				{
-					CacheFailData();
+					if(callbackLoadingFailed)
+					{
+						CacheFailData();
+					}
 					
 					callbackLoadingFailed = false;
 					loadingInProgress = false;
