@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using elbeRo.Singleton;
 using elbeRo.AssetVerifier.Attributes;
@@ -573,7 +574,7 @@ namespace CYVATRA.LevelEditor
                         var id = -1;
                         if (int.TryParse(d["Id"].ToString(), out id))
                         {
-                            var target = new Vector3(float.Parse(d["PositionX"]), float.Parse(d["PositionY"]), float.Parse(d["PositionZ"]));
+                            var target = new Vector3(float.Parse(d["PositionX"], CultureInfo.InvariantCulture), float.Parse(d["PositionY"], CultureInfo.InvariantCulture), float.Parse(d["PositionZ"], CultureInfo.InvariantCulture));
                             var trickItem = Settings.GetTrickItemByID(id);
                             timeBonus += trickItem.BonusTime;
                             var trickElementList = trickItem.GetElements(target);
