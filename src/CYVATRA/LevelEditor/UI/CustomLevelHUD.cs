@@ -151,7 +151,7 @@ namespace CYVATRA.LevelEditor.UI
         {
             for (int i = 0; i < tricksetTicks.Length; i++)
             {
-                tricksetTicks[i].SetActive(false);
+                if (tricksetTicks[i] != null) { tricksetTicks[i].SetActive(false); }
             }
         }
 
