@@ -58,9 +58,9 @@ namespace CYVATRA.LevelEditor.UI.Dialogues
         if (onCompleted != null) onCompleted();
         if (showShareButton == false)
         {
-          // Arrow i goes to positions[i]. If the two counts differ, no arrow is placed or turned
-          // on.
-          if (arrows.Count == arrowPositions.Count)
+          // Arrow i goes to positions[i]. Without positions, or if the two counts differ, no
+          // arrow is placed or turned on.
+          if (arrowPositions != null && arrows.Count == arrowPositions.Count)
           {
             for (int i = 0; i < arrows.Count; i++)
             {
