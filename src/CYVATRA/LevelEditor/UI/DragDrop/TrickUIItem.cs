@@ -655,7 +655,8 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 
 
 			// snap and set mesh param
-			Snap();
+			if ((trickState != TrickObjectState.UI_COPY || success) && Snap() == SnapState.FAILURE)
+				success = false;
 
 			// Positions are recorded after Snap, so a later failed move returns to the snapped
 			// spot.
@@ -926,6 +927,11 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 					// Original tracks counts.
 					clonedItem.Original.ChangeAmount(levelEditorMenu.CurrentTrickset, -1);
 				}
+				else
+				{
+					levelEditorMenu.CurrentObjectAmount[levelEditorMenu.CurrentTrickset]--;
+					levelEditorMenu.CheckEmptyTricksets();
+				}
 
 				AdjustBoundary(clonedItem);
 
@@ -943,13 +949,13 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 					}
 				}
 
-				if (clonedItem.deleteButton)
+				if (clonedItem.deleteButton && snap != SnapState.FAILURE)
 				{
 					clonedItem.deleteButton.transform.parent = LevelEditorMenu.SpecialOverlayPanel;
 					clonedItem.deleteButton.layer = LevelEditorMenu.SpecialOverlayPanel.gameObject.layer;
 				}
 
-				if (onDropSuccess != null)
+				if (onDropSuccess != null && snap != SnapState.FAILURE)
 					onDropSuccess(clonedItem.gameObject);
 			}
 			else
