@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CYVATRA;
@@ -247,6 +248,27 @@ namespace Tests
             for (int i = 1; i < 4; i++) Assert.Equal("Ball", Assert.Single(Placed(i)).TrickData.name);
             Assert.Equal("2", Count(10));
             Assert.Equal("2", Count(3));
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void ALevelSavedInAnotherLanguageOpensWithItsTricksInPlace()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            OpenListings();
+            Run("tap CreateLevel", "wait 3", "move Ball 594 0");
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Run("tap Back", "tap ConfirmYes", "wait 3");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Run("tap Unshared 1", "wait 3");
+            Assert.Equal(new Vector3(11f, 30.2f, 0f), Round(Assert.Single(Placed(0)).transform.position));
             Assert.Empty(Errors);
         }
 

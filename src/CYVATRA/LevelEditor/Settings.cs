@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using elbeRo.Singleton;
 using elbeRo.AssetVerifier.Attributes;
@@ -574,7 +573,7 @@ namespace CYVATRA.LevelEditor
                         var id = -1;
                         if (int.TryParse(d["Id"].ToString(), out id))
                         {
-                            var target = new Vector3(float.Parse(d["PositionX"], CultureInfo.InvariantCulture), float.Parse(d["PositionY"], CultureInfo.InvariantCulture), float.Parse(d["PositionZ"], CultureInfo.InvariantCulture));
+                            var target = new Vector3(LevelEditor.UI.EditorHUD.ParseCoordinate(d["PositionX"]), LevelEditor.UI.EditorHUD.ParseCoordinate(d["PositionY"]), LevelEditor.UI.EditorHUD.ParseCoordinate(d["PositionZ"]));
                             var trickItem = Settings.GetTrickItemByID(id);
                             timeBonus += trickItem.BonusTime;
                             var trickElementList = trickItem.GetElements(target);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using elbeRo.Utilities;
@@ -887,11 +888,11 @@ namespace CYVATRA.LevelEditor.UI
                     Dictionary<string,string> trickProperties = new Dictionary<string, string>();
                     trickProperties.Add("Id",trickData.Id.ToString());
                     Vector3 position = trick.transform.position;
-                    // Positions are written with the current culture's ToString and read back with
-                    // float.Parse, so both sides use the same culture's number format.
-                    trickProperties.Add("PositionX",position.x.ToString());
-                    trickProperties.Add("PositionY",position.y.ToString());
-                    trickProperties.Add("PositionZ",position.z.ToString());
+                    // Positions are written with the invariant culture, so the number format does
+                    // not depend on the device language.
+                    trickProperties.Add("PositionX",position.x.ToString(CultureInfo.InvariantCulture));
+                    trickProperties.Add("PositionY",position.y.ToString(CultureInfo.InvariantCulture));
+                    trickProperties.Add("PositionZ",position.z.ToString(CultureInfo.InvariantCulture));
                     // The flags are stored as their enum string. Enum.Parse in
                     // SpawnTricksFromLevel accepts the single name, comma-separated names or
                     // number this produces.
@@ -1078,7 +1079,7 @@ namespace CYVATRA.LevelEditor.UI
                     // KeyNotFoundException.
                     int trickId = int.Parse(trickProperties["Id"]);
                     TrickData metaData = Settings.GetTrickItemByID(trickId);
-                    Vector3 position = new Vector3(float.Parse(trickProperties["PositionX"]), float.Parse(trickProperties["PositionY"]), float.Parse(trickProperties["PositionZ"]));
+                    Vector3 position = new Vector3(ParseCoordinate(trickProperties["PositionX"]), ParseCoordinate(trickProperties["PositionY"]), ParseCoordinate(trickProperties["PositionZ"]));
                     Vector3 finalPosition = position;
                     LevelEditorAreaFlag currentFlags = (LevelEditorAreaFlag)Enum.Parse(typeof(LevelEditorAreaFlag), ((object)trickProperties["Collision"]).ToString(), true);
 
@@ -1135,6 +1136,16 @@ namespace CYVATRA.LevelEditor.UI
                 uiTrickItem.CurrentFlags = currentFlags;
                 uiTrickItem.SetPersistent();
             }
+        }
+
+        internal static float ParseCoordinate(string value)
+        {
+            float result;
+            if(float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+            {
+                return result;
+            }
+            return float.Parse(value);
         }
 
         private void ToggleTricksetButtonHighlight(int button, bool highlighted)
