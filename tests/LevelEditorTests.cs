@@ -324,6 +324,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheHintsAtEmptyTricksetsGoAwayAfterTheirFourSeconds()
+        {
+            OpenListings();
+            Run("tap CreateLevel", "wait 3", "move Ball 594 0", "tap TestLevel");
+            Assert.NotNull(GameObject.Find("Finger2"));
+
+            Run("wait 5");
+            Assert.Null(GameObject.Find("Finger2"));
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void ASharedLevelIsListedPlayedByOthersAndLiked()
         {
             Environment.SetEnvironmentVariable("CYVATRA_LEVEL_SERVER", Path.Combine(Application.persistentDataPath, "server"));

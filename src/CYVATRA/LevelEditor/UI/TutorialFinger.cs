@@ -163,7 +163,10 @@ namespace CYVATRA.LevelEditor.UI {
 		{
 			// Fades from the current alpha, so hiding during a fade-in does not jump to full. The
 			// target is kept during the 0.5 s fade, so the finger keeps following it.
-			pushingTweenAlpha = TweenWidgetAlpha(pushingAnimation, pushingAnimation.alpha, 0f, 0.5f);
+			if(pushingAnimation)
+			{
+				pushingTweenAlpha = TweenWidgetAlpha(pushingAnimation, pushingAnimation.alpha, 0f, 0.5f);
+			}
 			yield return new WaitForSeconds(0.5f);
 				
 			NGUITools.SetActive(gameObject, false);
