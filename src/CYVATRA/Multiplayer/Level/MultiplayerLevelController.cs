@@ -135,8 +135,10 @@ namespace CYVATRA.Multiplayer.Level
         /// </summary>
         /// <returns></returns>
         public int GetOrderedIndex() {
-            // This always reads the shuffled list. CurrentTricksetIndex must be below its count,
+            // With random order this reads the shuffled list. CurrentTricksetIndex must be below its count,
             // and the result is -1 if the trickset is not in the ordered list.
+            if(!Settings.RandomTricksetOrder)
+                return CurrentTricksetIndex;
             return Level.OrderedTricksets.IndexOf(shuffledTricksets[CurrentTricksetIndex]);
         }
 
