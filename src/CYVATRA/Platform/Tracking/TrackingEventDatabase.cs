@@ -22,7 +22,7 @@ namespace CYVATRA.Platform.Tracking
         }
 
         /// <summary>
-        /// Returns an empty string when the database is unavailable.
+        /// Returns an empty string when the database is unavailable or has no entry for the sku.
         /// </summary>
         public static string GetTierBySku(string sku)
         {
@@ -30,7 +30,11 @@ namespace CYVATRA.Platform.Tracking
 
             if(RuntimeDatabaseManager.TryGetDatabase(out db))
             {
-                return (db.FindFirst(item => (item as TrackingEventData).Sku == sku) as TrackingEventData).Tier;
+                TrackingEventData data = db.FindFirst(item => (item as TrackingEventData).Sku == sku) as TrackingEventData;
+                if(data != null)
+                {
+                    return data.Tier;
+                }
             }
 
             return string.Empty;
