@@ -7,7 +7,7 @@ namespace CYVATRA.Platform.Tracking
 	{
         /// <summary>
         /// Expects a tier string such as "tier5", as returned by GetTierBySku. Returns an empty
-        /// string when the database is unavailable.
+        /// string when the database is unavailable or has no token for the tier.
         /// </summary>
         public static string GetTokenByTier(string tier)
         {
@@ -15,7 +15,8 @@ namespace CYVATRA.Platform.Tracking
 
             if(RuntimeDatabaseManager.TryGetDatabase(out db))
             {
-                return(db.FindFirst(item => (item as TrackingTokenData).Tier == tier) as TrackingTokenData).Token;
+                TrackingTokenData data = db.FindFirst(item => (item as TrackingTokenData).Tier == tier) as TrackingTokenData;
+                return data != null ? data.Token : string.Empty;
             }
 
             return string.Empty;
