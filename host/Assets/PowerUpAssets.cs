@@ -62,7 +62,7 @@ namespace Host.Assets
                 ParachuteController backpack = SceneSetup.Create<ParachuteController>("Backpack");
                 GameObject parachute = new GameObject("Parachute");
                 parachute.transform.SetParent(backpack.transform, false);
-                return backpack.Set("parachute", parachute).Set("fallSpeedModifier", -4f).gameObject;
+                return backpack.Set("parachute", parachute).Set("fallSpeedModifier", 4f).gameObject;
             }
         }
     }

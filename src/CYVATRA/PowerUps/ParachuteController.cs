@@ -94,11 +94,11 @@ namespace CYVATRA.PowerUps
                             Deploy();
                         }
 
-                        // Vertical speed is raised to at least fallSpeedModifier. With the default
-                        // 1.1, a speed of -9 becomes 1.1.
-                        if (velocity.y < fallSpeedModifier)
+                        // Falling speed is limited to at most fallSpeedModifier. With the default
+                        // 1.1, a speed of -9 becomes -1.1.
+                        if (velocity.y < -fallSpeedModifier)
                         {
-                            velocity.y = fallSpeedModifier;
+                            velocity.y = -fallSpeedModifier;
 
                             body.velocity = velocity;
                         }
@@ -138,6 +138,7 @@ namespace CYVATRA.PowerUps
 
         public void Stow()
         {
+            Go.killAllTweensWithTarget(parachute.transform);
             parachute.transform.scaleTo(0.4f, Vector3.zero, false);
             deployed = false;
         }
@@ -147,8 +148,8 @@ namespace CYVATRA.PowerUps
         /// </summary>
         private void OnReturnedToPool()
         {
-            Go.killAllTweensWithTarget(parachute);
-            parachute.transform.localScale = Vector3.one;
+            Go.killAllTweensWithTarget(parachute.transform);
+            parachute.transform.localScale = Vector3.zero;
             deployed = false;
         }
     }
