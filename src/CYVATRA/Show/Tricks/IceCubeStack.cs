@@ -117,7 +117,7 @@ namespace CYVATRA.Show.Tricks
 
 		private void HandleTweenComplete()
 		{
-			this.tweenEffect.OnTweenComplete -= HandleTweenComplete;
+			if (this.tweenEffect) this.tweenEffect.OnTweenComplete -= HandleTweenComplete;
 			this.PivotX = this.transform.position.x;
 
 			for (int i = 0; i < this.transform.childCount; ++i)
