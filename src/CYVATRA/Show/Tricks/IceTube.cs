@@ -122,7 +122,10 @@ namespace CYVATRA.Show.Tricks
 
 		public void CreatePathNodes()
 		{
-			GetComponent<ObstacleEffectTweenScale>().OnTweenComplete -= CreatePathNodes;
+			if (this.tweenEffect)
+			{
+				this.tweenEffect.OnTweenComplete -= CreatePathNodes;
+			}
 			this.path.nodes.Clear();
 			foreach (Transform t in this.transform)
 			{
