@@ -37,7 +37,10 @@ namespace CYVATRA.Show.Tricks
 
 		private void SetPoints()
 		{
-			this.tweenEffect.OnTweenComplete -= SetPoints;
+			if (this.tweenEffect)
+			{
+				this.tweenEffect.OnTweenComplete -= SetPoints;
+			}
 				
 			this.lineRenderer.SetPosition(0, this.gameObject.transform.position);
 			this.lineRenderer.SetPosition(1, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y + this.offset, this.gameObject.transform.position.z));
