@@ -59,7 +59,7 @@ namespace CYVATRA.Show.Tricks
 
 		private void Update()
 		{
-			if (!this.tweenEffect.IsTweening)
+			if (!this.tweenEffect || !this.tweenEffect.IsTweening)
 			{
 				this.progress += Time.deltaTime * this.speed;
 				for (int i = 0; i < this.balloons.Count; ++i)
