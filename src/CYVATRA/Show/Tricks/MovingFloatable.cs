@@ -42,15 +42,20 @@ namespace CYVATRA.Show.Tricks
 		private void LateUpdate()
 		{
 			if(tweenCompleted) {
-				// val can pass 0 or 1 by one step. The clamp holds the position at the end while
-				// sign flips. Speed 4 gives 0.25 s per leg.
+				// val is clamped to 0..1, so the position holds at the end and the sign
+				// turns toward the other end. Speed 4 gives 0.25 s per leg.
 				val += speed * Time.deltaTime * sign;
+				val = Mathf.Clamp01(val);
 
 				cachedTransform.position = Vector3.Lerp(StartPosition + min, StartPosition + max, Mathf.Clamp01(val));
 
-				if (val >= 1 || val <= 0)
+				if (val >= 1)
 				{
-					sign = sign * -1;
+					sign = -1;
+				}
+				else if (val <= 0)
+				{
+					sign = 1;
 				}
 			}
 		}
