@@ -47,6 +47,8 @@ namespace CYVATRA.Tutorial
 
         private bool startedInternal;
 
+        private bool startRan;
+
         protected override void Awake()
         {
             base.Awake();
@@ -64,7 +66,18 @@ namespace CYVATRA.Tutorial
                 position = 0;
             }
 
+            startRan = true;
             Started = true;
+        }
+
+        private void OnEnable()
+        {
+            if (startRan && SwipeManager.Instance)
+            {
+                SwipeManager.Instance.OnSwipeStart += OnSwipeStart;
+                SwipeManager.Instance.OnSwipeEnd += OnSwipeEnd;
+                SwipeManager.Instance.OnSwipeUpdate += OnSwipeUpdate;
+            }
         }
 
         private void OnDisable()
