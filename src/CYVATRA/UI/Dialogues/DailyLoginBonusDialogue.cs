@@ -267,7 +267,7 @@ namespace CYVATRA.UI.Dialogues
 			int day = currentDay % interval;
 			// Example: day 5 reads index 4 and gets 3000. Day 10 has no entry and, since 10 % 5 ==
 			// 0, gets specialReward.
-			int reward = rewardsTable.ElementAtOrDefault(currentDay - 1);
+			int reward = rewardsTable.ElementAtOrDefault(Math.Max(currentDay, 1) - 1);
 			if (reward == 0) reward = day == 0 ? specialReward : defaultReward;
 
 			LocalPlayer.AddCredits(reward, MoneyType.Coin, SpilGames.Unity.Helpers.PlayerData.PlayerDataUpdateReasons.DailyBonus, "GameStart");
@@ -281,12 +281,12 @@ namespace CYVATRA.UI.Dialogues
 		{
 			// The default action and escape both go through the collect button, so each of them
 			// grants the reward.
-			collectButton.SendMessage("OnClick");
+			if (collectButton.GetComponent<Collider>().enabled) collectButton.SendMessage("OnClick");
 		}
 
 		protected override void HandleEscapeEvent()
 		{
-			collectButton.SendMessage("OnClick");
+			if (collectButton.GetComponent<Collider>().enabled) collectButton.SendMessage("OnClick");
 		}
 	}
 }
