@@ -73,6 +73,7 @@ namespace CYVATRA.UI.Menu
         {
             if(closeOnFocus && !pause)
             {
+                closeOnFocus = false;
                 Continue();
             }
         }
@@ -83,6 +84,7 @@ namespace CYVATRA.UI.Menu
             {
                 if(focus)
                 {
+                    closeOnFocus = false;
                     Continue();
                 }
             }
