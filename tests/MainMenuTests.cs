@@ -259,5 +259,18 @@ namespace Tests
             }, Application.OpenedURLs);
             Assert.Empty(Errors);
         }
+
+        [Fact]
+        public void FacebookOpensNoWebPageWhenItsAppTookTheGameToTheBackground()
+        {
+            StartAtMainMenu();
+            Run("tap Facebook");
+            Run("app pause");
+            Run("app resume");
+            Engine.RunSeconds(1f);
+
+            Assert.Equal(new[] { "fb://page/100000000000000" }, Application.OpenedURLs);
+            Assert.Empty(Errors);
+        }
     }
 }

@@ -148,6 +148,7 @@ namespace CYVATRA.UI.Menu
 
         private IEnumerator OpenFacebookPage()
         {           
+            leftApp = false;
             Application.OpenURL("fb://page/100000000000000");
 
             yield return new WaitForSeconds(1f);
@@ -160,7 +161,8 @@ namespace CYVATRA.UI.Menu
 
         private void OnApplicationPause(bool pauseStatus)
         {
-            leftApp = pauseStatus;
+            if (pauseStatus)
+                leftApp = true;
         }
         
         // GameMenu Methods
