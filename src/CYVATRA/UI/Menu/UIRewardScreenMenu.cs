@@ -41,8 +41,8 @@ namespace CYVATRA.UI.Menu
         }
 
         /// <summary>
-        /// Coins are granted each time this menu is enabled, so showing it twice grants the reward
-        /// twice.
+        /// Coins are granted the first time this menu is enabled; showing it again only refreshes
+        /// the labels.
         /// </summary>
         protected override void OnEnable()
         {
@@ -56,6 +56,8 @@ namespace CYVATRA.UI.Menu
 
         #region Private Methods        
 
+        bool rewardGranted;
+
         private void UpdateData()
         {
             // Thank-you text and reward text, on two lines.
@@ -63,6 +65,9 @@ namespace CYVATRA.UI.Menu
             // Example: a reward of 500 shows as "+ 500".
             finishedCoinsLabel.text = "+ " + GameSettings.FacebookButtonCoins.IntToStringCulture();
 
+            if (rewardGranted)
+                return;
+            rewardGranted = true;
             LocalPlayer.AddCredits(GameSettings.FacebookButtonCoins, MoneyType.Coin, SpilGames.Unity.Helpers.PlayerData.PlayerDataUpdateReasons.RewardAds, "Facebook Reward");
         }
 
