@@ -39,7 +39,10 @@ namespace CYVATRA.UI.Menu
             }
             else
             {
-                this.costumeImage.enabled = false;
+                if (costumeImage)
+                {
+                    this.costumeImage.enabled = false;
+                }
                 this.newLabel.enabled = false;
                 ELBEROTools.SetActive(this.sparkles, false);
             }
