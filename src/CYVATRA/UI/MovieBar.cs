@@ -101,7 +101,7 @@ namespace CYVATRA.UI
                 Vector3 targetPosition = Vector3.up * (!full ? target : UIBase.Root.activeHeight * 0.5f * Mathf.Sign(target));
                 float distance = Vector3.Distance(targetPosition, cachedTransform.localPosition);
                 // Speed is in units per second, so a distance of 120 at speed 60 takes 2 s. If the
-                // bar is already at the target, no tween starts and onFinished is never called.
+                // bar is already at the target, no tween starts and onFinished is called at once.
                 float time = distance / speed;
                 if (time > 0)
                 {    
@@ -119,7 +119,15 @@ namespace CYVATRA.UI
                             }
                         })
                     );
-                }                
+                }
+                else
+                {
+                    Go.killAllTweensWithTarget(cachedTransform);
+                    if (onFinished != null)
+                    {
+                        onFinished(this, param);
+                    }
+                }
             }
             catch (DivideByZeroException div)
             {
@@ -159,6 +167,19 @@ namespace CYVATRA.UI
                         })
                     );
                 }
+                else
+                {
+                    Go.killAllTweensWithTarget(cachedTransform);
+                    if (onFinished != null)
+                    {
+                        onFinished(this, param);
+                    }
+
+                    if (panel)
+                    {
+                        panel.enabled = false;
+                    }
+                }
             }
             catch (DivideByZeroException div)
             {
@@ -184,7 +205,7 @@ namespace CYVATRA.UI
             
             Go.killAllTweensWithTarget(cachedTransform);
             // This snaps with no tween, so no finish callbacks fire.
-            cachedTransform.localPosition = Vector3.up * (!full ? target : Screen.height * 0.5f * Mathf.Sign(target));
+            cachedTransform.localPosition = Vector3.up * (!full ? target : UIBase.Root.activeHeight * 0.5f * Mathf.Sign(target));
         }
 
         #endregion
@@ -232,6 +253,8 @@ namespace CYVATRA.UI
 
         private void FadeInInternal(bool full, Action onFinishedFadeIn)
         {
+            // Every bar is pending before any starts, as a bar already at its target reports at
+            // once.
             foreach (MovieBar bar in bars)
             {
                 if (onFinishedFadeIn != null)
@@ -242,6 +265,9 @@ namespace CYVATRA.UI
                     }
                     pendingFadeIn[onFinishedFadeIn].Add(bar);
                 }
+            }
+            foreach (MovieBar bar in bars)
+            {
                 // The caller's callback is passed as param so that each bar's completion can find
                 // its pending set.
                 bar.FadeIn(full, OnFinishedFadeIn, onFinishedFadeIn);
@@ -259,7 +285,7 @@ namespace CYVATRA.UI
                 }
 
                 // The callback fires when the set empties, and the entry then stays with an empty
-                // set. A bar that does not tween never reports, so the callback never fires.
+                // set.
                 if (pendingFadeIn[onFinished].Count == 0 && onFinished != null)
                 {
                     onFinished();
@@ -277,6 +303,7 @@ namespace CYVATRA.UI
 
         private void FadeOutInternal(Action onFinishedFadeOut)
         {
+            // Every bar is pending before any starts, as a bar already at rest reports at once.
             foreach (MovieBar bar in bars)
             {
                 if (onFinishedFadeOut != null)
@@ -287,6 +314,9 @@ namespace CYVATRA.UI
                     }
                     pendingFadeOut[onFinishedFadeOut].Add(bar);
                 }
+            }
+            foreach (MovieBar bar in bars)
+            {
                 bar.FadeOut(OnFinishedFadeOut, onFinishedFadeOut);
             }
         }
