@@ -92,7 +92,10 @@ namespace CYVATRA.UI
 				DateTime ts_target = ts_base.AddDays(1);
 				TimeSpan ts_current = ts_target - DateTime.Now;
 
-				timeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", ts_current.Hours, ts_current.Minutes, ts_current.Seconds);
+				if (timeLabel != null)
+				{
+					timeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", ts_current.Hours, ts_current.Minutes, ts_current.Seconds);
+				}
 			}
 		}
 		
