@@ -71,6 +71,7 @@ namespace CYVATRA.UI.Shop
 			if (immediately)
 			{
 				this.GoTo(1f);
+				if (completed != null) completed();
 			}
 			else
 			{
