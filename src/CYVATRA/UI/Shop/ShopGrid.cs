@@ -244,7 +244,7 @@ namespace CYVATRA.UI.Shop
 			foreach(UIGridItem uiItem in Items)
 			{
 				ShopItem shopItem = uiItem.GetComponent<ShopItem>();
-				if(shopItem)
+				if(shopItem && selected != null)
 				{
 					shopItem.UpdateBuffsDisplay(selected.Costume);
 				}
@@ -381,9 +381,9 @@ namespace CYVATRA.UI.Shop
 
 				// Needs at least two costumes in the pack, because the sound comes from the
 				// second-to-last one, e.g. index 1 of three.
-				ShopItem cannonItem = GetItem(lastPackCostumes[lastPackCostumes.Count - 2].CostumeId);
+				ShopItem cannonItem = lastPackCostumes.Count >= 2 ? GetItem(lastPackCostumes[lastPackCostumes.Count - 2].CostumeId) : null;
 
-				cannonItem.Costume.CostumePrefab.PlayAudio(DolphinAudio.Choose);
+				if (cannonItem) cannonItem.Costume.CostumePrefab.PlayAudio(DolphinAudio.Choose);
 			
 			}
 		}
