@@ -78,8 +78,7 @@ namespace CYVATRA.UI.Shop
             IPreviewItem iPreview = ShopManager.CurrentShopItem as IPreviewItem;
 
             // Items that are not IPreviewItem, disallow preview or lack a prefab get no preview.
-            // previewInstance then stays null, but CurrentBuyButton and HandleNavigateBack expect
-            // it set.
+            // previewInstance then stays null, but CurrentBuyButton expects it set.
             if (iPreview != null && iPreview.AllowPreview && iPreview.ShopPreviewPrefab)
             {
                 GameObject go = GameObjectPool.Instantiate(
@@ -99,7 +98,8 @@ namespace CYVATRA.UI.Shop
 
         protected override void HandleNavigateBack(elbeRo.UI.Window.Menu previousMenu)
         {
-            previewInstance.NavigateBack(previousMenu);
+            if (previewInstance) previewInstance.NavigateBack(previousMenu);
+            else base.HandleNavigateBack(previousMenu);
         }
     }
 }
