@@ -151,8 +151,8 @@ public sealed class MusicSource : MonoBehaviourSingleton<MusicSource>
     {
         source.time = 0f;
         source.loop = true;
-        // Restarts the clip from the beginning, looping, at the full scaled level.
-        source.volume = Volume * initialVolume;
+        // Restarts the clip from the beginning, looping, at the full scaled level, or silent while muted.
+        source.volume = (IsMuted == false) ? Volume * initialVolume : 0f;
         source.Play();
     }
 
@@ -203,6 +203,7 @@ public sealed class MusicSource : MonoBehaviourSingleton<MusicSource>
             // one fades out.
             AudioSource crossFadeSource = gameObject.AddComponent<AudioSource>();
             crossFadeSource.volume = 0f;
+            crossFadeSource.loop = source.loop;
             crossFadeSource.clip = clip;
             crossFadeSource.Play();
 
