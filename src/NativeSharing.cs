@@ -43,7 +43,7 @@ public class NativeSharing
         // load a local file.
         if (!finalPath.ContainsIgnoreCase("file:///"))
         {
-            finalPath = Path.Combine("file:///", finalPath);
+            finalPath = "file:///" + finalPath.TrimStart('/');
         }
 
         WWW www = new WWW(finalPath);
