@@ -24,6 +24,8 @@ public class SpriteSystem : MonoBehaviourSingleton<SpriteSystem>
 
 	private List<ELBEROSprite> sprites = new List<ELBEROSprite>();
 
+	private bool needsRebuild;
+
 
 	protected override bool DoNotDestroyOnLoad
 	{
@@ -82,6 +84,7 @@ public class SpriteSystem : MonoBehaviourSingleton<SpriteSystem>
 		if(!sprites.Contains(sprite))
 		{
 			sprites.Add(sprite);
+			sprite.isDirty = true;
 		}
 	}
 
@@ -90,6 +93,7 @@ public class SpriteSystem : MonoBehaviourSingleton<SpriteSystem>
 		if(sprites.Contains(sprite))
 		{
 			sprites.Remove(sprite);
+			needsRebuild = true;
 		}
 	}
 
@@ -118,8 +122,9 @@ public class SpriteSystem : MonoBehaviourSingleton<SpriteSystem>
 	{
 
 		// A single dirty sprite causes the whole mesh to be rebuilt.
-		if(sprites.FirstOrDefault(s => s.isDirty) != null)
+		if(needsRebuild || sprites.FirstOrDefault(s => s.isDirty) != null)
 		{
+			needsRebuild = false;
 			// Distances are measured from this system's position, not the camera. Farthest sprites
 			// come first, so nearer quads follow them in the index buffer.
 			Vector3 camPos = cachedTransform.position;
