@@ -123,9 +123,9 @@ public class UIAnimatedSprite : UISprite {
     
     public void LateUpdate() {
         if (play) {
-            // Dividing by timeScale turns scaled time back into real time. For example, at
-            // timeScale 0.5 a delta of 0.01 counts as 0.02.
-            time += Time.deltaTime / (ignoreTimeScale ? Time.timeScale : 1f);
+            // The unscaled delta is real time, so the animation runs at any timeScale, including
+            // zero.
+            time += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 
             if (time >= invertedFrameRate) {
                 // time is reset, not reduced, so at most one frame advances per LateUpdate and the
