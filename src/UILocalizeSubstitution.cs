@@ -19,6 +19,7 @@ public class UILocalizeSubstitution : MonoBehaviour
     UILabel label;
     Dictionary<string, string> dictionary = new Dictionary<string, string>();
     string lastText;
+    string template;
     public LocalizationSubstitution[] substitutions;
 
     void Start()
@@ -48,7 +49,11 @@ public class UILocalizeSubstitution : MonoBehaviour
 
     void UpdateSubstitution()
     {
-        string text = label.text;
+        if (label.text != lastText)
+        {
+            template = label.text;
+        }
+        string text = template;
         foreach (KeyValuePair<string, string> pair in dictionary)
         {
             // Placeholders are written as {key}. For example, key "n" with "3" turns "{n} left"
