@@ -18,7 +18,7 @@ namespace elbeRo.Database
 
         /// <summary>
         /// Null until first built. IsInitialized reports exactly whether it exists, so Shutdown,
-        /// which only clears it, leaves IsInitialized true.
+        /// which clears and releases it, leaves IsInitialized false.
         /// </summary>
         private Dictionary<string, T> cachedAssetDictionary;
 
@@ -79,6 +79,7 @@ namespace elbeRo.Database
             if (cachedAssetDictionary != null)
             {
                 cachedAssetDictionary.Clear();
+                cachedAssetDictionary = null;
             }
         }
 

@@ -132,8 +132,8 @@ namespace elbeRo.Database
         public static void Shutdown()
         {
             // Runs only when every database reports initialized; if even one does not, none is
-            // shut down. Generic databases stay initialized after their Shutdown, so this can run
-            // again.
+            // shut down. Generic databases release their dictionary in Shutdown and rebuild it
+            // on the next lookup.
             if (IsInitialized)
             {
                 foreach (IObjectDatabase objectDatabase in Instance.CachedDatabaseDictionary.Values)
