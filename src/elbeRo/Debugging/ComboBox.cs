@@ -139,7 +139,7 @@ namespace elbeRo.Debugging
 
                 if (SelectedIndex >= 0 && SelectedIndex < popUp.Length)
                 {
-                    var selectedText = (popUp.Length > 0) ? popUp[List(popUp[SelectedIndex], popUp, listStyle)] : null;
+                    var selectedText = (popUp.Length > 0) ? popUp[List(popUp[SelectedIndex], popUp, listStyle ?? GUI.skin.button)] : null;
                     // List may have changed SelectedIndex through the selection grid, so this
                     // returns the newly picked item.
                     return list[SelectedIndex];
