@@ -92,7 +92,8 @@ namespace elbeRo.Debugging.Console
         protected override void OnEnable()
         {
             base.OnEnable();
-            gameObject.SetActive(false);
+            if (!Debug.isDebugBuild)
+                gameObject.SetActive(false);
         }
 
         protected override void OnDestroy()
