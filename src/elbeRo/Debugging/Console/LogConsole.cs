@@ -203,7 +203,7 @@ namespace elbeRo.Debugging.Console
                     // Fully qualified because elbeRo.Debugging.GUIUtility would otherwise be
                     // found first from this namespace. The clipboard gets the same text the detail
                     // pane shows.
-                    var clipboardProperty = typeof(UnityEngine.GUIUtility).GetProperty("systemCopyBuffer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                    var clipboardProperty = typeof(UnityEngine.GUIUtility).GetProperty("systemCopyBuffer", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     clipboardProperty.SetValue(null, (selectedLog.Value.message + "\n\n" + selectedLog.Value.stackTrace), null);
                 }
             }
