@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -13,6 +14,23 @@ namespace elbeRo.Debugging
         /// One 1×1 grey texture, created on first use and stretched over every separator.
         /// </summary>
         private static Texture2D lineTex;
+
+        /// <summary>
+        /// Last text typed into each float field, keyed by label.
+        /// </summary>
+        private static readonly Dictionary<string, string> floatTexts = new Dictionary<string, string>();
+
+        private static string FloatText(string label, float value)
+        {
+            string text;
+            float parsed;
+            if (floatTexts.TryGetValue(label, out text) && float.TryParse(text, out parsed) && parsed == value)
+            {
+                return text;
+            }
+
+            return value.ToString();
+        }
 
 
         #region Custom UI
@@ -118,8 +136,11 @@ namespace elbeRo.Debugging
             var result = value;
 
             GUILayout.Label(label);
-            // Same rules as IntField. Formatting and parsing both use the current culture.
-            if (float.TryParse(GUILayout.TextField(value.ToString()), out result) == true)
+            // Same rules as IntField, except typed text that still parses to value is kept as typed.
+            // Formatting and parsing both use the current culture.
+            var text = GUILayout.TextField(FloatText(label, value));
+            floatTexts[label] = text;
+            if (float.TryParse(text, out result) == true)
             {
             }
 
@@ -131,7 +152,9 @@ namespace elbeRo.Debugging
             var result = value;
 
             GUILayout.Label(label, labelStyle, options);
-            if (float.TryParse(GUILayout.TextField(value.ToString(), textFieldStyle, options), out result) == true)
+            var text = GUILayout.TextField(FloatText(label, value), textFieldStyle, options);
+            floatTexts[label] = text;
+            if (float.TryParse(text, out result) == true)
             {
             }
 
