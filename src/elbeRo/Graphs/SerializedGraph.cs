@@ -458,10 +458,10 @@ namespace elbeRo.Graphs
         //----------------------------------------------------------------------
         private void InstantiateNodeTransitions(SerializedGraph target, HideFlags hideFlags = HideFlags.HideAndDontSave)
         {
-            // Pairs source and cloned nodes by position in NodesRecursive, which includes child
-            // graph nodes.
-            var sourceNodes = this.NodesRecursive;
-            var clonedNodes = target.NodesRecursive;
+            // Pairs source and cloned nodes by position in this graph's own node list. Child
+            // graph nodes are handled when InstantiateTransitions recurses into the children.
+            var sourceNodes = this.nodes;
+            var clonedNodes = target.nodes;
             for (int i = 0; i < sourceNodes.Count; ++i)
             {
                 SerializedNode sourceNode = (SerializedNode)sourceNodes[i];
