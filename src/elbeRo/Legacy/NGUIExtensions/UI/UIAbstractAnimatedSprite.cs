@@ -125,9 +125,9 @@ namespace elbeRo.Legacy.NGUIExtensions.UI
 			base.OnUpdate();
 			if (this.play)
 			{
-				// Dividing by timeScale undoes the scaling already in deltaTime. At timeScale 0.5
-				// a deltaTime of 0.01 counts as 0.02.
-				this.time += Time.deltaTime / (this.ignoreTimeScale ? Time.timeScale : 1f);
+				// With ignoreTimeScale the unscaled frame time is used, so the animation keeps
+				// running at any timeScale, including 0.
+				this.time += this.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 				if (this.time >= this.invertedFrameRate)
 				{
 					// Overshoot is dropped, so one update advances at most one frame. At 30 fps an
