@@ -145,7 +145,7 @@ namespace elbeRo.Legacy.NGUIExtensions.UI
 
 		public void SetFrame (int frame)
 		{
-			currentFrame = Mathf.Clamp(frame, 0, this.NumTotalFrames);
+			currentFrame = Mathf.Clamp(frame, 0, this.NumTotalFrames - 1);
 			this.UpdateSprite();
 		}
 		
