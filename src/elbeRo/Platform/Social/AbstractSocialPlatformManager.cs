@@ -209,6 +209,8 @@ namespace elbeRo.Platform.Social {
                             (!ShowDefaultAchievementPopup || !HasDefaultAchievementsBanner));
                         }
                     });
+                } else if (onReported != null) {
+                    onReported(true, achievementReportId, progressCompleted, false);
                 }
             } else {
                 Debug.LogWarning("Social: User is not authenticated");
