@@ -314,7 +314,7 @@ namespace elbeRo.Platform.Social.Achievements
         }
 
         /// <summary>
-        /// Does nothing for an unknown id or unchanged progress. Without a backend the new progress
+        /// Does nothing for an unknown id, or for unchanged progress with no report pending. Without a backend the new progress
         /// is still saved, but nothing is reported and no event is sent.
         /// </summary>
         public void ReportAchievement(string id, float percentCompleted, bool displayNotification = true)
@@ -323,7 +323,7 @@ namespace elbeRo.Platform.Social.Achievements
             Debug.Log("ReportAchievement - Reporting achievement progress: " + id);
             if (achievement != null)
             {
-                if (achievement.Progress != percentCompleted)
+                if (achievement.Progress != percentCompleted || achievement.IsReportPending)
                 {
                     var achievementToUnlock = GetAchievementsIdForReport(achievement);
 
