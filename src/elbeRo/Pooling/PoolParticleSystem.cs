@@ -131,7 +131,7 @@ namespace elbeRo.Pooling
             // Checked again because the object may have been returned during the wait.
             if (this.isInPool == false)
             {
-                GameObjectPool.ReturnToPool(this.gameObject);
+                GameObjectPool.ReturnToPool(this.poolRoot);
             }
         }
 
