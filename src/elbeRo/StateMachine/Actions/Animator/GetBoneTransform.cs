@@ -13,6 +13,7 @@ namespace elbeRo.StateMachine.Actions.Animator {
 		[Parameter(AllowedType = ParameterAttribute.Type.ParameterReference)]
 		private GameObjectParameter boneTransform;
 
+		[SerializeField]
 		private HumanBodyBones boneId;
 
 		[SerializeField]
