@@ -39,7 +39,9 @@ namespace elbeRo.StateMachine.Actions.Collider
 			// Applied again each frame so that changes to enable during the state take effect.
 			if(everyFrame && colliderParameter.Value) {
 				UnityEngine.Collider collider = colliderParameter.Value as UnityEngine.Collider;
-				collider.enabled = enable.Value;
+				if(collider != null) {
+					collider.enabled = enable.Value;
+				}
 			}
 		}
 
