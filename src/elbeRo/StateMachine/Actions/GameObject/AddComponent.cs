@@ -21,11 +21,26 @@ namespace elbeRo.StateMachine.Actions.GameObject
 			base.OnStateEnter();
 			if(GameObject) {
 				// Type.GetType needs an assembly-qualified name unless the type is in the calling
-				// assembly or mscorlib; otherwise it returns null.
-				result.Value = GameObject.AddComponent(Type.GetType(type));
+				// assembly or mscorlib, so FindType also searches the other loaded assemblies.
+				result.Value = GameObject.AddComponent(FindType(type));
 			}
 		}
 
 		#endregion Public Methods
+
+		#region Private Methods
+
+		private static Type FindType(string name)
+		{
+			Type found = Type.GetType(name);
+			if(found != null) return found;
+			foreach(var assembly in AppDomain.CurrentDomain.GetAssemblies()) {
+				found = assembly.GetType(name);
+				if(found != null) return found;
+			}
+			return null;
+		}
+
+		#endregion Private Methods
 	}
 }
