@@ -28,6 +28,13 @@ namespace elbeRo.StateMachine.Actions.GameObject
             if (GameObject)
             {
                 this.GameObject.tag = tag;
+                if (includeChildren)
+                {
+                    foreach (Transform child in this.GameObject.GetComponentsInChildren<Transform>(true))
+                    {
+                        child.gameObject.tag = tag;
+                    }
+                }
             }
         }
     }
