@@ -100,9 +100,9 @@ namespace elbeRo.StateMachine.Actions.GoKit
 
         protected GoTweenConfig CreateTweenConfig()
         {
-            var config = new GoTweenConfig().setDelay(this.delay).setUpdateType(this.updateMode).setIterations(this.iterations);
+            var config = new GoTweenConfig().setDelay(this.delay).setUpdateType(this.updateMode).setIterations(this.iterations).setEaseType(this.easeType);
 
-            config.loopType = GoLoopType.PingPong;
+            config.loopType = this.loopType;
 
             if (this.from)
             {
