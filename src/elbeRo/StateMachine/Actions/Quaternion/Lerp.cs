@@ -57,7 +57,7 @@ namespace elbeRo.StateMachine.Actions.Quaternion
 			// In the scaled case t = deltaTime * smooth. For example, 0.02 s * 5 gives 0.1, which
 			// moves a tenth of the way from from to to. Lerp clamps t to 0..1, so a large smooth
 			// or a long frame lands exactly on to.
-			this.result.Value = UnityEngine.Quaternion.Lerp(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime);
+			this.result.Value = UnityEngine.Quaternion.Lerp(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime * this.smooth);
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace elbeRo.StateMachine.Actions.Quaternion
 
 			// Each call starts again from from, not from the previous result. Progress only builds
 			// up across frames when from refers to the same variable as result.
-			if (this.everyFrame == true) this.result.Value = UnityEngine.Quaternion.Lerp(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime);
+			if (this.everyFrame == true) this.result.Value = UnityEngine.Quaternion.Lerp(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime * this.smooth);
 		}
 	}
 }
