@@ -56,7 +56,7 @@ namespace elbeRo.StateMachine.Actions.Quaternion
 
 			// In the scaled case t = deltaTime * smooth. Because t is not clamped, a value above 1
 			// keeps rotating past to along the same arc.
-			this.result.Value = UnityEngine.Quaternion.SlerpUnclamped(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime);
+			this.result.Value = UnityEngine.Quaternion.SlerpUnclamped(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime * this.smooth);
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace elbeRo.StateMachine.Actions.Quaternion
 
 			// Each call starts again from from. Progress only builds up across frames when from
 			// refers to the same variable as result.
-			if (this.everyFrame == true) this.result.Value = UnityEngine.Quaternion.SlerpUnclamped(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime);
+			if (this.everyFrame == true) this.result.Value = UnityEngine.Quaternion.SlerpUnclamped(this.from, this.to, this.unscaled == false ? Time.deltaTime * this.smooth : Time.unscaledDeltaTime * this.smooth);
 		}
 	}
 }
