@@ -36,8 +36,10 @@ namespace elbeRo.StateMachine.Actions.Rigidbody2D
 
             if (Rigidbody2D)
             {
-                Collider2D[] array = new Collider2D[0];
-                numOverlaps.Value = Rigidbody2D.OverlapCollider(contactFilter, array);
+                Collider2D[] array = new Collider2D[32];
+                int count = Rigidbody2D.OverlapCollider(contactFilter, array);
+                System.Array.Resize(ref array, count);
+                numOverlaps.Value = count;
                 overlappedColliders.Value = array;
             }
         }
