@@ -12,13 +12,13 @@ namespace elbeRo.StateMachine.Conditions.NavMeshAgent
     /// Serialized field for storing whether or not the destination is equal or not.
     /// </summary>
     [SerializeField]
-    private bool equals = false;
+    private bool equals = true;
 
     /// <inheritdoc/>
     public override bool Validate()
     {
       // With remainingDistance 0.4 and stoppingDistance 0.5 the comparison is true; because equals
-      // defaults to false, the default passes while the agent is still travelling.
+      // defaults to true, the default passes once the agent is within its stopping distance.
       return CachedNavMeshAgent && (CachedNavMeshAgent.remainingDistance <= CachedNavMeshAgent.stoppingDistance) == equals;
     }
   }
