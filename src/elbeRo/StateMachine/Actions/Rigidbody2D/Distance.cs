@@ -27,7 +27,7 @@ namespace elbeRo.StateMachine.Actions.Rigidbody2D
                 // Measured from the colliders attached to this body. A value that is not a
                 // Collider2D arrives as null through the as cast. The result's distance is
                 // negative when the shapes overlap.
-                colliderDistance2D.Value = Rigidbody2D.Distance((object) collider.Value as Collider2D);
+                colliderDistance2D.Value = Rigidbody2D.Distance(collider.Value as Collider2D);
             }
         }
     }

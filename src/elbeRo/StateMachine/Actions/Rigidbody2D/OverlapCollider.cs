@@ -36,11 +36,11 @@ namespace elbeRo.StateMachine.Actions.Rigidbody2D
 
             if (Rigidbody2D)
             {
-                Collider2D[] array = new Collider2D[32];
-                int count = Rigidbody2D.OverlapCollider(contactFilter, array);
-                System.Array.Resize(ref array, count);
+                Collider2D[] colliders = new Collider2D[32];
+                int count = Rigidbody2D.OverlapCollider(contactFilter, colliders);
+                System.Array.Resize(ref colliders, count);
                 numOverlaps.Value = count;
-                overlappedColliders.Value = array;
+                overlappedColliders.Value = colliders;
             }
         }
     }
