@@ -83,10 +83,10 @@ public sealed class PhysicsRepellorArea : elbeRo.General.CachedMonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		// Layer bit for the mask test, e.g. layer 8 gives 256.
-		int num = 1 << other.gameObject.layer;
+		int layerBit = 1 << other.gameObject.layer;
 		// Checks for a Rigidbody on the collider's own GameObject, not attachedRigidbody. The
 		// Contains test stops a second collider on the same object from raising OnEnter again.
-		if ((num & mask.value) != 0 && (bool)other.GetComponent<Rigidbody>() && !repelledObjects.Contains(other.gameObject))
+		if ((layerBit & mask.value) != 0 && (bool)other.GetComponent<Rigidbody>() && !repelledObjects.Contains(other.gameObject))
 		{
 			repelledObjects.Add(other.gameObject);
 			if (enterHandler != null)
@@ -98,8 +98,8 @@ public sealed class PhysicsRepellorArea : elbeRo.General.CachedMonoBehaviour
 
 	private void OnTriggerStay(Collider other)
 	{
-		int num = 1 << other.gameObject.layer;
-		if ((num & mask.value) != 0 && (bool)other.GetComponent<Rigidbody>())
+		int layerBit = 1 << other.gameObject.layer;
+		if ((layerBit & mask.value) != 0 && (bool)other.GetComponent<Rigidbody>())
 		{
 			Vector3 vector = direction;
 			if (direction.sqrMagnitude == 0f)

@@ -27,8 +27,8 @@ public sealed class SwingingPhysicsGroup : CachedMonoBehaviour
 		}
 		if (currentController != null)
 		{
-			int num = physicsControllers.Length;
-			for (int i = 0; i < num; i++)
+			int controllerCount = physicsControllers.Length;
+			for (int i = 0; i < controllerCount; i++)
 			{
 				if (physicsControllers[i] != null && physicsControllers[i] != currentController)
 				{
@@ -45,9 +45,9 @@ public sealed class SwingingPhysicsGroup : CachedMonoBehaviour
 
 	private bool ChooseNewController()
 	{
-		int num = physicsControllers.Length;
+		int controllerCount = physicsControllers.Length;
 		bool result = false;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < controllerCount; i++)
 		{
 			if (physicsControllers[i] != null)
 			{

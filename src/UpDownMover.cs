@@ -75,14 +75,14 @@ public sealed class UpDownMover : CachedMonoBehaviour
 		// Base point at local height 0 along transform.up. The line runs from minHeight to
 		// maxHeight, with the midpoint marked yellow.
 		Vector3 vector = base.transform.position - base.transform.up * base.transform.localPosition.y;
-		Vector3 vector2 = vector + base.transform.up * minHeight;
-		Vector3 vector3 = vector + base.transform.up * maxHeight;
-		Gizmos.DrawLine(vector2, vector3);
+		Vector3 minPoint = vector + base.transform.up * minHeight;
+		Vector3 maxPoint = vector + base.transform.up * maxHeight;
+		Gizmos.DrawLine(minPoint, maxPoint);
 		Gizmos.color = Color.red;
-		Gizmos.DrawSphere(vector2, 0.2f);
-		Gizmos.DrawSphere(vector3, 0.2f);
+		Gizmos.DrawSphere(minPoint, 0.2f);
+		Gizmos.DrawSphere(maxPoint, 0.2f);
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawSphere((vector2 + vector3) / 2f, 0.2f);
+		Gizmos.DrawSphere((minPoint + maxPoint) / 2f, 0.2f);
 		Gizmos.color = color;
 	}
 }

@@ -46,25 +46,25 @@ namespace CYVATRA.Physics
 		{
 			add
 			{
-				LiquidDelegate a = liquidEntered;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidEntered;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidEntered, (LiquidDelegate)System.Delegate.Combine(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidEntered, (LiquidDelegate)System.Delegate.Combine(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				LiquidDelegate a = liquidEntered;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidEntered;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidEntered, (LiquidDelegate)System.Delegate.Remove(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidEntered, (LiquidDelegate)System.Delegate.Remove(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 		}
 
@@ -72,25 +72,25 @@ namespace CYVATRA.Physics
 		{
 			add
 			{
-				LiquidDelegate a = liquidLeft;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidLeft;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidLeft, (LiquidDelegate)System.Delegate.Combine(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidLeft, (LiquidDelegate)System.Delegate.Combine(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				LiquidDelegate a = liquidLeft;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidLeft;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidLeft, (LiquidDelegate)System.Delegate.Remove(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidLeft, (LiquidDelegate)System.Delegate.Remove(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 		}
 
@@ -98,25 +98,25 @@ namespace CYVATRA.Physics
 		{
 			add
 			{
-				LiquidDelegate a = liquidFloat;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidFloat;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidFloat, (LiquidDelegate)System.Delegate.Combine(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidFloat, (LiquidDelegate)System.Delegate.Combine(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 			remove
 			{
-				LiquidDelegate a = liquidFloat;
-				LiquidDelegate b;
+				LiquidDelegate current = liquidFloat;
+				LiquidDelegate expected;
 				do
 				{
-					b = a;
-					a = System.Threading.Interlocked.CompareExchange(ref liquidFloat, (LiquidDelegate)System.Delegate.Remove(b, value), a);
+					expected = current;
+					current = System.Threading.Interlocked.CompareExchange(ref liquidFloat, (LiquidDelegate)System.Delegate.Remove(expected, value), current);
 				}
-				while ((object)a != b);
+				while ((object)current != expected);
 			}
 		}
 
@@ -147,19 +147,19 @@ namespace CYVATRA.Physics
 			{
 				Bounds otherBounds = other.bounds;
 				Vector3 center = otherBounds.center;
-				float num = otherBounds.max.y - otherBounds.min.y;
+				float otherHeight = otherBounds.max.y - otherBounds.min.y;
 				// The previous value is kept to spot the step from fully to partly submerged.
 				float submerged = buoyancy.submerged;
 				// Fraction below the surface. Surface 10, centre 9.5, height 2 gives (10 - 9.5 +
 				// 1) / 2 = 0.75. Clamped to 0..1.
-				buoyancy.submerged = Mathf.Clamp((waterHeight - center.y + num * 0.5f) / num, 0f, 1f);
+				buoyancy.submerged = Mathf.Clamp((waterHeight - center.y + otherHeight * 0.5f) / otherHeight, 0f, 1f);
 				if (buoyancy.EnableBuoyancy && !attachedRigidbody.isKinematic)
 				{
-					float d = density * buoyancy.volume;
+					float displacedMass = density * buoyancy.volume;
 					// Only the horizontal part of the reflected axis offsets the push point, so a
 					// tilted body gets a righting torque.
 					Vector3 vector = Vector3.Reflect(buoyancy.cachedTransform.rotation * buoyancy.stableAxis, UnityEngine.Physics.gravity);
-					attachedRigidbody.AddForceAtPosition(-UnityEngine.Physics.gravity * buoyancy.submerged * d, center + new Vector3(vector.x, 0f, vector.z));
+					attachedRigidbody.AddForceAtPosition(-UnityEngine.Physics.gravity * buoyancy.submerged * displacedMass, center + new Vector3(vector.x, 0f, vector.z));
 					// Drag blends toward viscosity with depth. Original 0, viscosity 4, half
 					// submerged gives 2. Angular drag blends toward twice viscosity.
 					attachedRigidbody.drag = Mathf.Lerp(buoyancy.originalDrag, viscosity, buoyancy.submerged);
@@ -177,8 +177,8 @@ namespace CYVATRA.Physics
 					if (liquidLeft != null && submerged >= 1f && buoyancy.submerged < 1f)
 					{
 						buoyancy.LeftWater();
-						Vector3 position2 = other.transform.position;
-						liquidLeft(this, buoyancy, new Vector3(position2.x, bounds.max.y, position2.z));
+						Vector3 position = other.transform.position;
+						liquidLeft(this, buoyancy, new Vector3(position.x, bounds.max.y, position.z));
 					}
 				}
 			}
@@ -222,8 +222,8 @@ namespace CYVATRA.Physics
 					if (liquidLeft != null)
 					{
 						buoyancyFromRigidBody.LeftWater();
-						Transform transform = other.transform;
-						liquidLeft(this, buoyancyFromRigidBody, new Vector3(transform.position.x, bounds.max.y, transform.position.z));
+						Transform otherTransform = other.transform;
+						liquidLeft(this, buoyancyFromRigidBody, new Vector3(otherTransform.position.x, bounds.max.y, otherTransform.position.z));
 					}
 				}
 				// The entry is dropped even when it cached null, so the next entry looks the
@@ -234,12 +234,12 @@ namespace CYVATRA.Physics
 
 		private Buoyancy GetBuoyancyFromRigidBody(Rigidbody body)
 		{
-			Buoyancy value = null;
-			if (!buoyancyMap.TryGetValue(body, out value))
+			Buoyancy buoyancy = null;
+			if (!buoyancyMap.TryGetValue(body, out buoyancy))
 			{
-				value = RegisterRigidbody(body);
+				buoyancy = RegisterRigidbody(body);
 			}
-			return value;
+			return buoyancy;
 		}
 
 		private Buoyancy RegisterRigidbody(Rigidbody body)

@@ -52,12 +52,12 @@ namespace CYVATRA.Shop
 				// Resets when the last try-out's day or year is earlier than today's. For a last
 				// try-out on day 365 and today being day 1 of the next year, the day test passes
 				// and the year test resets.
-				bool flag = lastTryOutTime.DayOfYear >= DateTime.Now.DayOfYear;
-				if (flag) {
+				bool keepCount = lastTryOutTime.DayOfYear >= DateTime.Now.DayOfYear;
+				if (keepCount) {
 					lastTryOutTime = ShopManager.LastTryOutTime;
-					flag = (lastTryOutTime.Year >= DateTime.Now.Year);
+					keepCount = (lastTryOutTime.Year >= DateTime.Now.Year);
 				}
-				if (!flag) {
+				if (!keepCount) {
 					ShopManager.UsedTryOutAmount = 0;
 				}
 				return PlayerPrefs.GetInt("TryOutCount", 0);
@@ -96,41 +96,41 @@ namespace CYVATRA.Shop
 
 		public static bool LuckyChestRewardsAvailable {
 			get {
-				int num = 0;
+				int matchingPrizeCount = 0;
 				List<AbstractPrizeItem> prizeItems = PrizeItemDatabase.GetPrizeItems();
 				if (prizeItems.Count > 0) {
 					prizeItems.Sort((AbstractPrizeItem a, AbstractPrizeItem b) => a.CoinPrice.CompareTo(b.CoinPrice));
 					// The prize type is drawn anew on every read, so two reads can disagree.
 					bool useDressItem = UnityEngine.Random.value >= GameSettings.SurpriseChestCostumePropability;
-					num = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeRewardType.DressUpItem : PrizeRewardType.Costume));
+					matchingPrizeCount = prizeItems.Count(r => r.RewardType == (useDressItem ? PrizeRewardType.DressUpItem : PrizeRewardType.Costume));
 				}
-				return num >= 2;
+				return matchingPrizeCount >= 2;
 			}
 		}
 
 		public static CostumeItem GetTryOutCostume(bool random = true, bool getRecommended = false) {
 			float speed = CostumeManager.CurrentCostume.Speed;
 			float airTime = CostumeManager.CurrentCostume.AirTime;
-			List<CostumeItem> list;
-			GameSettings.TryGetList<CostumeItem>("CostumeShop", out list);
+			List<CostumeItem> candidates;
+			GameSettings.TryGetList<CostumeItem>("CostumeShop", out candidates);
 			// Candidates must be tryable, unowned, unused, not IAP or exclusive, not the current
 			// try-out, and beat the worn costume by each threshold. With speed 1.0 and a threshold
 			// of 0.1, a speed of 1.05 is dropped.
-			list.RemoveAll(c => ((getRecommended && c.WasShownAsRecommendedCostume) || !c.CanTryOut) || ((((c.UsedTryOut || c.IsUnlocked) || (c.UnlockedByIAP || c.UnlockedExclusive)) || ((c == CurrentTryOutCostume) || (c.Speed < speed + GameSettings.TryOutSpeedTreshold))) || (c.AirTime < airTime + GameSettings.TryOutAirtimeThreshold)));
+			candidates.RemoveAll(c => ((getRecommended && c.WasShownAsRecommendedCostume) || !c.CanTryOut) || ((((c.UsedTryOut || c.IsUnlocked) || (c.UnlockedByIAP || c.UnlockedExclusive)) || ((c == CurrentTryOutCostume) || (c.Speed < speed + GameSettings.TryOutSpeedTreshold))) || (c.AirTime < airTime + GameSettings.TryOutAirtimeThreshold)));
 			if (CurrentTryOutCostume) {
 				// While trying one on, a candidate must beat it strictly in both stats.
-				list.RemoveAll(c => (c.Speed <= CurrentTryOutCostume.Speed) || (c.AirTime <= CurrentTryOutCostume.AirTime));
+				candidates.RemoveAll(c => (c.Speed <= CurrentTryOutCostume.Speed) || (c.AirTime <= CurrentTryOutCostume.AirTime));
 			}
 			// Ascending speed, so the non-random pick is the slowest candidate that qualifies.
-			list.Sort((CostumeItem a, CostumeItem b) => a.Speed.CompareTo(b.Speed));
-			if (list.Count <= 0) {
+			candidates.Sort((CostumeItem a, CostumeItem b) => a.Speed.CompareTo(b.Speed));
+			if (candidates.Count <= 0) {
 				return null;
 			}
 			if (!random) {
-				return list[0];
+				return candidates[0];
 			}
-			int index = UnityEngine.Random.Range(0, list.Count);
-			return list[index];
+			int index = UnityEngine.Random.Range(0, candidates.Count);
+			return candidates[index];
 		}
 
 		/// <summary>
@@ -307,15 +307,15 @@ namespace CYVATRA.Shop
 
 		private static bool TryShowTemptBuy (ref string nextMenu)
 		{
-			List<CostumeItem> list;
-			GameSettings.TryGetList<CostumeItem>("CostumeShop", out list);
-			List<CostumeItem> list2 = list.FindAll(c => c.CanBeTemptOffer);
-			if (list2.Count > 0)
+			List<CostumeItem> shopCostumes;
+			GameSettings.TryGetList<CostumeItem>("CostumeShop", out shopCostumes);
+			List<CostumeItem> temptCostumes = shopCostumes.FindAll(c => c.CanBeTemptOffer);
+			if (temptCostumes.Count > 0)
 			{
-				list2.Sort((CostumeItem a, CostumeItem b) => a.CoinPrice.CompareTo(b.CoinPrice));
+				temptCostumes.Sort((CostumeItem a, CostumeItem b) => a.CoinPrice.CompareTo(b.CoinPrice));
 				nextMenu = "ShopBuy";
 				// Offers the most expensive eligible costume and marks it as shown.
-				ShopManager.CurrentShopItem = list2[list2.Count - 1];
+				ShopManager.CurrentShopItem = temptCostumes[temptCostumes.Count - 1];
 				(ShopManager.CurrentShopItem as CostumeItem).TemptBuyOfferShown = true;
 
 				ShopManager.TemptBuyOfferMode = true;

@@ -116,8 +116,8 @@ namespace CYVATRA.Show
             var c = sprites.Length;
             for (int i = 0; i < c; i++)
             {
-                int val = Random.Range(0, 100);
-                if (val < chance)
+                int roll = Random.Range(0, 100);
+                if (roll < chance)
                     values[i] = 1;
                 else
                     values[i] = 0;

@@ -229,7 +229,7 @@ namespace CYVATRA.ThirdParty
             Debug.Log(response);
             Debug.Log($"[SPIL] - {response}");
 
-            List<enumAdType> list = new List<enumAdType>
+            List<enumAdType> fullscreenAdTypes = new List<enumAdType>
             {
                 enumAdType.Interstitial,
                 enumAdType.RewardVideo
@@ -240,12 +240,12 @@ namespace CYVATRA.ThirdParty
             bool completeResult = false;
             Debug.Log($"[SPIL][{response.GetTypeAsEnum()}] - Finished");
 
-            if (list.Contains(response.GetTypeAsEnum()) && response.reason == "dismiss")
+            if (fullscreenAdTypes.Contains(response.GetTypeAsEnum()) && response.reason == "dismiss")
             {
                 Debug.Log($"[SPIL][DISMISS] - Executed FAIL Callback");
                 completeResult = false;
             }
-            else if (list.Contains(response.GetTypeAsEnum()) && response.reason == "close")
+            else if (fullscreenAdTypes.Contains(response.GetTypeAsEnum()) && response.reason == "close")
             {
                 Debug.Log($"[SPIL][CLOSE] - Executed SUCCESS Callback");
 

@@ -127,8 +127,7 @@ namespace CYVATRA.Game.Missions
         {
             DateTime now = DateTime.Now;
             DateTime end = Record.TimeLimit;
-            TimeSpan timePassed = end - now;
-            return timePassed;
+            return end - now;
         }
 
         /// <summary>

@@ -18,8 +18,8 @@ namespace CYVATRA.Level.UI
         private void OnClick()
         {
             // see if we can interact with it
-            LevelEditorWorld leVe = Utilities.LevelEditorWorld;
-            leVe.TryInteraction(null);
+            LevelEditorWorld editorWorld = Utilities.LevelEditorWorld;
+            editorWorld.TryInteraction(null);
         }
 
         /// <summary>
@@ -29,21 +29,21 @@ namespace CYVATRA.Level.UI
         {
             base.OnEnable();
 
-            LevelEditorWorld leVe = Utilities.LevelEditorWorld;
+            LevelEditorWorld editorWorld = Utilities.LevelEditorWorld;
 
             // unlock first if unlockable
-            if (leVe.UnlockRequirementsFulfilled && !leVe.IsUnlocked)
+            if (editorWorld.UnlockRequirementsFulfilled && !editorWorld.IsUnlocked)
             {
                 // Unlocking comes before the colour step, so a world whose requirements were just
                 // met is shown unlocked on this same enable.
-                WorldManager.UnlockWorld(leVe, false);
+                WorldManager.UnlockWorld(editorWorld, false);
             }
 
             // apply colors accordingly
-            this.gameObject.SetSaturation(!leVe.IsUnlocked ? 0f : 1f);
+            this.gameObject.SetSaturation(!editorWorld.IsUnlocked ? 0f : 1f);
             // The saturation above and the sparkle both follow the unlocked state read after the
             // unlock step: 0 for locked, 1 for unlocked.
-            this.EnableSparkle(leVe.IsUnlocked);
+            this.EnableSparkle(editorWorld.IsUnlocked);
         }
     }
 }

@@ -84,8 +84,7 @@ namespace CYVATRA.LevelEditor.Level
 				
 			// Success depends only on satisfaction being at least 50, not on the star count.
 			bool success = Audience.Instance.Satisfaction >= 50;
-			CustomLevelResult result = new CustomLevelResult(CustomLevel, score, stars, success);
-			return result;
+			return new CustomLevelResult(CustomLevel, score, stars, success);
 		}
 
 		public override void FinishedTrickset ()

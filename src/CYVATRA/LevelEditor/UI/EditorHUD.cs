@@ -378,9 +378,9 @@ namespace CYVATRA.LevelEditor.UI
                 this.tutorialTween = null;
             }
             UIFingerOverlay.Hide(false);
-            TrickData obj = Settings.GetTrickItemByID(10);
+            TrickData ballMetaData = Settings.GetTrickItemByID(10);
             // Restores the areas narrowed by StartPlacementTutorial.
-            obj.AllowedPlacementAreas = LevelEditorAreaFlag.WaterSurface|LevelEditorAreaFlag.Air|LevelEditorAreaFlag.GapLeftSurface|LevelEditorAreaFlag.GapLeftAir|LevelEditorAreaFlag.GapRightSurface|LevelEditorAreaFlag.GapRightAir;
+            ballMetaData.AllowedPlacementAreas = LevelEditorAreaFlag.WaterSurface|LevelEditorAreaFlag.Air|LevelEditorAreaFlag.GapLeftSurface|LevelEditorAreaFlag.GapLeftAir|LevelEditorAreaFlag.GapRightSurface|LevelEditorAreaFlag.GapRightAir;
             PlaceableArea[] areas = Arena.Instance.cachedTransform.GetComponentsInChildren<PlaceableArea>(true);
             for(int i = 0; i < areas.Length; i++)
             {
@@ -397,14 +397,14 @@ namespace CYVATRA.LevelEditor.UI
 
         private void StartPlacementTutorial()
         {
-            TrickData obj = Settings.GetTrickItemByID(10);
+            TrickData ballMetaData = Settings.GetTrickItemByID(10);
             TricksList editorGrid = this.grid.GetComponent<TricksList>();
 
             NGUITools.SetActive(this.blocker, true);
-            GameObject ballItem = editorGrid.GetTrickItem(obj); 
+            GameObject ballItem = editorGrid.GetTrickItem(ballMetaData); 
             // This writes to the shared TrickData from Settings, so every later lookup of trick 10
             // is limited to the Tutorial area until TutorialFinished widens it again.
-            obj.AllowedPlacementAreas = LevelEditorAreaFlag.Tutorial;
+            ballMetaData.AllowedPlacementAreas = LevelEditorAreaFlag.Tutorial;
             this.PushTutorialHighlight(ballItem, this.tutorialPanel, true);
 
             // Show the placement overlay.
@@ -563,10 +563,10 @@ namespace CYVATRA.LevelEditor.UI
                 }
                 else
                 {
-                    UISaturationRoot components = this.GetComponent<UISaturationRoot>();
-                    if(components)
+                    UISaturationRoot saturationRoot = this.GetComponent<UISaturationRoot>();
+                    if(saturationRoot)
                     {
-                        ELBEROTools.DestroyImmediate(components);
+                        ELBEROTools.DestroyImmediate(saturationRoot);
                     }
                     UIPanel panel = pushObject.GetComponent<UIPanel>();
                     UnityEngine.Object.Destroy(panel);
@@ -1081,17 +1081,17 @@ namespace CYVATRA.LevelEditor.UI
                     TrickData metaData = Settings.GetTrickItemByID(trickId);
                     Vector3 position = new Vector3(ParseCoordinate(trickProperties["PositionX"]), ParseCoordinate(trickProperties["PositionY"]), ParseCoordinate(trickProperties["PositionZ"]));
                     Vector3 finalPosition = position;
-                    LevelEditorAreaFlag currentFlags = (LevelEditorAreaFlag)Enum.Parse(typeof(LevelEditorAreaFlag), ((object)trickProperties["Collision"]).ToString(), true);
+                    LevelEditorAreaFlag currentFlags = (LevelEditorAreaFlag)Enum.Parse(typeof(LevelEditorAreaFlag), trickProperties["Collision"].ToString(), true);
 
                     GameObject item = metaData.EditorTrickPrefab;
                     // Saved set i is parented to arena set i and counted in
                     // currentObjectAmount[i], so a level must not hold more sets than the arena,
                     // the drop zones or the four counters.
-                    GameObject obj = GameObjectPool.Instantiate(item, Arena.Instance.Tricksets[i], finalPosition);
+                    GameObject trickObject = GameObjectPool.Instantiate(item, Arena.Instance.Tricksets[i], finalPosition);
 
-                    TrickWorldItem worldItem = obj.GetComponent<TrickWorldItem>();
+                    TrickWorldItem worldItem = trickObject.GetComponent<TrickWorldItem>();
                     worldItem.TrickData = metaData;
-                    worldItem.LastPosition = obj.transform.localPosition;
+                    worldItem.LastPosition = trickObject.transform.localPosition;
                     // SpawnTricksFromLevel only adds to these counts. OnEnable zeroes them first
                     // so reloading a level does not double them.
                     this.currentObjectAmount[i]++;

@@ -150,13 +150,13 @@ namespace CYVATRA.Show.Tricks
 				else
 				{
 					// Builds a reversed copy, so path.nodes keeps its forward order.
-					Vector3[] list = this.path.nodes.ToArray();
-					Vector3[] newList = new Vector3[list.Length];
-					for (int i = 0; i < list.Length; i++)
+					Vector3[] forwardNodes = this.path.nodes.ToArray();
+					Vector3[] reversedNodes = new Vector3[forwardNodes.Length];
+					for (int i = 0; i < forwardNodes.Length; i++)
 					{
-						newList[i] = list[list.Length - 1 - i];
+						reversedNodes[i] = forwardNodes[forwardNodes.Length - 1 - i];
 					}
-					this.currentPath = newList;
+					this.currentPath = reversedNodes;
 				}
 
 				Dolphin.Instance.Controls.InputEnabled = false;

@@ -154,11 +154,11 @@ namespace CYVATRA.Show.Tricks
                             // Let each trick object in this trick play their fades
                             while (--j >= 0)
                             {
-                                var obj = trickObjects[j];
+                                var obstacle = trickObjects[j];
 
-                                delay = Mathf.Max(delay, obj.FadeDelay);
+                                delay = Mathf.Max(delay, obstacle.FadeDelay);
 
-                                obj.FadeAndDestroy(false);
+                                obstacle.FadeAndDestroy(false);
                             }
                         }
 

@@ -115,17 +115,17 @@ namespace CYVATRA.UI.Dialogues
 
 				descriptionLabel.text = Localizer.Get("treasure_day_txt");
 
-				string txt = Localizer.Get("day_daily_bonus_txt");
-				txt = txt.Substitute(new Dictionary<string, string> { { "{DAY}", currentDay.ToString() } });
-				specialDayLabel.text = txt;
+				string specialDayText = Localizer.Get("day_daily_bonus_txt");
+				specialDayText = specialDayText.Substitute(new Dictionary<string, string> { { "{DAY}", currentDay.ToString() } });
+				specialDayLabel.text = specialDayText;
 
 				for (int i = 0; i < daySlots.Count; i++)
 				{
-					string txt2 = Localizer.Get("day_daily_bonus_txt");
-					txt2 = txt2.Substitute(new Dictionary<string, string> { { "{DAY}", (currentDay + i + 1).ToString() } });
+					string dayText = Localizer.Get("day_daily_bonus_txt");
+					dayText = dayText.Substitute(new Dictionary<string, string> { { "{DAY}", (currentDay + i + 1).ToString() } });
 
 					Day slot = daySlots[i];
-					slot.day.text = txt2;
+					slot.day.text = dayText;
 					slot.day.alpha = 0.5f;
 
 					slot.coins.enabled = true;
@@ -156,9 +156,9 @@ namespace CYVATRA.UI.Dialogues
 					swapped = false;
 				}
 
-				string txt = Localizer.Get("special_reward_txt");
-				txt = txt.Substitute(new Dictionary<string, string> { { "{DAY}", (week - 1 + interval).ToString() } });
-				descriptionLabel.text = txt;
+				string specialRewardText = Localizer.Get("special_reward_txt");
+				specialRewardText = specialRewardText.Substitute(new Dictionary<string, string> { { "{DAY}", (week - 1 + interval).ToString() } });
+				descriptionLabel.text = specialRewardText;
 
 				for (int i = 0; i < daySlots.Count; i++)
 				{
@@ -168,10 +168,10 @@ namespace CYVATRA.UI.Dialogues
 
 					bool isSelectedDay = (week + i) % interval == day;
 
-					string txt2 = Localizer.Get("day_daily_bonus_txt");
-					txt2 = txt2.Substitute(new Dictionary<string, string> { { "{DAY}", (week + i).ToString() } });
+					string dayText = Localizer.Get("day_daily_bonus_txt");
+					dayText = dayText.Substitute(new Dictionary<string, string> { { "{DAY}", (week + i).ToString() } });
 					Day slot = daySlots[i];
-					slot.day.text = isSelectedDay ? Localizer.Get("today_daily_bonus_txt") : txt2;
+					slot.day.text = isSelectedDay ? Localizer.Get("today_daily_bonus_txt") : dayText;
 					slot.day.alpha = isSelectedDay ? 1f : 0.5f;
 
 					slot.coins.enabled = true;
@@ -195,10 +195,10 @@ namespace CYVATRA.UI.Dialogues
 				{
 					if ((week + i) % interval >= day) continue;
 
-					string txt2 = Localizer.Get("day_daily_bonus_txt");
-					txt2 = txt2.Substitute(new Dictionary<string, string> { { "{DAY}", (week + i).ToString() } });
+					string dayText = Localizer.Get("day_daily_bonus_txt");
+					dayText = dayText.Substitute(new Dictionary<string, string> { { "{DAY}", (week + i).ToString() } });
 					Day slot = daySlots[i];
-					slot.day.text = txt2;
+					slot.day.text = dayText;
 					slot.day.alpha = 1f;
 
 					slot.coins.enabled = false;
@@ -212,9 +212,9 @@ namespace CYVATRA.UI.Dialogues
 					slot.selection.SetActive(false);
 				}
 
-				string txt3 = Localizer.Get("day_daily_bonus_txt");
-				txt3 = txt3.Substitute(new Dictionary<string, string> { { "{DAY}", (week - 1 + interval).ToString() } });
-				specialDayLabel.text = txt3;
+				string specialDayText = Localizer.Get("day_daily_bonus_txt");
+				specialDayText = specialDayText.Substitute(new Dictionary<string, string> { { "{DAY}", (week - 1 + interval).ToString() } });
+				specialDayLabel.text = specialDayText;
 			}
 
 			if (collectButton)

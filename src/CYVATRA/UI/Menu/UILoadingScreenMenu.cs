@@ -16,7 +16,7 @@ namespace CYVATRA.UI.Menu
 
 		public override void Activate(Action onComplete)
 		{
-			// Issue #68274 - In '3, 2, 1 Show' scene the music sounds very loud and then fades away to its proper volume. For more details see this issue.
+			// Stops the music first. Otherwise, in the '3, 2, 1 Show' scene the music sounds very loud and then fades away to its proper volume.
 			AudioManager.StopCategory(AudioManager.musicCategoryId, true);
 
 			base.Activate(onComplete);

@@ -129,9 +129,9 @@ namespace CYVATRA.UI.Shop
 			{
 				image.mainTexture = package.Image;
 				
-				Vector2 temp = package.GetSize();
-				image.width = (int)temp.x;
-				image.height = (int)temp.y;
+				Vector2 size = package.GetSize();
+				image.width = (int)size.x;
+				image.height = (int)size.y;
 			}
 			
 			// The whole item is hidden when the package cannot be purchased.

@@ -193,9 +193,9 @@ namespace CYVATRA.UI.Shop
 							// (CostumeManager.CostumeIndex == 5; CostumeManager.ItemList[5] == 5)
 							// The shop is loaded after the costumeIndex is set to 5, but ItemList[5] is still pointing to Id: 39 (which is the penguin).
 							// This leads to the penguin appearing selected and the canon coming up in the "whats new"-bubble.
-							CostumeItem item5 = CostumeDatabase.GetCostumeItem(5);
+							CostumeItem cannonCostume = CostumeDatabase.GetCostumeItem(5);
 							// Disable scrolling to penguin if the selected costume is penguin while cannon is still locked
-							if (item5 != null && !item5.IsUnlocked && selectedCostumeId == 39)
+							if (cannonCostume != null && !cannonCostume.IsUnlocked && selectedCostumeId == 39)
 							{
 								continue;
 							}

@@ -858,7 +858,7 @@ namespace CYVATRA.LevelEditor.UI.DragDrop
 			}
 
 			// clone ui element
-			GameObject cloned = (GameObject)Instantiate(this.gameObject);
+			GameObject cloned = Instantiate(this.gameObject);
 			var clonedItem = cloned.GetComponent<TrickUIItem>();
 
 

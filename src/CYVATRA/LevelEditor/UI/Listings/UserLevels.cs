@@ -109,8 +109,8 @@ namespace CYVATRA.LevelEditor.UI.Listings
                 }
             }
 
-            bool flag = newLevelAmount < this.maxLocalLevelAmount;
-            this.createButton.EnableLevelCreation(flag);
+            bool canCreateLevel = newLevelAmount < this.maxLocalLevelAmount;
+            this.createButton.EnableLevelCreation(canCreateLevel);
         }
 
         /// <summary>
@@ -179,12 +179,12 @@ namespace CYVATRA.LevelEditor.UI.Listings
                 else
                 {
                     // check if level already part of cached levels
-                    SaveData tmp = this.levels?.FindFirstOrDefault(l => l.Id == level.Id);
+                    SaveData cachedLevel = this.levels?.FindFirstOrDefault(l => l.Id == level.Id);
                     // A submitted file gets no button of its own. It only copies its flag onto the
                     // matching server entry, so that entry sorts as submitted.
-                    if (tmp != null)
+                    if (cachedLevel != null)
                     {
-                        tmp.Submitted = level.Submitted;
+                        cachedLevel.Submitted = level.Submitted;
                     }
                 }
             }
