@@ -110,7 +110,7 @@ public sealed class GeneralSettings : elbeRo.General.CachedMonoBehaviour
     {
         arena.SetActive(false);
         // The season world is instantiated at the scene root at MainMenuWorldPosition.
-        GameObject season = (GameObject)Instantiate(seasonSettings.MainMenuWorld);
+        GameObject season = Instantiate(seasonSettings.MainMenuWorld);
         season.transform.parent = null;
         season.transform.position = seasonSettings.MainMenuWorldPosition;
     }
@@ -118,7 +118,7 @@ public sealed class GeneralSettings : elbeRo.General.CachedMonoBehaviour
     private void SeasonSwapTrainer(SeasonEventSettings seasonSettings)
     {
         trainer.SetActive(false);
-        GameObject seasonTrainer = (GameObject)Instantiate(seasonSettings.MainMenuTrainer);
+        GameObject seasonTrainer = Instantiate(seasonSettings.MainMenuTrainer);
     }
 
     private void SeasonUnlockFreeCostume(SeasonEventSettings seasonSettings)

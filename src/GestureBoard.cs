@@ -281,7 +281,7 @@ public sealed class GestureBoard : UIBase
 			pointGO.transform.localPosition = CurrentShape.points[i];
 			pointGO.transform.localScale = Vector3.one;
 
-			GameObject collectPointEffectGO = (GameObject)Instantiate(PointCollectEffect);
+			GameObject collectPointEffectGO = Instantiate(PointCollectEffect);
 			collectPointEffectGO.transform.parent = pointGO.transform;
 			collectPointEffectGO.transform.localPosition = Vector3.zero + Vector3.back;
 			collectPointEffectGO.transform.localScale = Vector3.one;

@@ -11,7 +11,7 @@ namespace Host.Assets
 {
     /// <summary>
     /// The game's settings asset (Resources "GameSettings"): the field defaults, with the switches
-    /// and lists the jobs read set as the build would have them.
+    /// and lists the game reads set as the build would have them.
     /// </summary>
     public static class GameSettingsAssets
     {

@@ -1135,7 +1135,7 @@ namespace CYVATRA.DebugConsole
     {
       // Update event times.
       deltaTimes[index++] = Time.unscaledDeltaTime;
-      index %= (int)numSamples;
+      index %= numSamples;
 
       // Calculate total sum.
       float total = 0.0f;

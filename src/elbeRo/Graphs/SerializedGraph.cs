@@ -464,8 +464,8 @@ namespace elbeRo.Graphs
             var clonedNodes = target.nodes;
             for (int i = 0; i < sourceNodes.Count; ++i)
             {
-                SerializedNode sourceNode = (SerializedNode)sourceNodes[i];
-                SerializedNode clonedNode = (SerializedNode)clonedNodes[i];
+                SerializedNode sourceNode = sourceNodes[i];
+                SerializedNode clonedNode = clonedNodes[i];
 
                 sourceNode.InstantiateTransitions(this, target, clonedNode, hideFlags);
             }

@@ -58,7 +58,7 @@ namespace CYVATRA.Game.Missions
             AbstractGenericObjectDatabase<AbstractQuestSettings> database;
             if (elbeRo.Database.RuntimeDatabaseManager.TryGetDatabase(out database))
             {
-                var qdb = (database as QuestDatabase) as QuestDatabase;
+                var qdb = database as QuestDatabase;
                 if (UnityEngine.Random.value <= qdb.SpecialQuestPropability)
                 {
                     result = GetQuestFromList(qdb.SpecificQuestList.Items, predicate);

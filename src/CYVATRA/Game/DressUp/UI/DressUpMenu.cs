@@ -296,7 +296,7 @@ namespace CYVATRA.Game.DressUp.UI
                     // Null entries and unavailable items get no cell.
                     if (currentItem && currentItem.IsAvailable)
                     {
-                        GameObject gridItemView = (GameObject)Instantiate(gridItemPrefab, grid.transform);
+                        GameObject gridItemView = Instantiate(gridItemPrefab, grid.transform);
 
                         gridItemView.SetActive(true);
                         gridItemView.transform.localScale = Vector3.one;
@@ -434,7 +434,7 @@ namespace CYVATRA.Game.DressUp.UI
         void ShowTrailEffect(Transform from, System.Action onCompleted)
         {
             Vector3 end = GetTrailEffectTargetScreenPosition();
-            GameObject trailInstance = (GameObject)Instantiate(changeItemTrailEffect, from.position, changeItemTrailEffect.transform.rotation, cachedTransform);
+            GameObject trailInstance = Instantiate(changeItemTrailEffect, from.position, changeItemTrailEffect.transform.rotation, cachedTransform);
 
             Go.to(trailInstance.transform, 0.5f, new GoTweenConfig().position(end)
             .onComplete(goTween =>

@@ -108,7 +108,7 @@ namespace CYVATRA.Game.Missions.Records
         /// </summary>
         public void OverwriteReward(AbstractPrizeItem newReward, int amount = 1)
         {
-            prize = (Shop.Packages.Unlockables.AbstractPrizeItem)newReward;
+            prize = newReward;
             prizeAmount = amount;
         }
         #endregion
