@@ -88,6 +88,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheDolphinFeelsLeavingAndEnteringWaterThatMakesNoRipples()
+        {
+            StartLevel();
+            Object.Destroy(Object.FindObjectOfType<CYVATRA.Physics.WaterSurface>());
+            int left = 0, entered = 0;
+            dolphin.Buoyancy.OnLeftWater += () => left++;
+            dolphin.Buoyancy.OnEnteredWater += () => entered++;
+
+            Commands.Run("swipe 960 100 960 1000");
+            Assert.True(left > 0);
+            for (int i = 0; i < 200 && dolphin.Buoyancy.submerged == 0f; i++) Engine.Step();
+            Assert.Equal(1, entered);
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
         public void AFasterCostumeJumpsHighEnoughForTheHugeJumpAchievement()
         {
             StartLevel(() => CostumeManager.SetCostume(1));

@@ -173,12 +173,15 @@ namespace CYVATRA.Physics
 						liquidFloat(this, buoyancy, new Vector3(position.x, bounds.max.y, position.z));
 					}
 					// Leaving also fires while still inside the trigger, once the body rises out
-					// of full submersion. LeftWater runs only when someone listens.
-					if (liquidLeft != null && submerged >= 1f && buoyancy.submerged < 1f)
+					// of full submersion.
+					if (submerged >= 1f && buoyancy.submerged < 1f)
 					{
 						buoyancy.LeftWater();
-						Vector3 position = other.transform.position;
-						liquidLeft(this, buoyancy, new Vector3(position.x, bounds.max.y, position.z));
+						if (liquidLeft != null)
+						{
+							Vector3 position = other.transform.position;
+							liquidLeft(this, buoyancy, new Vector3(position.x, bounds.max.y, position.z));
+						}
 					}
 				}
 			}
@@ -186,16 +189,16 @@ namespace CYVATRA.Physics
 
 		private void HandleTriggerEnter(Collider thisCollider, Collider other)
 		{
-			if (liquidEntered != null)
+			Rigidbody attachedRigidbody = other.attachedRigidbody;
+			if ((bool)attachedRigidbody)
 			{
-				Rigidbody attachedRigidbody = other.attachedRigidbody;
-				if ((bool)attachedRigidbody)
+				Buoyancy buoyancyFromRigidBody = GetBuoyancyFromRigidBody(attachedRigidbody);
+				if ((bool)buoyancyFromRigidBody)
 				{
-					Buoyancy buoyancyFromRigidBody = GetBuoyancyFromRigidBody(attachedRigidbody);
-					if ((bool)buoyancyFromRigidBody)
+					// The body's own event fires whether or not this liquid has entered listeners.
+					buoyancyFromRigidBody.EnteredWater();
+					if (liquidEntered != null)
 					{
-						// EnteredWater is only called when an entered listener exists.
-						buoyancyFromRigidBody.EnteredWater();
 						Vector3 position = other.transform.position;
 						liquidEntered(this, buoyancyFromRigidBody, new Vector3(position.x, bounds.max.y, position.z));
 					}
@@ -219,9 +222,9 @@ namespace CYVATRA.Physics
 						attachedRigidbody.drag = buoyancyFromRigidBody.originalDrag;
 						attachedRigidbody.angularDrag = buoyancyFromRigidBody.originalAngularDrag;
 					}
+					buoyancyFromRigidBody.LeftWater();
 					if (liquidLeft != null)
 					{
-						buoyancyFromRigidBody.LeftWater();
 						Transform otherTransform = other.transform;
 						liquidLeft(this, buoyancyFromRigidBody, new Vector3(otherTransform.position.x, bounds.max.y, otherTransform.position.z));
 					}
