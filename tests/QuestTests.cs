@@ -11,6 +11,7 @@ using CYVATRA.Game.Missions.Records;
 using CYVATRA.Game.Missions.UI;
 using CYVATRA.Level;
 using CYVATRA.Shop;
+using CYVATRA.UI.Effects;
 using elbeRo.Database;
 using elbeRo.EventSystems;
 using Host;
@@ -200,6 +201,22 @@ namespace Tests
             dialog.TryShowQuestProgress();
             Engine.RunSeconds(2.5f);
             Assert.Equal(coins + 350 + 50 + 1000, LocalPlayer.GetCredits());
+            Assert.Empty(Errors);
+        }
+
+        [Fact]
+        public void AMarkersWobbleStartedOverAnEarlierOneLetsTheEarlierReportItsEnd()
+        {
+            UnityEngine.Transform marker = new UnityEngine.GameObject("GoalMarker").transform;
+            bool first = false, second = false;
+            marker.WobbleOnce(UnityEngine.Vector3.one, 1f, killed => first = true);
+            Engine.Run(2);
+            marker.WobbleOnce(UnityEngine.Vector3.one, 1f, killed => second = true);
+            Engine.Run(2);
+            Assert.True(first);
+            Assert.False(second);
+            Engine.RunSeconds(1.5f);
+            Assert.True(second);
             Assert.Empty(Errors);
         }
 

@@ -22,12 +22,13 @@ namespace CYVATRA.UI.Effects
         public static Coroutine WobbleOnce(this Transform transform, Vector3 strength, float time = 2f, Action<bool> onJobComplete = null)
         {
             Coroutine coroutine = Coroutine.Create(WobbleOnceInternal(transform, strength, time));
-            // Whether finished or killed, destroy any tween still tracked for the transform, then
-            // report wasKilled.
+            // When killed, destroy any tween still tracked for the transform; a wobble that ended
+            // because a newer one replaced its tween leaves the newer one running. Then report
+            // wasKilled.
             coroutine.OnJobComplete += (wasKilled) =>
             {
                 GoTween tweener = null;
-                if(activeTweens.TryGetValue(transform, out tweener))
+                if(wasKilled && activeTweens.TryGetValue(transform, out tweener))
                 {
                     tweener.destroy();
                     tweener = null;
@@ -53,16 +54,17 @@ namespace CYVATRA.UI.Effects
                 activeTweens.Remove(transform);
             }
 
-            // Captured by the callback; the coroutine ends once the punch completes.
+            // Captured by the callback; the coroutine ends once the punch completes, or once a
+            // newer wobble has destroyed it.
             bool tweening = true;
-            activeTweens[transform] = Go.to(transform, time, new GoTweenConfig()
+            activeTweens[transform] = tweener = Go.to(transform, time, new GoTweenConfig()
                 .setEaseType(GoEaseType.Punch)
                 .scale(strength, true)
                 .onComplete(delegate(AbstractGoTween t) {
                     tweening = false;
                 }));
 
-            while (tweening)
+            while (tweening && tweener.state != GoTweenState.Destroyed)
             {
                 yield return null;
             }
