@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using elbeRo.Graphs;
 using elbeRo.StateMachine;
+using elbeRo.StateMachine.Actions.NavMeshAgent;
 using elbeRo.StateMachine.Actions.Parameter;
 using elbeRo.StateMachine.Actions.PlayerPrefs;
 using elbeRo.StateMachine.Actions.Random;
@@ -220,6 +221,9 @@ namespace Tests
             template.AddParameter("roll", ParameterType.Int);
             template.AddParameter("best", ParameterType.Int);
             template.AddParameter("armed", ParameterType.Bool);
+            template.AddParameter("inside", ParameterType.Vector3);
+            template.AddParameter("on", ParameterType.Vector3);
+            template.AddParameter("path", ParameterType.Instance);
 
             SerializedState wait = machine.AddState("Wait");
             var distance = Add<Vector2Actions.Distance>(wait);
@@ -236,6 +240,12 @@ namespace Tests
             var load = Add<GetPlayerPrefInt>(wait);
             ShopAssets.Field<StringParameter>(load, "key").Value = "best";
             ShopAssets.Field<IntParameter>(load, "result").Link("best");
+            var inside = Add<InsideSphere>(wait);
+            ShopAssets.Field<Vector3Parameter>(inside, "result").Link("inside");
+            ShopAssets.Field<FloatParameter>(inside, "radius").Value = 2f;
+            var on = Add<OnSphere>(wait);
+            ShopAssets.Field<Vector3Parameter>(on, "result").Link("on");
+            ShopAssets.Field<FloatParameter>(on, "radius").Value = 2f;
 
             SerializedState pressed = machine.AddState("Pressed");
             SerializedState hit = machine.AddState("Hit");
@@ -244,13 +254,28 @@ namespace Tests
             Add<OnCollisionEnter>(pressed.AddTransition(hit));
             When(hit.AddTransition(done), "armed");
 
+            // The path the agent holds is stored, cleared and set again.
             var dolphin = new UnityEngine.GameObject("Dolphin");
+            var agent = dolphin.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            agent.SetDestination(new Vector3(10f, 0f, 0f));
+            var getPath = Add<GetPath>(wait);
+            ShopAssets.Field<InstanceParameter>(getPath, "result").Link("path");
+            ShopAssets.Field<GameObjectParameter>(getPath, "gameObject").Value = dolphin;
+            ShopAssets.Field<GameObjectParameter>(Add<ResetPath>(wait), "gameObject").Value = dolphin;
+            var setPath = Add<SetPath>(wait);
+            ShopAssets.Field<InstanceParameter>(setPath, "path").Link("path");
+            ShopAssets.Field<GameObjectParameter>(setPath, "gameObject").Value = dolphin;
+
             var controller = (StateMachineController)template.Instantiate();
             var runtime = new StateMachineRuntime(controller, dolphin);
             dolphin.AddComponent<MachineRunner>().runtime = runtime;
             runtime.Start();
             Engine.Run(2);
             Assert.Equal("Wait", runtime.State.UniqueName);
+            Assert.InRange(controller.GetVector3("inside").magnitude, 0f, 2f);
+            Assert.NotEqual(0f, controller.GetVector3("inside").z);
+            Assert.InRange(controller.GetVector3("on").magnitude, 1.99f, 2.01f);
+            Assert.Equal(new Vector3(10f, 0f, 0f), agent.path.corners[1]);
             Assert.Equal(5f, controller.GetFloat("distance"));
             Assert.Equal(new Vector3(1f, 2f, 3f), dolphin.transform.position);
             Assert.InRange(controller.GetInt("roll"), 1, 6);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using elbeRo.StateMachine.Parameters;
 using NavMeshPath = UnityEngine.AI.NavMeshPath;
 
 namespace elbeRo.StateMachine.Actions.NavMeshAgent
@@ -10,10 +11,10 @@ namespace elbeRo.StateMachine.Actions.NavMeshAgent
 	public sealed class SetPath : AbstractNavMeshAgentAction
 	{
 		/// <summary>
-		/// The value of the variable.
+		/// The value of the variable: a path that Get Path stored.
 		/// </summary>
 		[SerializeField]
-		private NavMeshPath path;
+		private InstanceParameter path;
 
 		#region AbstractStateAction implemented
 		/// <summary>
@@ -22,7 +23,7 @@ namespace elbeRo.StateMachine.Actions.NavMeshAgent
 		public override void OnStateEnter()
 		{
 			base.OnStateEnter();
-			Agent.path = path;
+			Agent.path = (NavMeshPath)path.Value;
 		}
 		#endregion
 	}

@@ -15,7 +15,7 @@ namespace elbeRo.StateMachine.Actions.Random
 		/// </summary>
 		[SerializeField]
 		[Parameter(AllowedType = ParameterAttribute.Type.ParameterReference)]
-		private Vector2Parameter result;
+		private Vector3Parameter result;
 		
 		/// <summary>
 		/// Repeat every frame.
