@@ -87,6 +87,9 @@ namespace Tests
             PlayerPrefs.SetInt("Foo", 1);
             Command("playerprefs --delete Foo");
             Assert.False(PlayerPrefs.HasKey("Foo"));
+            elbeRo.Platform.PlayerPrefsManager.SetInt("Bar", 1, "secret");
+            Command("playerprefs --delete Bar");
+            Assert.False(elbeRo.Platform.PlayerPrefsManager.HasKey("Bar", true));
             Command("playerprefs");
             Command("achievements");
             Command("stats --show");

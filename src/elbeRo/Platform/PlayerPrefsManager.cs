@@ -58,10 +58,11 @@ namespace elbeRo.Platform {
         }
 
         /// <summary>
-        /// Removes key and its corresponding value from the preferences.
+        /// Removes key and its corresponding value from the preferences, the encrypted one too.
         /// </summary>
         public static void DeleteKey (string key) {
             PlayerPrefs.DeleteKey(key);
+            PlayerPrefs.DeleteKey(key.ToMD5());
             if (OnDeleteKey != null) {
                 OnDeleteKey(key);
             }
